@@ -1,0 +1,17 @@
+using MIDALIA.Core.ViewModels;
+using Xamarin.CommunityToolkit.Extensions;
+using Xamarin.Forms;
+
+namespace MIDALIA.Forms.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+
+    public partial class ChangePassPage : ContentPage
+    {
+        public ChangePassPage()
+        {
+            // Builds the compiled XAML; its bindings expect a ChangePassViewModel context.
+            InitializeComponent();
+        }
+	}
+}
