@@ -1,13 +1,7 @@
-using MIDALIA.Api.Interactions;
 using MIDALIA.Api.Models.Authentication;
-using MIDALIA.Forms.Interactions;
-using MIDALIA.Api.Models.Onboarding;
 using MIDALIA.Forms.Services;
-using MIDALIA.Forms.ViewModels;
-using MIDALIA.Api.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using MIDALIA.Forms.Services.Abstractions;
 using Autofac;
 
 namespace MIDALIA.Forms.Views

@@ -19,6 +19,7 @@ namespace MIDALIA.Forms.Views
 		public WorkAreaPage()
 		{
 			InitializeComponent();
+			BindingContextChanged += OnBindingContextChanged;
 			InitializePageElements(Device.ScreenWidth, Device.ScreenHeight);
 			Header.Padding = new Thickness(8, 5);
 		}

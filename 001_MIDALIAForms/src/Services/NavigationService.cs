@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Autofac;
+using MIDALIA.Core.Interfaces;
+using MIDALIA.Core.ViewModels;
+using MIDALIA.Core.ViewModels.Base;
+using MIDALIA.Forms.PhoneViews.Areas;
+using MIDALIA.Forms.PhoneViews.Login;
+using MIDALIA.Forms.Views;
+using Xamarin.Forms;
+
+namespace MIDALIA.Forms.Services
+{
+    /// <summary>
+    /// Shows the page of a view model: the tablet page or the phone page by the device's idiom.
+    /// </summary>
+    public class NavigationService : INavigationService
+    {
+        private static readonly Dictionary<Type, (Type Tablet, Type Phone)> Pages = new Dictionary<Type, (Type, Type)>
+        {
+            [typeof(LoginViewModel)] = (typeof(MobileLoginPage), typeof(MobileLoginPage)),
+            [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
+        };
+
+        private static INavigation Navigation => Application.Current.MainPage.Navigation;
+
+        public async Task NavigateToAsync<TViewModel>(object parameter = null) where TViewModel : BaseViewModel =>
+            await Navigation.PushAsync(await CreatePageAsync(typeof(TViewModel), parameter));
+
+        public async Task SetRootAsync<TViewModel>(object parameter = null) where TViewModel : BaseViewModel =>
+            Application.Current.MainPage = new NavigationPage(await CreatePageAsync(typeof(TViewModel), parameter));
+
+        public Task PopAsync() => Navigation.PopAsync();
+
+        private static async Task<Page> CreatePageAsync(Type viewModelType, object parameter)
+        {
+            var pages = Pages[viewModelType];
+            var page = (Page)Activator.CreateInstance(Device.Idiom == TargetIdiom.Tablet ? pages.Tablet : pages.Phone);
+            var viewModel = (BaseViewModel)MIDALIA.Core.App.Container.Resolve(viewModelType);
+            page.BindingContext = viewModel;
+            page.Appearing += viewModel.OnAppearing;
+            page.Disappearing += viewModel.OnDisappearing;
+            await viewModel.Init(parameter);
+            return page;
+        }
+    }
+}

@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Threading.Tasks;
+using MIDALIA.Api.Models.Areas;
+using MIDALIA.Api.Models.Authentication;
+using MIDALIA.Core.Classes;
+using Newtonsoft.Json;
+
+namespace MIDALIA.Core.ApiHandlers
+{
+    /// <summary>
+    /// Calls the app's server at Settings.ServerUrl, with the token of the logged-in user.
+    /// </summary>
+    public class ApiClient
+    {
+        private readonly HttpClient http = new HttpClient();
+
+        /// <summary>
+        /// Returns null when the server refuses the username or password.
+        /// </summary>
+        public async Task<LoginResult> LoginAsync(string username, string password)
+        {
+            var body = JsonConvert.SerializeObject(new LoginModel { Username = username, Password = password });
+            using var response = await SendAsync(HttpMethod.Post, "api/authentication/login", new StringContent(body, Encoding.UTF8, "application/json"));
+            if (response.StatusCode == HttpStatusCode.Unauthorized)
+                return null;
+            return await ReadAsync<LoginResult>(response);
+        }
+
+        public async Task<List<WorkArea>> GetWorkAreasAsync()
+        {
+            using var response = await SendAsync(HttpMethod.Get, "api/areas");
+            return await ReadAsync<List<WorkArea>>(response);
+        }
+
+        public async Task<DateTime> GetNetworkTimeAsync()
+        {
+            using var response = await SendAsync(HttpMethod.Get, "api/time");
+            return await ReadAsync<DateTime>(response);
+        }
+
+        /// <summary>
+        /// Saves the server's file at path into Settings.MediaFolder and returns where it is.
+        /// </summary>
+        public async Task<string> DownloadMediaAsync(string path)
+        {
+            using var response = await SendAsync(HttpMethod.Get, path);
+            response.EnsureSuccessStatusCode();
+            Directory.CreateDirectory(Settings.MediaFolder);
+            var file = Path.Combine(Settings.MediaFolder, Path.GetFileName(path));
+            await File.WriteAllBytesAsync(file, await response.Content.ReadAsByteArrayAsync());
+            return file;
+        }
+
+        private Task<HttpResponseMessage> SendAsync(HttpMethod method, string path, HttpContent content = null)
+        {
+            var request = new HttpRequestMessage(method, new Uri(new Uri(Settings.ServerUrl), path)) { Content = content };
+            if (Settings.Token != null)
+                request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", Settings.Token);
+            return http.SendAsync(request);
+        }
+
+        private static async Task<T> ReadAsync<T>(HttpResponseMessage response)
+        {
+            response.EnsureSuccessStatusCode();
+            return JsonConvert.DeserializeObject<T>(await response.Content.ReadAsStringAsync());
+        }
+    }
+}

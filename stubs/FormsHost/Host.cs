@@ -1,0 +1,125 @@
+// Stand-in for the phone platform: installs the platform services, creates the real App on a
+// screen of the idiom's size, shows each page it navigates to, answers its alerts and action
+// sheets, and tells what a page shows.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using MIDALIA.Core.Interfaces;
+using MIDALIA.Forms;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace FormsHost
+{
+    public static class Host
+    {
+        private static readonly object Subscriber = new object();
+
+        /// <summary>
+        /// The messages of the alerts the app showed, in order.
+        /// </summary>
+        public static List<string> Alerts { get; } = new List<string>();
+
+        /// <summary>
+        /// The buttons the user picks in the next action sheets; with none left, Cancel.
+        /// </summary>
+        public static Queue<string> ActionSheetAnswers { get; } = new Queue<string>();
+
+        public static Size ScreenSize { get; private set; }
+
+        public static App Start(TargetIdiom idiom)
+        {
+            var services = new PlatformServices();
+            Device.PlatformServices = services;
+            Device.SetIdiom(idiom);
+            DependencyService.RegisterSingleton<ISystemResourcesProvider>(services);
+            DependencyService.Register<IQRCodeScanner, Camera>();
+            ScreenSize = idiom == TargetIdiom.Tablet ? new Size(1024, 768) : new Size(400, 800);
+
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName);
+            MessagingCenter.Subscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName, (page, alert) =>
+            {
+                Alerts.Add(alert.Message);
+                Console.WriteLine($"alert: {alert.Message}");
+                alert.SetResult(true);
+            });
+            MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(Subscriber, Page.ActionSheetSignalName);
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(Subscriber, Page.ActionSheetSignalName, (page, sheet) =>
+                sheet.SetResult(ActionSheetAnswers.Count > 0 ? ActionSheetAnswers.Dequeue() : sheet.Cancel));
+
+            var app = new App();
+            Show(app.MainPage);
+            app.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(Application.MainPage))
+                    Show(app.MainPage);
+            };
+            return app;
+        }
+
+        /// <summary>
+        /// The page on top: the current page of a navigation page.
+        /// </summary>
+        public static Page CurrentPage => Application.Current.MainPage is NavigationPage navigation ? navigation.CurrentPage : Application.Current.MainPage;
+
+        /// <summary>
+        /// Waits until the page on top is a TPage, as a user waits for the next page.
+        /// </summary>
+        public static TPage WaitFor<TPage>(int seconds = 10) where TPage : Page
+        {
+            var end = DateTime.Now.AddSeconds(seconds);
+            while (!(CurrentPage is TPage) && DateTime.Now < end)
+                Thread.Sleep(20);
+            return CurrentPage as TPage ?? throw new TimeoutException($"{typeof(TPage).Name} not shown; {CurrentPage?.GetType().Name} is");
+        }
+
+        /// <summary>
+        /// The element and the visible elements inside it, in the order they show.
+        /// </summary>
+        public static IEnumerable<Element> Descendants(Element element)
+        {
+            if (element is VisualElement visual && !visual.IsVisible)
+                yield break;
+            yield return element;
+            foreach (var child in ((IElementController)element).LogicalChildren.ToList())
+                foreach (var descendant in Descendants(child))
+                    yield return descendant;
+        }
+
+        /// <summary>
+        /// The page's type, then a line for each visible element that shows a text.
+        /// </summary>
+        public static string Describe(Page page)
+        {
+            var lines = new List<string> { page.GetType().Name };
+            foreach (var element in Descendants(page is NavigationPage navigation ? navigation.CurrentPage : page))
+            {
+                var text = element switch
+                {
+                    Label label => label.Text,
+                    Entry entry => string.IsNullOrEmpty(entry.Text) ? entry.Placeholder : entry.IsPassword ? "***" : entry.Text,
+                    Button button => button.Text,
+                    _ => null,
+                };
+                if (!string.IsNullOrEmpty(text))
+                    lines.Add($"  {element.GetType().Name}: {text}");
+            }
+
+            return string.Join(Environment.NewLine, lines);
+        }
+
+        private static void Show(Page page)
+        {
+            ((IVisualElementController)page).IsPlatformEnabled = true;
+            if (page is NavigationPage navigation)
+            {
+                ((IVisualElementController)navigation.CurrentPage).IsPlatformEnabled = true;
+                navigation.Pushed += (sender, e) => Show(e.Page);
+            }
+
+            page.Layout(new Rectangle(Point.Zero, ScreenSize));
+            ((IPageController)(page is NavigationPage n ? n.CurrentPage : page)).SendAppearing();
+        }
+    }
+}

@@ -1,0 +1,93 @@
+// Stand-in for the phone platform's services under Xamarin.Forms: runs on the calling thread,
+// measures text by its length, keeps timers on the thread pool and records opened links.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace FormsHost
+{
+    public class PlatformServices : IPlatformServices, ISystemResourcesProvider
+    {
+        public static List<Uri> OpenedUris { get; } = new List<Uri>();
+
+        public bool IsInvokeRequired => false;
+
+        public OSAppTheme RequestedTheme => OSAppTheme.Light;
+
+        public string RuntimePlatform => Device.Android;
+
+        public void BeginInvokeOnMainThread(Action action) => action();
+
+        public Ticker CreateTicker() => new HostTicker();
+
+        public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+
+        public string GetHash(string input) => GetMD5Hash(input);
+
+        public string GetMD5Hash(string input) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(input)));
+
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+        {
+            NamedSize.Micro => 10,
+            NamedSize.Small => 12,
+            NamedSize.Large => 22,
+            NamedSize.Title => 24,
+            _ => 16,
+        };
+
+        public Color GetNamedColor(string name) => Color.Default;
+
+        public async Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) =>
+            await new HttpClient().GetStreamAsync(uri, cancellationToken);
+
+        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+
+        public void OpenUriAction(Uri uri)
+        {
+            OpenedUris.Add(uri);
+            Console.WriteLine($"open {uri}");
+        }
+
+        public void StartTimer(TimeSpan interval, Func<bool> callback)
+        {
+            Timer timer = null;
+            timer = new Timer(_ =>
+            {
+                if (!callback())
+                    timer.Dispose();
+            }, null, interval, interval);
+        }
+
+        public void QuitApplication() { }
+
+        /// <summary>
+        /// Text takes 0.6 of its font size a character, on one line.
+        /// </summary>
+        public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint)
+        {
+            var text = view switch { Label l => l.Text, Entry e => e.Text ?? e.Placeholder, Button b => b.Text, _ => null } ?? "";
+            var fontSize = view switch { Label l => l.FontSize, Entry e => e.FontSize, Button b => b.FontSize, _ => 14 };
+            var size = new Size(Math.Min(widthConstraint, text.Length * fontSize * 0.6), fontSize * 1.4);
+            return new SizeRequest(size, size);
+        }
+
+        public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+
+        private class HostTicker : Ticker
+        {
+            private Timer timer;
+
+            protected override void EnableTimer() => timer = new Timer(_ => SendSignals(), null, 0, 16);
+
+            protected override void DisableTimer() => timer?.Dispose();
+        }
+    }
+}

@@ -1,0 +1,85 @@
+// Stand-in for the app's server and its sign-in: a small minimal API on loopback that keeps its
+// data in memory, seeded from seed.json beside it. Sign-in checks the seeded users' passwords.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using MIDALIA.Api.Models.Areas;
+using MIDALIA.Api.Models.Authentication;
+
+namespace MIDALIA.Api.Server
+{
+    public class SeedUser
+    {
+        public int Id { get; set; }
+        public string Username { get; set; }
+        public string Password { get; set; }
+        public string FullName { get; set; }
+    }
+
+    public class SeedData
+    {
+        public List<SeedUser> Users { get; set; } = new List<SeedUser>();
+        public List<WorkArea> Areas { get; set; } = new List<WorkArea>();
+    }
+
+    public static class ServerApp
+    {
+        public static void Main(string[] args)
+        {
+            var app = Build(args);
+            app.Run();
+        }
+
+        /// <summary>
+        /// Builds the server on the address of --urls (default http://127.0.0.1:5080).
+        /// </summary>
+        public static WebApplication Build(string[] args)
+        {
+            var builder = WebApplication.CreateBuilder(args);
+            if (string.IsNullOrEmpty(builder.Configuration["urls"]))
+                builder.WebHost.UseUrls("http://127.0.0.1:5080");
+            var app = builder.Build();
+
+            var seedPath = Path.Combine(AppContext.BaseDirectory, "seed.json");
+            var data = JsonSerializer.Deserialize<SeedData>(File.ReadAllText(seedPath), new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
+            var sessions = new ConcurrentDictionary<string, SeedUser>();
+
+            SeedUser User(HttpRequest request)
+            {
+                var header = request.Headers.Authorization.ToString();
+                return header.StartsWith("Bearer ") && sessions.TryGetValue(header.Substring(7), out var user) ? user : null;
+            }
+
+            app.MapPost("/api/authentication/login", (LoginModel login) =>
+            {
+                if (string.IsNullOrEmpty(login?.Username) || string.IsNullOrEmpty(login.Password))
+                    return Results.BadRequest();
+                var user = data.Users.FirstOrDefault(u => string.Equals(u.Username, login.Username, StringComparison.OrdinalIgnoreCase));
+                if (user == null || user.Password != login.Password)
+                    return Results.Unauthorized();
+                var token = Guid.NewGuid().ToString("N");
+                sessions[token] = user;
+                return Results.Ok(new LoginResult { Token = token, UserId = user.Id, Username = user.Username, FullName = user.FullName });
+            });
+
+            app.MapGet("/api/areas", (HttpRequest request) =>
+                User(request) == null ? Results.Unauthorized() : Results.Ok(data.Areas));
+
+            app.MapGet("/api/time", () => Results.Ok(DateTime.UtcNow));
+
+            app.MapGet("/media/{name}", (string name) =>
+            {
+                var path = Path.Combine(AppContext.BaseDirectory, "media", Path.GetFileName(name));
+                return File.Exists(path) ? Results.File(path, "image/png") : Results.NotFound();
+            });
+
+            return app;
+        }
+    }
+}
