@@ -24,6 +24,7 @@ namespace MIDALIA.Core.ViewModels
         private bool chooseAreaOnly;
         private bool downloadMedia;
         private string networkTime;
+        private bool loading;
 
         public WorkAreaViewModel(INavigationService navigationService, ApiClient api) : base(navigationService)
         {
@@ -96,8 +97,15 @@ namespace MIDALIA.Core.ViewModels
             await base.Init(parameter);
         }
 
+        /// <summary>
+        /// Loads the areas again, keeping the selection; the pull that the page's refresh view
+        /// starts while a load runs joins that load.
+        /// </summary>
         private async Task RefreshAsync()
         {
+            if (loading)
+                return;
+            loading = true;
             IsRefreshing = true;
             try
             {
@@ -113,6 +121,7 @@ namespace MIDALIA.Core.ViewModels
             }
             finally
             {
+                loading = false;
                 IsRefreshing = false;
             }
         }

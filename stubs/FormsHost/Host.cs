@@ -28,7 +28,19 @@ namespace FormsHost
 
         public static Size ScreenSize { get; private set; }
 
-        public static App Start(TargetIdiom idiom)
+        /// <summary>
+        /// Runs the action on the main thread, as the platform runs a user's input.
+        /// </summary>
+        public static void Run(Action action) => PlatformServices.Main.Send(_ => action(), null);
+
+        public static T Run<T>(Func<T> func)
+        {
+            T result = default;
+            Run(() => { result = func(); });
+            return result;
+        }
+
+        public static App Start(TargetIdiom idiom) => Run(() =>
         {
             var services = new PlatformServices();
             Device.PlatformServices = services;
@@ -56,7 +68,7 @@ namespace FormsHost
                     Show(app.MainPage);
             };
             return app;
-        }
+        });
 
         /// <summary>
         /// The page on top: the current page of a navigation page.
@@ -69,9 +81,10 @@ namespace FormsHost
         public static TPage WaitFor<TPage>(int seconds = 10) where TPage : Page
         {
             var end = DateTime.Now.AddSeconds(seconds);
-            while (!(CurrentPage is TPage) && DateTime.Now < end)
+            while (!(Run(() => CurrentPage) is TPage) && DateTime.Now < end)
                 Thread.Sleep(20);
-            return CurrentPage as TPage ?? throw new TimeoutException($"{typeof(TPage).Name} not shown; {CurrentPage?.GetType().Name} is");
+            var page = Run(() => CurrentPage);
+            return page as TPage ?? throw new TimeoutException($"{typeof(TPage).Name} not shown; {page?.GetType().Name} is");
         }
 
         /// <summary>
@@ -90,7 +103,7 @@ namespace FormsHost
         /// <summary>
         /// The page's type, then a line for each visible element that shows a text.
         /// </summary>
-        public static string Describe(Page page)
+        public static string Describe(Page page) => Run(() =>
         {
             var lines = new List<string> { page.GetType().Name };
             foreach (var element in Descendants(page is NavigationPage navigation ? navigation.CurrentPage : page))
@@ -107,7 +120,7 @@ namespace FormsHost
             }
 
             return string.Join(Environment.NewLine, lines);
-        }
+        });
 
         private static void Show(Page page)
         {

@@ -1,5 +1,5 @@
-// Stand-in for the phone platform's services under Xamarin.Forms: runs on the calling thread,
-// measures text by its length, keeps timers on the thread pool and records opened links.
+// Stand-in for the phone platform's services under Xamarin.Forms: runs the app's work on the main
+// thread, measures text by its length, fires timers there and records opened links.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,13 +18,15 @@ namespace FormsHost
     {
         public static List<Uri> OpenedUris { get; } = new List<Uri>();
 
-        public bool IsInvokeRequired => false;
+        public static MainThread Main { get; } = new MainThread();
+
+        public bool IsInvokeRequired => !Main.IsCurrent;
 
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
         public string RuntimePlatform => Device.Android;
 
-        public void BeginInvokeOnMainThread(Action action) => action();
+        public void BeginInvokeOnMainThread(Action action) => Main.Post(_ => action(), null);
 
         public Ticker CreateTicker() => new HostTicker();
 
@@ -59,11 +61,11 @@ namespace FormsHost
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
-            timer = new Timer(_ =>
+            timer = new Timer(_ => Main.Post(__ =>
             {
                 if (!callback())
                     timer.Dispose();
-            }, null, interval, interval);
+            }, null), null, interval, interval);
         }
 
         public void QuitApplication() { }
@@ -85,7 +87,7 @@ namespace FormsHost
         {
             private Timer timer;
 
-            protected override void EnableTimer() => timer = new Timer(_ => SendSignals(), null, 0, 16);
+            protected override void EnableTimer() => timer = new Timer(_ => Main.Post(__ => SendSignals(), null), null, 0, 16);
 
             protected override void DisableTimer() => timer?.Dispose();
         }

@@ -12,7 +12,7 @@ namespace FormsHost
             var idiom = args.Length > 0 && args[0] == "tablet" ? TargetIdiom.Tablet : TargetIdiom.Phone;
             var app = Host.Start(idiom);
             Console.WriteLine(Host.Describe(app.MainPage));
-            app.SendStart();
+            Host.Run(app.SendStart);
             Console.WriteLine(Host.Describe(Host.WaitFor<MIDALIA.Forms.PhoneViews.Login.MobileLoginPage>()));
         }
     }

@@ -48,16 +48,16 @@ namespace MIDALIA.Tests
             Settings.DownloadMedia = false;
             Settings.Usernames.Clear();
             Host.Alerts.Clear();
-            Host.Start(idiom).SendStart();
+            Host.Run(Host.Start(idiom).SendStart);
             return Host.WaitFor<MobileLoginPage>();
         }
 
-        public static void Login(MobileLoginPage page, string username, string password)
+        public static void Login(MobileLoginPage page, string username, string password) => Host.Run(() =>
         {
             ((SfAutoComplete)page.FindByName<SfTextInputLayout>("xusername").InputView).Text = username;
             page.FindByName<Entry>("xpassword").Text = password;
             Find<SubmitButton>(page).SendClicked();
-        }
+        });
 
         public static T Find<T>(Element root, Func<T, bool> where = null) =>
             Host.Descendants(root).OfType<T>().First(where ?? (_ => true));
@@ -65,21 +65,21 @@ namespace MIDALIA.Tests
         /// <summary>
         /// Taps the visible element that shows the text, or the element that holds it.
         /// </summary>
-        public static void Tap(Element root, string text)
+        public static void Tap(Element root, string text) => Host.Run(() =>
         {
             Element element = Find<Label>(root, l => l.Text == text);
             while (!(element is View view && view.GestureRecognizers.Any()))
                 element = element.Parent;
             foreach (var tap in ((View)element).GestureRecognizers.OfType<TapGestureRecognizer>())
                 tap.SendTapped((View)element);
-        }
+        });
 
         public static void Eventually(Func<bool> condition)
         {
             var end = DateTime.Now.AddSeconds(10);
-            while (!condition() && DateTime.Now < end)
+            while (!Host.Run(condition) && DateTime.Now < end)
                 Thread.Sleep(20);
-            Assert.True(condition());
+            Assert.True(Host.Run(condition));
         }
     }
 }

@@ -51,9 +51,13 @@ namespace MIDALIA.Tests
             Tap(areas, "Max Manager");
 
             var login = Host.WaitFor<MobileLoginPage>();
-            var username = Find<SfAutoComplete>(login);
-            username.Text = "MA";
-            Assert.Equal("manager", Assert.Single(username.FilteredItems.Cast<MIDALIA.Core.Models.Users.UserProfileModel>()).Username);
+            var suggested = Host.Run(() =>
+            {
+                var username = Find<SfAutoComplete>(login);
+                username.Text = "MA";
+                return username.FilteredItems.Cast<MIDALIA.Core.Models.Users.UserProfileModel>().ToList();
+            });
+            Assert.Equal("manager", Assert.Single(suggested).Username);
             Assert.Null(Settings.Token);
         }
 

@@ -25,10 +25,28 @@ namespace MIDALIA.Tests
             Eventually(() => Host.Describe(page).Contains("Packaging"));
 
             Tap(page, "Packaging");
-            Find<SubmitButton>(page).SendClicked();
+            Host.Run(Find<SubmitButton>(page).SendClicked);
 
             Eventually(() => Settings.WorkAreaId == 2);
             Assert.Equal("Packaging", Settings.WorkAreaName);
+        }
+
+        [Fact]
+        public void PullingToRefreshListsTheAreasAgainAndKeepsTheSelection()
+        {
+            Login(Start(TargetIdiom.Phone), "operator", "operator1");
+            var page = Host.WaitFor<MobileWorkAreaPage>();
+            var viewModel = (WorkAreaViewModel)page.BindingContext;
+            Eventually(() => viewModel.HasItems);
+            Tap(page, "Warehouse");
+            var listed = viewModel.WorkAreas;
+
+            Host.Run(() => Find<RefreshView>(page).IsRefreshing = true);
+
+            Eventually(() => viewModel.WorkAreas != listed && !viewModel.IsRefreshing);
+            Assert.Equal(3, viewModel.WorkAreas.Count);
+            Assert.Equal("Warehouse", viewModel.SelectedArea.Name);
+            Assert.True(viewModel.SelectedArea.IsSelected);
         }
 
         [Fact]
@@ -39,9 +57,9 @@ namespace MIDALIA.Tests
             var page = Host.WaitFor<WorkAreaPage>();
             Eventually(() => Host.Describe(page).Contains("Assembly line"));
 
-            Find<SfSwitch>(page).IsOn = true;
+            Host.Run(() => Find<SfSwitch>(page).IsOn = true);
             Tap(page, "Assembly line");
-            Find<SfButton>(page, b => b.IsVisible && b.Command != null).SendClicked();
+            Host.Run(Find<SfButton>(page, b => b.Command != null).SendClicked);
 
             Eventually(() => File.Exists(Path.Combine(Settings.MediaFolder, "assembly.png")));
             Assert.True(Settings.DownloadMedia);
@@ -54,14 +72,15 @@ namespace MIDALIA.Tests
             var page = Host.WaitFor<WorkAreaPage>();
             var viewModel = (WorkAreaViewModel)page.BindingContext;
             Eventually(() => viewModel.HasItems);
-            var qrButton = Find<IconButton>(Find<AppBarWithUser>(page));
+            var qrButton = Host.Run(() => Find<IconButton>(Find<AppBarWithUser>(page)));
+            void Scan() => Host.Run(() => ((TapGestureRecognizer)qrButton.GestureRecognizers[0]).SendTapped(qrButton));
 
             Camera.CodeInView = "3";
-            ((TapGestureRecognizer)qrButton.GestureRecognizers[0]).SendTapped(qrButton);
+            Scan();
             Eventually(() => viewModel.SelectedArea?.Name == "Warehouse");
 
             Camera.CodeInView = "Paint shop";
-            ((TapGestureRecognizer)qrButton.GestureRecognizers[0]).SendTapped(qrButton);
+            Scan();
             Eventually(() => Host.Alerts.Contains("No work area has this code."));
             Assert.Equal("Warehouse", viewModel.SelectedArea.Name);
         }
