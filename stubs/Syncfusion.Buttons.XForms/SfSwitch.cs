@@ -25,6 +25,9 @@ namespace Syncfusion.XForms.Buttons
         public static readonly BindableProperty SwitchSettingsProperty =
             BindableProperty.Create(nameof(SwitchSettings), typeof(object), typeof(SfSwitch), default(object));
 
+        public static readonly BindableProperty VisualTypeProperty =
+            BindableProperty.Create(nameof(VisualType), typeof(VisualType), typeof(SfSwitch), VisualType.Default);
+
         public SfSwitch()
         {
             var tap = new TapGestureRecognizer();
@@ -52,7 +55,11 @@ namespace Syncfusion.XForms.Buttons
             set => SetValue(SwitchSettingsProperty, value);
         }
 
-        public VisualType VisualType { get; set; }
+        public VisualType VisualType
+        {
+            get => (VisualType)GetValue(VisualTypeProperty);
+            set => SetValue(VisualTypeProperty, value);
+        }
 
         protected override void ChangeVisualState()
         {

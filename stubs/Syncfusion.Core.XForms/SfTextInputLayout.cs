@@ -58,6 +58,16 @@ namespace Syncfusion.XForms.TextInputLayout
         public static readonly BindableProperty TrailingViewProperty =
             BindableProperty.Create(nameof(TrailingView), typeof(View), typeof(SfTextInputLayout), default(View));
 
+        public static readonly BindableProperty ErrorColorProperty =
+            BindableProperty.Create(nameof(ErrorColor), typeof(Color), typeof(SfTextInputLayout), Color.Default,
+                propertyChanged: (b, o, n) => ((SfTextInputLayout)b).errorLabel.TextColor = (Color)n);
+
+        public static readonly BindableProperty OutlineCornerRadiusProperty =
+            BindableProperty.Create(nameof(OutlineCornerRadius), typeof(double), typeof(SfTextInputLayout), 0.0);
+
+        public static readonly BindableProperty UnfocusedStrokeWidthProperty =
+            BindableProperty.Create(nameof(UnfocusedStrokeWidth), typeof(double), typeof(SfTextInputLayout), 0.0);
+
         readonly StackLayout stack;
         readonly Label hintLabel;
         readonly Label errorLabel;
@@ -148,6 +158,24 @@ namespace Syncfusion.XForms.TextInputLayout
         {
             get => (View)GetValue(TrailingViewProperty);
             set => SetValue(TrailingViewProperty, value);
+        }
+
+        public Color ErrorColor
+        {
+            get => (Color)GetValue(ErrorColorProperty);
+            set => SetValue(ErrorColorProperty, value);
+        }
+
+        public double OutlineCornerRadius
+        {
+            get => (double)GetValue(OutlineCornerRadiusProperty);
+            set => SetValue(OutlineCornerRadiusProperty, value);
+        }
+
+        public double UnfocusedStrokeWidth
+        {
+            get => (double)GetValue(UnfocusedStrokeWidthProperty);
+            set => SetValue(UnfocusedStrokeWidthProperty, value);
         }
 
         static void OnInputViewChanged(BindableObject bindable, object oldValue, object newValue)

@@ -1,6 +1,5 @@
 using MIDALIA.Api.Models;
 using MIDALIA.Core.Interfaces.Tasks;
-using MIDALIA.Forms.Helpers;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -9,9 +9,27 @@ using System.ComponentModel;
 using MIDALIA.Forms.Controls;
 using System.Runtime.CompilerServices;
 using Xamarin.CommunityToolkit.Markup;
+using System.Windows.Input;
+using MIDALIA.Forms.Classes;
+using Xamarin.CommunityToolkit.ObjectModel;
+using MIDALIA.Forms.Behaviors;
+using MIDALIA.Forms.Controls.CustomRenderers;
+using Syncfusion.SfAutoComplete.XForms;
+using Syncfusion.XForms.TextInputLayout;
+using Xamarin.Forms.Xaml;
+using MIDALIA.Api.Models;
+using MIDALIA.Core.ViewModels.Actions;
+using MIDALIA.Forms.Effects;
+using MediaManager;
+using Xamarin.Essentials;
+using MIDALIA.Forms.Controls.Buttons;
+using Syncfusion.XForms.Buttons;
 
 namespace MIDALIA.Forms.Views.Actions
 {
+    using Models = Core.Models.Actions;
+
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ActionNewPage : ContentPage, IViewResizer
     {
 		/// <summary>
@@ -98,5 +116,257 @@ namespace MIDALIA.Forms.Views.Actions
 		private readonly Binding fileMedia5 = new Binding($"{nameof(ActionNewViewModel.MediaItem5)}.{nameof(MediaItem.IsLocalFile)}");
 
 		private readonly Binding resourcePicture5 = new Binding($"{nameof(ActionNewViewModel.MediaItem5)}.{nameof(MediaItem.PictureUrl)}");
-	}
+
+		/// <summary>
+		/// Media slot 6, the submit command and the busy flag are bound by the page as well.
+		/// </summary>
+		private readonly Binding addMediaCommand5 = new Binding(nameof(ActionNewViewModel.AddMediaCommand));
+
+		private readonly Binding fileMedia6 = new Binding($"{nameof(ActionNewViewModel.MediaItem6)}.{nameof(MediaItem.IsLocalFile)}");
+
+		private readonly Binding resourcePicture6 = new Binding($"{nameof(ActionNewViewModel.MediaItem6)}.{nameof(MediaItem.PictureUrl)}");
+
+		private readonly Binding submitCommand = new Binding(nameof(ActionNewViewModel.SubmitCommand));
+
+		private readonly Binding isBusy = new Binding(nameof(ActionNewViewModel.IsBusy));
+
+        /// <summary>
+        /// Parameterless constructor for XAML
+        /// </summary>
+        public ActionNewPage()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Builds the header in code. Root may be null, which the font lookup below allows for.
+        /// </summary>
+        private sealed class AddResourcesHeaderTemplate
+        {
+            internal object[] parentValues;
+            internal ActionNewPage root;
+
+            public AddResourcesHeaderTemplate()
+            {
+            }
+
+            internal object LoadDataTemplate()
+            {
+                // Thickness order is left, top, right, bottom: 20 on each side, 8 above, none below.
+                var layout = new StackLayout
+                {
+                    Padding = new Thickness(20, 8, 20, 0)
+                };
+
+                // The resource key is passed through for translation, not shown as text.
+                var title = new TranslateExtension { Text = "CREATE_ACTION_SCREEN_ADD_RESOURCES_BUTTON_TITLE" };
+
+                var label = new Label
+                {
+                    Text = (string)title.ProvideValue(null),
+                    FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
+                    HorizontalTextAlignment = TextAlignment.Start,
+                    VerticalTextAlignment = TextAlignment.Start
+                };
+
+                // Page resources take priority over application resources. A failed TryGetValue resets
+                // its out value, so fontFamily ends up null when neither scope has the key. The label
+                // then keeps its default font.
+                object fontFamily = null;
+                if (root == null || !root.Resources.TryGetValue("RobotoRegular", out fontFamily))
+                    Application.Current?.Resources.TryGetValue("RobotoRegular", out fontFamily);
+                label.FontFamily = fontFamily as string;
+
+                layout.Children.Add(label);
+                return layout;
+            }
+        }
+
+        private object LoadResourcePopupContent()
+        {
+            var container = new StackLayout
+            {
+                Padding = new Thickness(20d, 0d),
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.StartAndExpand
+            };
+
+            var inputLayout = new SfTextInputLayout
+            {
+                Hint = (string)((IMarkupExtension)new TranslateExtension { Text = "ACTIONS_RESOURCE_NAME" }).ProvideValue(null),
+                ContainerType = ContainerType.Filled,
+                OutlineCornerRadius = 5d,
+                FocusedColor = FindColor("GreenColor")
+            };
+
+            var autoComplete = new CustomAutoCompleteRenderer
+            {
+                DisplayMemberPath = "Text",
+                MultiSelectMode = MultiSelectMode.Delimiter,
+                SuggestionBoxPlacement = SuggestionBoxPlacement.Bottom,
+                SuggestionMode = SuggestionMode.Contains,
+                HeightRequest = Device.RuntimePlatform == Device.iOS ? 20d : 45d
+            };
+            // These bindings set no Source, so they resolve against the BindingContext inherited
+            // from wherever this content is placed. nameof keeps the paths in step with renames on
+            // ActionNewViewModel.
+            autoComplete.SetBinding(SfAutoComplete.DataSourceProperty, nameof(ActionNewViewModel.Resources));
+            autoComplete.SetBinding(SfAutoComplete.TextProperty, nameof(ActionNewViewModel.AutoCompleteText));
+
+            var selectionBehavior = new EventToCommandBehavior();
+            // The event name is matched by string, so it must stay exactly "SelectionChanged".
+            selectionBehavior.SetValue(EventToCommandBehavior.EventNameProperty, "SelectionChanged");
+            selectionBehavior.SetBinding(EventToCommandBehavior.CommandProperty, nameof(ActionNewViewModel.AutoCompleteSelectedCommand));
+            autoComplete.Behaviors.Add(selectionBehavior);
+
+            inputLayout.InputView = autoComplete;
+            container.Children.Add(inputLayout);
+
+            var resourceList = new StackLayout
+            {
+                VerticalOptions = LayoutOptions.StartAndExpand
+            };
+            resourceList.SetBinding(BindableLayout.ItemsSourceProperty, nameof(ActionNewViewModel.PopupResources));
+            BindableLayout.SetItemTemplate(resourceList, CreateResourceSelectionTemplate());
+
+            // The fixed height makes a long list scroll instead of growing the pop-up.
+            var scrollView = new ScrollView
+            {
+                HeightRequest = 200d,
+                Content = resourceList
+            };
+            container.Children.Add(scrollView);
+
+            return container;
+        }
+
+        private Color FindColor(string key)
+        {
+            // Page-level resources override application ones. A key missing from both makes the
+            // application indexer throw, and a non-Color value fails the cast.
+            if (Resources != null && Resources.TryGetValue(key, out object value))
+                return (Color)value;
+
+            return (Color)Application.Current.Resources[key];
+        }
+
+        /// <summary>
+        /// Template for an attached resource: its text and a delete icon that removes it.
+        /// </summary>
+        private DataTemplate CreateResourceItemTemplate()
+        {
+            // The factory runs once per displayed row, so each row gets its own labels and tap
+            // recognizer.
+            return new DataTemplate(() =>
+            {
+                var layout = new StackLayout { Orientation = StackOrientation.Horizontal };
+
+                var textLabel = new Label { HorizontalOptions = LayoutOptions.StartAndExpand };
+                textLabel.SetBinding(Label.TextProperty, nameof(ResourceModel.Text));
+                layout.Children.Add(textLabel);
+
+                var removeLabel = new Label
+                {
+                    Text = "\uE872",
+                    FontFamily = GetResource("MaterialFontFamily") as string,
+                    HorizontalOptions = LayoutOptions.End,
+                    FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label))
+                };
+
+                var removeTap = new TapGestureRecognizer();
+                // The item's BindingContext is the resource itself, so the command is read from
+                // the page's BindingContext (the view model) via source: this, not from the row.
+                removeTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.RemoveResourceCommand", source: this));
+                // The path "." passes the whole bound resource as the parameter, so the view model
+                // receives the item to remove rather than its text.
+                removeTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+                removeLabel.GestureRecognizers.Add(removeTap);
+                layout.Children.Add(removeLabel);
+
+                return layout;
+            });
+        }
+
+        private object GetResource(string key)
+        {
+            // Page-level resources are checked first so they override application-wide ones with
+            // the same key.
+            if (Resources != null && Resources.TryGetValue(key, out var value))
+                return value;
+
+            if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
+                return value;
+
+            // With no match the label's FontFamily becomes null and the platform default font is
+            // used.
+            return null;
+        }
+
+        private ActionNewViewModel ViewModel => BindingContext as ActionNewViewModel;
+
+        /// <summary>
+        /// Cancel sits in column 0 and Add in column 1.
+        /// </summary>
+        private DataTemplate CreateUserPopupFooterTemplate()
+        {
+            // The factory runs each time the popup inflates the footer, so every use gets fresh
+            // button instances rather than sharing one visual tree.
+            return new DataTemplate(() =>
+            {
+                var footerGrid = new Grid
+                {
+                    Padding = new Thickness(20),
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    VerticalOptions = LayoutOptions.EndAndExpand,
+                    HeightRequest = 80,
+                    ColumnSpacing = 30
+                };
+
+                var cancelButton = new CancelButton();
+                Grid.SetColumn(cancelButton, 0);
+                cancelButton.HorizontalOptions = LayoutOptions.FillAndExpand;
+                cancelButton.Text = Translate("BASE_TEXT_CANCEL");
+                cancelButton.SetBinding(Button.CommandProperty, nameof(ActionNewViewModel.CloseUserPopupCommand));
+                footerGrid.Children.Add(cancelButton);
+
+                var submitButton = new SubmitButton();
+                Grid.SetColumn(submitButton, 1);
+                submitButton.HorizontalOptions = LayoutOptions.FillAndExpand;
+                // SubmitButton binds through SfButton.CommandProperty, not Button.CommandProperty,
+                // and sets ButtonText instead of Text; the bindings resolve against the footer's
+                // inherited binding context.
+                submitButton.SetBinding(SfButton.CommandProperty, nameof(ActionNewViewModel.SubmitUserPopupCommand));
+                submitButton.ButtonText = Translate("BASE_TEXT_ADD");
+                footerGrid.Children.Add(submitButton);
+
+                return footerGrid;
+            });
+        }
+
+        private static string Translate(string key)
+        {
+            // ProvideValue is called with a null service provider, so the translation is resolved
+            // once when the footer is built and does not follow later language changes.
+            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+        }
+
+        private static DataTemplate CreateResourceSelectionTemplate()
+        {
+            // The factory runs once per row the list creates, so each row gets its own labels and
+            // bindings resolved against that row's item.
+            return new DataTemplate(() =>
+            {
+                // If the resource is missing, materialFont stays null and the label falls back to
+                // the default font.
+                Application.Current.Resources.TryGetValue("MaterialFontFamily", out var materialFont);
+                var materialIcon = new Label { Text = "\uE7FD", VerticalOptions = LayoutOptions.Center, FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label)), FontFamily = (string)materialFont };
+                // Binding IsVisible keeps the icon's slot only when ShowIcon is true, so
+                // unselected rows show just the text.
+                materialIcon.SetBinding(IsVisibleProperty, new Binding(nameof(Models.ResourceSelectionModel.ShowIcon)));
+                var textLabel = new Label { VerticalOptions = LayoutOptions.Center };
+                textLabel.SetBinding(Label.TextProperty, new Binding(nameof(Models.ResourceSelectionModel.Text)));
+                return new StackLayout { Children = { materialIcon, textLabel }, Orientation = StackOrientation.Horizontal };
+            });
+        }
+    }
 }

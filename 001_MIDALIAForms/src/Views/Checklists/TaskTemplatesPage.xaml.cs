@@ -4,6 +4,7 @@ using MIDALIA.Core.Services.Resizer;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using MIDALIA.Forms.Controls.ViewCells;
 
 namespace MIDALIA.Forms.Views.Checklists
 {
@@ -84,6 +85,22 @@ namespace MIDALIA.Forms.Views.Checklists
             SetGridViewPanelByDeviceType();
 
             SetRowHeight();
+        }
+
+        private DataTemplate CreateTaskItemTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var cell = new GridItemTemplateViewCell();
+
+                cell.SetBinding(GridItemTemplateViewCell.OkCommandProperty, new Binding("BindingContext.TaskOkCommand", source: Page));
+                cell.SetBinding(GridItemTemplateViewCell.NotOkCommandProperty, new Binding("BindingContext.TaskNotOkCommand", source: Page));
+                cell.SetBinding(GridItemTemplateViewCell.SkipCommandProperty, new Binding("BindingContext.TaskSkippedCommand", source: Page));
+                cell.SetBinding(GridItemTemplateViewCell.ActionCommandProperty, new Binding("BindingContext.ActionCommand", source: Page));
+                cell.SetBinding(GridItemTemplateViewCell.ScoreColorCalculatorProperty, new Binding("BindingContext.ScoreColorCalculator", source: Page));
+
+                return cell;
+            });
         }
     }
 }

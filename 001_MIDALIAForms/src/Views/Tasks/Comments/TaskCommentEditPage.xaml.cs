@@ -13,6 +13,8 @@ using MIDALIA.Forms.Classes;
 using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.Buttons;
 using MIDALIA.Forms.ViewModels.Tasks.Comments;
+using MIDALIA.Forms.ViewModels;
+using MIDALIA.Forms.Components;
 
 namespace MIDALIA.Forms.Views.Tasks.Comments
 {
@@ -38,6 +40,14 @@ namespace MIDALIA.Forms.Views.Tasks.Comments
         public TaskCommentEditPage(TaskImageAttachment photo)
         {
             InitializeComponent();
+        }
+
+        public TaskCommentEditPage()
+        {
+            InitializeComponent();
+            Page.Padding = new Thickness(0, 0, 0, 0);
+            // Built in code so each image binds against Page.
+            ImagesList.ItemTemplate = CreateImageItemTemplate();
         }
 
         private static T GetResource<T>(string key)
@@ -228,7 +238,7 @@ namespace MIDALIA.Forms.Views.Tasks.Comments
                 ItemSize = 120,
                 ItemSpacing = new Thickness(0, 0, 20, 20),
                 LayoutManager = new GridLayout { SpanCount = 2 },
-                ItemTemplate = new DataTemplate(LoadImagesListItemTemplate)
+                ItemTemplate = CreateImageItemTemplate()
             };
             Grid.SetRow(ImagesList, 1);
             Grid.SetColumn(ImagesList, 1);
@@ -380,6 +390,22 @@ namespace MIDALIA.Forms.Views.Tasks.Comments
             };
 
             Content = rootGrid;
+        }
+
+        private DataTemplate CreateImageItemTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var imageInput = new ImageInput();
+                // "." binds the whole media item as the current one.
+                imageInput.SetBinding(ImageInput.CurrentMediaItemProperty, new Binding("."));
+                // Each item's binding context is its media item, so the command and the editing
+                // flag are taken from the page's BindingContext through an explicit source. A
+                // plain path would look for them on the media item.
+                imageInput.SetBinding(ImageInput.CommandProperty, new Binding("BindingContext.ChangeMediaItemCommand", source: Page));
+                imageInput.SetBinding(ImageInput.ShowMediaOverlayProperty, new Binding("BindingContext.EditingEnabled", source: Page));
+                return imageInput;
+            });
         }
     }
 }
