@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Forms;
@@ -42,6 +43,9 @@ namespace FormsHost
 
         public static App Start(TargetIdiom idiom) => Run(() =>
         {
+            // A phone loads every assembly of the app at start; the XAML resource loader that
+            // stylesheets need is found only among loaded assemblies.
+            Assembly.Load("Xamarin.Forms.Xaml");
             var services = new PlatformServices();
             Device.PlatformServices = services;
             Device.SetIdiom(idiom);
@@ -122,12 +126,21 @@ namespace FormsHost
             return string.Join(Environment.NewLine, lines);
         });
 
+        /// <summary>
+        /// Gives the page and every element in it, now and later, a platform, so that they lay out.
+        /// </summary>
         private static void Show(Page page)
         {
-            ((IVisualElementController)page).IsPlatformEnabled = true;
+            foreach (var element in page.Descendants().Concat(new[] { page }).OfType<IVisualElementController>())
+                element.IsPlatformEnabled = true;
+            page.DescendantAdded += (sender, e) =>
+            {
+                if (e.Element is IVisualElementController visual)
+                    visual.IsPlatformEnabled = true;
+            };
             if (page is NavigationPage navigation)
             {
-                ((IVisualElementController)navigation.CurrentPage).IsPlatformEnabled = true;
+                Show(navigation.CurrentPage);
                 navigation.Pushed += (sender, e) => Show(e.Page);
             }
 

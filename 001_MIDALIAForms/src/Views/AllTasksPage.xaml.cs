@@ -60,11 +60,11 @@ namespace MIDALIA.Forms.Views
             };
 
             #region Area Label
-            // Both font lookups throw if the resource key is missing or is not an
-            // OnPlatform<string>.
+            // Both font lookups throw if the resource key is missing or is not a
+            // string.
             var AreaLabel = new Label
             {
-                FontFamily = (OnPlatform<string>)Application.Current.Resources["RobotoLight"],
+                FontFamily = (string)Application.Current.Resources["RobotoLight"],
                 Padding = new Thickness(0),
                 HorizontalOptions = LayoutOptions.StartAndExpand,
             };
@@ -83,7 +83,7 @@ namespace MIDALIA.Forms.Views
             var DropdownArrow = new Label
             {
                 Margin = new Thickness(0, 0, 10, 0),
-                FontFamily = (OnPlatform<string>)Application.Current.Resources["MaterialFontFamily"],
+                FontFamily = (string)Application.Current.Resources["MaterialFontFamily"],
                 FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label)),
                 HorizontalOptions = LayoutOptions.End,
                 Text = "\uE5CA",

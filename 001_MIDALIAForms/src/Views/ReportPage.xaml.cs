@@ -109,7 +109,7 @@ namespace MIDALIA.Forms.Views
             {
                 var label = new Label
                 {
-                    FontFamily = (OnPlatform<string>)Application.Current.Resources["RobotoLight"],
+                    FontFamily = (string)Application.Current.Resources["RobotoLight"],
                     FontSize = Device.GetNamedSize(NamedSize.Title, typeof(Label)),
                     TextColor = Color.Black,
                     VerticalTextAlignment = TextAlignment.Center,

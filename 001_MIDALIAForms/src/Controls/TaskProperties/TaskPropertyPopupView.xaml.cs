@@ -416,7 +416,7 @@ namespace MIDALIA.Forms.Controls.TaskProperties
                     BackgroundColor = Color.Transparent,
                     BorderColor = DynamicResource.RedColor,
                     TextColor = DynamicResource.RedColor,
-                    FontFamily = (OnPlatform<string>)Application.Current.Resources["RobotoRegular"],
+                    FontFamily = (string)Application.Current.Resources["RobotoRegular"],
                     Text = "BASE_TEXT_CANCEL".Translate(),
                     BorderWidth = 3,
                     CornerRadius = 5,
@@ -437,7 +437,7 @@ namespace MIDALIA.Forms.Controls.TaskProperties
                     BackgroundColor = DynamicResource.GreenColor,
                     BorderColor = DynamicResource.GreenColor,
                     TextColor = Color.White,
-                    FontFamily = (OnPlatform<string>)Application.Current.Resources["RobotoRegular"],
+                    FontFamily = (string)Application.Current.Resources["RobotoRegular"],
                     CornerRadius = 5,
 
                     Text = "EDIT_SCREEN_SAVE_BUTTON_TITLE".Translate(),
