@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using MIDALIA.Core.Enumerations;
 using MIDALIA.Core.Models.Users;
 
 namespace MIDALIA.Core.Classes
@@ -35,5 +36,10 @@ namespace MIDALIA.Core.Classes
         public static string MediaFolder { get; set; } = Path.Combine(Path.GetTempPath(), "midalia-media");
 
         public static bool IsRightToLeftLanguage { get; set; }
+
+        /// <summary>
+        /// The layout, rows or tiles, that lists take their item template from.
+        /// </summary>
+        public static ListViewLayout ListViewLayout { get; set; }
     }
 }

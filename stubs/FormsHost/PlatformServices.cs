@@ -1,5 +1,6 @@
 // Stand-in for the phone platform's services under Xamarin.Forms: runs the app's work on the main
-// thread, measures text by its length, fires timers there and records opened links.
+// thread, measures text by its length, fires timers there, records opened links and keeps the
+// app's files in a temporary folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,7 +51,7 @@ namespace FormsHost
         public async Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) =>
             await new HttpClient().GetStreamAsync(uri, cancellationToken);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+        public IIsolatedStorageFile GetUserStoreForApplication() => new Store();
 
         public void OpenUriAction(Uri uri)
         {
@@ -82,6 +83,28 @@ namespace FormsHost
         }
 
         public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+
+        /// <summary>
+        /// The app's own files, in a folder of the temporary directory (UriImageSource keeps its
+        /// image cache there).
+        /// </summary>
+        private class Store : IIsolatedStorageFile
+        {
+            private static string Full(string path) => Path.Combine(Path.GetTempPath(), "MIDALIA.Forms", path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult<DateTimeOffset>(File.GetLastWriteTimeUtc(Full(path)));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+                Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
+        }
 
         private class HostTicker : Ticker
         {

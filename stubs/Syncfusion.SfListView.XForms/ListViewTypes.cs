@@ -106,6 +106,13 @@ namespace Syncfusion.ListView.XForms
     }
 
     /// <summary>
+    /// Lays the items out one after the other.
+    /// </summary>
+    public class LinearLayout : LayoutBase
+    {
+    }
+
+    /// <summary>
     /// Lays the items out in one line along Orientation.
     /// </summary>
     public class ListViewLayout : BindableObject

@@ -30,7 +30,7 @@ namespace MIDALIA.Forms.Views
         private TaskPropertyPopupListView PropertyPopupList;
         private Image LogoImageView;
         private Button ViewContentButton;
-        private NativeVideoPlayer VideoPlayer;
+        private Controls.CustomVideoView VideoPlayer;
         private Label TaskName;
         private Label TaskDescription;
         private Label TaskDate;
@@ -104,7 +104,7 @@ namespace MIDALIA.Forms.Views
             PropertyPopupList = new TaskPropertyPopupListView();
             LogoImageView = new Image();
             ViewContentButton = new Button();
-            VideoPlayer = new NativeVideoPlayer();
+            VideoPlayer = new Controls.CustomVideoView();
             TaskName = new Label();
             TaskDescription = new Label();
             TaskDate = new Label();
@@ -172,7 +172,7 @@ namespace MIDALIA.Forms.Views
             // This is a one-time assignment, not a binding. Replacing Task or its PropertyList
             // later does not refresh the popup list until the binding context changes again. A
             // null Task leaves the list with no source.
-            PropertyPopupList.ItemsSource = bindingContext.Task?.PropertyList;
+            PropertyPopupList.PropertiesSource = bindingContext.Task?.PropertyList;
 
             PropertyPopupList.BindingContext = bindingContext;
             PropertyPopupList.SetBinding(TaskPropertyPopupListView.IsVisibleProperty, nameof(TaskInfoViewModel.Task) + "." +
@@ -189,7 +189,7 @@ namespace MIDALIA.Forms.Views
             ViewContentButton.SetBinding(Button.CommandParameterProperty, ".", BindingMode.OneWay);
 
             VideoPlayer.BindingContext = bindingContext;
-            VideoPlayer.SetBinding(NativeVideoPlayer.IsVisibleProperty, nameof(TaskInfoViewModel.Task) + "." +
+            VideoPlayer.SetBinding(Controls.CustomVideoView.IsVisibleProperty, nameof(TaskInfoViewModel.Task) + "." +
                                                                             nameof(CompletedTaskListItemViewModel.HasVideo));
 
             TaskName.BindingContext = bindingContext;
@@ -239,8 +239,8 @@ namespace MIDALIA.Forms.Views
             ScoreButton.SetBinding(ScoreButton.AuditTaskProperty, nameof(TaskInfoViewModel.Task));
             ScoreButton.SetBinding(ScoreButton.ScoreProperty, nameof(TaskInfoViewModel.Task) + "." +
                                                               nameof(CompletedTaskListItemViewModel.Score));
-            ScoreButton.SetBinding(ScoreButton.ScoreColorCalculatorProperty, nameof(TaskInfoViewModel.Task) + "." +
-                                                                             nameof(CompletedTaskListItemViewModel.ScoreColorCalculator));
+            ScoreButton.SetBinding(ScoreButton.ColorCalculatorProperty, nameof(TaskInfoViewModel.Task) + "." +
+                                                                        nameof(CompletedTaskListItemViewModel.ScoreColorCalculator));
 
             PictureProofImage.BindingContext = bindingContext;
             PictureProofImage.SetBinding(Image.IsVisibleProperty, nameof(TaskInfoViewModel.Task) + "." +

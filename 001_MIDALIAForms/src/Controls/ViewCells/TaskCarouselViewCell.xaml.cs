@@ -3,6 +3,7 @@ using MIDALIA.Forms.Classes;
 using MIDALIA.Forms.Controls.TaskProperties;
 using Syncfusion.XForms.Buttons;
 using System;
+using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -21,6 +22,88 @@ namespace MIDALIA.Forms.Controls.ViewCells
         private TapGestureRecognizer ImageGesture;
         private SfButton EditButton;
         private Label TaskName;
+
+        /// <summary>
+        /// Bound by the side property list as its popup command through the cell, so the
+        /// page supplies the handler and the cell holds no logic.
+        /// </summary>
+        public static readonly BindableProperty PropertyCommandProperty =
+            BindableProperty.Create(nameof(PropertyCommand), typeof(ICommand), typeof(TaskCarouselViewCell), null, propertyChanged: null);
+
+        public ICommand PropertyCommand
+        {
+            set { SetValue(PropertyCommandProperty, value); }
+            get { return (ICommand)GetValue(PropertyCommandProperty); }
+        }
+
+        /// <summary>
+        /// Run by a tap on the picture, passing the bound task.
+        /// </summary>
+        public static readonly BindableProperty DetailCommandProperty =
+            BindableProperty.Create(nameof(DetailCommand), typeof(ICommand), typeof(TaskCarouselViewCell), null, propertyChanged: null);
+
+        public ICommand DetailCommand
+        {
+            set { SetValue(DetailCommandProperty, value); }
+            get { return (ICommand)GetValue(DetailCommandProperty); }
+        }
+
+        public static readonly BindableProperty EditTaskCommandProperty =
+            BindableProperty.Create(nameof(EditTaskCommand), typeof(ICommand), typeof(TaskCarouselViewCell));
+
+        public ICommand EditTaskCommand
+        {
+            set { SetValue(EditTaskCommandProperty, value); }
+            get { return (ICommand)GetValue(EditTaskCommandProperty); }
+        }
+
+        /// <summary>
+        /// Shows the due date, overdue and marked texts under the description.
+        /// </summary>
+        public static readonly BindableProperty IsExtraInfoVisibleProperty =
+            BindableProperty.Create(nameof(IsExtraInfoVisible), typeof(bool), typeof(TaskCarouselViewCell), true);
+
+        public bool IsExtraInfoVisible
+        {
+            set { SetValue(IsExtraInfoVisibleProperty, value); }
+            get { return (bool)GetValue(IsExtraInfoVisibleProperty); }
+        }
+
+        /// <summary>
+        /// The width of the card beside the property list.
+        /// </summary>
+        public static readonly BindableProperty CardWidthProperty =
+            BindableProperty.Create(nameof(CardWidth), typeof(GridLength), typeof(TaskCarouselViewCell), GridLength.Star);
+
+        public GridLength CardWidth
+        {
+            set { SetValue(CardWidthProperty, value); }
+            get { return (GridLength)GetValue(CardWidthProperty); }
+        }
+
+        /// <summary>
+        /// The width of the card with its property list.
+        /// </summary>
+        public static readonly BindableProperty FullCardWidthProperty =
+            BindableProperty.Create(nameof(FullCardWidth), typeof(double), typeof(TaskCarouselViewCell), -1d);
+
+        public double FullCardWidth
+        {
+            set { SetValue(FullCardWidthProperty, value); }
+            get { return (double)GetValue(FullCardWidthProperty); }
+        }
+
+        /// <summary>
+        /// The width of the property list, for a task that has properties.
+        /// </summary>
+        public static readonly BindableProperty CardPropertyWidthProperty =
+            BindableProperty.Create(nameof(CardPropertyWidth), typeof(double), typeof(TaskCarouselViewCell), 85d);
+
+        public double CardPropertyWidth
+        {
+            set { SetValue(CardPropertyWidthProperty, value); }
+            get { return (double)GetValue(CardPropertyWidthProperty); }
+        }
 
         public TaskCarouselViewCell()
         {

@@ -99,26 +99,7 @@ namespace MIDALIA.Forms.Views.Actions
 			var emptyStateGrid = new Grid();
 			emptyStateGrid.SetBinding(VisualElement.IsVisibleProperty, new Binding(nameof(ActionReportActionsViewModel.HasItems), converter: (IValueConverter)Application.Current.Resources["ReverseBooleanConverter"]));
 
-			var emptyStateLayout = new StackLayout
-			{
-				HorizontalOptions = LayoutOptions.Center,
-				VerticalOptions = LayoutOptions.Center
-			};
-			var emptyStateImage = new Image
-			{
-				Source = ImageSource.FromFile("nolcn.png"),
-				IsOpaque = true
-			};
-			emptyStateLayout.Children.Add(emptyStateImage);
-
-			var emptyStateLabel = new Label
-			{
-				Text = (string)new TranslateExtension { Text = "EMPTY_SCREEN_TEXT" }.ProvideValue(null),
-				FontFamily = (string)Application.Current.Resources["RobotoLight"],
-				StyleClass = new List<string> { "fs-22" }
-			};
-			emptyStateLayout.Children.Add(emptyStateLabel);
-			emptyStateGrid.Children.Add(emptyStateLayout);
+			emptyStateGrid.Children.Add(new Controls.EmptyView());
 			contentGrid.Children.Add(emptyStateGrid);
 
 			pullToRefresh.SetBinding(SfPullToRefresh.IsRefreshingProperty, nameof(ActionReportActionsViewModel.IsRefreshing));

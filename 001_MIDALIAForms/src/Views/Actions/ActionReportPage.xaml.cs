@@ -11,6 +11,7 @@ using MIDALIA.Api.Models.Reporting;
 using MIDALIA.Core.Constants;
 using MIDALIA.Core.Helpers;
 using MIDALIA.Core.ViewModels.Actions;
+using MIDALIA.Forms.Controls.DateTimePicker;
 using MIDALIA.Forms.Helpers;
 using SkiaSharp;
 using Syncfusion.SfChart.XForms;

@@ -260,24 +260,7 @@ namespace MIDALIA.Forms.Views.Assessments
             emptyView.SetBinding(VisualElement.IsVisibleProperty,
                 new Binding("SelectedAssessment", converter: (IValueConverter)GetStaticResource("IsNullConverter"), converterParameter: "true"));
 
-            var emptyContent = new StackLayout
-            {
-                HorizontalOptions = LayoutOptions.CenterAndExpand,
-                VerticalOptions = LayoutOptions.CenterAndExpand
-            };
-            emptyContent.Children.Add(new Image
-            {
-                HorizontalOptions = LayoutOptions.Center,
-                IsOpaque = true,
-                Source = "nolcn.png"
-            });
-            emptyContent.Children.Add(new Label
-            {
-                FontSize = 22,
-                HorizontalOptions = LayoutOptions.Center,
-                Text = Translate("EMPTY_SCREEN_TEXT")
-            });
-            emptyView.Children.Add(emptyContent);
+            emptyView.Children.Add(new EmptyView());
             contentGrid.Children.Add(emptyView);
 
             var generatePdfButton = new SubmitButton

@@ -62,30 +62,30 @@ namespace MIDALIA.Forms.Views.Audits
         /// Each cell's command and score bindings use the page, not the cell, as source, so they
         /// resolve against the page's view model rather than the item the cell displays.
         /// </summary>
-        private GridItemTemplateViewCell CreateGridItemTemplateViewCell()
+        private MobileTaskTemplateGirdItemViewCell CreateGridItemTemplateViewCell()
         {
             // The page is looked up by its XAML name; if that name isn't registered, the bindings
             // end up with a null source and won't resolve.
             object page = this.FindByName("Page");
-            var viewCell = new GridItemTemplateViewCell();
+            var viewCell = new MobileTaskTemplateGirdItemViewCell();
 
-            viewCell.SetBinding(GridItemTemplateViewCell.OkCommandProperty,
+            viewCell.SetBinding(MobileTaskTemplateGirdItemViewCell.TaskOkCommandProperty,
                 new Binding("BindingContext.TaskOkCommand", source: page));
-            viewCell.SetBinding(GridItemTemplateViewCell.SkipCommandProperty,
+            viewCell.SetBinding(MobileTaskTemplateGirdItemViewCell.SkipCommandProperty,
                 new Binding("BindingContext.TaskSkippedCommand", source: page));
-            viewCell.SetBinding(GridItemTemplateViewCell.NotOkCommandProperty,
+            viewCell.SetBinding(MobileTaskTemplateGirdItemViewCell.NotOkCommandProperty,
                 new Binding("BindingContext.TaskNotOkCommand", source: page));
-            viewCell.SetBinding(GridItemTemplateViewCell.ActionCommandProperty,
+            viewCell.SetBinding(MobileTaskTemplateGirdItemViewCell.ActionCommandProperty,
                 new Binding("BindingContext.ActionCommand", source: page));
-            viewCell.SetBinding(GridItemTemplateViewCell.OpenScorePopupProperty,
+            viewCell.SetBinding(MobileTaskTemplateGirdItemViewCell.OpenScorePopupProperty,
                 new Binding("BindingContext.OpenScoreCommand", source: page));
             // A null converter passes ScoreType through unchanged, so the page or application
             // resources need to define this key.
-            viewCell.SetBinding(GridItemTemplateViewCell.IsScoreButtonVisibleProperty,
+            viewCell.SetBinding(MobileTaskTemplateGirdItemViewCell.IsScoreButtonVisibleProperty,
                 new Binding("BindingContext.ScoreType",
                     converter: (IValueConverter)FindResource("ScoreTypeVisibilityConverter"),
                     source: page));
-            viewCell.SetBinding(GridItemTemplateViewCell.ScoreColorCalculatorProperty,
+            viewCell.SetBinding(MobileTaskTemplateGirdItemViewCell.ScoreColorCalculatorProperty,
                 new Binding("BindingContext.ColorCalculator", source: page));
 
             return viewCell;

@@ -91,13 +91,13 @@ namespace MIDALIA.Forms.Views.Checklists
         {
             return new DataTemplate(() =>
             {
-                var cell = new GridItemTemplateViewCell();
+                var cell = new MobileTaskTemplateGirdItemViewCell();
 
-                cell.SetBinding(GridItemTemplateViewCell.OkCommandProperty, new Binding("BindingContext.TaskOkCommand", source: Page));
-                cell.SetBinding(GridItemTemplateViewCell.NotOkCommandProperty, new Binding("BindingContext.TaskNotOkCommand", source: Page));
-                cell.SetBinding(GridItemTemplateViewCell.SkipCommandProperty, new Binding("BindingContext.TaskSkippedCommand", source: Page));
-                cell.SetBinding(GridItemTemplateViewCell.ActionCommandProperty, new Binding("BindingContext.ActionCommand", source: Page));
-                cell.SetBinding(GridItemTemplateViewCell.ScoreColorCalculatorProperty, new Binding("BindingContext.ScoreColorCalculator", source: Page));
+                cell.SetBinding(MobileTaskTemplateGirdItemViewCell.TaskOkCommandProperty, new Binding("BindingContext.TaskOkCommand", source: Page));
+                cell.SetBinding(MobileTaskTemplateGirdItemViewCell.NotOkCommandProperty, new Binding("BindingContext.TaskNotOkCommand", source: Page));
+                cell.SetBinding(MobileTaskTemplateGirdItemViewCell.SkipCommandProperty, new Binding("BindingContext.TaskSkippedCommand", source: Page));
+                cell.SetBinding(MobileTaskTemplateGirdItemViewCell.ActionCommandProperty, new Binding("BindingContext.ActionCommand", source: Page));
+                cell.SetBinding(MobileTaskTemplateGirdItemViewCell.ScoreColorCalculatorProperty, new Binding("BindingContext.ScoreColorCalculator", source: Page));
 
                 return cell;
             });

@@ -112,17 +112,17 @@ namespace MIDALIA.Forms.Views.Instructions
 
         private void BindInstructionItems()
         {
-            InstructionItems.SetBinding(PullToRefreshList<InstructionItem>.ListLayoutProperty, "LayoutManager.ListLayout");
+            InstructionItems.SetBinding(PullToRefreshList<InstructionItem>.ListViewLayoutProperty, "LayoutManager.ListLayout");
             InstructionItems.SetBinding(PullToRefreshList<InstructionItem>.IsRefreshingProperty, nameof(InstructionsItemsViewModel.IsRefreshing));
             InstructionItems.SetBinding(PullToRefreshList<InstructionItem>.RefreshCommandProperty, nameof(InstructionsItemsViewModel.RefreshCommand));
             // ItemsSource takes the filtered list and DataSource takes the full source, so
             // filtering and searching change what is shown without replacing the source.
-            InstructionItems.SetBinding(PullToRefreshList<InstructionItem>.ItemsSourceProperty, "InstructionsFilter.FilteredList");
-            InstructionItems.SetBinding(PullToRefreshList<InstructionItem>.DataSourceProperty, "InstructionsFilter.ListSource");
+            InstructionItems.SetBinding(PullToRefreshList<InstructionItem>.ListItemsSourceProperty, "InstructionsFilter.FilteredList");
+            InstructionItems.SetBinding(PullToRefreshList<InstructionItem>.ListDataSourceProperty, "InstructionsFilter.ListSource");
             // Size, spacing and span count are one-way, so values from LayoutManager.CurrentLayout
             // reach the list but are never written back to it.
-            InstructionItems.SetBinding(PullToRefreshList<InstructionItem>.ItemSizeProperty, "LayoutManager.CurrentLayout.ItemSize", BindingMode.OneWay);
-            InstructionItems.SetBinding(PullToRefreshList<InstructionItem>.ItemSpacingProperty, "LayoutManager.CurrentLayout.ItemSpacing", BindingMode.OneWay);
+            InstructionItems.SetBinding(PullToRefreshList<InstructionItem>.ListItemSizeProperty, "LayoutManager.CurrentLayout.ItemSize", BindingMode.OneWay);
+            InstructionItems.SetBinding(PullToRefreshList<InstructionItem>.ListItemSpacingProperty, "LayoutManager.CurrentLayout.ItemSpacing", BindingMode.OneWay);
             InstructionItems.SetBinding(PullToRefreshList<InstructionItem>.SpanCountProperty, "LayoutManager.CurrentLayout.SpanCount", BindingMode.OneWay);
         }
 

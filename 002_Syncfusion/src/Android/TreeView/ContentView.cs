@@ -332,7 +332,7 @@ namespace Syncfusion.Android.TreeView
                 // Always true here because previousClickTime was just set to the current time.
                 if (previousClickTime != 0L)
                     {
-                        treeView.SelectionController.HandleTouchInteraction(XForms.TreeView.TouchGesture.Touch, this.TreeViewItemInfo, point, isInExpanderBound);                        
+                        treeView.SelectionController.HandleTouchInteraction(XForms.TreeView.TouchGesture.Tap, this.TreeViewItemInfo, point, isInExpanderBound);                        
                         return;
                     }
                 }
@@ -340,7 +340,7 @@ namespace Syncfusion.Android.TreeView
                 {                                                                                                                              
                     // The double touch does not reset previousClickTime, so a third quick tap is
                     // also reported as a double touch.
-                    treeView.SelectionController.HandleTouchInteraction(XForms.TreeView.TouchGesture.DoubleTouch, this.TreeViewItemInfo, point, isInExpanderBound);                    
+                    treeView.SelectionController.HandleTouchInteraction(XForms.TreeView.TouchGesture.DoubleTap, this.TreeViewItemInfo, point, isInExpanderBound);                    
                     return;
                 }
             }
@@ -348,7 +348,7 @@ namespace Syncfusion.Android.TreeView
             {                
                 // Long touches never act on the expander; the expander-bound flag is passed as
                 // false.
-                treeView.SelectionController.HandleTouchInteraction(XForms.TreeView.TouchGesture.LongTouch, this.TreeViewItemInfo, point, false);                
+                treeView.SelectionController.HandleTouchInteraction(XForms.TreeView.TouchGesture.Holding, this.TreeViewItemInfo, point, false);                
             }
         }
         #endregion

@@ -38,14 +38,14 @@ namespace Syncfusion.Android.TreeView
             TreeViewItemInfo itemInfo = new TreeViewItemInfo();
             
             //Adding element to content
-            itemInfo.Element = OnCreateTreeViewItem(XForms.TreeView.ItemType.Node);
+            itemInfo.Element = OnCreateTreeViewItem(XForms.TreeView.ItemType.Unknown);
 
             // Ripple effects views exist only under the Material visual; other code checks
             // EffectsView for null to tell the two modes apart.
             if (this.TreeView.ActualVisual == Xamarin.Forms.VisualMarker.Material)
                 itemInfo.EffectsView = itemInfo.OnCreateEffectsView(itemInfo);
             
-            itemInfo.ItemType = XForms.TreeView.ItemType.Node;
+            itemInfo.ItemType = XForms.TreeView.ItemType.Unknown;
 
             itemInfo.TreeView = this.TreeView;
             

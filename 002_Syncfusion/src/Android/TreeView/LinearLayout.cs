@@ -158,7 +158,7 @@ namespace Syncfusion.Android.TreeView
             // the bottom or the last row is reached.
             for (int i = lineindex; origin < bottom && i <= this.TreeView.TreeNodeContainer.RowCount - 1; i++)
             {
-                ItemType type = ItemType.Item;
+                ItemType type = ItemType.Unknown;
                 TreeViewNode treeViewNode = null;
                 bool showExpanderAnimation = false;
                 int childCount = 0;
@@ -234,7 +234,7 @@ namespace Syncfusion.Android.TreeView
 #pragma warning disable CS0252,RS1024 // Possible unintended reference comparison; left hand side needs cast
                 // UpdateTreeViewItem or CreateTreeViewItem must leave the item ensured with a
                 // node; otherwise the realized rows and the items list disagree.
-                if (!iteminfo.IsEnsured || ((iteminfo.ItemType == ItemType.Item) && (iteminfo.Node == null)))
+                if (!iteminfo.IsEnsured || ((iteminfo.ItemType == ItemType.Unknown) && (iteminfo.Node == null)))
                     throw new InvalidOperationException("Something went wrong, contact syncfusion support with stack trace");
 #pragma warning restore CS0252,RS1024 // Possible unintended reference comparison; left hand side needs cast
             }
@@ -489,7 +489,7 @@ namespace Syncfusion.Android.TreeView
         {
             double size = 0;
 
-            if (itemInfo.ItemType == Syncfusion.XForms.TreeView.ItemType.Item)
+            if (itemInfo.ItemType == Syncfusion.XForms.TreeView.ItemType.Unknown)
             {
                 // Non item types keep size 0 before QueryNodeSize runs.
                 size = this.TreeView.ItemHeight * this.TreeView.Density;
@@ -569,7 +569,7 @@ namespace Syncfusion.Android.TreeView
                 count = this.NodeInAnimation.GetYAmountCacheOfCollaspedNode();
             }
 
-            if (item.AnimationType == AnimationType.Expanding)
+            if (item.AnimationType == AnimationType.InsertNextNode)
             {
                 var treeViewItem = item.Element;
                 // Starts displaced by row height times count and ends at its laid out position.
@@ -577,7 +577,7 @@ namespace Syncfusion.Android.TreeView
                 animation.Duration = 350;
                 treeViewItem.StartAnimation(animation);
             }
-            else if (item.AnimationType == AnimationType.Collapsing)
+            else if (item.AnimationType == AnimationType.InsertChildNode)
             {
                 var treeViewItem = item.Element;
                 AlphaAnimation animation = new AlphaAnimation(0, 1);
@@ -640,7 +640,7 @@ namespace Syncfusion.Android.TreeView
         {
             int index = itemInfo.ItemIndex;
             double size = 0;
-            if (itemInfo.ItemType == ItemType.Item)
+            if (itemInfo.ItemType == ItemType.Unknown)
             {
                 size = this.TreeView.ItemHeight * this.TreeView.Density;
                 SetRowHeight(itemInfo, index, ref size);

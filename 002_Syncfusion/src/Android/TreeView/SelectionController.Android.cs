@@ -99,7 +99,7 @@ namespace Syncfusion.Android.TreeView
 
                 IsInSelection = true;
                 UpdateSelectionProperties();
-                TreeView.LayoutManager.ResetTreeViewItems(ItemType.Child);
+                TreeView.LayoutManager.ResetTreeViewItems(ItemType.Unknown);
                 TreeView.RefreshTreeNodeContainer();
                 IsInSelection = false;
             }
@@ -146,19 +146,19 @@ namespace Syncfusion.Android.TreeView
                         ProcessExpanderInteraction(itemInfo.Node, false);
                     if (!TreeView.RaiseItemTapped(itemInfo.Node, position))
                         return;
-                    if (itemInfo.ItemType == ItemType.Child && TreeView.SelectionGesture == TouchGesture.Tap)
+                    if (itemInfo.ItemType == ItemType.Unknown && TreeView.SelectionGesture == TouchGesture.Tap)
                         ProcessSelection(itemInfo);
                     break;
                 case TouchGesture.DoubleTap:
                     if (!TreeView.RaiseItemDoubleTapped(itemInfo.Node, position))
                         return;
-                    if (itemInfo.ItemType == ItemType.Child && TreeView.SelectionGesture == TouchGesture.DoubleTap)
+                    if (itemInfo.ItemType == ItemType.Unknown && TreeView.SelectionGesture == TouchGesture.DoubleTap)
                         ProcessSelection(itemInfo);
                     break;
                 case TouchGesture.Holding:
                     if (!TreeView.RaiseItemHolding(itemInfo.Node, position))
                         return;
-                    if (itemInfo.ItemType == ItemType.Child && TreeView.SelectionGesture == TouchGesture.Holding)
+                    if (itemInfo.ItemType == ItemType.Unknown && TreeView.SelectionGesture == TouchGesture.Holding)
                         ProcessSelection(itemInfo);
                     break;
             }
@@ -452,7 +452,7 @@ namespace Syncfusion.Android.TreeView
                 var childItem = TreeView.ItemsSource == null ? node : node.Content;
                 TreeView.SelectedItems.Add(childItem);
             }
-            TreeView.LayoutManager.ResetTreeViewItems(ItemType.Child);
+            TreeView.LayoutManager.ResetTreeViewItems(ItemType.Unknown);
 
             IsInSelection = false;
             TreeViewHelper.InvalidateForceLayout(TreeView.TreeNodeContainer);

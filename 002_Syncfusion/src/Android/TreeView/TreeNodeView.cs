@@ -104,7 +104,7 @@ namespace Syncfusion.Android.TreeView
         {
             // The handler is attached only in Measure mode, and UnWire checks the same mode so
             // attach and detach stay paired.
-            if (this.TreeViewItemInfo.TreeView.NodeSizeMode == XForms.TreeView.NodeSizeMode.Measure)
+            if (this.TreeViewItemInfo.TreeView.NodeSizeMode == XForms.TreeView.NodeSizeMode.Dynamic)
             {
                 var contentView = this.ContentView.GetChildAt(0) as IVisualElementRenderer;      
                 if (contentView == null)
@@ -116,7 +116,7 @@ namespace Syncfusion.Android.TreeView
 
         internal void UnWireMeasureInvalidateEvent()
         {
-            if (this.TreeViewItemInfo.TreeView.NodeSizeMode == XForms.TreeView.NodeSizeMode.Measure)
+            if (this.TreeViewItemInfo.TreeView.NodeSizeMode == XForms.TreeView.NodeSizeMode.Dynamic)
             {
                 var contentView = this.ContentView.GetChildAt(0) as IVisualElementRenderer;
                 if (contentView == null)

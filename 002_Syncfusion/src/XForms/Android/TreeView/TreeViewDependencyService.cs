@@ -2,6 +2,7 @@ using Syncfusion.TreeView.Engine;
 using Syncfusion.XForms.TreeView;
 using System.Collections.ObjectModel;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Syncfusion.XForms.Android.TreeView.TreeViewDependencyService))]
 namespace Syncfusion.XForms.Android.TreeView
 {
 	/// <summary>

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms;
 
+[assembly: ExportRenderer(typeof(Syncfusion.XForms.TreeView.SfTreeView), typeof(Syncfusion.XForms.Android.TreeView.TreeViewRenderer))]
 namespace Syncfusion.XForms.Android.TreeView
 {
     /// <summary>
