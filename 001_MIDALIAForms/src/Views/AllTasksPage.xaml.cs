@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 using Autofac;
 using MIDALIA.Core.ViewModels.AllTasks;
 using Syncfusion.SfPullToRefresh.XForms;
-using Xamarin.CommunityToolkit.UI.Views;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.Models.Areas;
 using Syncfusion.Licensing;

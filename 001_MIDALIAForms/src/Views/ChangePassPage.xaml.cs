@@ -1,6 +1,6 @@
 using MIDALIA.Core.ViewModels;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace MIDALIA.Forms.Views
 {

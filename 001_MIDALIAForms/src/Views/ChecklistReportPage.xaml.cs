@@ -29,9 +29,6 @@ using MIDALIA.Core.Resources;
 using MIDALIA.Core.ViewModels.Reports;
 using MIDALIA.Forms.Resources;
 using Syncfusion.SfPdfViewer.XForms;
-using Xamarin.CommunityToolkit.Core;
-using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.CommunityToolkit.UI.Views;
 
 namespace MIDALIA.Forms.Views
 {

@@ -5,7 +5,6 @@ using Xamarin.Forms.Internals;
 namespace MIDALIA.Forms.Controls.ViewCells
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Controls/ViewCells/CompletedTemplateViewCell.xaml")]
     public partial class CompletedTemplateViewCell : ViewCell
     {
         /// <summary>

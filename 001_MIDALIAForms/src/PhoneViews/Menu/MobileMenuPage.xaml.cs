@@ -12,7 +12,6 @@ using MIDALIA.Forms.PhoneViews.Checklists;
 using MIDALIA.Forms.PhoneViews.Tasks;
 using System;
 using System.Linq;
-using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using MIDALIA.Forms.Classes;
 using Syncfusion.XForms.PopupLayout;

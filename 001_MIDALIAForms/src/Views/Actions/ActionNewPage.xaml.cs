@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Models.Actions;
-using Xamarin.CommunityToolkit.UI.Views;
 using MIDALIA.Core.Interfaces.Utils;
 using MIDALIA.Core.Resources;
 using System.ComponentModel;

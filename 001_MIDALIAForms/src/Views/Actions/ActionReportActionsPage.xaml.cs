@@ -2,7 +2,6 @@
 
 using MIDALIA.Api;
 using MIDALIA.Api.Models;
-using Xamarin.CommunityToolkit.UI.Views.Options;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Collections.Generic;

@@ -15,7 +15,6 @@ using MIDALIA.Forms.Controls.DateTimePicker;
 using MIDALIA.Forms.Helpers;
 using SkiaSharp;
 using Syncfusion.SfChart.XForms;
-using Xamarin.CommunityToolkit.Extensions;
 using MIDALIA.Forms.ViewModels;
 using Syncfusion.SfNumericTextBox.XForms;
 using Label = Xamarin.Forms.Label;

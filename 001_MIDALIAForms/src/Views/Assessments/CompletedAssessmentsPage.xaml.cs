@@ -12,7 +12,6 @@ using Syncfusion.XForms.Accordion;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.CommunityToolkit.Effects;
 
 namespace MIDALIA.Forms.Views.Assessments
 {

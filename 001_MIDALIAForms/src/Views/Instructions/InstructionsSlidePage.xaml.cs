@@ -6,7 +6,6 @@ using MIDALIA.Forms.Classes;
 using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.Buttons;
 using PanCardView;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static Xamarin.Forms.Element;

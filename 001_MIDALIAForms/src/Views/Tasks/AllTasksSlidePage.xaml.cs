@@ -1,5 +1,4 @@
 using MIDALIA.Core.ViewModels;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
