@@ -8,6 +8,8 @@ using System.Text;
 using System.Threading.Tasks;
 using MIDALIA.Api.Models.Areas;
 using MIDALIA.Api.Models.Authentication;
+using MIDALIA.Api.Models.Reporting;
+using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Core.Classes;
 using Newtonsoft.Json;
 
@@ -55,6 +57,22 @@ namespace MIDALIA.Core.ApiHandlers
             var file = Path.Combine(Settings.MediaFolder, Path.GetFileName(path));
             await File.WriteAllBytesAsync(file, await response.Content.ReadAsByteArrayAsync());
             return file;
+        }
+
+        /// <summary>
+        /// The area's tasks due in the period (shift, today, week, overdue, previousshift,
+        /// yesterday, previousweek), or all of them.
+        /// </summary>
+        public async Task<List<TaskItem>> GetTasksAsync(int areaId, string period = null)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/tasks?areaId={areaId}&period={period}");
+            return await ReadAsync<List<TaskItem>>(response);
+        }
+
+        public async Task<List<TaskTemplateReport>> GetTaskReportAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/tasks?areaId={areaId}");
+            return await ReadAsync<List<TaskTemplateReport>>(response);
         }
 
         private Task<HttpResponseMessage> SendAsync(HttpMethod method, string path, HttpContent content = null)

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
@@ -26,6 +27,7 @@ namespace MIDALIA.Api.Server
     {
         public List<SeedUser> Users { get; set; } = new List<SeedUser>();
         public List<WorkArea> Areas { get; set; } = new List<WorkArea>();
+        public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
     }
 
     public static class ServerApp
@@ -47,7 +49,7 @@ namespace MIDALIA.Api.Server
             var app = builder.Build();
 
             var seedPath = Path.Combine(AppContext.BaseDirectory, "seed.json");
-            var data = JsonSerializer.Deserialize<SeedData>(File.ReadAllText(seedPath), new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
+            var data = JsonSerializer.Deserialize<SeedData>(File.ReadAllText(seedPath), new JsonSerializerOptions { PropertyNameCaseInsensitive = true, Converters = { new JsonStringEnumConverter() } });
             var sessions = new ConcurrentDictionary<string, SeedUser>();
 
             SeedUser User(HttpRequest request)
@@ -70,6 +72,8 @@ namespace MIDALIA.Api.Server
 
             app.MapGet("/api/areas", (HttpRequest request) =>
                 User(request) == null ? Results.Unauthorized() : Results.Ok(data.Areas));
+
+            TaskEndpoints.Map(app, data, User);
 
             app.MapGet("/api/time", () => Results.Ok(DateTime.UtcNow));
 

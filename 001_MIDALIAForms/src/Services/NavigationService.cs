@@ -21,6 +21,7 @@ namespace MIDALIA.Forms.Services
         {
             [typeof(LoginViewModel)] = (typeof(MobileLoginPage), typeof(MobileLoginPage)),
             [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
+            [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;

@@ -1,27 +1,10 @@
 using MIDALIA.Core.Interfaces.Utils;
 using Xamarin.Forms;
 using Xamarin.Essentials;
-using Syncfusion.ListView.XForms;
-using Syncfusion.XForms.TreeView;
 using System;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Forms.Controls;
-using MIDALIA.Api.Models;
-using MIDALIA.Api.Models.Session;
-using MIDALIA.Api.Models.Task;
-using MIDALIA.Forms.ViewModels;
-using Syncfusion.SfBusyIndicator.XForms;
-using Syncfusion.SfChart.XForms;
-using Syncfusion.SfPopupLayout.XForms;
-using SkiaSharp.Views.Forms;
-using System.IO;
-using MIDALIA.Api.Models.Question.QuestionResponse;
-using MIDALIA.Forms.Resources;
-using Syncfusion.SfAutoComplete.XForms;
-using Syncfusion.SfNumericTextBox.XForms;
-using Syncfusion.XForms.Buttons;
 using Xamarin.Forms.Xaml;
-using Stream = System.IO.Stream;
 using Syncfusion.XForms.Border;
 
 namespace MIDALIA.Forms.Views
@@ -42,6 +25,19 @@ namespace MIDALIA.Forms.Views
             // InitializeComponent creates the named lists and headers, so
             // RecalculateViewElementsPositions must not run before it.
             InitializeComponent();
+            HowDidWePerformListView.ItemTemplate = LoadTaskPerformBarsTemplate();
+            Top5DeviationsListView.ItemTemplate = LoadDataTemplate();
+            DoWeFollowUpDeviationsListView.ItemTemplate = CreateActionProgressTemplate();
+            RecalculateViewElementsPositions();
+        }
+
+        /// <summary>
+        /// The view model has loaded the report when navigation shows the page.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            UpdateUI();
         }
 
         #endregion
@@ -198,9 +194,9 @@ namespace MIDALIA.Forms.Views
             IsResizing = true;
             // Detach all three lists before changing widths, so they are rebuilt at the new size
             // when UpdateUI reattaches the sources.
-            BindableLayout.SetItemsSource(HowDidWePerformListView, null);
-            BindableLayout.SetItemsSource(Top5DeviationsListView, null);
-            BindableLayout.SetItemsSource(DoWeFollowUpDeviationsListView, null);
+            HowDidWePerformListView.ItemsSource = null;
+            Top5DeviationsListView.ItemsSource = null;
+            DoWeFollowUpDeviationsListView.ItemsSource = null;
             if (DeviceInfo.Platform == DevicePlatform.UWP)
             {
                 Q3Header.WidthRequest = DeviceDisplay.MainDisplayInfo.Width / 2.0;
@@ -230,9 +226,9 @@ namespace MIDALIA.Forms.Views
             // Q3Header is null until InitializeComponent has run.
             if (Q3Header != null)
             {
-                BindableLayout.SetItemsSource(HowDidWePerformListView, ((HomeViewModel)BindingContext).Top5PI);
-                BindableLayout.SetItemsSource(Top5DeviationsListView, ((HomeViewModel)BindingContext).Top5Deviations);
-                BindableLayout.SetItemsSource(DoWeFollowUpDeviationsListView, ((HomeViewModel)BindingContext).DoWeFollow);
+                HowDidWePerformListView.ItemsSource = ((HomeViewModel)BindingContext).Top5PI;
+                Top5DeviationsListView.ItemsSource = ((HomeViewModel)BindingContext).Top5Deviations;
+                DoWeFollowUpDeviationsListView.ItemsSource = ((HomeViewModel)BindingContext).DoWeFollow;
             }
         }
 

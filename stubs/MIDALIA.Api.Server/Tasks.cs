@@ -1,0 +1,86 @@
+// Stand-in for the app's server, its tasks: each area's tasks, listed by period (the shifts run
+// 06:00-14:00, 14:00-22:00 and 22:00-06:00), their statuses stored, and the area's report figures
+// counted from them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using MIDALIA.Api.Models.Enumerations;
+using MIDALIA.Api.Models.Reporting;
+using MIDALIA.Api.Models.Tasks;
+
+namespace MIDALIA.Api.Server
+{
+    /// <summary>
+    /// A seeded task: due DueHours after the start of the shift the server starts in.
+    /// </summary>
+    public class SeedTask : TaskItem
+    {
+        public double DueHours { get; set; }
+    }
+
+    public static class TaskEndpoints
+    {
+        public static void Map(WebApplication app, SeedData data, Func<HttpRequest, SeedUser> user)
+        {
+            var shiftStart = ShiftStart(DateTime.Now);
+            foreach (var task in data.Tasks)
+                task.DueAt = shiftStart.AddHours(task.DueHours);
+
+            app.MapGet("/api/tasks", (HttpRequest request, int areaId, string period) =>
+            {
+                if (user(request) == null)
+                    return Results.Unauthorized();
+                IEnumerable<TaskItem> tasks = data.Tasks.Where(t => t.AreaId == areaId);
+                if (!string.IsNullOrEmpty(period))
+                    tasks = tasks.Where(InPeriod(period, DateTime.Now));
+                lock (data.Tasks)
+                    return Results.Ok(tasks.OrderBy(t => t.DueAt).ToList());
+            });
+
+            app.MapGet("/api/reports/tasks", (HttpRequest request, int areaId) =>
+            {
+                if (user(request) == null)
+                    return Results.Unauthorized();
+                lock (data.Tasks)
+                    return Results.Ok(data.Tasks.Where(t => t.AreaId == areaId).GroupBy(t => t.Name).Select(g => new TaskTemplateReport
+                    {
+                        Name = g.Key,
+                        Ok = g.Count(t => t.Status == TaskStatusEnum.Ok),
+                        NotOk = g.Count(t => t.Status == TaskStatusEnum.NotOk),
+                        Skipped = g.Count(t => t.Status == TaskStatusEnum.Skipped),
+                        Todo = g.Count(t => t.Status == TaskStatusEnum.Todo),
+                        ActionCount = g.Sum(t => t.ActionsCount),
+                        ActionDoneCount = g.Sum(t => t.ActionsDoneCount)
+                    }).ToList());
+            });
+        }
+
+        private static DateTime ShiftStart(DateTime time) =>
+            time.Hour >= 22 ? time.Date.AddHours(22) : time.Hour >= 14 ? time.Date.AddHours(14) : time.Hour >= 6 ? time.Date.AddHours(6) : time.Date.AddHours(-2);
+
+        /// <summary>
+        /// The tasks due in the period (shift, today, week and the ones before them), or, for
+        /// overdue, the ones due before now and still to do.
+        /// </summary>
+        private static Func<TaskItem, bool> InPeriod(string period, DateTime now)
+        {
+            var shift = ShiftStart(now);
+            var week = now.Date.AddDays(-(((int)now.DayOfWeek + 6) % 7));
+            (DateTime From, DateTime To) range = period.ToLowerInvariant() switch
+            {
+                "shift" => (shift, shift.AddHours(8)),
+                "previousshift" => (shift.AddHours(-8), shift),
+                "today" => (now.Date, now.Date.AddDays(1)),
+                "yesterday" => (now.Date.AddDays(-1), now.Date),
+                "week" => (week, week.AddDays(7)),
+                "previousweek" => (week.AddDays(-7), week),
+                _ => (DateTime.MinValue, now)
+            };
+            if (period.ToLowerInvariant() == "overdue")
+                return t => t.DueAt < now && t.Status == TaskStatusEnum.Todo;
+            return t => t.DueAt >= range.From && t.DueAt < range.To;
+        }
+    }
+}
