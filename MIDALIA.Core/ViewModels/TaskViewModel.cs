@@ -22,8 +22,6 @@ namespace MIDALIA.Core.ViewModels
     /// </summary>
     public class TaskViewModel : BaseViewModel
     {
-        private static readonly TaskStatusEnum[] BarStatuses = { TaskStatusEnum.Ok, TaskStatusEnum.NotOk, TaskStatusEnum.Skipped, TaskStatusEnum.Todo };
-
         private readonly ApiClient api;
         private List<TaskOverviewReportItemModel> reportItemsShift;
         private List<TaskOverviewReportItemModel> reportItemsToday;
@@ -125,9 +123,9 @@ namespace MIDALIA.Core.ViewModels
                 ReportItemsToday = Count(counts[1]);
                 ReportItemsWeek = Count(counts[2]);
                 ReportItemsOverDue = Count(counts[3]);
-                ReportItemsPreviousShift = CountDone(counts[4]);
-                ReportItemsYesterday = CountDone(counts[5]);
-                ReportItemsPreviousWeek = CountDone(counts[6]);
+                ReportItemsPreviousShift = Count(counts[4]);
+                ReportItemsYesterday = Count(counts[5]);
+                ReportItemsPreviousWeek = Count(counts[6]);
             }
             catch (HttpRequestException)
             {
@@ -141,27 +139,16 @@ namespace MIDALIA.Core.ViewModels
         }
 
         /// <summary>
-        /// The number of tasks of each status, Ok, NotOk, Skipped and Todo.
+        /// The number of tasks of each status, as a report gives them: completed (ok), failed
+        /// (not ok), skipped and not started (to do).
         /// </summary>
-        private static List<TaskOverviewReportItemModel> Count(IEnumerable<TaskItem> tasks) =>
-            BarStatuses.Select(status => new TaskOverviewReportItemModel { TaskStatus = status, NrOfItems = tasks.Count(t => t.Status == status) }).ToList();
-
-        /// <summary>
-        /// The counts of a past period as a report gives them: completed, failed, skipped and not
-        /// started.
-        /// </summary>
-        private static List<TaskOverviewReportItemModel> CountDone(IEnumerable<TaskItem> tasks) =>
-            Count(tasks).Select(c => new TaskOverviewReportItemModel
-            {
-                NrOfItems = c.NrOfItems,
-                TaskStatus = c.TaskStatus switch
-                {
-                    TaskStatusEnum.Ok => TaskStatusEnum.Completed,
-                    TaskStatusEnum.NotOk => TaskStatusEnum.Failed,
-                    TaskStatusEnum.Skipped => TaskStatusEnum.Skipped,
-                    _ => TaskStatusEnum.NotStarted
-                }
-            }).ToList();
+        private static List<TaskOverviewReportItemModel> Count(IEnumerable<TaskItem> tasks) => new List<TaskOverviewReportItemModel>
+        {
+            new TaskOverviewReportItemModel { TaskStatus = TaskStatusEnum.Completed, NrOfItems = tasks.Count(t => t.Status == TaskStatusEnum.Ok) },
+            new TaskOverviewReportItemModel { TaskStatus = TaskStatusEnum.Failed, NrOfItems = tasks.Count(t => t.Status == TaskStatusEnum.NotOk) },
+            new TaskOverviewReportItemModel { TaskStatus = TaskStatusEnum.Skipped, NrOfItems = tasks.Count(t => t.Status == TaskStatusEnum.Skipped) },
+            new TaskOverviewReportItemModel { TaskStatus = TaskStatusEnum.NotStarted, NrOfItems = tasks.Count(t => t.Status == TaskStatusEnum.Todo) }
+        };
 
         private static bool HasTasks(List<TaskOverviewReportItemModel> items) => items != null && items.Sum(i => i.NrOfItems) > 0;
 

@@ -8,13 +8,14 @@ using Xamarin.Forms;
 namespace MIDALIA.Forms.Controls
 {
     /// <summary>
-    /// A bar of a period's tasks: ReportItems split by status into the ok, not ok, skipped and to
-    /// do parts, with the total; a tap runs TapCommand with TapCommandParamater.
+    /// The base of a task bar (TaskMobileBar): splits ReportItems by status into the done, failed,
+    /// skipped and to-do counts and their total, which the bar shows; a tap runs TapCommand with
+    /// TapCommandParamater.
     /// </summary>
     public class TaskBars : ContentView
     {
         public static readonly BindableProperty ReportItemsProperty = BindableProperty.Create(nameof(ReportItems), typeof(List<TaskOverviewReportItemModel>), typeof(TaskBars),
-            propertyChanged: (b, o, n) => ((TaskBars)b).OnReportItemsChanged());
+            propertyChanged: OnReportItemsChanged);
 
         public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(TaskBars));
 
@@ -32,36 +33,62 @@ namespace MIDALIA.Forms.Controls
             set => SetValue(ReportItemsProperty, value);
         }
 
-        public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
-
-        public bool BarIsVisible { get => (bool)GetValue(BarIsVisibleProperty); set => SetValue(BarIsVisibleProperty, value); }
-
-        public ICommand TapCommand { get => (ICommand)GetValue(TapCommandProperty); set => SetValue(TapCommandProperty, value); }
-
-        public object TapCommandParamater { get => GetValue(TapCommandParamaterProperty); set => SetValue(TapCommandParamaterProperty, value); }
-
-        public Color EmptyColor { get => (Color)GetValue(EmptyColorProperty); set => SetValue(EmptyColorProperty, value); }
-
-        public TaskOverviewReportItemModel OkReport => Report(TaskStatusEnum.Ok);
-
-        public TaskOverviewReportItemModel NotOkReport => Report(TaskStatusEnum.NotOk);
-
-        public TaskOverviewReportItemModel SkippedReport => Report(TaskStatusEnum.Skipped);
-
-        public TaskOverviewReportItemModel TodoReport => Report(TaskStatusEnum.Todo);
-
-        public int TotalTaskAmount => ReportItems?.Sum(r => r.NrOfItems) ?? 0;
-
-        private TaskOverviewReportItemModel Report(TaskStatusEnum status) =>
-            ReportItems?.FirstOrDefault(r => r.TaskStatus == status) ?? new TaskOverviewReportItemModel { TaskStatus = status };
-
-        private void OnReportItemsChanged()
+        public string Text
         {
-            OnPropertyChanged(nameof(OkReport));
-            OnPropertyChanged(nameof(NotOkReport));
-            OnPropertyChanged(nameof(SkippedReport));
-            OnPropertyChanged(nameof(TodoReport));
-            OnPropertyChanged(nameof(TotalTaskAmount));
+            get => (string)GetValue(TextProperty);
+            set => SetValue(TextProperty, value);
+        }
+
+        public bool BarIsVisible
+        {
+            get => (bool)GetValue(BarIsVisibleProperty);
+            set => SetValue(BarIsVisibleProperty, value);
+        }
+
+        public ICommand TapCommand
+        {
+            get => (ICommand)GetValue(TapCommandProperty);
+            set => SetValue(TapCommandProperty, value);
+        }
+
+        public object TapCommandParamater
+        {
+            get => GetValue(TapCommandParamaterProperty);
+            set => SetValue(TapCommandParamaterProperty, value);
+        }
+
+        public Color EmptyColor
+        {
+            get => (Color)GetValue(EmptyColorProperty);
+            set => SetValue(EmptyColorProperty, value);
+        }
+
+        public TaskOverviewReportItemModel OkReport => GetReport(TaskStatusEnum.Completed);
+
+        public TaskOverviewReportItemModel NotOkReport => GetReport(TaskStatusEnum.Failed);
+
+        public TaskOverviewReportItemModel SkippedReport => GetReport(TaskStatusEnum.Skipped);
+
+        public TaskOverviewReportItemModel TodoReport => GetReport(TaskStatusEnum.NotStarted);
+
+        public int TotalTaskAmount => ReportItems?.Sum(x => x.NrOfItems) ?? 0;
+
+        /// <summary>
+        /// The item of the status, or an empty one (0 tasks) when there is none.
+        /// </summary>
+        private TaskOverviewReportItemModel GetReport(TaskStatusEnum status)
+        {
+            return ReportItems?.FirstOrDefault(x => x.TaskStatus == status) ?? new TaskOverviewReportItemModel { TaskStatus = status };
+        }
+
+        private static void OnReportItemsChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var bars = (TaskBars)bindable;
+            bars.OnPropertyChanged(nameof(OkReport));
+            bars.OnPropertyChanged(nameof(NotOkReport));
+            bars.OnPropertyChanged(nameof(SkippedReport));
+            bars.OnPropertyChanged(nameof(TodoReport));
+            bars.OnPropertyChanged(nameof(TotalTaskAmount));
         }
     }
 }
