@@ -21,9 +21,22 @@ namespace MIDALIA.Api.Models.Tasks
 
         public string Picture { get; set; }
 
+        public string Video { get; set; }
+
         public DateTime DueAt { get; set; }
 
         public TaskStatusEnum Status { get; set; }
+
+        /// <summary>
+        /// When the task was given its status; null while it is to do.
+        /// </summary>
+        public DateTime? MarkedAt { get; set; }
+
+        public string Comment { get; set; }
+
+        public string SkipReason { get; set; }
+
+        public string PictureProof { get; set; }
 
         public int ActionsCount { get; set; }
 

@@ -69,6 +69,13 @@ namespace MIDALIA.Core.ApiHandlers
             return await ReadAsync<List<TaskItem>>(response);
         }
 
+        public async Task<TaskItem> SetTaskStatusAsync(int taskId, TaskStatusChange change)
+        {
+            var body = JsonConvert.SerializeObject(change);
+            using var response = await SendAsync(HttpMethod.Post, $"api/tasks/{taskId}/status", new StringContent(body, Encoding.UTF8, "application/json"));
+            return await ReadAsync<TaskItem>(response);
+        }
+
         public async Task<List<TaskTemplateReport>> GetTaskReportAsync(int areaId)
         {
             using var response = await SendAsync(HttpMethod.Get, $"api/reports/tasks?areaId={areaId}");

@@ -54,6 +54,7 @@ namespace FormsHost
             DependencyService.Register<MIDALIA.Core.Interfaces.Utils.ITextMeter, TextMeter>();
             DependencyService.Register<MIDALIA.Core.Interfaces.Utils.IStatusBarService, StatusBar>();
             ScreenSize = idiom == TargetIdiom.Tablet ? new Size(1024, 768) : new Size(400, 800);
+            Device.Info = new Screen();
 
             MessagingCenter.Unsubscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName);
             MessagingCenter.Subscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName, (page, alert) =>
@@ -148,6 +149,18 @@ namespace FormsHost
 
             page.Layout(new Rectangle(Point.Zero, ScreenSize));
             ((IPageController)(page is NavigationPage n ? n.CurrentPage : page)).SendAppearing();
+        }
+
+        /// <summary>
+        /// The screen as Forms' layouts ask for it: the idiom's size at a scale of one.
+        /// </summary>
+        private class Screen : DeviceInfo
+        {
+            public override Size PixelScreenSize => ScreenSize;
+
+            public override Size ScaledScreenSize => ScreenSize;
+
+            public override double ScalingFactor => 1;
         }
     }
 }

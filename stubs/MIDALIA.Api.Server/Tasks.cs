@@ -39,6 +39,24 @@ namespace MIDALIA.Api.Server
                     return Results.Ok(tasks.OrderBy(t => t.DueAt).ToList());
             });
 
+            app.MapPost("/api/tasks/{id}/status", (HttpRequest request, int id, TaskStatusChange change) =>
+            {
+                if (user(request) == null)
+                    return Results.Unauthorized();
+                lock (data.Tasks)
+                {
+                    var task = data.Tasks.FirstOrDefault(t => t.Id == id);
+                    if (task == null)
+                        return Results.NotFound();
+                    task.Status = change.Status;
+                    task.MarkedAt = change.Status == TaskStatusEnum.Todo ? null : DateTime.Now;
+                    task.SkipReason = change.Status == TaskStatusEnum.Skipped ? change.Reason : null;
+                    if (change.RemovePictureProof)
+                        task.PictureProof = null;
+                    return Results.Ok((TaskItem)task);
+                }
+            });
+
             app.MapGet("/api/reports/tasks", (HttpRequest request, int areaId) =>
             {
                 if (user(request) == null)

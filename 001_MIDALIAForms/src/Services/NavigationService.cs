@@ -5,9 +5,11 @@ using Autofac;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Base;
+using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.PhoneViews.Login;
 using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Tasks;
 using Xamarin.Forms;
 
 namespace MIDALIA.Forms.Services
@@ -22,6 +24,8 @@ namespace MIDALIA.Forms.Services
             [typeof(LoginViewModel)] = (typeof(MobileLoginPage), typeof(MobileLoginPage)),
             [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
+            [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(TaskListPage)),
+            [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;

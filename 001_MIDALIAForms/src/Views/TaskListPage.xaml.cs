@@ -1,47 +1,9 @@
 using MIDALIA.Core.Interfaces.Utils;
-using MIDALIA.Core.Classes.Tasks;
-using MIDALIA.Core.Constants;
-using Syncfusion.SfPullToRefresh.XForms;
-using System.Drawing;
-using Syncfusion.ListView.XForms;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using FormsSize = Xamarin.Forms.Size;
 using Color = Xamarin.Forms.Color;
-using Syncfusion.Data;
-using MIDALIA.Api.Models.Enumerations;
-using MIDALIA.Core.Enumerations;
-using MIDALIA.Core.Helpers;
-using MIDALIA.Core.Interfaces.Repositories;
-using MIDALIA.Core.ViewModels;
-using MIDALIA.Forms.Controls;
-using MIDALIA.Forms.Controls.ViewCells;
-using MIDALIA.Forms.Helpers;
-using MIDALIA.Forms.Helpers.Extensions;
-using Button = Syncfusion.XForms.Buttons.SfButton;
-using MIDALIA.Api.Extensions;
-using MIDALIA.Api.Models;
-using MIDALIA.Core.Interfaces.Handlers;
-using MIDALIA.Core.Interfaces.Network;
-using MIDALIA.Core.Interfaces.Services.Integrations;
-using MIDALIA.Core.Models.Tasks;
-using Syncfusion.XForms.Buttons;
-using System.Runtime.CompilerServices;
-using System.Threading.Tasks;
-using Xamarin.CommunityToolkit.Markup;
-using Application = Xamarin.Forms.Application;
-using Task = System.Threading.Tasks.Task;
 using Label = Xamarin.Forms.Label;
-using MediaManager;
-using Autofac;
-using Syncfusion.SfBusyIndicator.XForms;
-using System.Net.Http;
-using MIDALIA.Core.Interfaces.Notifications;
-using MIDALIA.Core.Misc;
-using MIDALIA.Core.ViewModels.Tasks;
-using MIDALIA.Core.Enums;
-using Syncfusion.XForms.PopupLayout;
+using Application = Xamarin.Forms.Application;
 using MIDALIA.Core.Models.Actions;
 
 namespace MIDALIA.Forms.Views
@@ -62,10 +24,6 @@ namespace MIDALIA.Forms.Views
             // FilterControl is created here from the XAML, so RecalculateViewElementsPositions
             // must not run before this.
             InitializeComponent();
-
-            // The busy indicator is switched on from construction, so the page shows as loading
-            // until something else clears it.
-            IsBusyView.SetIsBusy(true);
 
             // These two settings repeat the values set on the root element in the XAML, so change
             // both places together.

@@ -3,7 +3,7 @@ using MIDALIA.Api.Models.Enumerations;
 namespace MIDALIA.Core.Interfaces.Tasks
 {
     /// <summary>
-    /// What a task tile shows: picture, name, status and the number of actions on it.
+    /// What a task tile shows: picture, name, status, score and the number of actions on it.
     /// </summary>
     public interface ITaskTemplateModel
     {
@@ -14,5 +14,7 @@ namespace MIDALIA.Core.Interfaces.Tasks
         TaskStatusEnum FilterStatus { get; }
 
         string Name { get; }
+
+        int? Score { get; }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using MIDALIA.Api.Models.Enumerations;
+using MIDALIA.Core.Extensions;
 using MIDALIA.Core.Interfaces.Tasks;
 
 namespace MIDALIA.Core.Models.Tasks
@@ -12,6 +13,7 @@ namespace MIDALIA.Core.Models.Tasks
     public class BasicTaskModel : ITaskTemplateModel, INotifyPropertyChanged
     {
         private TaskStatusEnum filterStatus;
+        private bool isSelected;
 
         public int Id { get; set; }
 
@@ -25,14 +27,54 @@ namespace MIDALIA.Core.Models.Tasks
 
         public string DisplayPicture => Picture;
 
+        public string Video { get; set; }
+
+        public bool HasVideo => !string.IsNullOrEmpty(Video);
+
         public DateTime DueAt { get; set; }
 
+        public string DueDateString => DueAt.ToString("dd-MM-yyyy HH:mm");
+
+        /// <summary>
+        /// "Overdue" for a task still to do after its due time.
+        /// </summary>
+        public string OverDueString => FilterStatus == TaskStatusEnum.Todo && DueAt < DateTime.Now ? "TASKS_SCREEN_SHIFT_OVERDUE_TEXT".GetValueFromDictionary() : null;
+
+        public DateTime? MarkedAt { get; set; }
+
+        public bool IsTaskMarked => MarkedAt.HasValue;
+
+        public string TaskMarkedString => MarkedAt?.ToString("dd-MM-yyyy HH:mm");
+
+        public string Comment { get; set; }
+
+        public string CommentString => Comment;
+
+        public bool HasComment => !string.IsNullOrEmpty(Comment);
+
         public int ActionBubbleCount { get; set; }
+
+        public int? Score { get; set; }
+
+        public string SkipReason { get; set; }
+
+        public string PictureProof { get; set; }
+
+        public bool HasPictureProof => !string.IsNullOrEmpty(PictureProof);
 
         public TaskStatusEnum FilterStatus
         {
             get => filterStatus;
             set { filterStatus = value; OnPropertyChanged(); }
+        }
+
+        /// <summary>
+        /// True for the task that the slide shows.
+        /// </summary>
+        public bool IsSelected
+        {
+            get => isSelected;
+            set { isSelected = value; OnPropertyChanged(); }
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -1,4 +1,3 @@
-using MIDALIA.Api.Models;
 using MIDALIA.Core.Interfaces.Tasks;
 using System;
 using System.Windows.Input;
