@@ -5,6 +5,7 @@ using FormsHost;
 using Microsoft.AspNetCore.Builder;
 using MIDALIA.Api.Server;
 using MIDALIA.Core.Classes;
+using MIDALIA.Core.ViewModels;
 using MIDALIA.Forms.Controls.Buttons;
 using MIDALIA.Forms.PhoneViews.Login;
 using Syncfusion.SfAutoComplete.XForms;
@@ -58,6 +59,19 @@ namespace MIDALIA.Tests
             page.FindByName<Entry>("xpassword").Text = password;
             Find<SubmitButton>(page).SendClicked();
         });
+
+        /// <summary>
+        /// Starts the app, logs in as the operator and continues with the area.
+        /// </summary>
+        public static void EnterArea(TargetIdiom idiom, string area)
+        {
+            Login(Start(idiom), "operator", "operator1");
+            Eventually(() => Host.CurrentPage.BindingContext is WorkAreaViewModel viewModel && viewModel.HasItems);
+            var page = Host.CurrentPage;
+            Tap(page, area);
+            Host.Run(() => ((WorkAreaViewModel)page.BindingContext).ContinueButtonCommand.Execute(null));
+            Eventually(() => Settings.WorkAreaName == area);
+        }
 
         public static T Find<T>(Element root, Func<T, bool> where = null) =>
             Host.Descendants(root).OfType<T>().First(where ?? (_ => true));

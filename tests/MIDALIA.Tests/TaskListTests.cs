@@ -1,13 +1,18 @@
-using System;
 using System.Linq;
+using System.Threading.Tasks;
+using MIDALIA.Api.Models.Tasks;
 using Autofac;
 using FormsHost;
 using MIDALIA.Api.Models.Enumerations;
+using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Enumerations;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
+using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.Buttons;
 using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Tasks;
+using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using Xunit;
 using static MIDALIA.Tests.AppDriver;
@@ -17,19 +22,91 @@ namespace MIDALIA.Tests
     [Collection("app")]
     public class TaskListTests
     {
-        [Fact]
-        public void Smoke()
+        private static TaskListPage OpenTabletList(string area, TaskPeriod period)
         {
-            Login(Start(TargetIdiom.Tablet), "operator", "operator1");
-            var areas = Host.WaitFor<WorkAreaPage>();
-            Eventually(() => Host.Describe(areas).Contains("Packaging"));
-            Tap(areas, "Packaging");
-            Host.Run(Find<Syncfusion.XForms.Buttons.SfButton>(areas, b => b.Command != null).SendClicked);
-            Eventually(() => MIDALIA.Core.Classes.Settings.WorkAreaId == 2);
-            Host.Run(() => { MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<TaskListViewModel>(TaskPeriod.Shift); });
+            EnterArea(TargetIdiom.Tablet, area);
+            Host.Run(() => { MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<TaskListViewModel>(period); });
             var page = Host.WaitFor<TaskListPage>();
-            Eventually(() => Host.Describe(page).Contains("Restock boxes"));
-            Console.WriteLine(Host.Describe(page));
+            Eventually(() => ((TaskListViewModel)page.BindingContext).IsInitialized);
+            return page;
+        }
+
+        private static TaskItem Stored(int area, string task) =>
+            Task.Run(() => MIDALIA.Core.App.Container.Resolve<ApiClient>().GetTasksAsync(area)).Result.Single(t => t.Name == task);
+
+        private static TaskStatusEnum StoredStatus(int area, string task) => Stored(area, task).Status;
+
+        private static void Click<TButton>(Page page, string task) where TButton : SfButton =>
+            Host.Run(() => Find<TButton>(page, b => b.IsVisible && (b.BindingContext as Core.Models.Tasks.BasicTaskModel)?.Name == task).SendClicked());
+
+        [Fact]
+        public void TheShiftsTasksAreFilteredByStatusSearchAndTemplateAndATapOpensTheDetail()
+        {
+            var page = OpenTabletList("Packaging", TaskPeriod.Shift);
+            var viewModel = (TaskListViewModel)page.BindingContext;
+            string Shown() => string.Join(",", viewModel.TaskFilter.FilteredList.Select(t => t.Name));
+            Assert.Contains("Calibrate seal tester", Host.Describe(page));
+            Assert.Equal("Check label printer,Calibrate seal tester,Restock boxes", Shown());
+            Assert.Equal(new[] { 1, 0, 0, 2 }, viewModel.TaskFilter.GetStatuses().Select(s => s.Count));
+
+            Host.Run(() => viewModel.FilterCommand.Execute(TaskStatusEnum.NotOk));
+            Assert.True(Host.Run(() => Find<EmptyView>(page).IsVisible));
+            Host.Run(() => viewModel.FilterCommand.Execute(TaskStatusEnum.NotOk));
+            Host.Run(() => Find<ExtSearchBar>(page).Text = "label");
+            Assert.Equal("Check label printer", Shown());
+            Host.Run(() => Find<ExtSearchBar>(page).Text = "");
+            Host.Run(() => viewModel.DropdownTapCommand.Execute(viewModel.TaskFilter.FilterCollection.Single(f => f.Name == "Restock boxes")));
+            Assert.Equal("Restock boxes", Shown());
+
+            Host.Run(() => Find<LayoutSwitcher>(page).GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(Find<LayoutSwitcher>(page)));
+            Assert.Equal(viewModel.IsListVisible ? ListViewLayout.Linear : ListViewLayout.Grid, viewModel.ListViewLayout);
+            Assert.Equal(viewModel.ListViewLayout, MIDALIA.Core.Classes.Settings.ListViewLayout);
+
+            Host.Run(() => viewModel.DetailCommand.Execute(viewModel.TaskFilter.FilteredList.Single()));
+            var detail = Host.WaitFor<TaskSlideDetailPage>();
+            Assert.Contains("Bring a pallet of boxes to the line.", Host.Describe(detail));
+        }
+
+        [Fact]
+        public void StatusesAreStoredAndCountedAndAPictureProofIsKeptOrRemovedAsAsked()
+        {
+            var page = OpenTabletList("Warehouse", TaskPeriod.Shift);
+            var viewModel = (TaskListViewModel)page.BindingContext;
+            Host.Run(() => viewModel.ListViewLayout = ListViewLayout.Linear);
+
+            Click<ThumbUpButton>(page, "Count pallets");
+            Eventually(() => StoredStatus(3, "Count pallets") == TaskStatusEnum.Ok);
+            Assert.Equal(2, viewModel.TaskFilter.GetStatuses().Single(s => s.Status == TaskStatusEnum.Ok).Count);
+
+            Click<SkipButton>(page, "Count pallets");
+            Assert.True(viewModel.IsSkipTaskPopupOpen);
+            Host.Run(() => viewModel.SubmitSkipTaskPopupCommand.Execute(null));
+            Eventually(() => StoredStatus(3, "Count pallets") == TaskStatusEnum.Skipped);
+
+            Click<ThumbDownButton>(page, "Sweep aisle");
+            Assert.True(viewModel.IsChangeStatusPopupOpen);
+            Host.Run(() => viewModel.RemoveButtonChangeStatusPopupCommand.Execute(null));
+            Eventually(() => StoredStatus(3, "Sweep aisle") == TaskStatusEnum.NotOk);
+            Assert.Null(viewModel.TaskFilter.FilteredList.Single(t => t.Name == "Sweep aisle").PictureProof);
+        }
+
+        [Fact]
+        public void SkipAllSkipsTheTasksToDoWithTheReason()
+        {
+            var page = OpenTabletList("Warehouse", TaskPeriod.OverDue);
+            var viewModel = (TaskListViewModel)page.BindingContext;
+            Assert.True(viewModel.IsSkipAllAvailable);
+
+            Host.Run(() =>
+            {
+                viewModel.OpenSkipAllTasksPopupCommand.Execute(null);
+                viewModel.ReasonInput = "Dock closed";
+                viewModel.SubmitSkipAllTasksPopupCommand.Execute(null);
+            });
+
+            Eventually(() => StoredStatus(3, "Check dock doors") == TaskStatusEnum.Skipped);
+            Assert.Equal("Dock closed", Stored(3, "Check dock doors").SkipReason);
+            Assert.False(viewModel.IsSkipAllAvailable);
         }
     }
 }

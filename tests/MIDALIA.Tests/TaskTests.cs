@@ -1,11 +1,8 @@
-using System;
 using System.Linq;
 using Autofac;
 using FormsHost;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
-using MIDALIA.Forms.Controls.Buttons;
-using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.Views;
 using Xamarin.Forms;
 using Xunit;
@@ -16,23 +13,17 @@ namespace MIDALIA.Tests
     [Collection("app")]
     public class TaskTests
     {
-        private static void EnterArea(string area)
-        {
-            Login(Start(TargetIdiom.Phone), "operator", "operator1");
-            var page = Host.WaitFor<MobileWorkAreaPage>();
-            Eventually(() => Host.Describe(page).Contains(area));
-            Tap(page, area);
-            Host.Run(Find<SubmitButton>(page).SendClicked);
-        }
-
         [Fact]
         public void HomeShowsTheAreasTaskFigures()
         {
-            EnterArea("Assembly line");
-            Eventually(() => MIDALIA.Core.Classes.Settings.WorkAreaId == 1);
+            EnterArea(TargetIdiom.Phone, "Assembly line");
             Host.Run(() => { MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<HomeViewModel>(); });
             var page = Host.WaitFor<TaskReportPage>();
             Eventually(() => Host.Describe(page).Contains("Inspect safety guard"));
+            var home = (HomeViewModel)page.BindingContext;
+            Assert.Equal(new[] { 4, 4, 1, 5 }, home.Top5PI.Single().Select(c => c.NrOfItems));
+            Assert.Equal(new[] { "Inspect safety guard:3:100", "Check emergency stop:1:50" }, home.Top5Deviations.Select(d => $"{d.Name}:{d.DisplayAmount}:{d.CalculatedPercentage}"));
+            Assert.Equal((5, 2, 40), (home.DoWeFollow.Single().ActionCount, home.DoWeFollow.Single().ActionDoneCount, home.DoWeFollow.Single().PercentageActionDone));
         }
     }
 }
