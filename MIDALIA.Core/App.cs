@@ -1,6 +1,7 @@
 using System;
 using Autofac;
 using MIDALIA.Core.ApiHandlers;
+using MIDALIA.Core.ViewModels.Menu;
 
 namespace MIDALIA.Core
 {
@@ -19,6 +20,8 @@ namespace MIDALIA.Core
             var builder = new ContainerBuilder();
             builder.RegisterAssemblyTypes(typeof(App).Assembly).Where(t => t.Name.EndsWith("ViewModel"));
             builder.RegisterType<ApiClient>().SingleInstance();
+            // The phone menu resolves its view model itself, and navigation shows it the same one.
+            builder.RegisterType<MenuViewModel>().SingleInstance();
             register(builder);
             Container = builder.Build();
         }

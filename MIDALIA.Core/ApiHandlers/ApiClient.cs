@@ -6,10 +6,13 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
+using MIDALIA.Api.Models.Actions;
 using MIDALIA.Api.Models.Areas;
+using MIDALIA.Api.Models.Audits;
 using MIDALIA.Api.Models.Authentication;
 using MIDALIA.Api.Models.Reporting;
 using MIDALIA.Api.Models.Tasks;
+using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Core.Classes;
 using Newtonsoft.Json;
 
@@ -73,6 +76,30 @@ namespace MIDALIA.Core.ApiHandlers
         {
             using var response = await SendAsync(HttpMethod.Get, $"api/reports/tasks?areaId={areaId}");
             return await ReadAsync<List<TaskTemplateReport>>(response);
+        }
+
+        public async Task<List<ChecklistTemplate>> GetChecklistTemplatesAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/areas/{areaId}/checklisttemplates");
+            return await ReadAsync<List<ChecklistTemplate>>(response);
+        }
+
+        public async Task<List<AuditTemplate>> GetAuditTemplatesAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/areas/{areaId}/audittemplates");
+            return await ReadAsync<List<AuditTemplate>>(response);
+        }
+
+        public async Task<List<ActionItem>> GetActionsAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/areas/{areaId}/actions");
+            return await ReadAsync<List<ActionItem>>(response);
+        }
+
+        public async Task ResolveActionAsync(int actionId)
+        {
+            using var response = await SendAsync(HttpMethod.Post, $"api/actions/{actionId}/resolve");
+            response.EnsureSuccessStatusCode();
         }
 
         private Task<HttpResponseMessage> SendAsync(HttpMethod method, string path, HttpContent content = null)

@@ -33,6 +33,11 @@ namespace MIDALIA.Core.Classes
 
         public static bool DownloadMedia { get; set; }
 
+        /// <summary>
+        /// The phone menu's tab last chosen; checklists the first time.
+        /// </summary>
+        public static int TabIndex { get; set; } = (int)Tab.CHECKLISTS;
+
         public static string MediaFolder { get; set; } = Path.Combine(Path.GetTempPath(), "midalia-media");
 
         public static bool IsRightToLeftLanguage { get; set; }

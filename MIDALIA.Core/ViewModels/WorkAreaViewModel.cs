@@ -9,6 +9,7 @@ using MIDALIA.Core.Extensions;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models.Areas;
 using MIDALIA.Core.ViewModels.Base;
+using MIDALIA.Core.ViewModels.Menu;
 using Xamarin.Forms;
 
 namespace MIDALIA.Core.ViewModels
@@ -147,6 +148,10 @@ namespace MIDALIA.Core.ViewModels
                     await api.DownloadMediaAsync(SelectedArea.Picture);
                 if (ChooseAreaOnly)
                     await NavigationService.PopAsync();
+                else if (Device.Idiom == TargetIdiom.Tablet)
+                    await NavigationService.SetRootAsync<HomeViewModel>();
+                else
+                    await NavigationService.SetRootAsync<MenuViewModel>();
             }
             catch (HttpRequestException)
             {

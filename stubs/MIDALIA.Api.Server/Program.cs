@@ -10,8 +10,11 @@ using System.Text.Json.Serialization;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using MIDALIA.Api.Models.Actions;
 using MIDALIA.Api.Models.Areas;
+using MIDALIA.Api.Models.Audits;
 using MIDALIA.Api.Models.Authentication;
+using MIDALIA.Api.Models.Checklists;
 
 namespace MIDALIA.Api.Server
 {
@@ -28,6 +31,9 @@ namespace MIDALIA.Api.Server
         public List<SeedUser> Users { get; set; } = new List<SeedUser>();
         public List<WorkArea> Areas { get; set; } = new List<WorkArea>();
         public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
+        public List<ChecklistTemplate> ChecklistTemplates { get; set; } = new List<ChecklistTemplate>();
+        public List<AuditTemplate> AuditTemplates { get; set; } = new List<AuditTemplate>();
+        public List<ActionItem> Actions { get; set; } = new List<ActionItem>();
     }
 
     public static class ServerApp
@@ -82,6 +88,8 @@ namespace MIDALIA.Api.Server
                 var path = Path.Combine(AppContext.BaseDirectory, "media", Path.GetFileName(name));
                 return File.Exists(path) ? Results.File(path, "image/png") : Results.NotFound();
             });
+
+            Menu.Map(app, data, User);
 
             return app;
         }

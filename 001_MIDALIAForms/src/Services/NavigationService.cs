@@ -5,9 +5,17 @@ using Autofac;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Base;
+using MIDALIA.Core.ViewModels.Menu;
+using MIDALIA.Forms.PhoneViews.Actions;
 using MIDALIA.Forms.PhoneViews.Areas;
+using MIDALIA.Forms.PhoneViews.Audits;
+using MIDALIA.Forms.PhoneViews.Checklists;
 using MIDALIA.Forms.PhoneViews.Login;
+using MIDALIA.Forms.PhoneViews.Menu;
+using MIDALIA.Forms.PhoneViews.Reports;
+using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Actions;
 using Xamarin.Forms;
 
 namespace MIDALIA.Forms.Services
@@ -22,6 +30,11 @@ namespace MIDALIA.Forms.Services
             [typeof(LoginViewModel)] = (typeof(MobileLoginPage), typeof(MobileLoginPage)),
             [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
+            [typeof(MenuViewModel)] = (typeof(MobileReportsPage), typeof(MobileMenuPage)),
+            [typeof(ChecklistTemplatesViewModel)] = (typeof(ChecklistTemplatesPage), typeof(MoblieChecklistTemplatesPage)),
+            [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),
+            [typeof(AuditViewModel)] = (typeof(MobileAuditsPage), typeof(MobileAuditsPage)),
+            [typeof(ActionViewModel)] = (typeof(ActionPage), typeof(MoblieActionsPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;

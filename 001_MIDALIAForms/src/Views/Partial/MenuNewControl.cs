@@ -1,11 +1,18 @@
+using System;
+using System.Threading.Tasks;
+using Autofac;
+using MIDALIA.Core.Interfaces;
+using MIDALIA.Core.ViewModels;
+using MIDALIA.Core.ViewModels.Menu;
 using MIDALIA.Forms.Classes;
 using Xamarin.Forms;
 
 namespace MIDALIA.Forms.Views.Partial
 {
     /// <summary>
-    /// The tablet's side menu: the app's sections, in the order of the phone's tabs. Its colours
-    /// come from the page's style classes.
+    /// The tablet's side menu: the app's sections, in the order of the phone's tabs; a tap opens
+    /// the section's page in place of the current one, as the phone's tabs do. Its colours come
+    /// from the page's style classes.
     /// </summary>
     public class MenuNewControl : StackLayout
     {
@@ -13,8 +20,21 @@ namespace MIDALIA.Forms.Views.Partial
         {
             Padding = new Thickness(0, 20);
             Spacing = 20;
-            foreach (var key in new[] { "SIDEBAR_TITLE_HOME", "CHECKLISTS_SCREEN_TITLE", "SIDEBAR_TITLE_TASKS", "SIDEBAR_TITLE_AUDIT", "SIDEBAR_TITLE_ACTIONS", "SIDEBAR_TITLE_REPORT" })
-                Children.Add(new Label { Text = key.Translate(), HorizontalTextAlignment = TextAlignment.Center });
+            Add("SIDEBAR_TITLE_HOME", navigation => navigation.SetRootAsync<HomeViewModel>());
+            Add("CHECKLISTS_SCREEN_TITLE", navigation => navigation.SetRootAsync<ChecklistTemplatesViewModel>());
+            Add("SIDEBAR_TITLE_TASKS", navigation => navigation.SetRootAsync<TaskViewModel>());
+            Add("SIDEBAR_TITLE_AUDIT", navigation => navigation.SetRootAsync<AuditViewModel>());
+            Add("SIDEBAR_TITLE_ACTIONS", navigation => navigation.SetRootAsync<ActionViewModel>());
+            Add("SIDEBAR_TITLE_REPORT", navigation => navigation.SetRootAsync<MenuViewModel>());
+        }
+
+        private void Add(string key, Func<INavigationService, Task> open)
+        {
+            var label = new Label { Text = key.Translate(), HorizontalTextAlignment = TextAlignment.Center };
+            var tap = new TapGestureRecognizer();
+            tap.Tapped += async (sender, e) => await open(MIDALIA.Core.App.Container.Resolve<INavigationService>());
+            label.GestureRecognizers.Add(tap);
+            Children.Add(label);
         }
     }
 }
