@@ -144,7 +144,17 @@ namespace FormsHost
             if (page is NavigationPage navigation)
             {
                 Show(navigation.CurrentPage);
-                navigation.Pushed += (sender, e) => Show(e.Page);
+                navigation.Pushed += (sender, e) =>
+                {
+                    var stack = navigation.Navigation.NavigationStack;
+                    ((IPageController)stack[stack.Count - 2]).SendDisappearing();
+                    Show(e.Page);
+                };
+                navigation.Popped += (sender, e) =>
+                {
+                    ((IPageController)e.Page).SendDisappearing();
+                    ((IPageController)navigation.CurrentPage).SendAppearing();
+                };
             }
 
             page.Layout(new Rectangle(Point.Zero, ScreenSize));

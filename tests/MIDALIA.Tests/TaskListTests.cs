@@ -6,11 +6,12 @@ using FormsHost;
 using MIDALIA.Api.Models.Enumerations;
 using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Enumerations;
-using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.Buttons;
+using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Partial;
 using MIDALIA.Forms.Views.Tasks;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
@@ -25,7 +26,9 @@ namespace MIDALIA.Tests
         private static TaskListPage OpenTabletList(string area, TaskPeriod period)
         {
             EnterArea(TargetIdiom.Tablet, area);
-            Host.Run(() => { MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<TaskListViewModel>(period); });
+            Tap(Find<MenuNewControl>(Host.WaitFor<TaskReportPage>()), "Tasks");
+            var overview = Host.WaitFor<MobileTasksOverviewPage>();
+            Host.Run(() => ((TaskViewModel)overview.BindingContext).NavigateToTaskBarCommand.Execute(period));
             var page = Host.WaitFor<TaskListPage>();
             Eventually(() => ((TaskListViewModel)page.BindingContext).IsInitialized);
             return page;
@@ -74,9 +77,11 @@ namespace MIDALIA.Tests
             var viewModel = (TaskListViewModel)page.BindingContext;
             Host.Run(() => viewModel.ListViewLayout = ListViewLayout.Linear);
 
+            int OkCount() => viewModel.TaskFilter.GetStatuses().Single(s => s.Status == TaskStatusEnum.Ok).Count;
+            var before = OkCount();
             Click<ThumbUpButton>(page, "Count pallets");
             Eventually(() => StoredStatus(3, "Count pallets") == TaskStatusEnum.Ok);
-            Assert.Equal(2, viewModel.TaskFilter.GetStatuses().Single(s => s.Status == TaskStatusEnum.Ok).Count);
+            Assert.Equal(before + 1, OkCount());
 
             Click<SkipButton>(page, "Count pallets");
             Assert.True(viewModel.IsSkipTaskPopupOpen);

@@ -1,9 +1,13 @@
 using System.Linq;
-using Autofac;
 using FormsHost;
-using MIDALIA.Core.Interfaces;
+using MIDALIA.Core.Enumerations;
 using MIDALIA.Core.ViewModels;
+using MIDALIA.Forms.Controls;
+using MIDALIA.Forms.Controls.Buttons;
+using MIDALIA.Forms.PhoneViews.Menu;
+using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
+using Syncfusion.XForms.Border;
 using Xamarin.Forms;
 using Xunit;
 using static MIDALIA.Tests.AppDriver;
@@ -13,17 +17,67 @@ namespace MIDALIA.Tests
     [Collection("app")]
     public class TaskTests
     {
+        private static MobileTasksOverviewPage OpenOverview(string area)
+        {
+            EnterArea(TargetIdiom.Phone, area);
+            var menu = Host.WaitFor<MobileMenuPage>();
+            Host.Run(() => menu.CurrentPage = menu.Children[(int)Tab.TASKS]);
+            var page = Host.Run(() => (MobileTasksOverviewPage)((NavigationPage)menu.CurrentPage).CurrentPage);
+            Eventually(() => ((TaskViewModel)page.BindingContext).ReportItemsShift != null);
+            return page;
+        }
+
+        private static int[] Bar(Page page, string text) => Host.Run(() =>
+        {
+            var bar = Find<TaskMobileBar>(page, b => b.Text == text);
+            return new[] { bar.OkReport, bar.NotOkReport, bar.SkippedReport, bar.TodoReport }.Select(r => r.NrOfItems).ToArray();
+        });
+
         [Fact]
         public void HomeShowsTheAreasTaskFigures()
         {
-            EnterArea(TargetIdiom.Phone, "Assembly line");
-            Host.Run(() => { MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<HomeViewModel>(); });
+            EnterArea(TargetIdiom.Tablet, "Assembly line");
             var page = Host.WaitFor<TaskReportPage>();
             Eventually(() => Host.Describe(page).Contains("Inspect safety guard"));
             var home = (HomeViewModel)page.BindingContext;
             Assert.Equal(new[] { 4, 4, 1, 5 }, home.Top5PI.Single().Select(c => c.NrOfItems));
             Assert.Equal(new[] { "Inspect safety guard:3:100", "Check emergency stop:1:50" }, home.Top5Deviations.Select(d => $"{d.Name}:{d.DisplayAmount}:{d.CalculatedPercentage}"));
             Assert.Equal((5, 2, 40), (home.DoWeFollow.Single().ActionCount, home.DoWeFollow.Single().ActionDoneCount, home.DoWeFollow.Single().PercentageActionDone));
+        }
+
+        [Fact]
+        public void EachBarCountsItsPeriodsTasksByStatusAndATapOpensThePeriodsList()
+        {
+            var page = OpenOverview("Assembly line");
+            var viewModel = (TaskViewModel)page.BindingContext;
+            Assert.Equal(new[] { 1, 1, 1, 2 }, Bar(page, "Shift"));
+            Assert.Equal(new[] { 2, 1, 0, 1 }, viewModel.ReportItemsPreviousShift.Select(r => r.NrOfItems));
+
+            Host.Run(() =>
+            {
+                var border = Find<SfBorder>(Find<TaskMobileBar>(page, b => b.Text == "Shift"), b => b.GestureRecognizers.Any());
+                ((TapGestureRecognizer)border.GestureRecognizers[0]).SendTapped(border);
+            });
+
+            var list = Host.WaitFor<MobileTaskListPage>();
+            Eventually(() => ((TaskListViewModel)list.BindingContext).TaskFilter.ItemsCount == 5);
+            Assert.Equal("Shift", ((TaskListViewModel)list.BindingContext).Title);
+        }
+
+        [Fact]
+        public void AStatusSetInThePhoneListIsStoredAndTheBarShowsIt()
+        {
+            var page = OpenOverview("Warehouse");
+            var before = Bar(page, "Shift");
+            Host.Run(() => ((TaskViewModel)page.BindingContext).NavigateToTaskBarCommand.Execute(TaskPeriod.Shift));
+            var list = Host.WaitFor<MobileTaskListPage>();
+            var viewModel = (TaskListViewModel)list.BindingContext;
+            Eventually(() => viewModel.IsInitialized);
+            Host.Run(() => Find<ThumbUpButton>(list, b => (b.BindingContext as Core.Models.Tasks.BasicTaskModel)?.Name == "Refuel forklift").SendClicked());
+            Eventually(() => viewModel.TaskFilter.FilteredList.Single(t => t.Name == "Refuel forklift").FilterStatus == Api.Models.Enumerations.TaskStatusEnum.Ok);
+            Host.Run(() => { list.Navigation.PopAsync(); });
+
+            Eventually(() => Bar(page, "Shift")[0] == before[0] + 1);
         }
     }
 }

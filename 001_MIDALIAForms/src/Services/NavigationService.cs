@@ -32,7 +32,7 @@ namespace MIDALIA.Forms.Services
             [typeof(LoginViewModel)] = (typeof(MobileLoginPage), typeof(MobileLoginPage)),
             [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
-            [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(TaskListPage)),
+            [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(MobileTaskListPage)),
             [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
             [typeof(MenuViewModel)] = (typeof(MobileReportsPage), typeof(MobileMenuPage)),
             [typeof(ChecklistTemplatesViewModel)] = (typeof(ChecklistTemplatesPage), typeof(MoblieChecklistTemplatesPage)),

@@ -95,6 +95,11 @@ namespace MIDALIA.Core.ViewModels.Base
         protected virtual bool AsksBeforeSkip => true;
 
         /// <summary>
+        /// True when the page asks whether a picture proof stays: the tablet's list has that popup.
+        /// </summary>
+        protected virtual bool AsksAboutPictureProof => Device.Idiom == TargetIdiom.Tablet;
+
+        /// <summary>
         /// Gives the task the status; a skip is asked first, and a task with a picture proof asks
         /// whether the proof stays.
         /// </summary>
@@ -106,7 +111,7 @@ namespace MIDALIA.Core.ViewModels.Base
             pendingStatus = status;
             if (status == TaskStatusEnum.Skipped && AsksBeforeSkip && !skipConfirmed)
                 IsSkipTaskPopupOpen = true;
-            else if (task.HasPictureProof)
+            else if (task.HasPictureProof && AsksAboutPictureProof)
                 IsChangeStatusPopupOpen = true;
             else
                 await SetStatusAsync(task, status, null, false);

@@ -78,9 +78,11 @@ namespace MIDALIA.Core.ViewModels.Tasks
         }
 
         /// <summary>
-        /// The slide asks nothing before a skip: its page has no skip popup.
+        /// The slide asks nothing before a skip or about a picture proof: its page has no popups.
         /// </summary>
         protected override bool AsksBeforeSkip => false;
+
+        protected override bool AsksAboutPictureProof => false;
 
         /// <summary>
         /// Opens with the list's tasks and the one tapped.
