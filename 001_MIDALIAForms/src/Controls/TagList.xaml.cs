@@ -1,4 +1,3 @@
-using MIDALIA.Api.Models;
 using MIDALIA.Forms.Controls.DataTemplates;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
