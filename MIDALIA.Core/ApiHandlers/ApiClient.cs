@@ -11,6 +11,8 @@ using MIDALIA.Api.Models.Authentication;
 using MIDALIA.Api.Models.Reporting;
 using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Core.Classes;
+using MIDALIA.Core.Models.Instructions;
+using MIDALIA.Core.Models.Steps;
 using Newtonsoft.Json;
 
 namespace MIDALIA.Core.ApiHandlers
@@ -73,6 +75,27 @@ namespace MIDALIA.Core.ApiHandlers
         {
             using var response = await SendAsync(HttpMethod.Get, $"api/reports/tasks?areaId={areaId}");
             return await ReadAsync<List<TaskTemplateReport>>(response);
+        }
+
+        /// <summary>
+        /// The area's work instructions; with a template id, those that explain its tasks.
+        /// </summary>
+        public async Task<List<InstructionsModel>> GetInstructionsAsync(int areaId, int? templateId = null)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/instructions?areaId={areaId}&templateId={templateId}");
+            return await ReadAsync<List<InstructionsModel>>(response);
+        }
+
+        public async Task<List<InstructionItem>> GetInstructionItemsAsync(int instructionId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/instructions/{instructionId}/items");
+            return await ReadAsync<List<InstructionItem>>(response);
+        }
+
+        public async Task<List<StepModel>> GetStepsAsync(int templateId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/steps?templateId={templateId}");
+            return await ReadAsync<List<StepModel>>(response);
         }
 
         private Task<HttpResponseMessage> SendAsync(HttpMethod method, string path, HttpContent content = null)

@@ -28,6 +28,8 @@ namespace MIDALIA.Api.Server
         public List<SeedUser> Users { get; set; } = new List<SeedUser>();
         public List<WorkArea> Areas { get; set; } = new List<WorkArea>();
         public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
+        public List<SeedInstruction> Instructions { get; set; } = new List<SeedInstruction>();
+        public List<MIDALIA.Api.Models.Instructions.Step> Steps { get; set; } = new List<MIDALIA.Api.Models.Instructions.Step>();
     }
 
     public static class ServerApp
@@ -74,6 +76,7 @@ namespace MIDALIA.Api.Server
                 User(request) == null ? Results.Unauthorized() : Results.Ok(data.Areas));
 
             TaskEndpoints.Map(app, data, User);
+            InstructionEndpoints.Map(app, data, User);
 
             app.MapGet("/api/time", () => Results.Ok(DateTime.UtcNow));
 

@@ -5,9 +5,13 @@ using Autofac;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Base;
+using MIDALIA.Core.ViewModels.Shared;
+using MIDALIA.Core.ViewModels.Steps;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.PhoneViews.Login;
 using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Shared;
+using MIDALIA.Forms.Views.Step;
 using Xamarin.Forms;
 
 namespace MIDALIA.Forms.Services
@@ -22,6 +26,8 @@ namespace MIDALIA.Forms.Services
             [typeof(LoginViewModel)] = (typeof(MobileLoginPage), typeof(MobileLoginPage)),
             [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
+            [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),
+            [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;
