@@ -82,7 +82,7 @@ namespace MIDALIA.Core.ApiHandlers
         /// </summary>
         public async Task<List<InstructionsModel>> GetInstructionsAsync(int areaId, int? templateId = null)
         {
-            using var response = await SendAsync(HttpMethod.Get, $"api/instructions?areaId={areaId}&templateId={templateId}");
+            using var response = await SendAsync(HttpMethod.Get, $"api/instructions?areaId={areaId}" + (templateId == null ? null : $"&templateId={templateId}"));
             return await ReadAsync<List<InstructionsModel>>(response);
         }
 

@@ -54,6 +54,7 @@ namespace FormsHost
             DependencyService.Register<MIDALIA.Core.Interfaces.Utils.ITextMeter, TextMeter>();
             DependencyService.Register<MIDALIA.Core.Interfaces.Utils.IStatusBarService, StatusBar>();
             ScreenSize = idiom == TargetIdiom.Tablet ? new Size(1024, 768) : new Size(400, 800);
+            Device.Info = new ScreenInfo();
 
             MessagingCenter.Unsubscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName);
             MessagingCenter.Subscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName, (page, alert) =>
@@ -149,5 +150,17 @@ namespace FormsHost
             page.Layout(new Rectangle(Point.Zero, ScreenSize));
             ((IPageController)(page is NavigationPage n ? n.CurrentPage : page)).SendAppearing();
         }
+    }
+
+    /// <summary>
+    /// The screen as layouts ask for it: the host's screen size, one pixel a unit.
+    /// </summary>
+    internal class ScreenInfo : DeviceInfo
+    {
+        public override Size PixelScreenSize => Host.ScreenSize;
+
+        public override Size ScaledScreenSize => Host.ScreenSize;
+
+        public override double ScalingFactor => 1;
     }
 }

@@ -3,11 +3,19 @@ using Autofac;
 using FormsHost;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models.Tasks;
+using MIDALIA.Core.Enumerations;
+using MIDALIA.Core.Models.Actions;
+using MIDALIA.Core.Models.Instructions;
+using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Base;
 using MIDALIA.Core.ViewModels.Shared;
 using MIDALIA.Core.ViewModels.Steps;
 using Syncfusion.XForms.Buttons;
+using Syncfusion.TreeView.Engine;
+using Syncfusion.XForms.TreeView;
+using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Instructions;
 using MIDALIA.Forms.Views.Shared;
 using MIDALIA.Forms.Views.Step;
 using Xamarin.Forms;
@@ -49,6 +57,49 @@ namespace MIDALIA.Tests
             Assert.Contains("Step 2", Host.Describe(detail));
             Host.Run(() => ((ItemsDetailViewModel)detail.BindingContext).SwipedLeft.Execute("Left"));
             Assert.Contains("Tighten a test bolt until the wrench clicks.", Host.Describe(detail));
+        }
+
+        /// <summary>
+        /// Taps the dropdown's row of the filter, as the tree view's platform delivers a tap.
+        /// </summary>
+        private static void PickFromDropdown(Page page, string name) => Host.Run(() =>
+        {
+            var tree = Find<SfTreeView>(Find<TreeDropdownFilter>(page));
+            var filter = ((System.Collections.IEnumerable)tree.ItemsSource).Cast<FilterModel>().First(f => f.Name == name);
+            typeof(SfTreeView).GetMethod("RaiseItemTapped", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(tree, new object[] { new TreeViewNode { Content = filter }, Point.Zero });
+        });
+
+        [Fact]
+        public void InstructionsAreSearchedAndOneOpensItsItemsFilteredByTagThenTheSlideAndAnItemsDetail()
+        {
+            OpenInArea<InstructionsViewModel>("Assembly line");
+            var page = Host.WaitFor<InstructionsPage>();
+            var instructions = (InstructionsViewModel)page.BindingContext;
+            Eventually(() => instructions.InstructionsFilter.ItemsCount == 2);
+            Tap(page, "\uE8B6");
+            Host.Run(() => Find<Entry>(Find<ExtSearchBar>(page)).Text = "torque");
+            Eventually(() => instructions.InstructionsFilter.ItemsCount == 1);
+            Assert.Contains("Using the torque wrench", Host.Describe(page));
+
+            Host.Run(() => instructions.NavigateToInstructionTaskTemplates.Execute(instructions.InstructionsFilter.FilteredList.Single()));
+            var itemsPage = Host.WaitFor<InstructionsItemsPage>();
+            var items = (InstructionsItemsViewModel)itemsPage.BindingContext;
+            Eventually(() => items.InstructionsFilter.ItemsCount == 3);
+            Host.Run(() => Find<LayoutSwitcher>(itemsPage).GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(Find<LayoutSwitcher>(itemsPage)));
+            Assert.Equal(ListViewLayout.Grid, items.LayoutManager.ListLayout);
+            Tap(itemsPage, "Using the torque wrench");
+            Assert.True(items.IsDropdownOpen);
+            PickFromDropdown(itemsPage, "Safety");
+            Assert.False(items.IsDropdownOpen);
+            Assert.Equal(new[] { "Wear gloves", "Store the wrench" }, items.InstructionsFilter.FilteredList.Select(i => i.Name));
+
+            Host.Run(() => items.NavigateToCarouselViewCommand.Execute(items.InstructionsFilter.FilteredList.Last()));
+            var slide = Host.WaitFor<InstructionsSlidePage>();
+            Assert.Contains("2/2", Host.Describe(slide));
+            Host.Run(() => ((InstructionsSlideViewModel)slide.BindingContext).DetailCommand.Execute(items.InstructionsFilter.FilteredList.Last()));
+            var detail = Host.WaitFor<ItemsDetailPage>();
+            Assert.True(((ItemsDetailViewModel)detail.BindingContext).SelectedItem.HasVideo);
         }
     }
 }

@@ -10,6 +10,7 @@ using MIDALIA.Core.ViewModels.Steps;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.PhoneViews.Login;
 using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Instructions;
 using MIDALIA.Forms.Views.Shared;
 using MIDALIA.Forms.Views.Step;
 using Xamarin.Forms;
@@ -28,6 +29,9 @@ namespace MIDALIA.Forms.Services
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
             [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),
             [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
+            [typeof(InstructionsViewModel)] = (typeof(InstructionsPage), typeof(InstructionsPage)),
+            [typeof(InstructionsItemsViewModel)] = (typeof(InstructionsItemsPage), typeof(InstructionsItemsPage)),
+            [typeof(InstructionsSlideViewModel)] = (typeof(InstructionsSlidePage), typeof(InstructionsSlidePage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;

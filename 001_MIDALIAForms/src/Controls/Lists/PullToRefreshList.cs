@@ -283,7 +283,8 @@ namespace MIDALIA.Forms.Controls.Lists
         {
             var grid = ListViewLayout == ListViewLayout.Grid;
             List.LayoutManager = grid ? new GridLayout { SpanCount = SpanCount } : new LinearLayout();
-            List.ItemTemplate = grid ? GridItemTemplate : LinearItemTemplate;
+            // A list with only the tile template shows its rows with it.
+            List.ItemTemplate = grid ? GridItemTemplate : LinearItemTemplate ?? GridItemTemplate;
         }
 
         private void UpdateItemSize()

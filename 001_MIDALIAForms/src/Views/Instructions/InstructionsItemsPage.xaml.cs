@@ -1,16 +1,11 @@
 using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using MIDALIA.Core.Events;
 using MIDALIA.Core.Models.Instructions;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Forms.Controls.Lists;
 using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.CommunityToolkit.Converters;
-using MIDALIA.Api.Controller;
-using MIDALIA.Api.Models.Constants;
-using MIDALIA.Api.Utils;
-using MIDALIA.Core.Services;
 using MIDALIA.Core.Utils;
 using MIDALIA.Forms.Controls;
 using Syncfusion.SfListView.XForms;
