@@ -60,15 +60,20 @@ namespace MIDALIA.Tests
         }
 
         /// <summary>
-        /// Taps the dropdown's row of the filter, as the tree view's platform delivers a tap.
+        /// Opens the dropdown and taps its row of the filter, as the tree view's platform delivers
+        /// a tap.
         /// </summary>
-        private static void PickFromDropdown(Page page, string name) => Host.Run(() =>
+        private static void PickFromDropdown(Page page, string name)
         {
-            var tree = Find<SfTreeView>(Find<TreeDropdownFilter>(page));
-            var filter = ((System.Collections.IEnumerable)tree.ItemsSource).Cast<FilterModel>().First(f => f.Name == name);
-            typeof(SfTreeView).GetMethod("RaiseItemTapped", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(tree, new object[] { new TreeViewNode { Content = filter }, Point.Zero });
-        });
+            Tap(page, ((InstructionsItemsViewModel)page.BindingContext).InstructionsFilter.SelectedFilter.Name);
+            Host.Run(() =>
+            {
+                var tree = Find<SfTreeView>(Find<TreeDropdownFilter>(page));
+                var filter = ((System.Collections.IEnumerable)tree.ItemsSource).Cast<FilterModel>().First(f => f.Name == name);
+                typeof(SfTreeView).GetMethod("RaiseItemTapped", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(tree, new object[] { new TreeViewNode { Content = filter }, Point.Zero });
+            });
+        }
 
         [Fact]
         public void InstructionsAreSearchedAndOneOpensItsItemsFilteredByTagThenTheSlideAndAnItemsDetail()
@@ -88,8 +93,6 @@ namespace MIDALIA.Tests
             Eventually(() => items.InstructionsFilter.ItemsCount == 3);
             Host.Run(() => Find<LayoutSwitcher>(itemsPage).GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(Find<LayoutSwitcher>(itemsPage)));
             Assert.Equal(ListViewLayout.Grid, items.LayoutManager.ListLayout);
-            Tap(itemsPage, "Using the torque wrench");
-            Assert.True(items.IsDropdownOpen);
             PickFromDropdown(itemsPage, "Safety");
             Assert.False(items.IsDropdownOpen);
             Assert.Equal(new[] { "Wear gloves", "Store the wrench" }, items.InstructionsFilter.FilteredList.Select(i => i.Name));
@@ -100,6 +103,26 @@ namespace MIDALIA.Tests
             Host.Run(() => ((InstructionsSlideViewModel)slide.BindingContext).DetailCommand.Execute(items.InstructionsFilter.FilteredList.Last()));
             var detail = Host.WaitFor<ItemsDetailPage>();
             Assert.True(((ItemsDetailViewModel)detail.BindingContext).SelectedItem.HasVideo);
+        }
+
+        [Fact]
+        public void TagFilterKeepsTheItemsWithTheTagTogetherWithTheSearchAndTheInstructionsEntryShowsAll()
+        {
+            OpenInArea<InstructionsItemsViewModel>("Assembly line", new InstructionsModel { Id = 1, Name = "Using the torque wrench" });
+            var page = Host.WaitFor<InstructionsItemsPage>();
+            var items = (InstructionsItemsViewModel)page.BindingContext;
+            Eventually(() => items.InstructionsFilter.ItemsCount == 3);
+            string[] Shown() => Host.Run(() => items.InstructionsFilter.FilteredList.Select(i => i.Name).ToArray());
+            Assert.Equal(new[] { "Using the torque wrench", "Tools", "Safety" }, items.FilterOptions.Select(f => f.Name));
+
+            PickFromDropdown(page, "Tools");
+            Assert.Equal(new[] { "Set the torque", "Store the wrench" }, Shown());
+            Host.Run(() => items.InstructionsFilter.SearchText = "store");
+            Assert.Equal(new[] { "Store the wrench" }, Shown());
+            PickFromDropdown(page, "Using the torque wrench");
+            Assert.Equal(new[] { "Store the wrench" }, Shown());
+            Host.Run(() => items.InstructionsFilter.SearchText = "");
+            Assert.Equal(3, Shown().Length);
         }
     }
 }
