@@ -8,7 +8,9 @@ using System.Text;
 using System.Threading.Tasks;
 using MIDALIA.Api.Models.Areas;
 using MIDALIA.Api.Models.Authentication;
+using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Core.Classes;
+using MIDALIA.Core.Models.Users;
 using Newtonsoft.Json;
 
 namespace MIDALIA.Core.ApiHandlers
@@ -56,6 +58,71 @@ namespace MIDALIA.Core.ApiHandlers
             await File.WriteAllBytesAsync(file, await response.Content.ReadAsByteArrayAsync());
             return file;
         }
+
+        // Checklists and audits: kind is "checklists" or "audits"; they start in the selected work area.
+
+        public async Task<Checklist> StartChecklistAsync(string kind, int templateId)
+        {
+            using var response = await SendAsync(HttpMethod.Post, $"api/{kind}?templateId={templateId}&areaId={Settings.WorkAreaId}");
+            return await ReadAsync<Checklist>(response);
+        }
+
+        public async Task<Checklist> GetChecklistAsync(string kind, int id)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/{kind}/{id}");
+            return await ReadAsync<Checklist>(response);
+        }
+
+        /// <summary>
+        /// The template's started, unsigned checklists of the selected work area.
+        /// </summary>
+        public async Task<List<Checklist>> GetIncompleteChecklistsAsync(string kind, int templateId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/{kind}/incomplete?templateId={templateId}&areaId={Settings.WorkAreaId}");
+            return await ReadAsync<List<Checklist>>(response);
+        }
+
+        /// <summary>
+        /// The signed ones of the selected work area, the latest first.
+        /// </summary>
+        public async Task<List<Checklist>> GetCompletedChecklistsAsync(string kind)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/{kind}/completed?areaId={Settings.WorkAreaId}");
+            return await ReadAsync<List<Checklist>>(response);
+        }
+
+        public async Task<Checklist> SaveAnswerAsync(string kind, int id, ChecklistAnswer answer)
+        {
+            using var response = await SendAsync(HttpMethod.Post, $"api/{kind}/{id}/answers", Json(answer));
+            return await ReadAsync<Checklist>(response);
+        }
+
+        public async Task<Checklist> SaveOpenFieldsAsync(string kind, int id, List<OpenField> fields)
+        {
+            using var response = await SendAsync(HttpMethod.Put, $"api/{kind}/{id}/openfields", Json(fields));
+            return await ReadAsync<Checklist>(response);
+        }
+
+        public async Task<List<UserProfileModel>> GetCoSignersAsync(string kind, int id)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/{kind}/{id}/cosigners");
+            return await ReadAsync<List<UserProfileModel>>(response);
+        }
+
+        public async Task<Checklist> SignChecklistAsync(string kind, int id, List<Signature> signatures)
+        {
+            using var response = await SendAsync(HttpMethod.Post, $"api/{kind}/{id}/sign", Json(signatures));
+            return await ReadAsync<Checklist>(response);
+        }
+
+        public async Task<byte[]> GetChecklistPdfAsync(string kind, int id)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/{kind}/{id}/pdf");
+            response.EnsureSuccessStatusCode();
+            return await response.Content.ReadAsByteArrayAsync();
+        }
+
+        private static HttpContent Json(object body) => new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
 
         private Task<HttpResponseMessage> SendAsync(HttpMethod method, string path, HttpContent content = null)
         {

@@ -26,6 +26,8 @@ namespace MIDALIA.Api.Server
     {
         public List<SeedUser> Users { get; set; } = new List<SeedUser>();
         public List<WorkArea> Areas { get; set; } = new List<WorkArea>();
+
+        public List<SeedCheckTemplate> CheckTemplates { get; set; } = new List<SeedCheckTemplate>();
     }
 
     public static class ServerApp
@@ -70,6 +72,8 @@ namespace MIDALIA.Api.Server
 
             app.MapGet("/api/areas", (HttpRequest request) =>
                 User(request) == null ? Results.Unauthorized() : Results.Ok(data.Areas));
+
+            Checks.Map(app, data, User);
 
             app.MapGet("/api/time", () => Results.Ok(DateTime.UtcNow));
 

@@ -21,6 +21,9 @@ namespace MIDALIA.Forms.Services
         {
             [typeof(LoginViewModel)] = (typeof(MobileLoginPage), typeof(MobileLoginPage)),
             [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
+            [typeof(ChecklistSignViewModel)] = (typeof(ChecklistSignPage), typeof(ChecklistSignPage)),
+            [typeof(AuditSignViewModel)] = (typeof(AuditSignPage), typeof(AuditSignPage)),
+            [typeof(ChecklistPdfViewModel)] = (typeof(ChecklistPdfPage), typeof(ChecklistPdfPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;

@@ -4,9 +4,7 @@ using Syncfusion.XForms.PopupLayout;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.Helpers;
 using MIDALIA.Core.Models;
-using MIDALIA.Core.Services;
 using Autofac;
-using MIDALIA.Core.Interfaces.Services;
 using MIDALIA.Api.Models;
 
 namespace MIDALIA.Forms.Views
