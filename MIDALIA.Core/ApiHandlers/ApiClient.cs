@@ -9,6 +9,8 @@ using System.Threading.Tasks;
 using MIDALIA.Api.Models.Areas;
 using MIDALIA.Api.Models.Authentication;
 using MIDALIA.Api.Models.Checklists;
+using MIDALIA.Api.Models.Reporting;
+using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Models.Users;
 using Newtonsoft.Json;
@@ -123,6 +125,22 @@ namespace MIDALIA.Core.ApiHandlers
         }
 
         private static HttpContent Json(object body) => new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+
+        /// <summary>
+        /// The area's tasks due in the period (shift, today, week, overdue, previousshift,
+        /// yesterday, previousweek), or all of them.
+        /// </summary>
+        public async Task<List<TaskItem>> GetTasksAsync(int areaId, string period = null)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/tasks?areaId={areaId}&period={period}");
+            return await ReadAsync<List<TaskItem>>(response);
+        }
+
+        public async Task<List<TaskTemplateReport>> GetTaskReportAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/tasks?areaId={areaId}");
+            return await ReadAsync<List<TaskTemplateReport>>(response);
+        }
 
         private Task<HttpResponseMessage> SendAsync(HttpMethod method, string path, HttpContent content = null)
         {

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
@@ -28,6 +29,7 @@ namespace MIDALIA.Api.Server
         public List<WorkArea> Areas { get; set; } = new List<WorkArea>();
 
         public List<SeedCheckTemplate> CheckTemplates { get; set; } = new List<SeedCheckTemplate>();
+        public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
     }
 
     public static class ServerApp
@@ -49,7 +51,7 @@ namespace MIDALIA.Api.Server
             var app = builder.Build();
 
             var seedPath = Path.Combine(AppContext.BaseDirectory, "seed.json");
-            var data = JsonSerializer.Deserialize<SeedData>(File.ReadAllText(seedPath), new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
+            var data = JsonSerializer.Deserialize<SeedData>(File.ReadAllText(seedPath), new JsonSerializerOptions { PropertyNameCaseInsensitive = true, Converters = { new JsonStringEnumConverter() } });
             var sessions = new ConcurrentDictionary<string, SeedUser>();
 
             SeedUser User(HttpRequest request)
@@ -74,6 +76,7 @@ namespace MIDALIA.Api.Server
                 User(request) == null ? Results.Unauthorized() : Results.Ok(data.Areas));
 
             Checks.Map(app, data, User);
+            TaskEndpoints.Map(app, data, User);
 
             app.MapGet("/api/time", () => Results.Ok(DateTime.UtcNow));
 

@@ -65,7 +65,7 @@ namespace MIDALIA.Tests
         [Fact]
         public void SigningStoresTheSignedChecklistAndShowsItsPdf()
         {
-            var (checklist, page) = SignPageOfDoneChecklist(1);
+            var (checklist, page) = SignPageOfDoneChecklist(3);
             var submit = Host.Run(() => Find<SubmitButton>(page));
             Assert.False(Host.Run(() => submit.IsEnabled));
 
@@ -82,7 +82,7 @@ namespace MIDALIA.Tests
         [Fact]
         public void DoubleSignatureWaitsForTheSecondPadAndStoresTheCoSignersKept()
         {
-            var (checklist, page) = SignPageOfDoneChecklist(2);
+            var (checklist, page) = SignPageOfDoneChecklist(4);
             var viewModel = (ChecklistSignViewModel)page.BindingContext;
             Eventually(() => viewModel.Users?.Count > 0);
             var manager = viewModel.Users.Single(u => u.FullName == "Max Manager");

@@ -24,6 +24,7 @@ namespace MIDALIA.Forms.Services
             [typeof(ChecklistSignViewModel)] = (typeof(ChecklistSignPage), typeof(ChecklistSignPage)),
             [typeof(AuditSignViewModel)] = (typeof(AuditSignPage), typeof(AuditSignPage)),
             [typeof(ChecklistPdfViewModel)] = (typeof(ChecklistPdfPage), typeof(ChecklistPdfPage)),
+            [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;
