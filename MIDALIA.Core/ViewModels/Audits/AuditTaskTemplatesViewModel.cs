@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using MIDALIA.Api.Models.Checklists;
+using MIDALIA.Core.ApiHandlers;
+using MIDALIA.Core.Interfaces;
+using MIDALIA.Core.ViewModels.Base;
+
+namespace MIDALIA.Core.ViewModels.Audits
+{
+    /// <summary>
+    /// Doing an audit; once signed, the completed audits show it.
+    /// </summary>
+    public class AuditTaskTemplatesViewModel : BaseChecklistViewModel
+    {
+        public AuditTaskTemplatesViewModel(INavigationService navigationService, ApiClient api) : base(navigationService, api)
+        {
+        }
+
+        protected override string Kind => "audits";
+
+        protected override async Task SignAsync(Checklist done)
+        {
+            if (done.IsSignatureRequired)
+            {
+                await NavigationService.NavigateToAsync<AuditSignViewModel>(done);
+                return;
+            }
+            await Api.SignChecklistAsync(Kind, done.Id, new List<Signature>());
+            await NavigationService.NavigateToAsync<CompletedAuditViewModel>(done.Id);
+        }
+    }
+}
