@@ -10,8 +10,11 @@ using System.Text.Json.Serialization;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using MIDALIA.Api.Models.Actions;
 using MIDALIA.Api.Models.Areas;
+using MIDALIA.Api.Models.Audits;
 using MIDALIA.Api.Models.Authentication;
+using MIDALIA.Api.Models.Checklists;
 
 namespace MIDALIA.Api.Server
 {
@@ -32,6 +35,9 @@ namespace MIDALIA.Api.Server
         public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
         public List<SeedInstruction> Instructions { get; set; } = new List<SeedInstruction>();
         public List<MIDALIA.Api.Models.Instructions.Step> Steps { get; set; } = new List<MIDALIA.Api.Models.Instructions.Step>();
+        public List<ChecklistTemplate> ChecklistTemplates { get; set; } = new List<ChecklistTemplate>();
+        public List<AuditTemplate> AuditTemplates { get; set; } = new List<AuditTemplate>();
+        public List<ActionItem> Actions { get; set; } = new List<ActionItem>();
     }
 
     public static class ServerApp
@@ -88,6 +94,8 @@ namespace MIDALIA.Api.Server
                 var path = Path.Combine(AppContext.BaseDirectory, "media", Path.GetFileName(name));
                 return File.Exists(path) ? Results.File(path, "image/png") : Results.NotFound();
             });
+
+            Menu.Map(app, data, User);
 
             return app;
         }
