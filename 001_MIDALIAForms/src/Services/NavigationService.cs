@@ -9,6 +9,7 @@ using MIDALIA.Core.ViewModels.Shared;
 using MIDALIA.Core.ViewModels.Steps;
 using MIDALIA.Core.ViewModels.Menu;
 using MIDALIA.Forms.PhoneViews.Actions;
+using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.PhoneViews.Audits;
 using MIDALIA.Forms.PhoneViews.Checklists;
@@ -20,6 +21,7 @@ using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Shared;
 using MIDALIA.Forms.Views.Step;
 using MIDALIA.Forms.Views.Actions;
+using MIDALIA.Forms.Views.Tasks;
 using Xamarin.Forms;
 
 namespace MIDALIA.Forms.Services
@@ -44,6 +46,8 @@ namespace MIDALIA.Forms.Services
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),
             [typeof(AuditViewModel)] = (typeof(MobileAuditsPage), typeof(MobileAuditsPage)),
             [typeof(ActionViewModel)] = (typeof(ActionPage), typeof(MoblieActionsPage)),
+            [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(TaskListPage)),
+            [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;
