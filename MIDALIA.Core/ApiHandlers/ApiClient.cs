@@ -6,11 +6,16 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
+using MIDALIA.Api.Models.Actions;
 using MIDALIA.Api.Models.Areas;
+using MIDALIA.Api.Models.Audits;
 using MIDALIA.Api.Models.Authentication;
+using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Api.Models.Reporting;
 using MIDALIA.Api.Models.Tasks;
+using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Core.Classes;
+using MIDALIA.Core.Models.Users;
 using MIDALIA.Core.Models.Instructions;
 using MIDALIA.Core.Models.Steps;
 using Newtonsoft.Json;
@@ -61,6 +66,71 @@ namespace MIDALIA.Core.ApiHandlers
             return file;
         }
 
+        // Checklists and audits: kind is "checklists" or "audits"; they start in the selected work area.
+
+        public async Task<Checklist> StartChecklistAsync(string kind, int templateId)
+        {
+            using var response = await SendAsync(HttpMethod.Post, $"api/{kind}?templateId={templateId}&areaId={Settings.WorkAreaId}");
+            return await ReadAsync<Checklist>(response);
+        }
+
+        public async Task<Checklist> GetChecklistAsync(string kind, int id)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/{kind}/{id}");
+            return await ReadAsync<Checklist>(response);
+        }
+
+        /// <summary>
+        /// The template's started, unsigned checklists of the selected work area.
+        /// </summary>
+        public async Task<List<Checklist>> GetIncompleteChecklistsAsync(string kind, int templateId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/{kind}/incomplete?templateId={templateId}&areaId={Settings.WorkAreaId}");
+            return await ReadAsync<List<Checklist>>(response);
+        }
+
+        /// <summary>
+        /// The signed ones of the selected work area, the latest first.
+        /// </summary>
+        public async Task<List<Checklist>> GetCompletedChecklistsAsync(string kind)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/{kind}/completed?areaId={Settings.WorkAreaId}");
+            return await ReadAsync<List<Checklist>>(response);
+        }
+
+        public async Task<Checklist> SaveAnswerAsync(string kind, int id, ChecklistAnswer answer)
+        {
+            using var response = await SendAsync(HttpMethod.Post, $"api/{kind}/{id}/answers", Json(answer));
+            return await ReadAsync<Checklist>(response);
+        }
+
+        public async Task<Checklist> SaveOpenFieldsAsync(string kind, int id, List<OpenField> fields)
+        {
+            using var response = await SendAsync(HttpMethod.Put, $"api/{kind}/{id}/openfields", Json(fields));
+            return await ReadAsync<Checklist>(response);
+        }
+
+        public async Task<List<UserProfileModel>> GetCoSignersAsync(string kind, int id)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/{kind}/{id}/cosigners");
+            return await ReadAsync<List<UserProfileModel>>(response);
+        }
+
+        public async Task<Checklist> SignChecklistAsync(string kind, int id, List<Signature> signatures)
+        {
+            using var response = await SendAsync(HttpMethod.Post, $"api/{kind}/{id}/sign", Json(signatures));
+            return await ReadAsync<Checklist>(response);
+        }
+
+        public async Task<byte[]> GetChecklistPdfAsync(string kind, int id)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/{kind}/{id}/pdf");
+            response.EnsureSuccessStatusCode();
+            return await response.Content.ReadAsByteArrayAsync();
+        }
+
+        private static HttpContent Json(object body) => new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+
         /// <summary>
         /// The area's tasks due in the period (shift, today, week, overdue, previousshift,
         /// yesterday, previousweek), or all of them.
@@ -69,6 +139,13 @@ namespace MIDALIA.Core.ApiHandlers
         {
             using var response = await SendAsync(HttpMethod.Get, $"api/tasks?areaId={areaId}&period={period}");
             return await ReadAsync<List<TaskItem>>(response);
+        }
+
+        public async Task<TaskItem> SetTaskStatusAsync(int taskId, TaskStatusChange change)
+        {
+            var body = JsonConvert.SerializeObject(change);
+            using var response = await SendAsync(HttpMethod.Post, $"api/tasks/{taskId}/status", new StringContent(body, Encoding.UTF8, "application/json"));
+            return await ReadAsync<TaskItem>(response);
         }
 
         public async Task<List<TaskTemplateReport>> GetTaskReportAsync(int areaId)
@@ -96,6 +173,30 @@ namespace MIDALIA.Core.ApiHandlers
         {
             using var response = await SendAsync(HttpMethod.Get, $"api/steps?templateId={templateId}");
             return await ReadAsync<List<StepModel>>(response);
+        }
+
+        public async Task<List<ChecklistTemplate>> GetChecklistTemplatesAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/areas/{areaId}/checklisttemplates");
+            return await ReadAsync<List<ChecklistTemplate>>(response);
+        }
+
+        public async Task<List<AuditTemplate>> GetAuditTemplatesAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/areas/{areaId}/audittemplates");
+            return await ReadAsync<List<AuditTemplate>>(response);
+        }
+
+        public async Task<List<ActionItem>> GetActionsAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/areas/{areaId}/actions");
+            return await ReadAsync<List<ActionItem>>(response);
+        }
+
+        public async Task ResolveActionAsync(int actionId)
+        {
+            using var response = await SendAsync(HttpMethod.Post, $"api/actions/{actionId}/resolve");
+            response.EnsureSuccessStatusCode();
         }
 
         private Task<HttpResponseMessage> SendAsync(HttpMethod method, string path, HttpContent content = null)

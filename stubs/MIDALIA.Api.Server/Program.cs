@@ -10,8 +10,11 @@ using System.Text.Json.Serialization;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using MIDALIA.Api.Models.Actions;
 using MIDALIA.Api.Models.Areas;
+using MIDALIA.Api.Models.Audits;
 using MIDALIA.Api.Models.Authentication;
+using MIDALIA.Api.Models.Checklists;
 
 namespace MIDALIA.Api.Server
 {
@@ -27,9 +30,14 @@ namespace MIDALIA.Api.Server
     {
         public List<SeedUser> Users { get; set; } = new List<SeedUser>();
         public List<WorkArea> Areas { get; set; } = new List<WorkArea>();
+
+        public List<SeedCheckTemplate> CheckTemplates { get; set; } = new List<SeedCheckTemplate>();
         public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
         public List<SeedInstruction> Instructions { get; set; } = new List<SeedInstruction>();
         public List<MIDALIA.Api.Models.Instructions.Step> Steps { get; set; } = new List<MIDALIA.Api.Models.Instructions.Step>();
+        public List<ChecklistTemplate> ChecklistTemplates { get; set; } = new List<ChecklistTemplate>();
+        public List<AuditTemplate> AuditTemplates { get; set; } = new List<AuditTemplate>();
+        public List<ActionItem> Actions { get; set; } = new List<ActionItem>();
     }
 
     public static class ServerApp
@@ -75,6 +83,7 @@ namespace MIDALIA.Api.Server
             app.MapGet("/api/areas", (HttpRequest request) =>
                 User(request) == null ? Results.Unauthorized() : Results.Ok(data.Areas));
 
+            Checks.Map(app, data, User);
             TaskEndpoints.Map(app, data, User);
             InstructionEndpoints.Map(app, data, User);
 
@@ -85,6 +94,8 @@ namespace MIDALIA.Api.Server
                 var path = Path.Combine(AppContext.BaseDirectory, "media", Path.GetFileName(name));
                 return File.Exists(path) ? Results.File(path, "image/png") : Results.NotFound();
             });
+
+            Menu.Map(app, data, User);
 
             return app;
         }

@@ -28,8 +28,8 @@ namespace MIDALIA.Tests
     public class InstructionTests
     {
         /// <summary>
-        /// Logs in on a tablet, picks the area and opens the view model's page as the app's
-        /// navigation does.
+        /// Logs in on a tablet, picks the area and, from the home page, opens the view model's page
+        /// as the app's navigation does.
         /// </summary>
         private static void OpenInArea<TViewModel>(string area, object parameter = null) where TViewModel : BaseViewModel
         {
@@ -38,7 +38,7 @@ namespace MIDALIA.Tests
             Eventually(() => Host.Describe(areas).Contains(area));
             Tap(areas, area);
             Host.Run(Find<SfButton>(areas, b => b.Command != null).SendClicked);
-            Eventually(() => MIDALIA.Core.Classes.Settings.WorkAreaName == area);
+            Host.WaitFor<TaskReportPage>();
             Host.Run(() => MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<TViewModel>(parameter));
         }
 
