@@ -30,7 +30,11 @@ namespace MIDALIA.Api.Server
     {
         public List<SeedUser> Users { get; set; } = new List<SeedUser>();
         public List<WorkArea> Areas { get; set; } = new List<WorkArea>();
+
+        public List<SeedCheckTemplate> CheckTemplates { get; set; } = new List<SeedCheckTemplate>();
         public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
+        public List<SeedInstruction> Instructions { get; set; } = new List<SeedInstruction>();
+        public List<MIDALIA.Api.Models.Instructions.Step> Steps { get; set; } = new List<MIDALIA.Api.Models.Instructions.Step>();
         public List<ChecklistTemplate> ChecklistTemplates { get; set; } = new List<ChecklistTemplate>();
         public List<AuditTemplate> AuditTemplates { get; set; } = new List<AuditTemplate>();
         public List<ActionItem> Actions { get; set; } = new List<ActionItem>();
@@ -79,7 +83,9 @@ namespace MIDALIA.Api.Server
             app.MapGet("/api/areas", (HttpRequest request) =>
                 User(request) == null ? Results.Unauthorized() : Results.Ok(data.Areas));
 
+            Checks.Map(app, data, User);
             TaskEndpoints.Map(app, data, User);
+            InstructionEndpoints.Map(app, data, User);
 
             app.MapGet("/api/time", () => Results.Ok(DateTime.UtcNow));
 

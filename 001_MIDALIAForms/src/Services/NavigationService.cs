@@ -8,6 +8,8 @@ using MIDALIA.Core.ViewModels.Base;
 using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Core.ViewModels.Menu;
 using MIDALIA.Forms.PhoneViews.Actions;
+using MIDALIA.Core.ViewModels.Shared;
+using MIDALIA.Core.ViewModels.Steps;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.PhoneViews.Audits;
 using MIDALIA.Forms.PhoneViews.Checklists;
@@ -18,6 +20,9 @@ using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Tasks;
 using MIDALIA.Forms.Views.Actions;
+using MIDALIA.Forms.Views.Instructions;
+using MIDALIA.Forms.Views.Shared;
+using MIDALIA.Forms.Views.Step;
 using Xamarin.Forms;
 
 namespace MIDALIA.Forms.Services
@@ -31,9 +36,17 @@ namespace MIDALIA.Forms.Services
         {
             [typeof(LoginViewModel)] = (typeof(MobileLoginPage), typeof(MobileLoginPage)),
             [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
+            [typeof(ChecklistSignViewModel)] = (typeof(ChecklistSignPage), typeof(ChecklistSignPage)),
+            [typeof(AuditSignViewModel)] = (typeof(AuditSignPage), typeof(AuditSignPage)),
+            [typeof(ChecklistPdfViewModel)] = (typeof(ChecklistPdfPage), typeof(ChecklistPdfPage)),
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
             [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(MobileTaskListPage)),
             [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
+            [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),
+            [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
+            [typeof(InstructionsViewModel)] = (typeof(InstructionsPage), typeof(InstructionsPage)),
+            [typeof(InstructionsItemsViewModel)] = (typeof(InstructionsItemsPage), typeof(InstructionsItemsPage)),
+            [typeof(InstructionsSlideViewModel)] = (typeof(InstructionsSlidePage), typeof(InstructionsSlidePage)),
             [typeof(MenuViewModel)] = (typeof(MobileReportsPage), typeof(MobileMenuPage)),
             [typeof(ChecklistTemplatesViewModel)] = (typeof(ChecklistTemplatesPage), typeof(MoblieChecklistTemplatesPage)),
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),
