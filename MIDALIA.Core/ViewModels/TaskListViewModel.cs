@@ -199,6 +199,7 @@ namespace MIDALIA.Core.ViewModels
             TemplateId = task.TemplateId,
             Name = task.Name,
             Description = task.Description,
+            AreaPath = Settings.WorkAreaName,
             Picture = task.Picture,
             Video = task.Video,
             MarkedAt = task.MarkedAt,

@@ -6,7 +6,9 @@ using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.Buttons;
 using MIDALIA.Forms.PhoneViews.Menu;
 using MIDALIA.Forms.PhoneViews.Tasks;
+using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Tasks;
 using Syncfusion.XForms.Border;
 using Xamarin.Forms;
 using Xunit;
@@ -78,6 +80,34 @@ namespace MIDALIA.Tests
             Host.Run(() => { list.Navigation.PopAsync(); });
 
             Eventually(() => Bar(page, "Shift")[0] == before[0] + 1);
+        }
+
+        [Fact]
+        public void TheSlideSwipesThroughTheListsTasksWithItsStepsStatusButtonsAndDetail()
+        {
+            var overview = OpenOverview("Assembly line");
+            Host.Run(() => ((TaskViewModel)overview.BindingContext).NavigateToTaskBarCommand.Execute(TaskPeriod.Shift));
+            var list = (TaskListViewModel)Host.WaitFor<MobileTaskListPage>().BindingContext;
+            Eventually(() => list.IsInitialized);
+            Host.Run(() => list.DetailCommand.Execute(list.TaskFilter.FilteredList.First()));
+            var page = Host.WaitFor<MobileTaskSlidePage>();
+            var slide = (TaskSlideViewModel)page.BindingContext;
+            Eventually(() => Host.Describe(page).Contains("Set the scale to 25 Nm."));
+            Assert.Equal("1 / 5", slide.Pager);
+
+            Host.Run(() => slide.SelectionChangedCommand.Execute("Left"));
+            Assert.Contains("Clear and wipe the work bench.", Host.Describe(page));
+            Host.Run(() => slide.SelectionChangedCommand.Execute("Right"));
+            Host.Run(() => slide.SelectionChangedCommand.Execute("Right"));
+            Assert.Equal("1 / 5", slide.Pager);
+
+            Host.Run(() => Find<ThumbDownButton>(page).SendClicked());
+            Eventually(() => slide.SelectedTask.FilterStatus == Api.Models.Enumerations.TaskStatusEnum.NotOk);
+            Host.Run(() => Find<ThumbUpButton>(page).SendClicked());
+            Eventually(() => slide.SelectedTask.FilterStatus == Api.Models.Enumerations.TaskStatusEnum.Ok);
+
+            Host.Run(() => slide.SlideDetailCommand.Execute(null));
+            Assert.Contains("Check that the torque wrench clicks at 25 Nm.", Host.Describe(Host.WaitFor<TaskSlideDetailPage>()));
         }
     }
 }

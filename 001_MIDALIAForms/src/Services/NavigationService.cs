@@ -42,6 +42,7 @@ namespace MIDALIA.Forms.Services
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
             [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(MobileTaskListPage)),
             [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
+            [typeof(TaskSlideViewModel)] = (typeof(MobileTaskSlidePage), typeof(MobileTaskSlidePage)),
             [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),
             [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
             [typeof(InstructionsViewModel)] = (typeof(InstructionsPage), typeof(InstructionsPage)),

@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using MIDALIA.Api.Models.Enumerations;
 using MIDALIA.Core.Extensions;
 using MIDALIA.Core.Interfaces.Tasks;
+using MIDALIA.Core.Models.Steps;
 
 namespace MIDALIA.Core.Models.Tasks
 {
@@ -14,6 +16,7 @@ namespace MIDALIA.Core.Models.Tasks
     {
         private TaskStatusEnum filterStatus;
         private bool isSelected;
+        private List<StepModel> steps;
 
         public int Id { get; set; }
 
@@ -22,6 +25,8 @@ namespace MIDALIA.Core.Models.Tasks
         public string Name { get; set; }
 
         public string Description { get; set; }
+
+        public string AreaPath { get; set; }
 
         public string Picture { get; set; }
 
@@ -67,6 +72,17 @@ namespace MIDALIA.Core.Models.Tasks
             get => filterStatus;
             set { filterStatus = value; OnPropertyChanged(); }
         }
+
+        /// <summary>
+        /// The steps of the task's template, once the slide has loaded them.
+        /// </summary>
+        public List<StepModel> Steps
+        {
+            get => steps;
+            set { steps = value; OnPropertyChanged(); OnPropertyChanged(nameof(HasSteps)); }
+        }
+
+        public bool HasSteps => Steps?.Count > 0;
 
         /// <summary>
         /// True for the task that the slide shows.

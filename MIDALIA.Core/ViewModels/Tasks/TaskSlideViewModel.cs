@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using MIDALIA.Api.Models.Enumerations;
@@ -51,6 +52,11 @@ namespace MIDALIA.Core.ViewModels.Tasks
 
         public ICommand SlideDetailCommand { get; }
 
+        /// <summary>
+        /// Tasks link to no deep link here.
+        /// </summary>
+        public bool DeeplinkButtonVisible => false;
+
         public override BasicTaskModel SelectedTask
         {
             get => selectedTask;
@@ -62,6 +68,7 @@ namespace MIDALIA.Core.ViewModels.Tasks
                 if (value != null)
                     value.IsSelected = true;
                 OnPropertyChanged(nameof(Pager));
+                LoadSteps(value);
             }
         }
 
@@ -96,6 +103,23 @@ namespace MIDALIA.Core.ViewModels.Tasks
                 SelectedTask = task;
             }
             await base.Init(parameter);
+        }
+
+        /// <summary>
+        /// Loads the steps of the task's template the first time the task is shown.
+        /// </summary>
+        private async void LoadSteps(BasicTaskModel task)
+        {
+            if (task == null || task.Steps != null)
+                return;
+            try
+            {
+                task.Steps = await Api.GetStepsAsync(task.TemplateId);
+            }
+            catch (HttpRequestException)
+            {
+                await DisplayMessageAsync("BASE_TEXT_CONNECTION_ERROR");
+            }
         }
 
         private void Swipe(string direction)

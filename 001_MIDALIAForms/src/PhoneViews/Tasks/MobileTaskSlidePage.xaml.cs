@@ -1,6 +1,4 @@
-using MIDALIA.Api.Models;
 using MIDALIA.Forms.Controls.TaskProperties;
-using PanCardView;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using MIDALIA.Api.Models.Enumerations;
@@ -8,19 +6,6 @@ using MIDALIA.Forms.Controls.AppBars;
 using MIDALIA.Forms.Controls.Buttons;
 using MIDALIA.Forms.Controls.CustomLabels;
 using Syncfusion.XForms.Buttons;
-using MIDALIA.Core.Models.Currencies;
-using MIDALIA.Core.Models.Deeplinks.Elements;
-using MIDALIA.Core.Models.Properties;
-using MIDALIA.Core.Models.Tasks;
-using MIDALIA.Core.ViewModels.Deeplinks;
-using MIDALIA.Core.ViewModels.Features;
-using MIDALIA.Core.ViewModels.Properties;
-using MIDALIA.Core.ViewModels.Reports;
-using MIDALIA.Core.ViewModels.Steps;
-using MIDALIA.Core.ViewModels.Tasks;
-using MIDALIA.Core.ViewModels.TextSnippets;
-using MIDALIA.Forms.Views.Tasks;
-using Syncfusion.SfPopupLayout.XForms;
 using MIDALIA.Forms.Controls.ViewCells;
 
 namespace MIDALIA.Forms.PhoneViews.Tasks
