@@ -8,7 +8,10 @@ using System.Text;
 using System.Threading.Tasks;
 using MIDALIA.Api.Models.Areas;
 using MIDALIA.Api.Models.Authentication;
+using MIDALIA.Api.Models.SiteBlogs;
+using MIDALIA.Api.Models.Users;
 using MIDALIA.Core.Classes;
+using MIDALIA.Core.Models.Feed;
 using Newtonsoft.Json;
 
 namespace MIDALIA.Core.ApiHandlers
@@ -56,6 +59,80 @@ namespace MIDALIA.Core.ApiHandlers
             await File.WriteAllBytesAsync(file, await response.Content.ReadAsByteArrayAsync());
             return file;
         }
+
+        // Profile, password and the factory-updates feed.
+
+        public async Task<UserProfile> GetProfileAsync()
+        {
+            using var response = await SendAsync(HttpMethod.Get, "api/profile");
+            return await ReadAsync<UserProfile>(response);
+        }
+
+        public async Task UpdateProfileAsync(UserProfile profile)
+        {
+            using var response = await SendAsync(HttpMethod.Put, "api/profile", Json(profile));
+            response.EnsureSuccessStatusCode();
+        }
+
+        /// <summary>
+        /// Sends the photo file as the user's picture.
+        /// </summary>
+        public async Task UploadProfilePictureAsync(string file)
+        {
+            using var response = await SendAsync(HttpMethod.Put, "api/profile/picture", new ByteArrayContent(await File.ReadAllBytesAsync(file)));
+            response.EnsureSuccessStatusCode();
+        }
+
+        /// <summary>
+        /// Returns false when the server refuses the old password.
+        /// </summary>
+        public async Task<bool> ChangePasswordAsync(string oldPassword, string newPassword)
+        {
+            using var response = await SendAsync(HttpMethod.Post, "api/authentication/changepassword", Json(new ChangePasswordModel { OldPassword = oldPassword, NewPassword = newPassword }));
+            if (response.StatusCode == HttpStatusCode.Forbidden)
+                return false;
+            response.EnsureSuccessStatusCode();
+            return true;
+        }
+
+        /// <summary>
+        /// The posts of the area and their comments.
+        /// </summary>
+        public async Task<List<FeedMessageItem>> GetFeedAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/feed?areaId={areaId}");
+            return await ReadAsync<List<FeedMessageItem>>(response);
+        }
+
+        public async Task<MyEzFeedStats> GetFeedStatsAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/feed/stats?areaId={areaId}");
+            return await ReadAsync<MyEzFeedStats>(response);
+        }
+
+        /// <summary>
+        /// Stores a new post or comment (Id 0), or the changed text of one.
+        /// </summary>
+        public async Task SaveFeedItemAsync(SiteBlogItem item)
+        {
+            var body = Json(new SiteBlogItem { Id = item.Id, AreaId = item.AreaId, ParentId = item.ParentId, Title = item.Title, Description = item.Description });
+            using var response = item.Id == 0 ? await SendAsync(HttpMethod.Post, "api/feed", body) : await SendAsync(HttpMethod.Put, $"api/feed/{item.Id}", body);
+            response.EnsureSuccessStatusCode();
+        }
+
+        public async Task DeleteFeedItemAsync(int id)
+        {
+            using var response = await SendAsync(HttpMethod.Delete, $"api/feed/{id}");
+            response.EnsureSuccessStatusCode();
+        }
+
+        public async Task LikeFeedItemAsync(int id, bool like)
+        {
+            using var response = await SendAsync(like ? HttpMethod.Post : HttpMethod.Delete, $"api/feed/{id}/like");
+            response.EnsureSuccessStatusCode();
+        }
+
+        private static StringContent Json(object value) => new StringContent(JsonConvert.SerializeObject(value), Encoding.UTF8, "application/json");
 
         private Task<HttpResponseMessage> SendAsync(HttpMethod method, string path, HttpContent content = null)
         {

@@ -159,12 +159,15 @@ namespace MIDALIA.Core.ViewModels
         }
 
         /// <summary>
-        /// The user popup of the app bar: who is logged in, and logging out.
+        /// The user popup of the app bar: who is logged in, their profile, and logging out.
         /// </summary>
         private async Task OpenUserPopupAsync()
         {
+            var profile = "EDIT_PROFILE_TITLE".GetValueFromDictionary();
             var logout = "BASE_TEXT_LOGOUT".GetValueFromDictionary();
-            var choice = await Application.Current.MainPage.DisplayActionSheet(Settings.FullName, "BASE_TEXT_CANCEL".GetValueFromDictionary(), null, logout);
+            var choice = await Application.Current.MainPage.DisplayActionSheet(Settings.FullName, "BASE_TEXT_CANCEL".GetValueFromDictionary(), null, profile, logout);
+            if (choice == profile)
+                await NavigationService.NavigateToAsync<ProfileViewModel>();
             if (choice != logout)
                 return;
             Settings.Token = null;

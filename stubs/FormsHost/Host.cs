@@ -51,6 +51,7 @@ namespace FormsHost
             Device.SetIdiom(idiom);
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(services);
             DependencyService.Register<IQRCodeScanner, Camera>();
+            DependencyService.Register<IPhotoCamera, Camera>();
             DependencyService.Register<MIDALIA.Core.Interfaces.Utils.ITextMeter, TextMeter>();
             DependencyService.Register<MIDALIA.Core.Interfaces.Utils.IStatusBarService, StatusBar>();
             ScreenSize = idiom == TargetIdiom.Tablet ? new Size(1024, 768) : new Size(400, 800);

@@ -11,6 +11,8 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using MIDALIA.Api.Models.Areas;
 using MIDALIA.Api.Models.Authentication;
+using MIDALIA.Api.Models.SiteBlogs;
+using MIDALIA.Api.Models.Users;
 
 namespace MIDALIA.Api.Server
 {
@@ -26,6 +28,8 @@ namespace MIDALIA.Api.Server
     {
         public List<SeedUser> Users { get; set; } = new List<SeedUser>();
         public List<WorkArea> Areas { get; set; } = new List<WorkArea>();
+        public List<UserProfile> Profiles { get; set; } = new List<UserProfile>();
+        public List<SiteBlogItem> Posts { get; set; } = new List<SiteBlogItem>();
     }
 
     public static class ServerApp
@@ -79,6 +83,7 @@ namespace MIDALIA.Api.Server
                 return File.Exists(path) ? Results.File(path, "image/png") : Results.NotFound();
             });
 
+            Feed.Map(app, data, User);
             return app;
         }
     }

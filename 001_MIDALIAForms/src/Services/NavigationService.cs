@@ -21,6 +21,8 @@ namespace MIDALIA.Forms.Services
         {
             [typeof(LoginViewModel)] = (typeof(MobileLoginPage), typeof(MobileLoginPage)),
             [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
+            [typeof(ProfileViewModel)] = (typeof(ProfilePage), typeof(ProfilePage)),
+            [typeof(ChangePassViewModel)] = (typeof(ChangePassPage), typeof(ChangePassPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;

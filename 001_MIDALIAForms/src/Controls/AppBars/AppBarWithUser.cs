@@ -34,7 +34,10 @@ namespace MIDALIA.Forms.Controls.AppBars
             var title = new TitleLabel();
             title.SetBinding(Label.TextProperty, new Binding(nameof(Title), source: this));
 
-            var user = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { new LightTextLabel { Text = Settings.FullName, VerticalOptions = LayoutOptions.Center }, new IconButton { Text = "\uE7FD" } } };
+            var name = new LightTextLabel { Text = Settings.FullName, VerticalOptions = LayoutOptions.Center };
+            // The name changes when the user saves the profile.
+            MessagingCenter.Subscribe<object>(this, nameof(Settings.FullName), sender => name.Text = Settings.FullName);
+            var user = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { name, new IconButton { Text = "\uE7FD" } } };
             user.GestureRecognizers.Add(Tap(PopupCommandProperty));
 
             Children.Add(qrButton, 0, 0);

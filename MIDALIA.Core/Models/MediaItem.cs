@@ -1,0 +1,12 @@
+namespace MIDALIA.Core.Models
+{
+    /// <summary>
+    /// A picture: on the server, or a file on the device not yet sent (IsLocalFile).
+    /// </summary>
+    public class MediaItem
+    {
+        public string PictureUrl { get; set; }
+
+        public bool IsLocalFile { get; set; }
+    }
+}
