@@ -55,6 +55,7 @@ namespace FormsHost
             DependencyService.Register<MIDALIA.Core.Interfaces.Utils.ITextMeter, TextMeter>();
             DependencyService.Register<MIDALIA.Core.Interfaces.Utils.IStatusBarService, StatusBar>();
             ScreenSize = idiom == TargetIdiom.Tablet ? new Size(1024, 768) : new Size(400, 800);
+            Device.Info = new PlatformServices.Screen();
 
             MessagingCenter.Unsubscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName);
             MessagingCenter.Subscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName, (page, alert) =>

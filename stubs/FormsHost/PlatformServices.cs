@@ -106,6 +106,18 @@ namespace FormsHost
                 Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
         }
 
+        /// <summary>
+        /// The screen, at a scale of 1: what layouts ask of the device, as popups' absolute layouts do.
+        /// </summary>
+        public class Screen : DeviceInfo
+        {
+            public override Size PixelScreenSize => Host.ScreenSize;
+
+            public override Size ScaledScreenSize => Host.ScreenSize;
+
+            public override double ScalingFactor => 1;
+        }
+
         private class HostTicker : Ticker
         {
             private Timer timer;

@@ -5,9 +5,11 @@ using Autofac;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Base;
+using MIDALIA.Core.ViewModels.Feed;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.PhoneViews.Login;
 using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Feed;
 using Xamarin.Forms;
 
 namespace MIDALIA.Forms.Services
@@ -23,6 +25,7 @@ namespace MIDALIA.Forms.Services
             [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
             [typeof(ProfileViewModel)] = (typeof(ProfilePage), typeof(ProfilePage)),
             [typeof(ChangePassViewModel)] = (typeof(ChangePassPage), typeof(ChangePassPage)),
+            [typeof(FeedViewModel)] = (typeof(FeedPage), typeof(FeedPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;

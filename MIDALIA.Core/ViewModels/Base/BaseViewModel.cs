@@ -37,7 +37,7 @@ namespace MIDALIA.Core.ViewModels.Base
 
         public bool IsInitialized { get; protected set; }
 
-        public ICommand CancelCommand { get; }
+        public ICommand CancelCommand { get; protected set; }
 
         /// <summary>
         /// Runs once when navigation shows the page, with the parameter navigation was given.

@@ -7,15 +7,9 @@ using Syncfusion.XForms.PopupLayout;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Models.Feed;
 using MIDALIA.Core.ViewModels.Feed;
-using MIDALIA.Core.Controls;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models;
-using MIDALIA.Core.Models.ClockingIn;
-using MIDALIA.Core.Models.Machine;
-using MIDALIA.Core.Models.Production;
-using MIDALIA.Core.Models.Settings;
 using MIDALIA.Core.ViewModels;
-using MIDALIA.Core.ViewModels.ProductionPause;
 using MIDALIA.Forms.Classes;
 using MIDALIA.Forms.Controls.Popups;
 using Syncfusion.XForms.Buttons;
@@ -52,7 +46,7 @@ namespace MIDALIA.Forms.Views.Feed
             // Keeps the content inside the iOS safe area.
             On<iOS>().SetUseSafeArea(true);
 
-            FeedListView.DataTemplate = new DataTemplate(() =>
+            MainFeedListView.ItemTemplate = new DataTemplate(() =>
             {
                 var viewCell = new MessageViewCell();
                 // Each command binds through the page's BindingContext, not the cell's, because a
@@ -68,6 +62,7 @@ namespace MIDALIA.Forms.Views.Feed
 
                 return viewCell;
             });
+            Appearing += FeedPage_OnAppearing;
         }
 
         /// <summary>
@@ -94,12 +89,20 @@ namespace MIDALIA.Forms.Views.Feed
             MainFeedListView = new SfListView();
             MainFeedListView.SetBinding(SfListView.SelectedItemProperty, "SelectedFactoryUpdate", BindingMode.TwoWay);
             MainFeedListView.SetBinding(SfListView.ItemsSourceProperty, "FactoryUpdateMessages");
+            MainFeedListView.HeaderTemplate = CreateFactoryUpdatesHeaderTemplate();
             grid.Children.Add(MainFeedListView, 0, 1);
 
             grid.Children.Add(CreateSelectedItemView(), 1, 1);
 
             AddPopup(grid, CreatePopup("IsAddCommentPopupOpen", () =>
-                CreateButton("Send", "SubmitNewCommentCommand", "NewItem")));
+            {
+                // The title and text of the new or changed post or comment.
+                var title = new Entry();
+                title.SetBinding(Entry.TextProperty, "NewItem.Title");
+                var text = new Editor();
+                text.SetBinding(Editor.TextProperty, "NewItem.Description");
+                return new StackLayout { Children = { title, text, CreateButton("Send", "SubmitNewCommentCommand", "NewItem") } };
+            }));
 
             AddPopup(grid, CreatePopup("IsConfirmationPopupOpen", () => new StackLayout
             {
@@ -123,6 +126,12 @@ namespace MIDALIA.Forms.Views.Feed
             {
                 var likedUsersListView = new SfListView();
                 likedUsersListView.SetBinding(SfListView.ItemsSourceProperty, "LikedUsers");
+                likedUsersListView.ItemTemplate = new DataTemplate(() =>
+                {
+                    var name = new Label();
+                    name.SetBinding(Label.TextProperty, "FullName");
+                    return name;
+                });
 
                 return new StackLayout
                 {
