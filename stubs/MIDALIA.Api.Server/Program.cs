@@ -6,13 +6,17 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using MIDALIA.Api.Models.Actions;
 using MIDALIA.Api.Models.Areas;
+using MIDALIA.Api.Models.Audits;
 using MIDALIA.Api.Models.Authentication;
 using MIDALIA.Api.Models.SiteBlogs;
 using MIDALIA.Api.Models.Users;
+using MIDALIA.Api.Models.Checklists;
 
 namespace MIDALIA.Api.Server
 {
@@ -30,6 +34,10 @@ namespace MIDALIA.Api.Server
         public List<WorkArea> Areas { get; set; } = new List<WorkArea>();
         public List<UserProfile> Profiles { get; set; } = new List<UserProfile>();
         public List<SiteBlogItem> Posts { get; set; } = new List<SiteBlogItem>();
+        public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
+        public List<ChecklistTemplate> ChecklistTemplates { get; set; } = new List<ChecklistTemplate>();
+        public List<AuditTemplate> AuditTemplates { get; set; } = new List<AuditTemplate>();
+        public List<ActionItem> Actions { get; set; } = new List<ActionItem>();
     }
 
     public static class ServerApp
@@ -51,7 +59,7 @@ namespace MIDALIA.Api.Server
             var app = builder.Build();
 
             var seedPath = Path.Combine(AppContext.BaseDirectory, "seed.json");
-            var data = JsonSerializer.Deserialize<SeedData>(File.ReadAllText(seedPath), new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
+            var data = JsonSerializer.Deserialize<SeedData>(File.ReadAllText(seedPath), new JsonSerializerOptions { PropertyNameCaseInsensitive = true, Converters = { new JsonStringEnumConverter() } });
             var sessions = new ConcurrentDictionary<string, SeedUser>();
 
             SeedUser User(HttpRequest request)
@@ -75,6 +83,8 @@ namespace MIDALIA.Api.Server
             app.MapGet("/api/areas", (HttpRequest request) =>
                 User(request) == null ? Results.Unauthorized() : Results.Ok(data.Areas));
 
+            TaskEndpoints.Map(app, data, User);
+
             app.MapGet("/api/time", () => Results.Ok(DateTime.UtcNow));
 
             app.MapGet("/media/{name}", (string name) =>
@@ -84,6 +94,8 @@ namespace MIDALIA.Api.Server
             });
 
             Feed.Map(app, data, User);
+            Menu.Map(app, data, User);
+
             return app;
         }
     }

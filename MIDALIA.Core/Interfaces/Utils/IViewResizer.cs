@@ -1,7 +1,7 @@
 namespace MIDALIA.Core.Interfaces.Utils
 {
     /// <summary>
-    /// A page that arranges its views anew for the tablet's wider screen.
+    /// A page that lays its elements out again for the screen's size.
     /// </summary>
     public interface IViewResizer
     {
