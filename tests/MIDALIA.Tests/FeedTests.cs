@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Autofac;
 using FormsHost;
 using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Classes;
-using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models.Feed;
 using MIDALIA.Core.ViewModels.Feed;
 using MIDALIA.Forms.Views;
@@ -29,8 +27,7 @@ namespace MIDALIA.Tests
             Eventually(() => Host.Describe(areas).Contains(area));
             Tap(areas, area);
             Host.Run(Find<SfButton>(areas, b => b.Command != null).SendClicked);
-            Eventually(() => Settings.WorkAreaName == area);
-            Host.Run(() => MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<FeedViewModel>());
+            Tap(Host.WaitFor<TaskReportPage>(), "Factory updates");
             var page = Host.WaitFor<FeedPage>();
             Eventually(() => ((FeedViewModel)page.BindingContext).MyEzFeedStats != null);
             return page;

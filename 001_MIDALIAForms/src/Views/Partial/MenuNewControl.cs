@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Autofac;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
+using MIDALIA.Core.ViewModels.Feed;
 using MIDALIA.Core.ViewModels.Menu;
 using MIDALIA.Forms.Classes;
 using Xamarin.Forms;
@@ -26,6 +27,7 @@ namespace MIDALIA.Forms.Views.Partial
             Add("SIDEBAR_TITLE_AUDIT", navigation => navigation.SetRootAsync<AuditViewModel>());
             Add("SIDEBAR_TITLE_ACTIONS", navigation => navigation.SetRootAsync<ActionViewModel>());
             Add("SIDEBAR_TITLE_REPORT", navigation => navigation.SetRootAsync<MenuViewModel>());
+            Add("FEED_FACTORY_UPDATES", navigation => navigation.NavigateToAsync<FeedViewModel>());
         }
 
         private void Add(string key, Func<INavigationService, Task> open)
