@@ -105,12 +105,8 @@ namespace MIDALIA.Api.Server
             {
                 if (!(user(request) is SeedUser u))
                     return Results.Unauthorized();
-                if (string.IsNullOrWhiteSpace(item.Title) && string.IsNullOrWhiteSpace(item.Description))
-                    return Results.BadRequest();
                 lock (gate)
                 {
-                    if (item.ParentId != null && !data.Posts.Any(p => p.Id == item.ParentId && p.ParentId == null))
-                        return Results.NotFound();
                     var stored = new SiteBlogItem
                     {
                         Id = data.Posts.Select(p => p.Id).DefaultIfEmpty().Max() + 1,

@@ -8,6 +8,8 @@ namespace MIDALIA.Forms.Views
         public ProfilePage()
         {
             InitializeComponent();
+            if (Device.Idiom == TargetIdiom.Tablet)
+                RecalculateViewElementsPositions();
         }
 
         public void RecalculateViewElementsPositions()

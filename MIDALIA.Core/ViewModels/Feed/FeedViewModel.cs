@@ -187,8 +187,6 @@ namespace MIDALIA.Core.ViewModels.Feed
 
         private async Task SubmitAsync(FeedMessageItem item)
         {
-            if (string.IsNullOrWhiteSpace(item.Title) && string.IsNullOrWhiteSpace(item.Description))
-                return;
             IsAddCommentPopupOpen = false;
             if (item.ParentId != null)
                 openThreads.Add(item.ParentId.Value);
