@@ -6,6 +6,7 @@ using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Base;
 using MIDALIA.Core.ViewModels.Tasks;
+using MIDALIA.Core.ViewModels.Feed;
 using MIDALIA.Core.ViewModels.Menu;
 using MIDALIA.Forms.PhoneViews.Actions;
 using MIDALIA.Core.ViewModels.Shared;
@@ -19,6 +20,7 @@ using MIDALIA.Forms.PhoneViews.Reports;
 using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Tasks;
+using MIDALIA.Forms.Views.Feed;
 using MIDALIA.Forms.Views.Actions;
 using MIDALIA.Forms.Views.Instructions;
 using MIDALIA.Forms.Views.Shared;
@@ -39,6 +41,9 @@ namespace MIDALIA.Forms.Services
             [typeof(ChecklistSignViewModel)] = (typeof(ChecklistSignPage), typeof(ChecklistSignPage)),
             [typeof(AuditSignViewModel)] = (typeof(AuditSignPage), typeof(AuditSignPage)),
             [typeof(ChecklistPdfViewModel)] = (typeof(ChecklistPdfPage), typeof(ChecklistPdfPage)),
+            [typeof(ProfileViewModel)] = (typeof(ProfilePage), typeof(ProfilePage)),
+            [typeof(ChangePassViewModel)] = (typeof(ChangePassPage), typeof(ChangePassPage)),
+            [typeof(FeedViewModel)] = (typeof(FeedPage), typeof(FeedPage)),
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
             [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(MobileTaskListPage)),
             [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
