@@ -6,6 +6,7 @@ using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Base;
 using MIDALIA.Core.ViewModels.Menu;
+using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Forms.PhoneViews.Actions;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.PhoneViews.Audits;
@@ -16,6 +17,7 @@ using MIDALIA.Forms.PhoneViews.Reports;
 using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Actions;
+using MIDALIA.Forms.Views.Tasks;
 using Xamarin.Forms;
 
 namespace MIDALIA.Forms.Services
@@ -35,6 +37,8 @@ namespace MIDALIA.Forms.Services
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),
             [typeof(AuditViewModel)] = (typeof(MobileAuditsPage), typeof(MobileAuditsPage)),
             [typeof(ActionViewModel)] = (typeof(ActionPage), typeof(MoblieActionsPage)),
+            [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(TaskListPage)),
+            [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;
