@@ -14,6 +14,8 @@ using MIDALIA.Api.Models.Actions;
 using MIDALIA.Api.Models.Areas;
 using MIDALIA.Api.Models.Audits;
 using MIDALIA.Api.Models.Authentication;
+using MIDALIA.Api.Models.SiteBlogs;
+using MIDALIA.Api.Models.Users;
 using MIDALIA.Api.Models.Checklists;
 
 namespace MIDALIA.Api.Server
@@ -30,6 +32,8 @@ namespace MIDALIA.Api.Server
     {
         public List<SeedUser> Users { get; set; } = new List<SeedUser>();
         public List<WorkArea> Areas { get; set; } = new List<WorkArea>();
+        public List<UserProfile> Profiles { get; set; } = new List<UserProfile>();
+        public List<SiteBlogItem> Posts { get; set; } = new List<SiteBlogItem>();
         public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
         public List<ChecklistTemplate> ChecklistTemplates { get; set; } = new List<ChecklistTemplate>();
         public List<AuditTemplate> AuditTemplates { get; set; } = new List<AuditTemplate>();
@@ -89,6 +93,7 @@ namespace MIDALIA.Api.Server
                 return File.Exists(path) ? Results.File(path, "image/png") : Results.NotFound();
             });
 
+            Feed.Map(app, data, User);
             Menu.Map(app, data, User);
 
             return app;

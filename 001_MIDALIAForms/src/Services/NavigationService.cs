@@ -5,6 +5,7 @@ using Autofac;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Base;
+using MIDALIA.Core.ViewModels.Feed;
 using MIDALIA.Core.ViewModels.Menu;
 using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Forms.PhoneViews.Actions;
@@ -16,6 +17,7 @@ using MIDALIA.Forms.PhoneViews.Menu;
 using MIDALIA.Forms.PhoneViews.Reports;
 using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Feed;
 using MIDALIA.Forms.Views.Actions;
 using MIDALIA.Forms.Views.Tasks;
 using Xamarin.Forms;
@@ -31,6 +33,9 @@ namespace MIDALIA.Forms.Services
         {
             [typeof(LoginViewModel)] = (typeof(MobileLoginPage), typeof(MobileLoginPage)),
             [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
+            [typeof(ProfileViewModel)] = (typeof(ProfilePage), typeof(ProfilePage)),
+            [typeof(ChangePassViewModel)] = (typeof(ChangePassPage), typeof(ChangePassPage)),
+            [typeof(FeedViewModel)] = (typeof(FeedPage), typeof(FeedPage)),
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
             [typeof(MenuViewModel)] = (typeof(MobileReportsPage), typeof(MobileMenuPage)),
             [typeof(ChecklistTemplatesViewModel)] = (typeof(ChecklistTemplatesPage), typeof(MoblieChecklistTemplatesPage)),
