@@ -5,10 +5,12 @@ using Autofac;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Base;
+using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Core.ViewModels.Feed;
 using MIDALIA.Core.ViewModels.Menu;
-using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Forms.PhoneViews.Actions;
+using MIDALIA.Core.ViewModels.Shared;
+using MIDALIA.Core.ViewModels.Steps;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.PhoneViews.Audits;
 using MIDALIA.Forms.PhoneViews.Checklists;
@@ -17,9 +19,12 @@ using MIDALIA.Forms.PhoneViews.Menu;
 using MIDALIA.Forms.PhoneViews.Reports;
 using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Tasks;
 using MIDALIA.Forms.Views.Feed;
 using MIDALIA.Forms.Views.Actions;
-using MIDALIA.Forms.Views.Tasks;
+using MIDALIA.Forms.Views.Instructions;
+using MIDALIA.Forms.Views.Shared;
+using MIDALIA.Forms.Views.Step;
 using Xamarin.Forms;
 
 namespace MIDALIA.Forms.Services
@@ -33,17 +38,26 @@ namespace MIDALIA.Forms.Services
         {
             [typeof(LoginViewModel)] = (typeof(MobileLoginPage), typeof(MobileLoginPage)),
             [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
+            [typeof(ChecklistSignViewModel)] = (typeof(ChecklistSignPage), typeof(ChecklistSignPage)),
+            [typeof(AuditSignViewModel)] = (typeof(AuditSignPage), typeof(AuditSignPage)),
+            [typeof(ChecklistPdfViewModel)] = (typeof(ChecklistPdfPage), typeof(ChecklistPdfPage)),
             [typeof(ProfileViewModel)] = (typeof(ProfilePage), typeof(ProfilePage)),
             [typeof(ChangePassViewModel)] = (typeof(ChangePassPage), typeof(ChangePassPage)),
             [typeof(FeedViewModel)] = (typeof(FeedPage), typeof(FeedPage)),
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
+            [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(MobileTaskListPage)),
+            [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
+            [typeof(TaskSlideViewModel)] = (typeof(MobileTaskSlidePage), typeof(MobileTaskSlidePage)),
+            [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),
+            [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
+            [typeof(InstructionsViewModel)] = (typeof(InstructionsPage), typeof(InstructionsPage)),
+            [typeof(InstructionsItemsViewModel)] = (typeof(InstructionsItemsPage), typeof(InstructionsItemsPage)),
+            [typeof(InstructionsSlideViewModel)] = (typeof(InstructionsSlidePage), typeof(InstructionsSlidePage)),
             [typeof(MenuViewModel)] = (typeof(MobileReportsPage), typeof(MobileMenuPage)),
             [typeof(ChecklistTemplatesViewModel)] = (typeof(ChecklistTemplatesPage), typeof(MoblieChecklistTemplatesPage)),
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),
             [typeof(AuditViewModel)] = (typeof(MobileAuditsPage), typeof(MobileAuditsPage)),
             [typeof(ActionViewModel)] = (typeof(ActionPage), typeof(MoblieActionsPage)),
-            [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(TaskListPage)),
-            [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;
