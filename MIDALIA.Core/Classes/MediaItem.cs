@@ -1,4 +1,4 @@
-namespace MIDALIA.Core.Models
+namespace MIDALIA.Core.Classes
 {
     /// <summary>
     /// A picture: on the server, or a file on the device not yet sent (IsLocalFile).
