@@ -204,6 +204,16 @@ namespace MIDALIA.Core.ApiHandlers
             response.EnsureSuccessStatusCode();
         }
 
+
+
+
+
+
+
+
+
+
+
         /// <summary>
         /// The area's tasks due in the period (shift, today, week, overdue, previousshift,
         /// yesterday, previousweek), or all of them.

@@ -36,6 +36,7 @@ namespace MIDALIA.Api.Server
         public List<SeedCheckTemplate> CheckTemplates { get; set; } = new List<SeedCheckTemplate>();
         public List<UserProfile> Profiles { get; set; } = new List<UserProfile>();
         public List<SiteBlogItem> Posts { get; set; } = new List<SiteBlogItem>();
+
         public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
         public List<SeedInstruction> Instructions { get; set; } = new List<SeedInstruction>();
         public List<MIDALIA.Api.Models.Instructions.Step> Steps { get; set; } = new List<MIDALIA.Api.Models.Instructions.Step>();

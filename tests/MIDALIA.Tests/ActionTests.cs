@@ -1,0 +1,88 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Autofac;
+using FormsHost;
+using MIDALIA.Core.ApiHandlers;
+using MIDALIA.Core.Classes;
+using MIDALIA.Core.Enumerations;
+using MIDALIA.Core.Models.Actions;
+using MIDALIA.Core.ViewModels;
+using MIDALIA.Forms.Controls;
+using MIDALIA.Forms.PhoneViews.Actions;
+using MIDALIA.Forms.PhoneViews.Menu;
+using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Actions;
+using MIDALIA.Forms.Views.Partial;
+using Xamarin.Forms;
+using Xunit;
+using static MIDALIA.Tests.AppDriver;
+
+namespace MIDALIA.Tests
+{
+    [Collection("app")]
+    public class ActionTests
+    {
+        private static MoblieActionsPage OpenPhoneActions(string area)
+        {
+            Settings.TabIndex = (int)Tab.ACTIONS;
+            MenuTests.EnterArea(TargetIdiom.Phone, area);
+            return (MoblieActionsPage)Host.Run(() => ((NavigationPage)Host.WaitFor<MobileMenuPage>().CurrentPage).CurrentPage);
+        }
+
+        private static string Counts(Page page) =>
+            Host.Run(() => string.Join(",", Find<FilterBarControl<ActionStatusEnum>>(page).Children.Cast<Button>().Select(b => b.Text)));
+
+        [Fact]
+        public void TheStatusBarCountsTheListedActionsPerStatusAndATapShowsOneStatus()
+        {
+            var page = OpenPhoneActions("Warehouse");
+            Eventually(() => Host.Describe(page).Contains("Repair the dock door seal"));
+            // Past due, unresolved, resolved: the seeded area has one of each.
+            Assert.Equal("1,1,1", Counts(page));
+
+            Host.Run(() => Find<FilterBarControl<ActionStatusEnum>>(page).Children.Cast<Button>().First().SendClicked());
+
+            Assert.Contains("Repair the dock door seal", Host.Describe(page));
+            Assert.DoesNotContain("Mark the walkways again", Host.Describe(page));
+            Assert.Equal("1,1,1", Counts(page));
+        }
+
+        [Fact]
+        public void TheFilterTabsAndTheSearchNarrowTheListAndASearchThatMatchesNothingShowsTheEmptyView()
+        {
+            var page = OpenPhoneActions("Warehouse");
+            Eventually(() => Host.Describe(page).Contains("Mark the walkways again"));
+
+            Tap(page, "My actions");
+
+            Assert.Contains("Mark the walkways again", Host.Describe(page));
+            Assert.DoesNotContain("Repair the dock door seal", Host.Describe(page));
+            Assert.Equal("0,1,0", Counts(page));
+
+            Host.Run(() => Find<CustomSearchBar>(page).Text = "no such action");
+
+            Assert.True(Host.Run(() => Host.Descendants(page).OfType<EmptyView>().Any()));
+            Assert.Equal("0,0,0", Counts(page));
+        }
+
+        [Fact]
+        public void MarkingAnActionSolvedOnTheTabletStoresItAndMovesItToResolved()
+        {
+            MenuTests.EnterArea(TargetIdiom.Tablet, "Assembly line");
+            Tap(Find<MenuNewControl>(Host.WaitFor<TaskReportPage>()), "Actions");
+            var page = Host.WaitFor<ActionPage>();
+            Eventually(() => Host.Describe(page).Contains("Replace the worn conveyor belt"));
+
+            Host.Run(() =>
+            {
+                var mark = Find<Label>(page, l => l.Text == "\uE5CA" && l.BindingContext is BasicActionsModel { Id: 1 });
+                foreach (var tap in mark.GestureRecognizers.OfType<TapGestureRecognizer>())
+                    tap.SendTapped(mark);
+            });
+
+            Eventually(() => ((ActionViewModel)page.BindingContext).Actions.Single(a => a.Id == 1).FilterStatus == ActionStatusEnum.Resolved);
+            var api = MIDALIA.Core.App.Container.Resolve<ApiClient>();
+            Assert.True(Task.Run(() => api.GetActionsAsync(1)).Result.Single(a => a.Id == 1).IsResolved);
+        }
+    }
+}
