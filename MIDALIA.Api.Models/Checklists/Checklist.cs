@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using MIDALIA.Api.Models.Enumerations;
+using MIDALIA.Api.Models.Tags;
 
 namespace MIDALIA.Api.Models.Checklists
 {
@@ -34,6 +35,8 @@ namespace MIDALIA.Api.Models.Checklists
 
         public bool IsDoubleSignatureRequired { get; set; }
 
+        public List<Tag> Tags { get; set; } = new List<Tag>();
+
         public List<ChecklistItem> Items { get; set; } = new List<ChecklistItem>();
 
         public List<OpenField> OpenFields { get; set; } = new List<OpenField>();
@@ -66,6 +69,8 @@ namespace MIDALIA.Api.Models.Checklists
         public int? Score { get; set; }
 
         public string Comment { get; set; }
+
+        public List<Tag> Tags { get; set; } = new List<Tag>();
     }
 
     /// <summary>

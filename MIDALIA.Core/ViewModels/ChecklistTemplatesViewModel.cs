@@ -11,6 +11,7 @@ using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models;
 using MIDALIA.Core.Models.Checklists;
 using MIDALIA.Core.ViewModels.Base;
+using MIDALIA.Core.ViewModels.Checklists;
 using Syncfusion.DataSource;
 using Xamarin.Forms;
 
@@ -34,7 +35,7 @@ namespace MIDALIA.Core.ViewModels
             Title = "CHECKLISTS_SCREEN_TITLE".GetValueFromDictionary();
             RefreshCommand = new Command(async () => await RefreshAsync());
             SearchTextChangedCommand = new Command<string>(Search);
-            NavigateToTaskTemplatesCommand = new Command<ChecklistTemplateModel>(template => { });
+            NavigateToTaskTemplatesCommand = new Command<ChecklistTemplateModel>(async template => await NavigationService.NavigateToAsync<IncompleteChecklistsViewModel>(template));
         }
 
         public List<ChecklistTemplateModel> ChecklistTemplates { get => checklistTemplates; set => SetProperty(ref checklistTemplates, value); }

@@ -9,6 +9,7 @@ using MIDALIA.Core.Models.Audits;
 using MIDALIA.Core.Models.Checklists;
 using MIDALIA.Core.Models.Tasks;
 using MIDALIA.Core.ViewModels.Base;
+using MIDALIA.Core.ViewModels.Shared;
 using Xamarin.Forms;
 
 namespace MIDALIA.Core.ViewModels
@@ -32,6 +33,13 @@ namespace MIDALIA.Core.ViewModels
             AuditSelectedCommand = new Command<object>(args => SelectedAudit = ItemOf(args) as CompletedAuditModel ?? SelectedAudit);
             LoadMoreCommand = new Command(() => { }, () => false);
             GeneratePdfCommand = new Command(async () => await GeneratePdfAsync());
+            NavigateToDetailsCommand = new Command<object>(async args =>
+            {
+                if (ItemOf(args) is TasksTaskModel item)
+                    await NavigationService.NavigateToAsync<ItemsDetailViewModel>((SelectedAudit.Items.Cast<IDetailItem>(), (IDetailItem)item));
+            });
+            NavigateToPictureProofDetailsCommand = new Command<TasksTaskModel>(async item => await NavigationService.NavigateToAsync<ItemsDetailViewModel>(item));
+            NavigateToActionsCommand = new Command(async () => await NavigationService.NavigateToAsync<ActionViewModel>());
         }
 
         public List<CompletedAuditModel> CompletedAudits { get => completedAudits; private set => SetProperty(ref completedAudits, value); }
@@ -46,6 +54,7 @@ namespace MIDALIA.Core.ViewModels
                 OnPropertyChanged(nameof(SelectedAuditTasks));
                 OnPropertyChanged(nameof(SelectedAuditTotalScore));
                 OnPropertyChanged(nameof(HasItem));
+                OnPropertyChanged(nameof(ContainsTags));
             }
         }
 
@@ -57,7 +66,7 @@ namespace MIDALIA.Core.ViewModels
 
         public bool HasItem => SelectedAudit != null;
 
-        public bool ContainsTags => false;
+        public bool ContainsTags => SelectedAudit?.Tags.Any() == true;
 
         /// <summary>
         /// The server gives all of the area's signed audits at once: there is no more to load.
@@ -75,6 +84,21 @@ namespace MIDALIA.Core.ViewModels
         public ICommand LoadMoreCommand { get; }
 
         public ICommand GeneratePdfCommand { get; }
+
+        /// <summary>
+        /// A tap on an item shows its detail, with the audit's other items a swipe away.
+        /// </summary>
+        public ICommand NavigateToDetailsCommand { get; }
+
+        /// <summary>
+        /// The item's status button shows its picture proof.
+        /// </summary>
+        public ICommand NavigateToPictureProofDetailsCommand { get; }
+
+        /// <summary>
+        /// An item's actions button opens the area's actions.
+        /// </summary>
+        public ICommand NavigateToActionsCommand { get; }
 
         /// <param name="parameter">the id of the audit to select, or null for the latest</param>
         public override async Task Init(object parameter = null)

@@ -42,6 +42,8 @@ namespace MIDALIA.Api.Server
 
         public List<string> OpenFields { get; set; } = new List<string>();
 
+        public List<MIDALIA.Api.Models.Tags.Tag> Tags { get; set; } = new List<MIDALIA.Api.Models.Tags.Tag>();
+
         public List<ChecklistItem> Items { get; set; } = new List<ChecklistItem>();
     }
 
@@ -83,7 +85,8 @@ namespace MIDALIA.Api.Server
                     MaxScore = template.MaxScore,
                     IsSignatureRequired = template.IsSignatureRequired,
                     IsDoubleSignatureRequired = template.IsDoubleSignatureRequired,
-                    Items = template.Items.Select(i => new ChecklistItem { Id = i.Id, Name = i.Name, Description = i.Description, Picture = i.Picture }).ToList(),
+                    Tags = template.Tags,
+                    Items = template.Items.Select(i => new ChecklistItem { Id = i.Id, Name = i.Name, Description = i.Description, Picture = i.Picture, Tags = i.Tags }).ToList(),
                     OpenFields = template.OpenFields.Select((name, i) => new OpenField { Id = i + 1, Name = name }).ToList()
                 };
                 checklists.Add(checklist);

@@ -5,6 +5,7 @@ using Autofac;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Base;
+using MIDALIA.Core.ViewModels.Checklists;
 using MIDALIA.Core.ViewModels.Shared;
 using MIDALIA.Core.ViewModels.Steps;
 using MIDALIA.Core.ViewModels.Menu;
@@ -18,6 +19,8 @@ using MIDALIA.Forms.PhoneViews.Menu;
 using MIDALIA.Forms.PhoneViews.Reports;
 using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Checklists;
+using MIDALIA.Forms.PhoneViews.Checklists;
 using MIDALIA.Forms.Views.Shared;
 using MIDALIA.Forms.Views.Step;
 using MIDALIA.Forms.Views.Actions;
@@ -38,6 +41,9 @@ namespace MIDALIA.Forms.Services
             [typeof(ChecklistSignViewModel)] = (typeof(ChecklistSignPage), typeof(ChecklistSignPage)),
             [typeof(AuditSignViewModel)] = (typeof(AuditSignPage), typeof(AuditSignPage)),
             [typeof(ChecklistPdfViewModel)] = (typeof(ChecklistPdfPage), typeof(ChecklistPdfPage)),
+            [typeof(CompletedAuditViewModel)] = (typeof(CompletedAuditPage), typeof(CompletedAuditPage)),
+            [typeof(IncompleteChecklistsViewModel)] = (typeof(IncompleteChecklistsPage), typeof(IncompleteChecklistsPage)),
+            [typeof(TaskTemplatesViewModel)] = (typeof(MobileChecklistTaskTemplatesPage), typeof(MobileChecklistTaskTemplatesPage)),
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
             [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),
             [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Api.Models.Enumerations;
+using MIDALIA.Api.Models.Tags;
 using MIDALIA.Core.Helpers;
 using MIDALIA.Core.Interfaces.Utils;
 using MIDALIA.Core.Models.Tasks;
@@ -34,6 +35,8 @@ namespace MIDALIA.Core.Models.Audits
         public Signature Signature => Audit.Signatures.FirstOrDefault();
 
         public List<Signature> Signatures => Audit.Signatures;
+
+        public List<Tag> Tags => Audit.Tags;
 
         public bool IsSignatureRequired => Audit.IsSignatureRequired;
 

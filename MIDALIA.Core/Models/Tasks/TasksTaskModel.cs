@@ -1,12 +1,15 @@
+using System.Collections.Generic;
 using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Api.Models.Enumerations;
+using MIDALIA.Api.Models.Tags;
+using MIDALIA.Core.Interfaces;
 
 namespace MIDALIA.Core.Models.Tasks
 {
     /// <summary>
     /// An item of a signed audit with its answer, as the completed audit lists it.
     /// </summary>
-    public class TasksTaskModel
+    public class TasksTaskModel : IDetailItem
     {
         public TasksTaskModel(ChecklistItem item)
         {
@@ -17,6 +20,7 @@ namespace MIDALIA.Core.Models.Tasks
             TaskStatus = item.Status;
             Score = item.Score;
             Comment = item.Comment;
+            Tags = item.Tags;
         }
 
         public int Id { get; }
@@ -32,6 +36,12 @@ namespace MIDALIA.Core.Models.Tasks
         public int? Score { get; }
 
         public string Comment { get; }
+
+        public List<Tag> Tags { get; }
+
+        public bool HasVideo => false;
+
+        public string CommentString => Comment;
 
         public int ActionBubbleCount { get; set; }
     }
