@@ -7,13 +7,22 @@ using MIDALIA.Api.Models.Enumerations;
 using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models.Users;
+using MIDALIA.Core.Models.Checklists;
+using MIDALIA.Core.Models.Tasks;
 using MIDALIA.Core.ViewModels;
+using MIDALIA.Core.ViewModels.Checklists;
+using MIDALIA.Forms.Controls.ViewCells;
+using MIDALIA.Forms.PhoneViews.Checklists;
+using MIDALIA.Forms.PhoneViews.Menu;
+using MIDALIA.Forms.Views.Checklists;
+using Syncfusion.XForms.Buttons;
 using MIDALIA.Forms.Controls.Buttons;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.Views;
 using SkiaSharp.Views.Forms;
 using Syncfusion.SfPdfViewer.XForms;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 using static MIDALIA.Tests.AppDriver;
 
@@ -61,6 +70,83 @@ namespace MIDALIA.Tests
             pan.SendPan(pad, 40, 10, 1);
             pan.SendPanCompleted(pad, 1);
         });
+
+        /// <summary>
+        /// From the phone menu's checklist tab, through the template's incomplete checklists, to
+        /// the checklist page of a new or started checklist.
+        /// </summary>
+        private static MobileChecklistTaskTemplatesPage OpenChecklist(string template, System.Func<ChecklistModel, bool> tile)
+        {
+            MenuTests.EnterArea(TargetIdiom.Phone, "Warehouse");
+            var menu = Host.WaitFor<MobileMenuPage>();
+            Host.Run(() => menu.CurrentPage = menu.Children[1]);
+            Eventually(() => Host.Describe(menu).Contains(template));
+            Host.Run(Find<SfButton>(menu, b => (b.CommandParameter as ChecklistTemplateModel)?.Name == template).SendClicked);
+            var incomplete = Host.WaitFor<IncompleteChecklistsPage>();
+            Eventually(() => Host.Descendants(incomplete).OfType<SfButton>().Any(b => b.CommandParameter is ChecklistModel m && tile(m)));
+            Host.Run(Find<SfButton>(incomplete, b => b.CommandParameter is ChecklistModel m && tile(m)).SendClicked);
+            var page = Host.WaitFor<MobileChecklistTaskTemplatesPage>();
+            Eventually(() => ((TaskTemplatesViewModel)page.BindingContext).IsInitialized);
+            return page;
+        }
+
+        private static void ThumbUp(Page page, string item) =>
+            Host.Run(Find<ThumbUpButton>(page, b => (b.BindingContext as BasicTaskTemplateModel)?.Name == item).SendClicked);
+
+        [Fact]
+        public void DoingAChecklistStoresEachAnswerAndOpenFieldAndFiltersByStatusAndSearch()
+        {
+            var page = OpenChecklist("Forklift check", m => m.Id == -1);
+            var viewModel = (TaskTemplatesViewModel)page.BindingContext;
+            Assert.Contains("Forklift number", Host.Describe(page));
+
+            ThumbUp(page, "Horn works");
+            MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (sender, prompt) => prompt.SetResult("FL-7"));
+            Tap(page, "Forklift number");
+            Eventually(() => Host.Describe(page).Contains("FL-7"));
+            MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);
+
+            var stored = Task.Run(() => Api.GetChecklistAsync("checklists", viewModel.SelectedChecklist.Id)).Result;
+            Assert.Equal(TaskStatusEnum.Ok, stored.Items.Single(i => i.Name == "Horn works").Status);
+            Assert.Equal("FL-7", stored.OpenFields.Single().Value);
+            Host.Run(() => viewModel.FilterCommand.Execute(TaskStatusEnum.Todo));
+            Assert.Equal(new[] { "Brakes work", "No leaks" }, viewModel.TaskFilter.FilteredList.Select(i => i.Name));
+            Host.Run(() => viewModel.SearchTextChangedCommand.Execute("leak"));
+            Assert.Equal("No leaks", Assert.Single(viewModel.TaskFilter.FilteredList).Name);
+        }
+
+        [Fact]
+        public void AStartedChecklistIsListedAsIncompleteAndOpensWhereItWasLeft()
+        {
+            StartInWarehouse();
+            var started = Task.Run(async () =>
+            {
+                var checklist = await Api.StartChecklistAsync("checklists", 3);
+                return await Api.SaveAnswerAsync("checklists", checklist.Id, new ChecklistAnswer { ItemId = 3, Status = TaskStatusEnum.NotOk });
+            }).Result;
+
+            var page = OpenChecklist("Forklift check", m => m.Id == started.Id);
+            var viewModel = (TaskTemplatesViewModel)page.BindingContext;
+            Assert.Equal(started.Id, viewModel.SelectedChecklist.Id);
+            Assert.Equal(TaskStatusEnum.NotOk, viewModel.TaskFilter.FilteredList.Single(i => i.Name == "No leaks").FilterStatus);
+        }
+
+        [Fact]
+        public void SignStaysInactiveWhileItemsAreOpenAndOpensTheSignPageOnceAllAreDone()
+        {
+            var page = OpenChecklist("Forklift check", m => m.Id == -1);
+            var sign = Host.Run(() => Find<SignButtonTemplate>(page));
+            ThumbUp(page, "Brakes work");
+            ThumbUp(page, "Horn works");
+            Tap(sign, "Sign");
+            Assert.Same(page, Host.Run(() => Host.CurrentPage));
+            Assert.NotEqual(true, Host.Run(() => sign.TasksDone));
+
+            ThumbUp(page, "No leaks");
+            Eventually(() => sign.TasksDone == true);
+            Tap(sign, "Sign");
+            Host.WaitFor<ChecklistSignPage>();
+        }
 
         [Fact]
         public void SigningStoresTheSignedChecklistAndShowsItsPdf()
