@@ -8,6 +8,7 @@ using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models.Audits;
+using MIDALIA.Core.ViewModels.Audits;
 using MIDALIA.Core.ViewModels.Base;
 using Xamarin.Forms;
 
@@ -32,7 +33,7 @@ namespace MIDALIA.Core.ViewModels
                 searchText = text;
                 ApplyFilter();
             });
-            NavigateToTaskTemplatesCommand = new Command<AuditTemplateModel>(template => { });
+            NavigateToTaskTemplatesCommand = new Command<AuditTemplateModel>(async template => await NavigationService.NavigateToAsync<AuditTaskTemplatesViewModel>(template.Id));
         }
 
         /// <summary>

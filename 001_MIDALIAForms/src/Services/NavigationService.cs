@@ -5,6 +5,7 @@ using Autofac;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Base;
+using MIDALIA.Core.ViewModels.Audits;
 using MIDALIA.Core.ViewModels.Checklists;
 using MIDALIA.Core.ViewModels.Shared;
 using MIDALIA.Core.ViewModels.Steps;
@@ -19,6 +20,7 @@ using MIDALIA.Forms.PhoneViews.Menu;
 using MIDALIA.Forms.PhoneViews.Reports;
 using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Audits;
 using MIDALIA.Forms.Views.Checklists;
 using MIDALIA.Forms.PhoneViews.Checklists;
 using MIDALIA.Forms.Views.Shared;
@@ -43,6 +45,7 @@ namespace MIDALIA.Forms.Services
             [typeof(ChecklistPdfViewModel)] = (typeof(ChecklistPdfPage), typeof(ChecklistPdfPage)),
             [typeof(CompletedAuditViewModel)] = (typeof(CompletedAuditPage), typeof(CompletedAuditPage)),
             [typeof(IncompleteChecklistsViewModel)] = (typeof(IncompleteChecklistsPage), typeof(IncompleteChecklistsPage)),
+            [typeof(AuditTaskTemplatesViewModel)] = (typeof(AuditTaskTemplatesPage), typeof(AuditTaskTemplatesPage)),
             [typeof(TaskTemplatesViewModel)] = (typeof(MobileChecklistTaskTemplatesPage), typeof(MobileChecklistTaskTemplatesPage)),
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
             [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),

@@ -4,12 +4,10 @@ using MIDALIA.Api.Models;
 using Syncfusion.DataSource.Extensions;
 using Syncfusion.ListView.XForms;
 using Xamarin.Forms.Xaml;
-using MIDALIA.Core.Models.Permissions;
 using MIDALIA.Core.ViewModels.Audits;
 using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Models;
 using Newtonsoft.Json;
-using MIDALIA.Core.Models.Dropdowns;
 using MIDALIA.Forms.Views.Partial;
 using System.Linq;
 using MIDALIA.Core.Models.Audits;
@@ -29,19 +27,14 @@ namespace MIDALIA.Forms.Views.Audits
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
     using MIDALIA.Core;
-    using MIDALIA.Core.Commands;
     using MIDALIA.Core.Extensions;
     using MIDALIA.Core.Models;
     using MIDALIA.Core.Models.Actions;
     using MIDALIA.Core.Models.Audits;
-    using MIDALIA.Core.Models.Documents;
     using MIDALIA.Core.Models.Tasks;
-    using MIDALIA.Core.ServiceClient;
     using MIDALIA.Core.ViewModels;
-    using MIDALIA.Core.ViewModels.Actions;
     using MIDALIA.Core.ViewModels.Audits;
     using MIDALIA.Core.ViewModels.Base;
-    using MIDALIA.Core.ViewModels.Users;
     using MIDALIA.Forms.Classes;
     using MIDALIA.Forms.Controls;
     using MIDALIA.Forms.Controls.ChecklistsOpenFields;
@@ -53,6 +46,9 @@ namespace MIDALIA.Forms.Views.Audits
         public AuditTaskTemplatesPage() : base()
         {
             this.InitializeComponent();
+            TaskList.GridItemTemplate = new DataTemplate(CreateGridItemTemplateViewCell);
+            TaskList.HeaderTemplate = CreateOpenFieldsTemplate();
+            ScorePopup.PopupView.ContentTemplate = new DataTemplate(() => new ScoresTemplate(this).LoadDataTemplate());
         }
 
         /// <summary>
@@ -131,6 +127,13 @@ namespace MIDALIA.Forms.Views.Audits
 
         private sealed partial class ScoresTemplate
         {
+            private readonly AuditTaskTemplatesPage root;
+
+            public ScoresTemplate(AuditTaskTemplatesPage root)
+            {
+                this.root = root;
+            }
+
             internal object LoadDataTemplate()
             {
                 var scoresLayout = new Xamarin.Forms.StackLayout
