@@ -15,7 +15,8 @@ using UglyToad.PdfPig.Writer;
 namespace MIDALIA.Api.Server
 {
     /// <summary>
-    /// What a checklist or audit template sets for the checklists made from it.
+    /// What a checklist or audit template (of the menu's lists, by its id) sets for the checklists
+    /// made from it.
     /// </summary>
     public class SeedCheckTemplate
     {
@@ -25,10 +26,6 @@ namespace MIDALIA.Api.Server
         public string Kind { get; set; }
 
         public int TemplateId { get; set; }
-
-        public string Name { get; set; }
-
-        public string Picture { get; set; }
 
         public ScoreTypeEnum ScoreType { get; set; }
 
@@ -69,14 +66,17 @@ namespace MIDALIA.Api.Server
             app.MapPost("/api/{kind:regex(^(checklists|audits)$)}", (HttpRequest request, string kind, int templateId, int areaId) => Authorized(request, current =>
             {
                 var template = data.CheckTemplates.FirstOrDefault(t => t.Kind == kind && t.TemplateId == templateId);
-                if (template == null)
+                var listed = kind == "audits"
+                    ? data.AuditTemplates.Where(t => t.Id == templateId).Select(t => (t.Name, t.Picture)).FirstOrDefault()
+                    : data.ChecklistTemplates.Where(t => t.Id == templateId).Select(t => (t.Name, t.Picture)).FirstOrDefault();
+                if (template == null || listed.Name == null)
                     return Results.NotFound();
                 var checklist = new Checklist
                 {
                     Id = ++nextId,
                     TemplateId = templateId,
-                    Name = template.Name,
-                    Picture = template.Picture,
+                    Name = listed.Name,
+                    Picture = listed.Picture,
                     AreaId = areaId,
                     CreatedBy = current.FullName,
                     LastChange = DateTime.UtcNow,
