@@ -75,6 +75,11 @@ namespace MIDALIA.Tests
             Assert.Equal(new int?[] { 4, 2, null }, stored.Items.Select(i => i.Score));
             Assert.Equal(TaskStatusEnum.Skipped, stored.Items[2].Status);
             Assert.Equal(60, stored.TotalScore);
+
+            Tap(page, "Load signs");
+            var slide = Host.WaitFor<AuditSlidePage>();
+            Assert.Equal("Load signs", ((AuditSlideViewModel)slide.BindingContext).SelectedItem.Name);
+            Assert.Contains("Load signs", Host.Describe(slide));
         }
 
         [Fact]

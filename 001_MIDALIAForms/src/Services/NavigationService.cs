@@ -45,6 +45,7 @@ namespace MIDALIA.Forms.Services
             [typeof(ChecklistPdfViewModel)] = (typeof(ChecklistPdfPage), typeof(ChecklistPdfPage)),
             [typeof(CompletedAuditViewModel)] = (typeof(CompletedAuditPage), typeof(CompletedAuditPage)),
             [typeof(IncompleteChecklistsViewModel)] = (typeof(IncompleteChecklistsPage), typeof(IncompleteChecklistsPage)),
+            [typeof(AuditSlideViewModel)] = (typeof(AuditSlidePage), typeof(AuditSlidePage)),
             [typeof(AuditTaskTemplatesViewModel)] = (typeof(AuditTaskTemplatesPage), typeof(AuditTaskTemplatesPage)),
             [typeof(TaskTemplatesViewModel)] = (typeof(MobileChecklistTaskTemplatesPage), typeof(MobileChecklistTaskTemplatesPage)),
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),

@@ -8,6 +8,20 @@ namespace MIDALIA.Forms.Views
 {
     public partial class AuditSlidePage : ContentPage, Core.Interfaces.Utils.IViewResizer
     {
+        public AuditSlidePage()
+        {
+            InitializeComponent();
+            CoverFlow.ItemTemplate = CreateTaskCardTemplate();
+            SignCard.Content = (View)LoadDataTemplate();
+        }
+
+        /// <summary>
+        /// The cards and the sign button take their widths from DeviceFormat: nothing to lay out again.
+        /// </summary>
+        public void RecalculateViewElementsPositions()
+        {
+        }
+
         private DataTemplate CreateTaskCardTemplate()
         {
             // The factory runs once per realized card, so each card gets fresh bindings.

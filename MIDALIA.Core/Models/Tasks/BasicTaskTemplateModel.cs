@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Api.Models.Enumerations;
+using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Interfaces.Tasks;
 
 namespace MIDALIA.Core.Models.Tasks
@@ -10,7 +11,7 @@ namespace MIDALIA.Core.Models.Tasks
     /// An item of a checklist or audit as its tiles show it: FilterStatus is its answer (Todo
     /// while open), Score the score given where the audit scores.
     /// </summary>
-    public class BasicTaskTemplateModel : ITaskTemplateModel, INotifyPropertyChanged
+    public class BasicTaskTemplateModel : ITaskTemplateModel, IDetailItem, INotifyPropertyChanged
     {
         private TaskStatusEnum filterStatus;
         private int? score;
@@ -36,6 +37,8 @@ namespace MIDALIA.Core.Models.Tasks
         public string Picture { get; }
 
         public string DisplayPicture => Picture;
+
+        public bool HasVideo => false;
 
         public int ActionBubbleCount { get; set; }
 
