@@ -9,7 +9,9 @@ using MIDALIA.Core.ViewModels.Audits;
 using MIDALIA.Core.ViewModels.Checklists;
 using MIDALIA.Core.ViewModels.Shared;
 using MIDALIA.Core.ViewModels.Steps;
+using MIDALIA.Core.ViewModels.Feed;
 using MIDALIA.Core.ViewModels.Menu;
+using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Forms.PhoneViews.Actions;
 using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Forms.PhoneViews.Areas;
@@ -25,6 +27,7 @@ using MIDALIA.Forms.Views.Checklists;
 using MIDALIA.Forms.PhoneViews.Checklists;
 using MIDALIA.Forms.Views.Shared;
 using MIDALIA.Forms.Views.Step;
+using MIDALIA.Forms.Views.Feed;
 using MIDALIA.Forms.Views.Actions;
 using MIDALIA.Forms.Views.Tasks;
 using Xamarin.Forms;
@@ -51,6 +54,10 @@ namespace MIDALIA.Forms.Services
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
             [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),
             [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
+            [typeof(ProfileViewModel)] = (typeof(ProfilePage), typeof(ProfilePage)),
+            [typeof(ChangePassViewModel)] = (typeof(ChangePassPage), typeof(ChangePassPage)),
+            [typeof(FeedViewModel)] = (typeof(FeedPage), typeof(FeedPage)),
+            [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
             [typeof(MenuViewModel)] = (typeof(MobileReportsPage), typeof(MobileMenuPage)),
             [typeof(ChecklistTemplatesViewModel)] = (typeof(ChecklistTemplatesPage), typeof(MoblieChecklistTemplatesPage)),
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),
