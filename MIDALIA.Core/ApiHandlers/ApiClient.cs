@@ -14,7 +14,9 @@ using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Api.Models.Reporting;
 using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Api.Models.Checklists;
+using MIDALIA.Api.Models.Assessments;
 using MIDALIA.Core.Classes;
+using MIDALIA.Core.Models.Assessments;
 using MIDALIA.Core.Models.Users;
 using MIDALIA.Core.Models.Instructions;
 using MIDALIA.Core.Models.Steps;
@@ -167,6 +169,36 @@ namespace MIDALIA.Core.ApiHandlers
         {
             using var response = await SendAsync(HttpMethod.Get, $"api/instructions/{instructionId}/items");
             return await ReadAsync<List<InstructionItem>>(response);
+        }
+
+        public async Task<List<AssessmentsModel>> GetAssessmentsAsync(int areaId, bool completed)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/assessments?areaId={areaId}&completed={completed}");
+            return await ReadAsync<List<AssessmentsModel>>(response);
+        }
+
+        public async Task<AssessmentsModel> GetAssessmentAsync(int id)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/assessments/{id}");
+            return await ReadAsync<AssessmentsModel>(response);
+        }
+
+        public async Task ScoreAssessmentItemAsync(int assessmentId, int itemId, int score)
+        {
+            var body = JsonConvert.SerializeObject(new AssessmentScore { ItemId = itemId, Score = score });
+            using var response = await SendAsync(HttpMethod.Post, $"api/assessments/{assessmentId}/scores", new StringContent(body, Encoding.UTF8, "application/json"));
+            response.EnsureSuccessStatusCode();
+        }
+
+        /// <summary>
+        /// Signs the assessment by the signers (the assessor first) for the assessed, which
+        /// completes it.
+        /// </summary>
+        public async Task<AssessmentsModel> SignAssessmentAsync(int assessmentId, string completedFor, List<Signature> signatures)
+        {
+            var body = JsonConvert.SerializeObject(new Assessment { CompletedFor = completedFor, Signatures = signatures });
+            using var response = await SendAsync(HttpMethod.Post, $"api/assessments/{assessmentId}/sign", new StringContent(body, Encoding.UTF8, "application/json"));
+            return await ReadAsync<AssessmentsModel>(response);
         }
 
         public async Task<List<StepModel>> GetStepsAsync(int templateId)

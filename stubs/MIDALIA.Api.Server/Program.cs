@@ -34,6 +34,7 @@ namespace MIDALIA.Api.Server
         public List<SeedCheckTemplate> CheckTemplates { get; set; } = new List<SeedCheckTemplate>();
         public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
         public List<SeedInstruction> Instructions { get; set; } = new List<SeedInstruction>();
+        public List<MIDALIA.Api.Models.Assessments.Assessment> Assessments { get; set; } = new List<MIDALIA.Api.Models.Assessments.Assessment>();
         public List<MIDALIA.Api.Models.Instructions.Step> Steps { get; set; } = new List<MIDALIA.Api.Models.Instructions.Step>();
         public List<ChecklistTemplate> ChecklistTemplates { get; set; } = new List<ChecklistTemplate>();
         public List<AuditTemplate> AuditTemplates { get; set; } = new List<AuditTemplate>();
@@ -86,6 +87,7 @@ namespace MIDALIA.Api.Server
             Checks.Map(app, data, User);
             TaskEndpoints.Map(app, data, User);
             InstructionEndpoints.Map(app, data, User);
+            AssessmentEndpoints.Map(app, data, User);
 
             app.MapGet("/api/time", () => Results.Ok(DateTime.UtcNow));
 

@@ -31,7 +31,7 @@ namespace MIDALIA.Tests
         /// Logs in on a tablet, picks the area and, from the home page, opens the view model's page
         /// as the app's navigation does.
         /// </summary>
-        private static void OpenInArea<TViewModel>(string area, object parameter = null) where TViewModel : BaseViewModel
+        internal static void OpenInArea<TViewModel>(string area, object parameter = null) where TViewModel : BaseViewModel
         {
             Login(Start(TargetIdiom.Tablet), "operator", "operator1");
             var areas = Host.WaitFor<WorkAreaPage>();

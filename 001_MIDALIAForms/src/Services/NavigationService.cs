@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Autofac;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
+using MIDALIA.Core.ViewModels.Assessments;
 using MIDALIA.Core.ViewModels.Base;
 using MIDALIA.Core.ViewModels.Shared;
 using MIDALIA.Core.ViewModels.Steps;
@@ -18,6 +19,7 @@ using MIDALIA.Forms.PhoneViews.Menu;
 using MIDALIA.Forms.PhoneViews.Reports;
 using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Assessments;
 using MIDALIA.Forms.Views.Instructions;
 using MIDALIA.Forms.Views.Shared;
 using MIDALIA.Forms.Views.Step;
@@ -45,6 +47,8 @@ namespace MIDALIA.Forms.Services
             [typeof(InstructionsViewModel)] = (typeof(InstructionsPage), typeof(InstructionsPage)),
             [typeof(InstructionsItemsViewModel)] = (typeof(InstructionsItemsPage), typeof(InstructionsItemsPage)),
             [typeof(InstructionsSlideViewModel)] = (typeof(InstructionsSlidePage), typeof(InstructionsSlidePage)),
+            [typeof(AssessmentInstructionItemsViewModel)] = (typeof(AssessmentsInstructionItemsPage), typeof(AssessmentsInstructionItemsPage)),
+            [typeof(AssessmentsSlideViewModel)] = (typeof(AssessmentsSlidePage), typeof(AssessmentsSlidePage)),
             [typeof(MenuViewModel)] = (typeof(MobileReportsPage), typeof(MobileMenuPage)),
             [typeof(ChecklistTemplatesViewModel)] = (typeof(ChecklistTemplatesPage), typeof(MoblieChecklistTemplatesPage)),
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),

@@ -2,9 +2,7 @@ using MIDALIA.Core.Controls;
 using MIDALIA.Core.Enumerations;
 using MIDALIA.Core.Helpers;
 using MIDALIA.Core.ViewModels;
-using MIDALIA.Core.ViewModels.Appointments;
 using MIDALIA.Core.ViewModels.Assessments;
-using MIDALIA.Core.ViewModels.PopupMenu;
 using MIDALIA.Forms.Services;
 using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.Buttons;
@@ -29,6 +27,7 @@ public partial class AssessmentsInstructionItemsPage : ContentPage
         // Builds the controls declared in the markup file; named elements are unset until this
         // call returns.
         InitializeComponent();
+        linearListView.ItemTemplate = CreateInstructionItemTemplate();
     }
 
     /// <summary>

@@ -1,7 +1,4 @@
 using MIDALIA.Api.Models.Assessments;
-using MIDALIA.Api.Models.Assessments.Instructions;
-using MIDALIA.Api.Utilities;
-using MIDALIA.Core.Constants;
 using MIDALIA.Core.Helpers;
 using MIDALIA.Core.Models;
 using MIDALIA.Core.Models.Assessments;

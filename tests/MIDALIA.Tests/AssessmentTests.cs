@@ -1,0 +1,60 @@
+using System.Linq;
+using FormsHost;
+using MIDALIA.Core.ApiHandlers;
+using MIDALIA.Core.Helpers;
+using MIDALIA.Core.Models.Audits;
+using MIDALIA.Core.ViewModels.Assessments;
+using MIDALIA.Forms.Controls.Buttons;
+using MIDALIA.Forms.Views.Assessments;
+using Syncfusion.ListView.XForms;
+using Syncfusion.XForms.Buttons;
+using Xamarin.Forms;
+using Xunit;
+using static MIDALIA.Tests.AppDriver;
+using static MIDALIA.Tests.InstructionTests;
+
+namespace MIDALIA.Tests
+{
+    [Collection("app")]
+    public class AssessmentTests
+    {
+        /// <summary>
+        /// Presses the score's button in the open score popup.
+        /// </summary>
+        private static void PickScore(Page page, int score) => Host.Run(() =>
+            Find<SfButton>(page, b => b.BindingContext is ScoreModel s && s.Number == score).SendClicked());
+
+        [Fact]
+        public void AnItemScoredFromThePopupTakesTheScoresColourAndTheServerStoresItAlsoFromTheSlide()
+        {
+            OpenInArea<AssessmentInstructionItemsViewModel>("Assembly line", 1);
+            var page = Host.WaitFor<AssessmentsInstructionItemsPage>();
+            var viewModel = (AssessmentInstructionItemsViewModel)page.BindingContext;
+            Eventually(() => viewModel.InstructionsFilter.ItemsCount == 2);
+            Assert.Contains("Setting the torque", Host.Describe(page));
+            Assert.False(viewModel.IsLeftArrowVisible);
+
+            var scoreButton = Host.Run(() => Find<ScoreButton>(page, b => ((MIDALIA.Core.Models.Assessments.BasicAssessmentInstructionItemModel)b.BindingContext).Name == "Sets the scale"));
+            Host.Run(scoreButton.SendClicked);
+            Assert.True(viewModel.IsScorePopupOpen);
+            PickScore(page, 4);
+            Eventually(() => scoreButton.Text == "4");
+            Assert.Equal(ScoreColorCalculator.Green, scoreButton.BackgroundColor);
+            Assert.False(viewModel.IsScorePopupOpen);
+
+            Host.Run(() => viewModel.NavigateToCarouselViewCommand.Execute(viewModel.InstructionsFilter.FilteredList.Last()));
+            var slide = Host.WaitFor<AssessmentsSlidePage>();
+            Assert.Contains("2/2", Host.Describe(slide));
+            Host.Run(Find<ScoreButton>(slide).SendClicked);
+            PickScore(slide, 1);
+            Eventually(() => Find<ScoreButton>(slide).Text == "1");
+
+            var stored = new ApiClient().GetAssessmentAsync(1).Result.SkillInstructions[0].InstructionItems;
+            Assert.Equal(new int?[] { 4, 1 }, stored.Select(i => i.Score));
+            Host.Run(() => slide.SendBackButtonPressed());
+            Host.Run(() => viewModel.NextCommand.Execute(null));
+            Assert.Equal("Working safely", viewModel.CurrentAssessmentSkillInstruction.Name);
+            Assert.False(viewModel.IsRightArrowVisible);
+        }
+    }
+}
