@@ -5,6 +5,7 @@ using MIDALIA.Core.Helpers;
 using MIDALIA.Core.Models.Audits;
 using MIDALIA.Core.ViewModels.Assessments;
 using MIDALIA.Forms.Controls.Buttons;
+using SkiaSharp.Views.Forms;
 using MIDALIA.Forms.Views.Assessments;
 using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.Buttons;
@@ -55,6 +56,38 @@ namespace MIDALIA.Tests
             Host.Run(() => viewModel.NextCommand.Execute(null));
             Assert.Equal("Working safely", viewModel.CurrentAssessmentSkillInstruction.Name);
             Assert.False(viewModel.IsRightArrowVisible);
+        }
+
+        private static void Draw(SKCanvasView pad) => Host.Run(() =>
+        {
+            IPanGestureController pan = (PanGestureRecognizer)pad.GestureRecognizers[0];
+            pan.SendPanStarted(pad, 1);
+            pan.SendPan(pad, 40, 10, 1);
+            pan.SendPanCompleted(pad, 1);
+        });
+
+        [Fact]
+        public void SigningByAssessorAndAssessedCompletesTheAssessmentWhichTheCompletedListShowsWithItsScores()
+        {
+            OpenInArea<AssessmentSignViewModel>("Assembly line", 3);
+            var page = Host.WaitFor<AssessmentSignPage>();
+            var submit = Host.Run(() => Find<SubmitButton>(page));
+            Draw(Host.Run(() => Find<SKCanvasView>(page)));
+            Assert.False(Host.Run(() => submit.IsEnabled));
+            Host.Run(() => Find<Entry>(page).Text = "Paul Packer");
+            Draw(Host.Run(() => Host.Descendants(page).OfType<SKCanvasView>().Last()));
+            Assert.True(Host.Run(() => submit.IsEnabled));
+            Host.Run(submit.SendClicked);
+
+            var completed = Host.WaitFor<CompletedAssessmentsPage>();
+            var viewModel = (CompletedAssessmentsViewModel)completed.BindingContext;
+            Eventually(() => viewModel.SelectedAssessment?.Id == 3);
+            var shown = Host.Describe(completed);
+            Assert.Contains("Label printer skills", shown);
+            Assert.Contains("Changing the roll", shown);
+            Assert.True(Host.Run(() => Host.Descendants(completed).OfType<Label>().Count(l => l.FormattedText?.ToString() == "Average score: 3.00") == 2));
+            Assert.Equal(new[] { "Olga Operator", "Paul Packer" }, viewModel.SelectedAssessment.Signatures.Select(s => s.SignedBy));
+            Assert.Contains(viewModel.CompletedAssessments, a => a.Name == "Conveyor skills");
         }
     }
 }

@@ -49,6 +49,8 @@ namespace MIDALIA.Forms.Services
             [typeof(InstructionsSlideViewModel)] = (typeof(InstructionsSlidePage), typeof(InstructionsSlidePage)),
             [typeof(AssessmentInstructionItemsViewModel)] = (typeof(AssessmentsInstructionItemsPage), typeof(AssessmentsInstructionItemsPage)),
             [typeof(AssessmentsSlideViewModel)] = (typeof(AssessmentsSlidePage), typeof(AssessmentsSlidePage)),
+            [typeof(AssessmentSignViewModel)] = (typeof(AssessmentSignPage), typeof(AssessmentSignPage)),
+            [typeof(CompletedAssessmentsViewModel)] = (typeof(CompletedAssessmentsPage), typeof(CompletedAssessmentsPage)),
             [typeof(MenuViewModel)] = (typeof(MobileReportsPage), typeof(MobileMenuPage)),
             [typeof(ChecklistTemplatesViewModel)] = (typeof(ChecklistTemplatesPage), typeof(MoblieChecklistTemplatesPage)),
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),

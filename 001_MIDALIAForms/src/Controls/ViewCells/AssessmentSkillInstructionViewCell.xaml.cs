@@ -1,8 +1,5 @@
 using MIDALIA.Api.Models.Tags;
-using MIDALIA.Api.Models.WorkInstructions.Base;
 using MIDALIA.Core.Models.Assessments;
-using MIDALIA.Core.Models.WorkInstruction;
-using MIDALIA.Core.Utils.Converters;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
