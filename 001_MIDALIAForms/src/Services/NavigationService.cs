@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Autofac;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
+using MIDALIA.Core.ViewModels.Assessments;
 using MIDALIA.Core.ViewModels.Base;
 using MIDALIA.Core.ViewModels.Audits;
 using MIDALIA.Core.ViewModels.Checklists;
@@ -25,6 +26,8 @@ using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Audits;
 using MIDALIA.Forms.Views.Checklists;
 using MIDALIA.Forms.PhoneViews.Checklists;
+using MIDALIA.Forms.Views.Assessments;
+using MIDALIA.Forms.Views.Instructions;
 using MIDALIA.Forms.Views.Shared;
 using MIDALIA.Forms.Views.Step;
 using MIDALIA.Forms.Views.Feed;
@@ -58,6 +61,13 @@ namespace MIDALIA.Forms.Services
             [typeof(ChangePassViewModel)] = (typeof(ChangePassPage), typeof(ChangePassPage)),
             [typeof(FeedViewModel)] = (typeof(FeedPage), typeof(FeedPage)),
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
+            [typeof(InstructionsViewModel)] = (typeof(InstructionsPage), typeof(InstructionsPage)),
+            [typeof(InstructionsItemsViewModel)] = (typeof(InstructionsItemsPage), typeof(InstructionsItemsPage)),
+            [typeof(InstructionsSlideViewModel)] = (typeof(InstructionsSlidePage), typeof(InstructionsSlidePage)),
+            [typeof(AssessmentInstructionItemsViewModel)] = (typeof(AssessmentsInstructionItemsPage), typeof(AssessmentsInstructionItemsPage)),
+            [typeof(AssessmentsSlideViewModel)] = (typeof(AssessmentsSlidePage), typeof(AssessmentsSlidePage)),
+            [typeof(AssessmentSignViewModel)] = (typeof(AssessmentSignPage), typeof(AssessmentSignPage)),
+            [typeof(CompletedAssessmentsViewModel)] = (typeof(CompletedAssessmentsPage), typeof(CompletedAssessmentsPage)),
             [typeof(MenuViewModel)] = (typeof(MobileReportsPage), typeof(MobileMenuPage)),
             [typeof(ChecklistTemplatesViewModel)] = (typeof(ChecklistTemplatesPage), typeof(MoblieChecklistTemplatesPage)),
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),
