@@ -15,7 +15,8 @@ using UglyToad.PdfPig.Writer;
 namespace MIDALIA.Api.Server
 {
     /// <summary>
-    /// What a checklist or audit template sets for the checklists made from it.
+    /// What a checklist or audit template (of the menu's lists, by its id) sets for the checklists
+    /// made from it.
     /// </summary>
     public class SeedCheckTemplate
     {
@@ -25,10 +26,6 @@ namespace MIDALIA.Api.Server
         public string Kind { get; set; }
 
         public int TemplateId { get; set; }
-
-        public string Name { get; set; }
-
-        public string Picture { get; set; }
 
         public ScoreTypeEnum ScoreType { get; set; }
 
@@ -41,6 +38,8 @@ namespace MIDALIA.Api.Server
         public bool IsDoubleSignatureRequired { get; set; }
 
         public List<string> OpenFields { get; set; } = new List<string>();
+
+        public List<MIDALIA.Api.Models.Tags.Tag> Tags { get; set; } = new List<MIDALIA.Api.Models.Tags.Tag>();
 
         public List<ChecklistItem> Items { get; set; } = new List<ChecklistItem>();
     }
@@ -67,14 +66,17 @@ namespace MIDALIA.Api.Server
             app.MapPost("/api/{kind:regex(^(checklists|audits)$)}", (HttpRequest request, string kind, int templateId, int areaId) => Authorized(request, current =>
             {
                 var template = data.CheckTemplates.FirstOrDefault(t => t.Kind == kind && t.TemplateId == templateId);
-                if (template == null)
+                var listed = kind == "audits"
+                    ? data.AuditTemplates.Where(t => t.Id == templateId).Select(t => (t.Name, t.Picture)).FirstOrDefault()
+                    : data.ChecklistTemplates.Where(t => t.Id == templateId).Select(t => (t.Name, t.Picture)).FirstOrDefault();
+                if (template == null || listed.Name == null)
                     return Results.NotFound();
                 var checklist = new Checklist
                 {
                     Id = ++nextId,
                     TemplateId = templateId,
-                    Name = template.Name,
-                    Picture = template.Picture,
+                    Name = listed.Name,
+                    Picture = listed.Picture,
                     AreaId = areaId,
                     CreatedBy = current.FullName,
                     LastChange = DateTime.UtcNow,
@@ -83,7 +85,8 @@ namespace MIDALIA.Api.Server
                     MaxScore = template.MaxScore,
                     IsSignatureRequired = template.IsSignatureRequired,
                     IsDoubleSignatureRequired = template.IsDoubleSignatureRequired,
-                    Items = template.Items.Select(i => new ChecklistItem { Id = i.Id, Name = i.Name, Description = i.Description, Picture = i.Picture }).ToList(),
+                    Tags = template.Tags,
+                    Items = template.Items.Select(i => new ChecklistItem { Id = i.Id, Name = i.Name, Description = i.Description, Picture = i.Picture, Tags = i.Tags }).ToList(),
                     OpenFields = template.OpenFields.Select((name, i) => new OpenField { Id = i + 1, Name = name }).ToList()
                 };
                 checklists.Add(checklist);

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Autofac;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
+using MIDALIA.Core.ViewModels.Assessments;
 using MIDALIA.Core.ViewModels.Base;
 using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Core.ViewModels.Feed;
