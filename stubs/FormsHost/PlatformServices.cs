@@ -106,6 +106,9 @@ namespace FormsHost
                 Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
         }
 
+        /// <summary>
+        /// The screen, at a scale of 1: what layouts ask of the device, as popups' absolute layouts do.
+        /// </summary>
         private class HostTicker : Ticker
         {
             private Timer timer;

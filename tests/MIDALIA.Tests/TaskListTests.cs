@@ -25,7 +25,7 @@ namespace MIDALIA.Tests
             Eventually(() => Host.Describe(areas).Contains("Packaging"));
             Tap(areas, "Packaging");
             Host.Run(Find<Syncfusion.XForms.Buttons.SfButton>(areas, b => b.Command != null).SendClicked);
-            Eventually(() => MIDALIA.Core.Classes.Settings.WorkAreaId == 2);
+            Host.WaitFor<TaskReportPage>();
             Host.Run(() => { MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<TaskListViewModel>(TaskPeriod.Shift); });
             var page = Host.WaitFor<TaskListPage>();
             Eventually(() => Host.Describe(page).Contains("Restock boxes"));

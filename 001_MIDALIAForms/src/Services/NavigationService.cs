@@ -11,6 +11,7 @@ using MIDALIA.Core.ViewModels.Steps;
 using MIDALIA.Core.ViewModels.Menu;
 using MIDALIA.Forms.PhoneViews.Actions;
 using MIDALIA.Core.ViewModels.Tasks;
+using MIDALIA.Core.ViewModels.Feed;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.PhoneViews.Audits;
 using MIDALIA.Forms.PhoneViews.Checklists;
@@ -23,6 +24,7 @@ using MIDALIA.Forms.Views.Assessments;
 using MIDALIA.Forms.Views.Instructions;
 using MIDALIA.Forms.Views.Shared;
 using MIDALIA.Forms.Views.Step;
+using MIDALIA.Forms.Views.Feed;
 using MIDALIA.Forms.Views.Actions;
 using MIDALIA.Forms.Views.Tasks;
 using Xamarin.Forms;
@@ -51,6 +53,9 @@ namespace MIDALIA.Forms.Services
             [typeof(AssessmentsSlideViewModel)] = (typeof(AssessmentsSlidePage), typeof(AssessmentsSlidePage)),
             [typeof(AssessmentSignViewModel)] = (typeof(AssessmentSignPage), typeof(AssessmentSignPage)),
             [typeof(CompletedAssessmentsViewModel)] = (typeof(CompletedAssessmentsPage), typeof(CompletedAssessmentsPage)),
+            [typeof(ProfileViewModel)] = (typeof(ProfilePage), typeof(ProfilePage)),
+            [typeof(ChangePassViewModel)] = (typeof(ChangePassPage), typeof(ChangePassPage)),
+            [typeof(FeedViewModel)] = (typeof(FeedPage), typeof(FeedPage)),
             [typeof(MenuViewModel)] = (typeof(MobileReportsPage), typeof(MobileMenuPage)),
             [typeof(ChecklistTemplatesViewModel)] = (typeof(ChecklistTemplatesPage), typeof(MoblieChecklistTemplatesPage)),
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),
