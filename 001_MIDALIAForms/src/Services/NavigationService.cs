@@ -44,6 +44,9 @@ namespace MIDALIA.Forms.Services
             [typeof(AuditSignViewModel)] = (typeof(AuditSignPage), typeof(AuditSignPage)),
             [typeof(ChecklistPdfViewModel)] = (typeof(ChecklistPdfPage), typeof(ChecklistPdfPage)),
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
+            [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(MobileTaskListPage)),
+            [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
+            [typeof(TaskSlideViewModel)] = (typeof(MobileTaskSlidePage), typeof(MobileTaskSlidePage)),
             [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),
             [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
             [typeof(InstructionsViewModel)] = (typeof(InstructionsPage), typeof(InstructionsPage)),
@@ -61,8 +64,6 @@ namespace MIDALIA.Forms.Services
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),
             [typeof(AuditViewModel)] = (typeof(MobileAuditsPage), typeof(MobileAuditsPage)),
             [typeof(ActionViewModel)] = (typeof(ActionPage), typeof(MoblieActionsPage)),
-            [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(TaskListPage)),
-            [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;
