@@ -132,6 +132,7 @@ namespace MIDALIA.Core.ApiHandlers
         }
 
         private static HttpContent Json(object body) => new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+
         // Profile, password and the factory-updates feed.
 
         public async Task<UserProfile> GetProfileAsync()
