@@ -22,6 +22,9 @@ namespace MIDALIA.Forms.Services
             [typeof(LoginViewModel)] = (typeof(MobileLoginPage), typeof(MobileLoginPage)),
             [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
+            [typeof(ChecklistSignViewModel)] = (typeof(ChecklistSignPage), typeof(ChecklistSignPage)),
+            [typeof(AuditSignViewModel)] = (typeof(AuditSignPage), typeof(AuditSignPage)),
+            [typeof(ChecklistPdfViewModel)] = (typeof(ChecklistPdfPage), typeof(ChecklistPdfPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;
