@@ -10,11 +10,13 @@ using MIDALIA.Api.Models.Actions;
 using MIDALIA.Api.Models.Areas;
 using MIDALIA.Api.Models.Audits;
 using MIDALIA.Api.Models.Authentication;
+using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Api.Models.Reporting;
 using MIDALIA.Api.Models.Tasks;
-using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Models.Users;
+using MIDALIA.Core.Models.Instructions;
+using MIDALIA.Core.Models.Steps;
 using Newtonsoft.Json;
 
 namespace MIDALIA.Core.ApiHandlers
@@ -61,22 +63,6 @@ namespace MIDALIA.Core.ApiHandlers
             var file = Path.Combine(Settings.MediaFolder, Path.GetFileName(path));
             await File.WriteAllBytesAsync(file, await response.Content.ReadAsByteArrayAsync());
             return file;
-        }
-
-        /// <summary>
-        /// The area's tasks due in the period (shift, today, week, overdue, previousshift,
-        /// yesterday, previousweek), or all of them.
-        /// </summary>
-        public async Task<List<TaskItem>> GetTasksAsync(int areaId, string period = null)
-        {
-            using var response = await SendAsync(HttpMethod.Get, $"api/tasks?areaId={areaId}&period={period}");
-            return await ReadAsync<List<TaskItem>>(response);
-        }
-
-        public async Task<List<TaskTemplateReport>> GetTaskReportAsync(int areaId)
-        {
-            using var response = await SendAsync(HttpMethod.Get, $"api/reports/tasks?areaId={areaId}");
-            return await ReadAsync<List<TaskTemplateReport>>(response);
         }
 
         // Checklists and audits: kind is "checklists" or "audits"; they start in the selected work area.
@@ -166,6 +152,43 @@ namespace MIDALIA.Core.ApiHandlers
         {
             using var response = await SendAsync(HttpMethod.Post, $"api/actions/{actionId}/resolve");
             response.EnsureSuccessStatusCode();
+        }
+
+        /// <summary>
+        /// The area's tasks due in the period (shift, today, week, overdue, previousshift,
+        /// yesterday, previousweek), or all of them.
+        /// </summary>
+        public async Task<List<TaskItem>> GetTasksAsync(int areaId, string period = null)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/tasks?areaId={areaId}&period={period}");
+            return await ReadAsync<List<TaskItem>>(response);
+        }
+
+        public async Task<List<TaskTemplateReport>> GetTaskReportAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/tasks?areaId={areaId}");
+            return await ReadAsync<List<TaskTemplateReport>>(response);
+        }
+
+        /// <summary>
+        /// The area's work instructions; with a template id, those that explain its tasks.
+        /// </summary>
+        public async Task<List<InstructionsModel>> GetInstructionsAsync(int areaId, int? templateId = null)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/instructions?areaId={areaId}&templateId={templateId}");
+            return await ReadAsync<List<InstructionsModel>>(response);
+        }
+
+        public async Task<List<InstructionItem>> GetInstructionItemsAsync(int instructionId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/instructions/{instructionId}/items");
+            return await ReadAsync<List<InstructionItem>>(response);
+        }
+
+        public async Task<List<StepModel>> GetStepsAsync(int templateId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/steps?templateId={templateId}");
+            return await ReadAsync<List<StepModel>>(response);
         }
 
         private Task<HttpResponseMessage> SendAsync(HttpMethod method, string path, HttpContent content = null)

@@ -36,6 +36,9 @@ namespace MIDALIA.Api.Server
         public List<ChecklistTemplate> ChecklistTemplates { get; set; } = new List<ChecklistTemplate>();
         public List<AuditTemplate> AuditTemplates { get; set; } = new List<AuditTemplate>();
         public List<ActionItem> Actions { get; set; } = new List<ActionItem>();
+
+        public List<SeedInstruction> Instructions { get; set; } = new List<SeedInstruction>();
+        public List<MIDALIA.Api.Models.Instructions.Step> Steps { get; set; } = new List<MIDALIA.Api.Models.Instructions.Step>();
     }
 
     public static class ServerApp
@@ -83,6 +86,7 @@ namespace MIDALIA.Api.Server
 
             TaskEndpoints.Map(app, data, User);
             Checks.Map(app, data, User);
+            InstructionEndpoints.Map(app, data, User);
 
             app.MapGet("/api/time", () => Results.Ok(DateTime.UtcNow));
 

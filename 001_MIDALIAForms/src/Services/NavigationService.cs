@@ -7,6 +7,8 @@ using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Base;
 using MIDALIA.Core.ViewModels.Menu;
 using MIDALIA.Forms.PhoneViews.Actions;
+using MIDALIA.Core.ViewModels.Shared;
+using MIDALIA.Core.ViewModels.Steps;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.PhoneViews.Audits;
 using MIDALIA.Forms.PhoneViews.Checklists;
@@ -16,6 +18,8 @@ using MIDALIA.Forms.PhoneViews.Reports;
 using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Actions;
+using MIDALIA.Forms.Views.Shared;
+using MIDALIA.Forms.Views.Step;
 using Xamarin.Forms;
 
 namespace MIDALIA.Forms.Services
@@ -38,6 +42,8 @@ namespace MIDALIA.Forms.Services
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),
             [typeof(AuditViewModel)] = (typeof(MobileAuditsPage), typeof(MobileAuditsPage)),
             [typeof(ActionViewModel)] = (typeof(ActionPage), typeof(MoblieActionsPage)),
+            [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),
+            [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;
