@@ -191,6 +191,23 @@ namespace MIDALIA.Core.ApiHandlers
             return await ReadAsync<List<StepModel>>(response);
         }
 
+        // Reports: the figures the server counts for a work area.
+
+        public async Task<ReportOverview> GetReportOverviewAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/overview?areaId={areaId}");
+            return await ReadAsync<ReportOverview>(response);
+        }
+
+        /// <summary>
+        /// The area's checklist report; with a template id, that template's alone.
+        /// </summary>
+        public async Task<ChecklistReport> GetChecklistReportAsync(int areaId, int? templateId = null)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/checklists?areaId={areaId}&templateId={templateId}");
+            return await ReadAsync<ChecklistReport>(response);
+        }
+
         private Task<HttpResponseMessage> SendAsync(HttpMethod method, string path, HttpContent content = null)
         {
             var request = new HttpRequestMessage(method, new Uri(new Uri(Settings.ServerUrl), path)) { Content = content };

@@ -49,7 +49,7 @@ namespace MIDALIA.Api.Server
     {
         public static void Map(WebApplication app, SeedData data, Func<HttpRequest, SeedUser> user)
         {
-            var checklists = new List<Checklist>();
+            var checklists = data.Checklists;
             var nextId = 0;
 
             IResult Authorized(HttpRequest request, Func<SeedUser, IResult> result)

@@ -36,6 +36,7 @@ namespace MIDALIA.Api.Server
         public List<ChecklistTemplate> ChecklistTemplates { get; set; } = new List<ChecklistTemplate>();
         public List<AuditTemplate> AuditTemplates { get; set; } = new List<AuditTemplate>();
         public List<ActionItem> Actions { get; set; } = new List<ActionItem>();
+        public List<Checklist> Checklists { get; set; } = new List<Checklist>();
 
         public List<SeedInstruction> Instructions { get; set; } = new List<SeedInstruction>();
         public List<MIDALIA.Api.Models.Instructions.Step> Steps { get; set; } = new List<MIDALIA.Api.Models.Instructions.Step>();
@@ -97,6 +98,7 @@ namespace MIDALIA.Api.Server
             });
 
             Menu.Map(app, data, User);
+            Reports.Map(app, data, User);
 
             return app;
         }

@@ -6,6 +6,7 @@ using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Base;
 using MIDALIA.Core.ViewModels.Menu;
+using MIDALIA.Core.ViewModels.Reports;
 using MIDALIA.Forms.PhoneViews.Actions;
 using MIDALIA.Core.ViewModels.Shared;
 using MIDALIA.Core.ViewModels.Steps;
@@ -44,6 +45,8 @@ namespace MIDALIA.Forms.Services
             [typeof(ActionViewModel)] = (typeof(ActionPage), typeof(MoblieActionsPage)),
             [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),
             [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
+            [typeof(ReportPageViewModel)] = (typeof(ReportPage), typeof(ReportPage)),
+            [typeof(ChecklistReportViewModel)] = (typeof(ChecklistReportPage), typeof(ChecklistReportPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;

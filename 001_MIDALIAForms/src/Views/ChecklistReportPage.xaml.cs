@@ -6,26 +6,14 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Collections.Generic;
 using Syncfusion.XForms.Border;
-using MIDALIA.Api.Interfaces.Services;
-using MIDALIA.Core.Interfaces.Managers;
-using MIDALIA.Core.Models.Config.Downtime;
-using MIDALIA.Core.Models.Config.JobBuilders;
-using MIDALIA.Core.Models.Config.Sessions;
-using MIDALIA.Core.Models.Config.TaskPerforms;
-using MIDALIA.Core.Models.Config.Users;
-using MIDALIA.Core.Models.Downtimes;
-using MIDALIA.Core.Models.TaskPerforms;
 using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Services;
 using Syncfusion.SfChart.XForms;
 using Xamarin.Essentials;
 using MIDALIA.Api.Models;
-using MIDALIA.Core.Constants;
 using MIDALIA.Core.Helpers;
 using MIDALIA.Core.Models;
 using MIDALIA.Core.Models.Checklists;
-using MIDALIA.Core.Models.Checklists.Resource;
-using MIDALIA.Core.Resources;
 using MIDALIA.Core.ViewModels.Reports;
 using MIDALIA.Forms.Resources;
 using Syncfusion.SfPdfViewer.XForms;
@@ -38,7 +26,11 @@ namespace MIDALIA.Forms.Views
         public ChecklistReportPage()
         {
             InitializeComponent();
-
+            HowOftenChecklistListView.ItemTemplate = new DataTemplate(() => new ReportCountTemplate().LoadDataTemplate());
+            HowDidWePerformListView.ItemTemplate = CreateTaskPerformBarsTemplate();
+            Top5DeviationsListView.ItemTemplate = new DataTemplate(() => new SectionTemplateLoader().LoadDataTemplate());
+            DoWeFollowUpDeviationsListView.ItemTemplate = new DataTemplate(() => new ax { parentValues = new object[] { this } }.LoadDataTemplate());
+            RecalculateViewElementsPositions();
         }
 
         /// <summary>
@@ -289,6 +281,8 @@ namespace MIDALIA.Forms.Views
 		}
 
         private sealed partial class ax {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate() {
                 Grid grid = new Grid {
                     ColumnSpacing = 0,

@@ -14,6 +14,16 @@ namespace MIDALIA.Forms.Views
         public ReportPage()
         {
             InitializeComponent();
+            RecalculateViewElementsPositions();
+        }
+
+        /// <summary>
+        /// The layout follows the screen's orientation: landscape when wider than high.
+        /// </summary>
+        protected override void OnSizeAllocated(double width, double height)
+        {
+            base.OnSizeAllocated(width, height);
+            ChangeLabelsGridOrientation(width > height ? DisplayOrientation.Landscape : DisplayOrientation.Portrait, AppTheme.Unspecified);
         }
 
         public void RecalculateViewElementsPositions()

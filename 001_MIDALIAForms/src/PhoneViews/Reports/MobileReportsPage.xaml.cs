@@ -1,3 +1,7 @@
+using System;
+using Autofac;
+using MIDALIA.Core.Interfaces;
+using MIDALIA.Core.ViewModels.Reports;
 using Xamarin.Forms;
 
 namespace MIDALIA.Forms.PhoneViews.Reports
@@ -9,5 +13,11 @@ namespace MIDALIA.Forms.PhoneViews.Reports
             // Loads the XAML label and page settings; without it the page is blank.
             InitializeComponent();
         }
+
+        /// <summary>
+        /// The menu's report entry opens the report dashboard.
+        /// </summary>
+        private async void OnReportsTapped(object sender, EventArgs e) =>
+            await MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<ReportPageViewModel>();
     }
 }

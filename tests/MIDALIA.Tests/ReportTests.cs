@@ -1,0 +1,98 @@
+using System;
+using System.Linq;
+using Autofac;
+using FormsHost;
+using Microsoft.AspNetCore.Builder;
+using MIDALIA.Api.Models.Checklists;
+using MIDALIA.Api.Models.Enumerations;
+using MIDALIA.Api.Server;
+using MIDALIA.Core.ApiHandlers;
+using MIDALIA.Core.Classes;
+using MIDALIA.Core.ViewModels.Reports;
+using MIDALIA.Forms.Controls.Buttons;
+using MIDALIA.Forms.PhoneViews.Areas;
+using MIDALIA.Forms.PhoneViews.Menu;
+using MIDALIA.Forms.Views;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+using static MIDALIA.Tests.AppDriver;
+using Window = AndroidHost.Window;
+
+namespace MIDALIA.Tests
+{
+    [Collection("app")]
+    public class ReportTests : IClassFixture<ReportTests.OwnServer>
+    {
+        /// <summary>
+        /// A server of the report tests' own, so that what other tests store changes no count.
+        /// </summary>
+        public sealed class OwnServer : IDisposable
+        {
+            private readonly string url = Settings.ServerUrl;
+            private readonly WebApplication server = ServerApp.Build(new[] { "--urls", "http://127.0.0.1:0" });
+
+            public OwnServer()
+            {
+                server.StartAsync().GetAwaiter().GetResult();
+                Settings.ServerUrl = server.Urls.First() + "/";
+            }
+
+            public void Dispose()
+            {
+                server.StopAsync().GetAwaiter().GetResult();
+                Settings.ServerUrl = url;
+            }
+        }
+
+        /// <summary>
+        /// Logs in on a phone, picks the area and opens the menu's report entry.
+        /// </summary>
+        private static ReportPage OpenDashboard(string area)
+        {
+            Login(Start(TargetIdiom.Phone), "operator", "operator1");
+            var areas = Host.WaitFor<MobileWorkAreaPage>();
+            Eventually(() => Host.Describe(areas).Contains(area));
+            AppDriver.Tap(areas, area);
+            Host.Run(Find<SubmitButton>(areas).SendClicked);
+            var menu = Host.WaitFor<MobileMenuPage>();
+            Host.Run(() => menu.CurrentPage = menu.Children[(int)Tab.REPORTS]);
+            AppDriver.Tap(menu, "Reports Page");
+            return Host.WaitFor<ReportPage>();
+        }
+
+        [Fact]
+        public void TheReportEntryOpensTheDashboardWhoseTreeOpensTheReportOfANode()
+        {
+            var page = OpenDashboard("Assembly line");
+            var dashboard = (ReportPageViewModel)page.BindingContext;
+            Assert.Equal(1, dashboard.Overview.ActionsOpen);
+            var total = page.FindByName<StackLayout>("Tasks30DayTotal");
+            Assert.Equal(dashboard.Tasks30DayTotal.ToString(), Host.Run(() => ((Label)total.Children[0]).Text));
+            Assert.Equal((1, 0), Host.Run(() => (Grid.GetColumn(total), Grid.GetRow(total))));
+            Host.Run(() => page.Layout(new Rectangle(0, 0, 800, 400)));
+            Assert.Equal((0, 1), Host.Run(() => (Grid.GetColumn(total), Grid.GetRow(total))));
+
+            var window = Host.Run(() =>
+            {
+                var services = Device.PlatformServices;
+                Xamarin.Forms.Forms.Init(Android.App.Application.Context);
+                Device.PlatformServices = services;
+                var shown = new Window(360, 600);
+                shown.SetContent((Android.Views.View)Platform.CreateRendererWithContext(page.FindByName<View>("treeView"), Android.App.Application.Context));
+                return shown;
+            });
+            Host.Run(() => Tap(window, "Assembly line", expander: true));
+            Host.Run(() => Tap(window, "Start of shift"));
+            var report = Host.WaitFor<ChecklistReportPage>();
+            Assert.Contains("Start of shift", Host.Describe(report));
+        }
+
+        private static void Tap(Window window, string text, bool expander = false)
+        {
+            var row = window.Shows().First(s => s.Text == text).Bounds;
+            var tapped = expander ? window.Shows().First(s => s.Bounds.Top == row.Top && s.Bounds.Left < row.Left).Bounds : row;
+            window.Tap(tapped.CenterX, tapped.CenterY);
+        }
+    }
+}
