@@ -204,7 +204,7 @@ namespace MIDALIA.Core.ApiHandlers
         /// </summary>
         public async Task<ChecklistReport> GetChecklistReportAsync(int areaId, int? templateId = null)
         {
-            using var response = await SendAsync(HttpMethod.Get, $"api/reports/checklists?areaId={areaId}&templateId={templateId}");
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/checklists?areaId={areaId}" + (templateId == null ? "" : $"&templateId={templateId}"));
             return await ReadAsync<ChecklistReport>(response);
         }
 

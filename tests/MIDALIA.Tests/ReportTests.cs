@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Autofac;
 using FormsHost;
 using Microsoft.AspNetCore.Builder;
@@ -8,6 +10,7 @@ using MIDALIA.Api.Models.Enumerations;
 using MIDALIA.Api.Server;
 using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Classes;
+using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels.Reports;
 using MIDALIA.Forms.Controls.Buttons;
 using MIDALIA.Forms.PhoneViews.Areas;
@@ -86,6 +89,31 @@ namespace MIDALIA.Tests
             Host.Run(() => Tap(window, "Start of shift"));
             var report = Host.WaitFor<ChecklistReportPage>();
             Assert.Contains("Start of shift", Host.Describe(report));
+        }
+
+        [Fact]
+        public void TheChecklistReportGivesThePercentagesOfTheSignedChecklists()
+        {
+            var dashboard = (ReportPageViewModel)OpenDashboard("Assembly line").BindingContext;
+            var api = MIDALIA.Core.App.Container.Resolve<ApiClient>();
+            foreach (var answers in new[] { new[] { TaskStatusEnum.Ok, TaskStatusEnum.NotOk }, new[] { TaskStatusEnum.NotOk, TaskStatusEnum.NotOk }, new[] { TaskStatusEnum.Ok, TaskStatusEnum.Skipped } })
+                Task.Run(async () =>
+                {
+                    var checklist = await api.StartChecklistAsync("checklists", 1);
+                    for (var i = 0; i < answers.Length; i++)
+                        await api.SaveAnswerAsync("checklists", checklist.Id, new ChecklistAnswer { ItemId = checklist.Items[i].Id, Status = answers[i] });
+                    await api.SignChecklistAsync("checklists", checklist.Id, new List<Signature>());
+                }).GetAwaiter().GetResult();
+
+            Host.Run(() => { MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<ChecklistReportViewModel>(dashboard.Areas[0]); });
+            var page = Host.WaitFor<ChecklistReportPage>();
+            var report = (ChecklistReportViewModel)page.BindingContext;
+
+            Assert.Equal(new[] { "Start of shift 3 100", "Machine cleaning 0 0" }, report.HowOften.Select(i => $"{i.Subscript} {i.CountNr} {i.PercentageRelative}"));
+            Assert.Equal(new[] { 2, 3, 1 }, report.HowDidWePerform[0].Select(c => c.NrOfItems));
+            Assert.Equal(new[] { "Emergency stop tested 2 66", "Guards in place 1 33" }, report.Top5Deviations.Select(i => $"{i.Name} {i.CountNr} {i.CalculatedPercentage}"));
+            Assert.Equal(0, report.DoWeFollow[0].PercentageActionDone);
+            Assert.Contains("Emergency stop tested", Host.Describe(page));
         }
 
         private static void Tap(Window window, string text, bool expander = false)
