@@ -5,6 +5,8 @@ namespace MIDALIA.Api.Models.Reporting
     /// </summary>
     public enum ReportType
     {
-        ThisWeek
+        ThisWeek,
+        ThisMonth,
+        ThisYear
     }
 }

@@ -208,6 +208,27 @@ namespace MIDALIA.Core.ApiHandlers
             return await ReadAsync<ChecklistReport>(response);
         }
 
+        public async Task<ReportingGridCount> GetActionStatusCountsAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/actions/grid?areaId={areaId}");
+            return await ReadAsync<ReportingGridCount>(response);
+        }
+
+        public async Task<ReportingNumberCounts> GetActionNumberCountsAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/actions/numbers?areaId={areaId}");
+            return await ReadAsync<ReportingNumberCounts>(response);
+        }
+
+        /// <summary>
+        /// The area's actions due from..to, in bars by "day", "week", "month", "creator" or "status".
+        /// </summary>
+        public async Task<List<ActionReportCount>> GetActionReportAsync(int areaId, DateTime from, DateTime to, string groupBy)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/actions?areaId={areaId}&from={from:yyyy-MM-dd}&to={to:yyyy-MM-dd}&groupBy={groupBy}");
+            return await ReadAsync<List<ActionReportCount>>(response);
+        }
+
         private Task<HttpResponseMessage> SendAsync(HttpMethod method, string path, HttpContent content = null)
         {
             var request = new HttpRequestMessage(method, new Uri(new Uri(Settings.ServerUrl), path)) { Content = content };

@@ -11,11 +11,14 @@ using MIDALIA.Api.Server;
 using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Interfaces;
+using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Reports;
+using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.Buttons;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.PhoneViews.Menu;
 using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Actions;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -114,6 +117,25 @@ namespace MIDALIA.Tests
             Assert.Equal(new[] { "Emergency stop tested 2 66", "Guards in place 1 33" }, report.Top5Deviations.Select(i => $"{i.Name} {i.CountNr} {i.CalculatedPercentage}"));
             Assert.Equal(0, report.DoWeFollow[0].PercentageActionDone);
             Assert.Contains("Emergency stop tested", Host.Describe(page));
+        }
+
+        [Fact]
+        public void TheActionReportCountsTheAreasActionsAndARowOpensTheActionsBehindIt()
+        {
+            AppDriver.Tap(OpenDashboard("Warehouse"), "Actions");
+            var page = Host.WaitFor<ActionReportPage>();
+            Eventually(() => page.FindByName<Label>("ClosedCountLabel").Text == "1" && page.FindByName<VerticalReportBars1>("SfCartesianChart5").Delegate == page);
+            Assert.Equal("1", Host.Run(() => page.FindByName<Label>("OverdueCountLabel").Text));
+            Assert.Equal(new[] { "Open 0 1", "Overdue 0 1", "Closed 1 0" },
+                Host.Run(() => page.FindByName<VerticalReportBars1>("SfCartesianChart5").ItemsSource.Select(c => $"{c.Subscript} {c.NrDone} {c.NrTodo}")));
+
+            AppDriver.Tap(page, "Closed");
+            var actions = Host.WaitFor<ActionReportActionsPage>();
+            Assert.Contains("Clear the emergency exit", Host.Describe(actions));
+            var list = (ActionReportActionsViewModel)actions.BindingContext;
+            Host.Run(() => list.RefreshCommand.Execute(null));
+            Eventually(() => !list.IsRefreshing);
+            Assert.Equal(new[] { 4 }, list.Actions.Select(a => a.Id));
         }
 
         private static void Tap(Window window, string text, bool expander = false)

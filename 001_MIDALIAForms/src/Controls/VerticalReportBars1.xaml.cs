@@ -42,6 +42,11 @@ namespace MIDALIA.Forms.Controls
             InitializeComponent();
         }
 
+        /// <summary>
+        /// The page that shows the chart; it sets itself once the chart's data is loaded.
+        /// </summary>
+        public Page Delegate { get; set; }
+
         #region  TapEvent
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Autofac;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
+using MIDALIA.Core.ViewModels.Actions;
 using MIDALIA.Core.ViewModels.Base;
 using MIDALIA.Core.ViewModels.Menu;
 using MIDALIA.Core.ViewModels.Reports;
@@ -47,6 +48,8 @@ namespace MIDALIA.Forms.Services
             [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
             [typeof(ReportPageViewModel)] = (typeof(ReportPage), typeof(ReportPage)),
             [typeof(ChecklistReportViewModel)] = (typeof(ChecklistReportPage), typeof(ChecklistReportPage)),
+            [typeof(ActionReportViewModel)] = (typeof(ActionReportPage), typeof(ActionReportPage)),
+            [typeof(ActionReportActionsViewModel)] = (typeof(ActionReportActionsPage), typeof(ActionReportActionsPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;

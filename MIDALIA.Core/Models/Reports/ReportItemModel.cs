@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace MIDALIA.Core.Models.Reports
 {
     /// <summary>
@@ -15,6 +17,20 @@ namespace MIDALIA.Core.Models.Reports
         public int PercentageRelative { get; set; }
 
         public int CalculatedPercentage { get; set; }
+
+        public int CountNrResolved { get; set; }
+
+        public int CountNrUnresolved { get; set; }
+
+        /// <summary>
+        /// The resolved share of the count.
+        /// </summary>
+        public int PercentageOk => Percentage(CountNrResolved, CountNr);
+
+        /// <summary>
+        /// The actions the row counts, which open behind it.
+        /// </summary>
+        public List<int> ActionIds { get; set; } = new List<int>();
 
         /// <summary>
         /// The part's share of the whole in whole percents, rounded down; none of nothing.

@@ -8,6 +8,7 @@ using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models.Reports;
+using MIDALIA.Core.ViewModels.Actions;
 using MIDALIA.Core.ViewModels.Base;
 using ItemTappedEventArgs = Syncfusion.XForms.TreeView.ItemTappedEventArgs;
 using Xamarin.Forms;
@@ -16,7 +17,8 @@ namespace MIDALIA.Core.ViewModels.Reports
 {
     /// <summary>
     /// The report dashboard of the work area: its tasks, checklists and actions of the last 30
-    /// days, and the tree of areas and their checklist templates whose nodes open their reports.
+    /// days, and the tree of areas and their checklist templates whose nodes open their reports; the
+    /// actions open the action report.
     /// </summary>
     public class ReportPageViewModel : BaseViewModel
     {
@@ -28,6 +30,7 @@ namespace MIDALIA.Core.ViewModels.Reports
         {
             this.api = api;
             NodeTappedCommand = new Command<ItemTappedEventArgs>(async e => await NavigationService.NavigateToAsync<ChecklistReportViewModel>(e.Node.Content));
+            NavigateToActionReportCommand = new Command(async () => await NavigationService.NavigateToAsync<ActionReportViewModel>());
         }
 
         public ReportOverview Overview
@@ -54,6 +57,8 @@ namespace MIDALIA.Core.ViewModels.Reports
         public List<ReportTreeItem> Areas { get => areas; private set => SetProperty(ref areas, value); }
 
         public ICommand NodeTappedCommand { get; }
+
+        public ICommand NavigateToActionReportCommand { get; }
 
         public override async Task Init(object parameter = null)
         {

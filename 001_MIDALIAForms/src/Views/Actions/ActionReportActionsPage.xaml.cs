@@ -5,6 +5,7 @@ using MIDALIA.Api.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Collections.Generic;
+using MIDALIA.Core.Models.Actions;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Forms.Classes;
 using MIDALIA.Forms.Controls.Buttons;
@@ -17,6 +18,10 @@ namespace MIDALIA.Forms.Views.Actions
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ActionReportActionsPage : ContentPage
     {
+        private ContentPage Page;
+        private SfPullToRefresh pullToRefresh;
+        private SfBusyIndicator busyindicator;
+
         public ActionReportActionsPage()
         {
             // Creates the XAML-declared controls; named fields stay null until this runs.
@@ -112,8 +117,8 @@ namespace MIDALIA.Forms.Views.Actions
 			var listView = new SfListView();
 			listView.SetValue(SfListView.ItemSizeProperty, 110.0);
 			listView.SetValue(SfListView.ItemSpacingProperty, new Thickness(10.0));
-			listView.SetValue(Layout.PaddingProperty, new Thickness(10.0));
-			listView.SetValue(SfListView.ListViewCachingStrategyProperty, ListViewCachingStrategy.RecycleTemplate);
+			listView.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(10.0));
+			listView.SetValue(SfListView.ListViewCachingStrategyProperty, Syncfusion.ListView.XForms.ListViewCachingStrategy.RecycleTemplate);
 			listView.SetBinding(SfListView.ItemsSourceProperty, nameof(ActionReportActionsViewModel.Actions));
 			listView.SetBinding(VisualElement.IsVisibleProperty, nameof(ActionReportActionsViewModel.HasItems));
 			listView.SetBinding(SfListView.TapCommandProperty, new Binding(nameof(ActionReportActionsViewModel.NavigateToConversationCommand), BindingMode.OneWay));
@@ -152,6 +157,26 @@ namespace MIDALIA.Forms.Views.Actions
 			rootGrid.Children.Add(contentGrid);
 
 			Content = rootGrid;
+		}
+
+		/// <summary>
+		/// An action's card: its description, who made it and its due date.
+		/// </summary>
+		private sealed class ActionItemTemplate
+		{
+			internal object[] parentValues;
+			internal ActionReportActionsPage root;
+
+			internal object LoadDataTemplate()
+			{
+				var description = new Label { FontFamily = (string)Application.Current.Resources["RobotoRegular"], FontSize = 18 };
+				description.SetBinding(Label.TextProperty, nameof(BasicActionsModel.Description));
+				var createdBy = new Label { TextColor = (Color)Application.Current.Resources["DarkGreyColor"] };
+				createdBy.SetBinding(Label.TextProperty, nameof(BasicActionsModel.CreatedBy));
+				var dueDate = new Label { TextColor = (Color)Application.Current.Resources["DarkGreyColor"] };
+				dueDate.SetBinding(Label.TextProperty, new Binding(nameof(BasicActionsModel.DueDate), stringFormat: "{0:d}"));
+				return new StackLayout { StyleClass = new List<string> { "bg-white" }, Padding = 10, Children = { description, createdBy, dueDate } };
+			}
 		}
     }
 }

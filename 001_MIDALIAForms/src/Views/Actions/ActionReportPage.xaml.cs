@@ -8,7 +8,6 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
 using MIDALIA.Api.Models.Reporting;
-using MIDALIA.Core.Constants;
 using MIDALIA.Core.Helpers;
 using MIDALIA.Core.ViewModels.Actions;
 using MIDALIA.Forms.Controls.DateTimePicker;
@@ -31,6 +30,10 @@ namespace MIDALIA.Forms.Views.Actions
         public ActionReportPage()
         {
             InitializeComponent();
+            ActionsWeStartedAndCompletedListView.ItemTemplate = new DataTemplate(() => new StatusBarTemplate { parentValues = new object[] { this } }.LoadDataTemplate());
+            PerCreatorListView.ItemTemplate = CreateCountRowTemplate();
+            PerStatusListView.ItemTemplate = CreateCountRowTemplate();
+            RecalculateViewElementsPositions();
         }
 
         /// <summary>
@@ -50,6 +53,8 @@ namespace MIDALIA.Forms.Views.Actions
 
         private sealed partial class StatusBarTemplate
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var container = new Grid
@@ -215,7 +220,7 @@ namespace MIDALIA.Forms.Views.Actions
             LoadCountsAndGraphs();
         }
         
-        private ActionReportViewModel ViewModel { get; }
+        private ActionReportViewModel ViewModel => BindingContext as ActionReportViewModel;
         
         /// <summary>
         /// Each block runs only while its cached result is null, so a second call after a
@@ -327,6 +332,7 @@ namespace MIDALIA.Forms.Views.Actions
         protected override async void OnAppearing()
         {
             base.OnAppearing();
+            await LoadCountsAndGraphs();
             
             // The chart data is loaded before the chart delegates are assigned, so each delegate
             // is set only after all five loads have completed.
