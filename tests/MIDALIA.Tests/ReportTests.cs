@@ -117,6 +117,11 @@ namespace MIDALIA.Tests
             Assert.Equal(new[] { "Emergency stop tested 2 66", "Guards in place 1 33" }, report.Top5Deviations.Select(i => $"{i.Name} {i.CountNr} {i.CalculatedPercentage}"));
             Assert.Equal(0, report.DoWeFollow[0].PercentageActionDone);
             Assert.Contains("Emergency stop tested", Host.Describe(page));
+
+            var overview = MIDALIA.Core.App.Container.Resolve<ReportPageViewModel>();
+            Host.Run(() => { overview.Init(); });
+            Eventually(() => overview.Overview.ChecklistsDone == 3);
+            Assert.Equal(40, overview.ChecklistItemsOkPercentage);
         }
 
         [Fact]
@@ -136,6 +141,10 @@ namespace MIDALIA.Tests
             Host.Run(() => list.RefreshCommand.Execute(null));
             Eventually(() => !list.IsRefreshing);
             Assert.Equal(new[] { 4 }, list.Actions.Select(a => a.Id));
+
+            Host.Run(() => list.CancelCommand.Execute(null));
+            Assert.Same(page, Host.WaitFor<ActionReportPage>());
+            Eventually(() => page.FindByName<VerticalReportBars1>("SfCartesianChart5").ItemsSource?.Count == 3);
         }
 
         private static void Tap(Window window, string text, bool expander = false)

@@ -220,7 +220,17 @@ namespace MIDALIA.Forms.Views.Actions
             LoadCountsAndGraphs();
         }
         
-        private ActionReportViewModel ViewModel => BindingContext as ActionReportViewModel;
+        /// <summary>
+        /// The view model navigation gave the page; kept when the page leaves the screen and
+        /// drops its BindingContext, so that it shows it again when it is back.
+        /// </summary>
+        private ActionReportViewModel ViewModel { get; set; }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            ViewModel = BindingContext as ActionReportViewModel ?? ViewModel;
+        }
         
         /// <summary>
         /// Each block runs only while its cached result is null, so a second call after a
@@ -332,6 +342,7 @@ namespace MIDALIA.Forms.Views.Actions
         protected override async void OnAppearing()
         {
             base.OnAppearing();
+            BindingContext = ViewModel;
             await LoadCountsAndGraphs();
             
             // The chart data is loaded before the chart delegates are assigned, so each delegate
