@@ -311,6 +311,17 @@ namespace MIDALIA.Core.ApiHandlers
         {
             using var response = await SendAsync(HttpMethod.Post, $"api/actions/{actionId}/resolve");
             response.EnsureSuccessStatusCode();
+
+
+
+
+
+
+
+
+
+
+
         }
 
         private Task<HttpResponseMessage> SendAsync(HttpMethod method, string path, HttpContent content = null)

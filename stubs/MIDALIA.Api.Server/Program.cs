@@ -32,6 +32,7 @@ namespace MIDALIA.Api.Server
     {
         public List<SeedUser> Users { get; set; } = new List<SeedUser>();
         public List<WorkArea> Areas { get; set; } = new List<WorkArea>();
+        public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
 
         public List<SeedCheckTemplate> CheckTemplates { get; set; } = new List<SeedCheckTemplate>();
         public List<UserProfile> Profiles { get; set; } = new List<UserProfile>();
@@ -44,6 +45,7 @@ namespace MIDALIA.Api.Server
         public List<ChecklistTemplate> ChecklistTemplates { get; set; } = new List<ChecklistTemplate>();
         public List<AuditTemplate> AuditTemplates { get; set; } = new List<AuditTemplate>();
         public List<ActionItem> Actions { get; set; } = new List<ActionItem>();
+
     }
 
     public static class ServerApp
@@ -89,8 +91,8 @@ namespace MIDALIA.Api.Server
             app.MapGet("/api/areas", (HttpRequest request) =>
                 User(request) == null ? Results.Unauthorized() : Results.Ok(data.Areas));
 
-            Checks.Map(app, data, User);
             TaskEndpoints.Map(app, data, User);
+            Checks.Map(app, data, User);
             InstructionEndpoints.Map(app, data, User);
             AssessmentEndpoints.Map(app, data, User);
 
@@ -104,6 +106,7 @@ namespace MIDALIA.Api.Server
 
             Feed.Map(app, data, User);
             Menu.Map(app, data, User);
+            Reports.Map(app, data, User);
 
             return app;
         }

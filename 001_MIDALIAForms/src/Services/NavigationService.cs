@@ -9,6 +9,7 @@ using MIDALIA.Core.ViewModels.Base;
 using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Core.ViewModels.Feed;
 using MIDALIA.Core.ViewModels.Menu;
+using MIDALIA.Core.ViewModels.Reports;
 using MIDALIA.Forms.PhoneViews.Actions;
 using MIDALIA.Core.ViewModels.Shared;
 using MIDALIA.Core.ViewModels.Steps;
@@ -39,6 +40,7 @@ namespace MIDALIA.Forms.Services
         {
             [typeof(LoginViewModel)] = (typeof(MobileLoginPage), typeof(MobileLoginPage)),
             [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
+            [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
             [typeof(ChecklistSignViewModel)] = (typeof(ChecklistSignPage), typeof(ChecklistSignPage)),
             [typeof(AuditSignViewModel)] = (typeof(AuditSignPage), typeof(AuditSignPage)),
             [typeof(ChecklistPdfViewModel)] = (typeof(ChecklistPdfPage), typeof(ChecklistPdfPage)),
