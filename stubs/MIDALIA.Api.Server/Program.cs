@@ -12,6 +12,8 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using MIDALIA.Api.Models.Areas;
 using MIDALIA.Api.Models.Authentication;
+using MIDALIA.Api.Models.SiteBlogs;
+using MIDALIA.Api.Models.Users;
 
 namespace MIDALIA.Api.Server
 {
@@ -30,6 +32,8 @@ namespace MIDALIA.Api.Server
         public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
         public List<SeedInstruction> Instructions { get; set; } = new List<SeedInstruction>();
         public List<MIDALIA.Api.Models.Instructions.Step> Steps { get; set; } = new List<MIDALIA.Api.Models.Instructions.Step>();
+        public List<UserProfile> Profiles { get; set; } = new List<UserProfile>();
+        public List<SiteBlogItem> Posts { get; set; } = new List<SiteBlogItem>();
     }
 
     public static class ServerApp
@@ -86,6 +90,7 @@ namespace MIDALIA.Api.Server
                 return File.Exists(path) ? Results.File(path, "image/png") : Results.NotFound();
             });
 
+            Feed.Map(app, data, User);
             return app;
         }
     }
