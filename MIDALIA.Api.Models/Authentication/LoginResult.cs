@@ -1,3 +1,5 @@
+using MIDALIA.Api.Models.Enumerations;
+
 namespace MIDALIA.Api.Models.Authentication
 {
     /// <summary>
@@ -12,5 +14,7 @@ namespace MIDALIA.Api.Models.Authentication
         public string Username { get; set; }
 
         public string FullName { get; set; }
+
+        public RoleTypeEnum Role { get; set; }
     }
 }

@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading.Tasks;
 using MIDALIA.Api.Models.Areas;
 using MIDALIA.Api.Models.Authentication;
+using MIDALIA.Api.Models.Instructions;
 using MIDALIA.Api.Models.Reporting;
 using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Core.Classes;
@@ -171,6 +172,47 @@ namespace MIDALIA.Core.ApiHandlers
         {
             using var response = await SendAsync(like ? HttpMethod.Post : HttpMethod.Delete, $"api/feed/{id}/like");
             response.EnsureSuccessStatusCode();
+        }
+
+        // Task templates: their editing, steps and pictures, and the area's templates.
+
+        public async Task<List<TaskTemplate>> GetTaskTemplatesAsync(int? areaId = null)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/tasktemplates?areaId={areaId}");
+            return await ReadAsync<List<TaskTemplate>>(response);
+        }
+
+        public async Task<TaskTemplate> GetTaskTemplateAsync(int id)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/tasktemplates/{id}");
+            return await ReadAsync<TaskTemplate>(response);
+        }
+
+        public async Task<TaskTemplate> SaveTaskTemplateAsync(TaskTemplate template)
+        {
+            using var response = await SendAsync(HttpMethod.Put, $"api/tasktemplates/{template.Id}", Json(template));
+            return await ReadAsync<TaskTemplate>(response);
+        }
+
+        public async Task SaveStepsAsync(int templateId, IEnumerable<Step> steps)
+        {
+            using var response = await SendAsync(HttpMethod.Put, $"api/steps?templateId={templateId}", Json(steps));
+            response.EnsureSuccessStatusCode();
+        }
+
+        public async Task<List<Shift>> GetShiftsAsync()
+        {
+            using var response = await SendAsync(HttpMethod.Get, "api/shifts");
+            return await ReadAsync<List<Shift>>(response);
+        }
+
+        /// <summary>
+        /// Sends the picture file and returns the path the server keeps it under.
+        /// </summary>
+        public async Task<string> UploadMediaAsync(string file)
+        {
+            using var response = await SendAsync(HttpMethod.Post, "api/media", new ByteArrayContent(await File.ReadAllBytesAsync(file)));
+            return await ReadAsync<string>(response);
         }
 
         private static StringContent Json(object value) => new StringContent(JsonConvert.SerializeObject(value), Encoding.UTF8, "application/json");

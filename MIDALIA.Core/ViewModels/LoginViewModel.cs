@@ -64,6 +64,7 @@ namespace MIDALIA.Core.ViewModels
                 Settings.Token = result.Token;
                 Settings.UserId = result.UserId;
                 Settings.FullName = result.FullName;
+                UserSettings.RoleType = result.Role;
                 if (!Settings.Usernames.Any(u => u.Username == result.Username))
                     Settings.Usernames.Add(new UserProfileModel { Username = result.Username, FullName = result.FullName });
                 Password = null;

@@ -12,6 +12,7 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using MIDALIA.Api.Models.Areas;
 using MIDALIA.Api.Models.Authentication;
+using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Api.Models.SiteBlogs;
 using MIDALIA.Api.Models.Users;
 
@@ -23,6 +24,7 @@ namespace MIDALIA.Api.Server
         public string Username { get; set; }
         public string Password { get; set; }
         public string FullName { get; set; }
+        public MIDALIA.Api.Models.Enumerations.RoleTypeEnum Role { get; set; }
     }
 
     public class SeedData
@@ -34,6 +36,8 @@ namespace MIDALIA.Api.Server
         public List<MIDALIA.Api.Models.Instructions.Step> Steps { get; set; } = new List<MIDALIA.Api.Models.Instructions.Step>();
         public List<UserProfile> Profiles { get; set; } = new List<UserProfile>();
         public List<SiteBlogItem> Posts { get; set; } = new List<SiteBlogItem>();
+        public List<TaskTemplate> TaskTemplates { get; set; } = new List<TaskTemplate>();
+        public List<Shift> Shifts { get; set; } = new List<Shift>();
     }
 
     public static class ServerApp
@@ -73,7 +77,7 @@ namespace MIDALIA.Api.Server
                     return Results.Unauthorized();
                 var token = Guid.NewGuid().ToString("N");
                 sessions[token] = user;
-                return Results.Ok(new LoginResult { Token = token, UserId = user.Id, Username = user.Username, FullName = user.FullName });
+                return Results.Ok(new LoginResult { Token = token, UserId = user.Id, Username = user.Username, FullName = user.FullName, Role = user.Role });
             });
 
             app.MapGet("/api/areas", (HttpRequest request) =>
@@ -91,6 +95,7 @@ namespace MIDALIA.Api.Server
             });
 
             Feed.Map(app, data, User);
+            TaskTemplateEndpoints.Map(app, data, User);
             return app;
         }
     }

@@ -5,6 +5,7 @@ using Autofac;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Base;
+using MIDALIA.Core.ViewModels.Tasks.Editing;
 using MIDALIA.Core.ViewModels.Shared;
 using MIDALIA.Core.ViewModels.Steps;
 using MIDALIA.Forms.PhoneViews.Areas;
@@ -30,6 +31,7 @@ namespace MIDALIA.Forms.Services
             [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
             [typeof(ProfileViewModel)] = (typeof(ProfilePage), typeof(ProfilePage)),
             [typeof(ChangePassViewModel)] = (typeof(ChangePassPage), typeof(ChangePassPage)),
+            [typeof(EditTaskViewModel)] = (typeof(EditTaskPage), typeof(EditTaskPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;
@@ -46,7 +48,8 @@ namespace MIDALIA.Forms.Services
         {
             var pages = Pages[viewModelType];
             var page = (Page)Activator.CreateInstance(Device.Idiom == TargetIdiom.Tablet ? pages.Tablet : pages.Phone);
-            var viewModel = (BaseViewModel)MIDALIA.Core.App.Container.Resolve(viewModelType);
+            // A page that makes its own view model (EditTaskPage) keeps it.
+            var viewModel = viewModelType.IsInstanceOfType(page.BindingContext) ? (BaseViewModel)page.BindingContext : (BaseViewModel)MIDALIA.Core.App.Container.Resolve(viewModelType);
             page.BindingContext = viewModel;
             page.Appearing += viewModel.OnAppearing;
             page.Disappearing += viewModel.OnDisappearing;

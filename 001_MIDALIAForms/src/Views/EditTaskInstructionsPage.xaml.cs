@@ -9,6 +9,12 @@ namespace MIDALIA.Forms.Views
 {
 	public partial class EditTaskInstructionsPage : ContentPage
 	{
+		public EditTaskInstructionsPage()
+		{
+			InitializeComponent();
+			BindableLayout.SetItemTemplate(StepsLayout, new DataTemplate(CreateStepTemplate));
+		}
+
 		/// <summary>
 		/// Builds one step card whose bindings resolve against the step item as BindingContext
 		/// (Index, Description, MediaItem); page commands are reached through the page itself, not

@@ -7,6 +7,11 @@ namespace MIDALIA.Forms.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditTaskPage : ContentPage
     {
+        /// <summary>
+        /// The page the editor works for; null while it works for itself.
+        /// </summary>
+        public Page OwnerPage { get; set; }
+
         public EditTaskPage()
         {
             // Builds the page from its XAML; named elements stay null until this runs.

@@ -35,8 +35,13 @@ namespace MIDALIA.Forms.Controls.DateTimePicker
             picker.SetBinding(DatePicker.MinimumDateProperty, new Binding(nameof(MinimumDate), source: this));
             picker.SetBinding(DatePicker.MaximumDateProperty, new Binding(nameof(MaximumDate), source: this));
             // DateSelected is not raised when the date shown is picked again, so leaving the
-            // picker also takes its date.
-            picker.DateSelected += (s, e) => NullableDateTime = e.NewDate;
+            // picker also takes its date. A date that a new minimum or maximum moves, while no
+            // one picks, is not taken.
+            picker.DateSelected += (s, e) =>
+            {
+                if (picker.IsFocused)
+                    NullableDateTime = e.NewDate;
+            };
             picker.Unfocused += (s, e) => NullableDateTime = picker.Date;
 
             clearButton.SetDynamicResource(Button.FontFamilyProperty, "MaterialFontFamily");
