@@ -176,9 +176,9 @@ namespace MIDALIA.Core.ApiHandlers
 
         // Task templates: their editing, steps and pictures, and the area's templates.
 
-        public async Task<List<TaskTemplate>> GetTaskTemplatesAsync(int? areaId = null)
+        public async Task<List<TaskTemplate>> GetTaskTemplatesAsync()
         {
-            using var response = await SendAsync(HttpMethod.Get, $"api/tasktemplates?areaId={areaId}");
+            using var response = await SendAsync(HttpMethod.Get, "api/tasktemplates");
             return await ReadAsync<List<TaskTemplate>>(response);
         }
 

@@ -37,6 +37,7 @@ namespace MIDALIA.Core.ViewModels
             this.api = api;
             RefreshCommand = new Command(async () => await RefreshAsync());
             NavigateToTaskBarCommand = new Command<TaskPeriod>(async period => await NavigationService.NavigateToAsync<TaskListViewModel>(period));
+            NavigateToAllTasksCommand = new Command(async () => await NavigationService.NavigateToAsync<AllTasks.AllTasksViewModel>());
             NavigateToCompletedTaskCommand = new Command<AggregationTimeInterval>(async interval => await NavigationService.NavigateToAsync<TaskListViewModel>(interval));
         }
 
@@ -45,6 +46,8 @@ namespace MIDALIA.Core.ViewModels
         public ICommand NavigateToTaskBarCommand { get; }
 
         public ICommand NavigateToCompletedTaskCommand { get; }
+
+        public ICommand NavigateToAllTasksCommand { get; }
 
         public List<TaskOverviewReportItemModel> ReportItemsShift
         {

@@ -1,4 +1,4 @@
-// Stand-in for the app's server, its task templates: each area's templates with the counts of
+// Stand-in for the app's server, its task templates: the templates with the counts of
 // their tasks, a template's changes stored (its tasks take the new name, and a changed rule plans its
 // tasks of the next four weeks again), a template's steps stored, and uploaded pictures kept.
 using System;
@@ -33,12 +33,12 @@ namespace MIDALIA.Api.Server
             app.MapGet("/api/shifts", (HttpRequest request) =>
                 user(request) == null ? Results.Unauthorized() : Results.Ok(data.Shifts));
 
-            app.MapGet("/api/tasktemplates", (HttpRequest request, int? areaId) =>
+            app.MapGet("/api/tasktemplates", (HttpRequest request) =>
             {
                 if (user(request) == null)
                     return Results.Unauthorized();
                 lock (data.Tasks)
-                    return Results.Ok(data.TaskTemplates.Where(t => areaId == null || t.AreaId == areaId).Select(WithCounts).ToList());
+                    return Results.Ok(data.TaskTemplates.Select(WithCounts).ToList());
             });
 
             app.MapGet("/api/tasktemplates/{id}", (HttpRequest request, int id) =>

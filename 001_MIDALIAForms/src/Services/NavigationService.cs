@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Autofac;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
+using MIDALIA.Core.ViewModels.AllTasks;
 using MIDALIA.Core.ViewModels.Base;
 using MIDALIA.Core.ViewModels.Tasks.Editing;
 using MIDALIA.Core.ViewModels.Shared;
@@ -13,6 +14,7 @@ using MIDALIA.Forms.PhoneViews.Login;
 using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Shared;
 using MIDALIA.Forms.Views.Step;
+using MIDALIA.Forms.Views.Tasks;
 using Xamarin.Forms;
 
 namespace MIDALIA.Forms.Services
@@ -32,6 +34,8 @@ namespace MIDALIA.Forms.Services
             [typeof(ProfileViewModel)] = (typeof(ProfilePage), typeof(ProfilePage)),
             [typeof(ChangePassViewModel)] = (typeof(ChangePassPage), typeof(ChangePassPage)),
             [typeof(EditTaskViewModel)] = (typeof(EditTaskPage), typeof(EditTaskPage)),
+            [typeof(AllTasksViewModel)] = (typeof(AllTasksPage), typeof(AllTasksPage)),
+            [typeof(AllTasksSlideViewModel)] = (typeof(AllTasksSlidePage), typeof(AllTasksSlidePage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;

@@ -1,6 +1,4 @@
-using MIDALIA.Api.Models.Responses;
 using MIDALIA.Core.Interfaces;
-using MIDALIA.Core.Interfaces.Services;
 using MIDALIA.Core.Interfaces.Utils;
 using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Forms.Controls;
@@ -33,6 +31,12 @@ namespace MIDALIA.Forms.Views
 			// The license is registered before InitializeComponent so it is in place before the
 			// XAML creates any Syncfusion control on this page.
 			SyncfusionLicenseProvider.RegisterLicense("YOUR-SYNCFUSION-LICENSE-KEY");
+			// The XAML's lists take these row templates as static resources.
+			Resources = new ResourceDictionary
+			{
+				["WorkAreaFilterTemplate"] = new DataTemplate(LoadWorkAreaFilterTemplate),
+				["TaskItemTemplate"] = new DataTemplate(LoadTaskItemTemplate)
+			};
 			// Builds the XAML-named controls, so it must run before anything can use them.
 			InitializeComponent();
 		}

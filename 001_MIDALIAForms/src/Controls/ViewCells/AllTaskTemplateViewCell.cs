@@ -5,7 +5,7 @@ using Xamarin.Forms;
 namespace MIDALIA.Forms.Controls.ViewCells
 {
     /// <summary>
-    /// A task row, its name and description; a tap opens the task in the slide view through
+    /// A task row, its name, description and counts; a tap opens the task in the slide view through
     /// NavigateToAllTasksSlideCommand, while IsNavigationEnabled.
     /// </summary>
     public class AllTaskTemplateViewCell : ViewCell
@@ -20,7 +20,9 @@ namespace MIDALIA.Forms.Controls.ViewCells
             name.SetBinding(Label.TextProperty, "Name");
             var description = new Label { FontFamily = ResourceHelper.GetValueFromResources<string>("RobotoLight"), MaxLines = 2, LineBreakMode = LineBreakMode.TailTruncation };
             description.SetBinding(Label.TextProperty, "Description");
-            var row = new StackLayout { Padding = new Thickness(20, 10), BackgroundColor = Color.White, Children = { name, description } };
+            var counts = new Label { FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)), TextColor = ResourceHelper.GetValueFromResources<Color>("GreenColor") };
+            counts.SetBinding(Label.TextProperty, "Counts");
+            var row = new StackLayout { Padding = new Thickness(20, 10), BackgroundColor = Color.White, Children = { name, description, counts } };
             var tap = new TapGestureRecognizer();
             tap.Tapped += (s, e) =>
             {
