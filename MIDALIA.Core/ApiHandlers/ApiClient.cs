@@ -6,11 +6,14 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
+using MIDALIA.Api.Models.Actions;
 using MIDALIA.Api.Models.Areas;
+using MIDALIA.Api.Models.Audits;
 using MIDALIA.Api.Models.Authentication;
 using MIDALIA.Api.Models.Instructions;
 using MIDALIA.Api.Models.Reporting;
 using MIDALIA.Api.Models.Tasks;
+using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Models.Instructions;
 using MIDALIA.Core.Models.Steps;
@@ -73,6 +76,13 @@ namespace MIDALIA.Core.ApiHandlers
         {
             using var response = await SendAsync(HttpMethod.Get, $"api/tasks?areaId={areaId}&period={period}");
             return await ReadAsync<List<TaskItem>>(response);
+        }
+
+        public async Task<TaskItem> SetTaskStatusAsync(int taskId, TaskStatusChange change)
+        {
+            var body = JsonConvert.SerializeObject(change);
+            using var response = await SendAsync(HttpMethod.Post, $"api/tasks/{taskId}/status", new StringContent(body, Encoding.UTF8, "application/json"));
+            return await ReadAsync<TaskItem>(response);
         }
 
         public async Task<List<TaskTemplateReport>> GetTaskReportAsync(int areaId)
@@ -216,6 +226,30 @@ namespace MIDALIA.Core.ApiHandlers
         }
 
         private static StringContent Json(object value) => new StringContent(JsonConvert.SerializeObject(value), Encoding.UTF8, "application/json");
+
+        public async Task<List<ChecklistTemplate>> GetChecklistTemplatesAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/areas/{areaId}/checklisttemplates");
+            return await ReadAsync<List<ChecklistTemplate>>(response);
+        }
+
+        public async Task<List<AuditTemplate>> GetAuditTemplatesAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/areas/{areaId}/audittemplates");
+            return await ReadAsync<List<AuditTemplate>>(response);
+        }
+
+        public async Task<List<ActionItem>> GetActionsAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/areas/{areaId}/actions");
+            return await ReadAsync<List<ActionItem>>(response);
+        }
+
+        public async Task ResolveActionAsync(int actionId)
+        {
+            using var response = await SendAsync(HttpMethod.Post, $"api/actions/{actionId}/resolve");
+            response.EnsureSuccessStatusCode();
+        }
 
         private Task<HttpResponseMessage> SendAsync(HttpMethod method, string path, HttpContent content = null)
         {

@@ -10,11 +10,14 @@ using System.Text.Json.Serialization;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using MIDALIA.Api.Models.Actions;
 using MIDALIA.Api.Models.Areas;
+using MIDALIA.Api.Models.Audits;
 using MIDALIA.Api.Models.Authentication;
 using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Api.Models.SiteBlogs;
 using MIDALIA.Api.Models.Users;
+using MIDALIA.Api.Models.Checklists;
 
 namespace MIDALIA.Api.Server
 {
@@ -38,6 +41,9 @@ namespace MIDALIA.Api.Server
         public List<SiteBlogItem> Posts { get; set; } = new List<SiteBlogItem>();
         public List<TaskTemplate> TaskTemplates { get; set; } = new List<TaskTemplate>();
         public List<Shift> Shifts { get; set; } = new List<Shift>();
+        public List<ChecklistTemplate> ChecklistTemplates { get; set; } = new List<ChecklistTemplate>();
+        public List<AuditTemplate> AuditTemplates { get; set; } = new List<AuditTemplate>();
+        public List<ActionItem> Actions { get; set; } = new List<ActionItem>();
     }
 
     public static class ServerApp
@@ -96,6 +102,8 @@ namespace MIDALIA.Api.Server
 
             Feed.Map(app, data, User);
             TaskTemplateEndpoints.Map(app, data, User);
+            Menu.Map(app, data, User);
+
             return app;
         }
     }

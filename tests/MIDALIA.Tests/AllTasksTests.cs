@@ -22,12 +22,7 @@ namespace MIDALIA.Tests
         [Fact]
         public void AllTasksFiltersByAreaWithCountsAndATapSwipesThroughTheTemplatesToTheirDetail()
         {
-            Login(Start(TargetIdiom.Tablet), "operator", "operator1");
-            var areas = Host.WaitFor<WorkAreaPage>();
-            Eventually(() => Host.Describe(areas).Contains("Packaging"));
-            Tap(areas, "Packaging");
-            Host.Run(Find<SfButton>(areas, b => b.Command != null).SendClicked);
-            Eventually(() => MIDALIA.Core.Classes.Settings.WorkAreaId == 2);
+            EnterArea(TargetIdiom.Tablet, "Packaging");
             Host.Run(() => MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<AllTasksViewModel>());
 
             var page = Host.WaitFor<AllTasksPage>();

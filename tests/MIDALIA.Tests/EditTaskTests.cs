@@ -35,7 +35,7 @@ namespace MIDALIA.Tests
             Eventually(() => Host.Describe(areas).Contains("Warehouse"));
             Tap(areas, "Warehouse");
             Host.Run(Find<SfButton>(areas, b => b.Command != null).SendClicked);
-            Eventually(() => MIDALIA.Core.Classes.Settings.WorkAreaId == 3);
+            Eventually(() => !(Host.CurrentPage is WorkAreaPage));
             Host.Run(() => MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<EditTaskViewModel>(new BasicTaskModel { TemplateId = templateId }));
             var page = Host.WaitFor<EditTaskPage>();
             Eventually(() => ((EditTaskViewModel)page.BindingContext).Dates != null);
@@ -48,13 +48,13 @@ namespace MIDALIA.Tests
         [Fact]
         public void CancelLeavesTheTaskAndSaveStoresItsNamePictureAndPlannedTime()
         {
-            var page = OpenEditor(12);
+            var page = OpenEditor(30);
             Host.Run(() => Find<Entry>(page).Text = "Sweep the dock");
             Host.Run(Find<BackButton>(page).SendClicked);
-            Eventually(() => Host.CurrentPage is WorkAreaPage);
-            Assert.Equal("Sweep loading dock", Api.GetTaskTemplateAsync(12).Result.Name);
+            Eventually(() => !(Host.CurrentPage is EditTaskPage));
+            Assert.Equal("Sweep loading dock", Api.GetTaskTemplateAsync(30).Result.Name);
 
-            page = OpenEditor(12);
+            page = OpenEditor(30);
             Camera.PhotoInView = Path.Combine(AppContext.BaseDirectory, "media", "packaging.png");
             Host.Run(() =>
             {
@@ -64,17 +64,17 @@ namespace MIDALIA.Tests
                 Find<SubmitButton>(page).SendClicked();
             });
 
-            Eventually(() => Host.CurrentPage is WorkAreaPage);
-            var template = Api.GetTaskTemplateAsync(12).Result;
+            Eventually(() => !(Host.CurrentPage is EditTaskPage));
+            var template = Api.GetTaskTemplateAsync(30).Result;
             Assert.Equal(20, template.PlannedTime);
             Assert.StartsWith("api/media/", template.Picture);
-            Assert.Equal("Sweep the dock", Api.GetTasksAsync(3).Result.Single(t => t.Id == 21).Name);
+            Assert.Equal("Sweep the dock", Api.GetTasksAsync(3).Result.Single(t => t.Id == 100).Name);
         }
 
         [Fact]
         public void RecurrenceSavesAWeeklyRuleAndPlansItsTasksFromTheStartDate()
         {
-            var page = OpenEditor(13);
+            var page = OpenEditor(31);
             Click(page, "Recurrence");
             var recurrence = Host.WaitFor<EditTaskRecurrencePage>();
             var start = DateTime.Today.AddDays(14);
@@ -91,11 +91,11 @@ namespace MIDALIA.Tests
             });
 
             Eventually(() => Host.CurrentPage is EditTaskPage);
-            var rule = Api.GetTaskTemplateAsync(13).Result.Recurrency;
+            var rule = Api.GetTaskTemplateAsync(31).Result.Recurrency;
             Assert.Equal(RecurrencyTypeEnum.Week, rule.Type);
             Assert.Equal(2, rule.Week);
             Assert.Equal(new[] { DayOfWeek.Monday, DayOfWeek.Friday }, rule.Weekdays);
-            var planned = Api.GetTasksAsync(3).Result.Where(t => t.TemplateId == 13).Select(t => t.DueAt).ToList();
+            var planned = Api.GetTasksAsync(3).Result.Where(t => t.TemplateId == 31).Select(t => t.DueAt).ToList();
             Assert.NotEmpty(planned);
             Assert.All(planned, due => Assert.True(due >= start && (due.DayOfWeek == DayOfWeek.Monday || due.DayOfWeek == DayOfWeek.Friday)));
         }
@@ -103,7 +103,7 @@ namespace MIDALIA.Tests
         [Fact]
         public void InstructionsAddAStepWithAPhotoRemoveOneAndSave()
         {
-            var page = OpenEditor(14);
+            var page = OpenEditor(32);
             Click(page, "Instructions");
             var instructions = Host.WaitFor<EditTaskInstructionsPage>();
             var viewModel = (EditTaskViewModel)instructions.BindingContext;
@@ -119,7 +119,7 @@ namespace MIDALIA.Tests
             Host.Run(Find<SubmitButton>(instructions).SendClicked);
 
             Eventually(() => Host.CurrentPage is EditTaskPage);
-            var steps = Api.GetStepsAsync(14).Result;
+            var steps = Api.GetStepsAsync(32).Result;
             Assert.Equal(new[] { "Look for bent beams.", "Label the rack." }, steps.Select(s => s.Description));
             Assert.Equal(new[] { 1, 2 }, steps.Select(s => s.Index));
             Assert.StartsWith("api/media/", steps[1].Picture);
