@@ -3,13 +3,13 @@ using Autofac;
 using FormsHost;
 using MIDALIA.Api.Models.Enumerations;
 using MIDALIA.Core.ApiHandlers;
-using MIDALIA.Core.Interfaces;
+using MIDALIA.Core.Enumerations;
 using MIDALIA.Core.ViewModels.AllTasks;
+using MIDALIA.Forms.PhoneViews.Menu;
 using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Shared;
 using MIDALIA.Forms.Views.Tasks;
 using PanCardView;
-using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using Xunit;
 using static MIDALIA.Tests.AppDriver;
@@ -22,8 +22,10 @@ namespace MIDALIA.Tests
         [Fact]
         public void AllTasksFiltersByAreaWithCountsAndATapSwipesThroughTheTemplatesToTheirDetail()
         {
-            EnterArea(TargetIdiom.Tablet, "Packaging");
-            Host.Run(() => MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<AllTasksViewModel>());
+            MIDALIA.Core.Classes.Settings.TabIndex = (int)Tab.TASKS;
+            EnterArea(TargetIdiom.Phone, "Packaging");
+            var overview = Host.Run(() => ((NavigationPage)Host.WaitFor<MobileMenuPage>().CurrentPage).CurrentPage);
+            Tap(overview, "All tasks");
 
             var page = Host.WaitFor<AllTasksPage>();
             Eventually(() => Host.Describe(page).Contains("Calibrate seal tester"));
