@@ -39,6 +39,28 @@ namespace MIDALIA.Tests
         }
 
         [Fact]
+        public void TheEditorsWriteTheShiftsPickedAndOneOfTheTwoMonthlyForms()
+        {
+            var shifts = new[] { new Shift { Number = 1 }, new Shift { Number = 2 } };
+            var editor = new ShiftsRecurrencyEditorViewModel(new RecurrencyDatesViewModel(), new TaskRecurrency(), shifts);
+            var tuesday = editor.Shifts[1];
+            tuesday.SelectAll = true;
+            editor.Shifts[4].Items[1].IsChecked = true;
+            tuesday.Items[0].IsChecked = false;
+            Assert.False(tuesday.SelectAll);
+            var rule = new TaskRecurrency();
+            editor.Apply(rule);
+            Assert.Equal(new[] { (DayOfWeek.Tuesday, 2), (DayOfWeek.Friday, 2) }, rule.Shifts.Select(s => (s.Day, s.Shift)));
+
+            var month = new MonthRecurrencyEditorViewModel(new RecurrencyDatesViewModel(), new TaskRecurrency()) { IsWeekDay = true };
+            Assert.False(month.IsDayOfMonth);
+            month.WeekDayValue = month.WeekDayOptions[4];
+            month.Apply(rule);
+            Assert.True(rule.IsWeekDay);
+            Assert.Equal((1, DayOfWeek.Friday), (rule.WeekDayNumber, rule.WeekDay));
+        }
+
+        [Fact]
         public void TheEndCannotBeChosenBeforeTheStartNorTheStartAfterTheEnd()
         {
             var dates = new RecurrencyDatesViewModel();
