@@ -133,6 +133,12 @@ namespace MIDALIA.Core.ApiHandlers
 
         private static HttpContent Json(object body) => new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
 
+
+
+
+
+
+
         // Profile, password and the factory-updates feed.
 
         public async Task<UserProfile> GetProfileAsync()
@@ -288,6 +294,14 @@ namespace MIDALIA.Core.ApiHandlers
             using var response = await SendAsync(HttpMethod.Get, $"api/steps?templateId={templateId}");
             return await ReadAsync<List<StepModel>>(response);
         }
+
+
+
+
+
+
+
+
 
         public async Task<List<ChecklistTemplate>> GetChecklistTemplatesAsync(int areaId)
         {

@@ -26,6 +26,7 @@ namespace MIDALIA.Api.Server
         public string Username { get; set; }
         public string Password { get; set; }
         public string FullName { get; set; }
+        public MIDALIA.Api.Models.Enumerations.RoleTypeEnum Role { get; set; }
     }
 
     public class SeedData
@@ -85,7 +86,7 @@ namespace MIDALIA.Api.Server
                     return Results.Unauthorized();
                 var token = Guid.NewGuid().ToString("N");
                 sessions[token] = user;
-                return Results.Ok(new LoginResult { Token = token, UserId = user.Id, Username = user.Username, FullName = user.FullName });
+                return Results.Ok(new LoginResult { Token = token, UserId = user.Id, Username = user.Username, FullName = user.FullName, Role = user.Role });
             });
 
             app.MapGet("/api/areas", (HttpRequest request) =>

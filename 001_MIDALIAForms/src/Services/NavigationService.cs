@@ -77,7 +77,8 @@ namespace MIDALIA.Forms.Services
         {
             var pages = Pages[viewModelType];
             var page = (Page)Activator.CreateInstance(Device.Idiom == TargetIdiom.Tablet ? pages.Tablet : pages.Phone);
-            var viewModel = (BaseViewModel)MIDALIA.Core.App.Container.Resolve(viewModelType);
+            // A page that makes its own view model (EditTaskPage) keeps it.
+            var viewModel = viewModelType.IsInstanceOfType(page.BindingContext) ? (BaseViewModel)page.BindingContext : (BaseViewModel)MIDALIA.Core.App.Container.Resolve(viewModelType);
             page.BindingContext = viewModel;
             page.Appearing += viewModel.OnAppearing;
             page.Disappearing += viewModel.OnDisappearing;
