@@ -1,25 +1,28 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Net.Http;
+using System.Net;
 using System.Text;
 using System.Threading.Tasks;
+using System;
 using MIDALIA.Api.Models.Actions;
 using MIDALIA.Api.Models.Areas;
+using MIDALIA.Api.Models.Assessments;
 using MIDALIA.Api.Models.Audits;
 using MIDALIA.Api.Models.Authentication;
 using MIDALIA.Api.Models.Checklists;
-using MIDALIA.Api.Models.SiteBlogs;
-using MIDALIA.Api.Models.Users;
+using MIDALIA.Api.Models.Instructions;
 using MIDALIA.Api.Models.Reporting;
+using MIDALIA.Api.Models.SiteBlogs;
 using MIDALIA.Api.Models.Tasks;
+using MIDALIA.Api.Models.Users;
 using MIDALIA.Core.Classes;
-using MIDALIA.Core.Models.Users;
+using MIDALIA.Core.Models.Assessments;
+using MIDALIA.Core.Models.Feed;
 using MIDALIA.Core.Models.Instructions;
 using MIDALIA.Core.Models.Steps;
-using MIDALIA.Core.Models.Feed;
+using MIDALIA.Core.Models.Users;
 using Newtonsoft.Json;
 
 namespace MIDALIA.Core.ApiHandlers
@@ -133,12 +136,6 @@ namespace MIDALIA.Core.ApiHandlers
 
         private static HttpContent Json(object body) => new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
 
-
-
-
-
-
-
         // Profile, password and the factory-updates feed.
 
         public async Task<UserProfile> GetProfileAsync()
@@ -210,16 +207,6 @@ namespace MIDALIA.Core.ApiHandlers
             using var response = await SendAsync(like ? HttpMethod.Post : HttpMethod.Delete, $"api/feed/{id}/like");
             response.EnsureSuccessStatusCode();
         }
-
-
-
-
-
-
-
-
-
-
 
         /// <summary>
         /// The area's tasks due in the period (shift, today, week, overdue, previousshift,
@@ -295,14 +282,6 @@ namespace MIDALIA.Core.ApiHandlers
             return await ReadAsync<List<StepModel>>(response);
         }
 
-
-
-
-
-
-
-
-
         public async Task<List<ChecklistTemplate>> GetChecklistTemplatesAsync(int areaId)
         {
             using var response = await SendAsync(HttpMethod.Get, $"api/areas/{areaId}/checklisttemplates");
@@ -350,6 +329,85 @@ namespace MIDALIA.Core.ApiHandlers
         {
             response.EnsureSuccessStatusCode();
             return JsonConvert.DeserializeObject<T>(await response.Content.ReadAsStringAsync());
+        }
+
+        // Reports: the figures the server counts for a work area.
+
+        public async Task<ReportOverview> GetReportOverviewAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/overview?areaId={areaId}");
+            return await ReadAsync<ReportOverview>(response);
+        }
+
+        /// <summary>
+        /// The area's checklist report; with a template id, that template's alone.
+        /// </summary>
+        public async Task<ChecklistReport> GetChecklistReportAsync(int areaId, int? templateId = null)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/checklists?areaId={areaId}" + (templateId == null ? "" : $"&templateId={templateId}"));
+            return await ReadAsync<ChecklistReport>(response);
+        }
+
+        public async Task<ReportingGridCount> GetActionStatusCountsAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/actions/grid?areaId={areaId}");
+            return await ReadAsync<ReportingGridCount>(response);
+        }
+
+        public async Task<ReportingNumberCounts> GetActionNumberCountsAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/actions/numbers?areaId={areaId}");
+            return await ReadAsync<ReportingNumberCounts>(response);
+        }
+
+        /// <summary>
+        /// The area's actions due from..to, in bars by "day", "week", "month", "creator" or "status".
+        /// </summary>
+        public async Task<List<ActionReportCount>> GetActionReportAsync(int areaId, DateTime from, DateTime to, string groupBy)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/actions?areaId={areaId}&from={from:yyyy-MM-dd}&to={to:yyyy-MM-dd}&groupBy={groupBy}");
+            return await ReadAsync<List<ActionReportCount>>(response);
+        }
+
+        // Task templates: their editing, steps and pictures, and the area's templates.
+
+        public async Task<List<TaskTemplate>> GetTaskTemplatesAsync()
+        {
+            using var response = await SendAsync(HttpMethod.Get, "api/tasktemplates");
+            return await ReadAsync<List<TaskTemplate>>(response);
+        }
+
+        public async Task<TaskTemplate> GetTaskTemplateAsync(int id)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/tasktemplates/{id}");
+            return await ReadAsync<TaskTemplate>(response);
+        }
+
+        public async Task<TaskTemplate> SaveTaskTemplateAsync(TaskTemplate template)
+        {
+            using var response = await SendAsync(HttpMethod.Put, $"api/tasktemplates/{template.Id}", Json(template));
+            return await ReadAsync<TaskTemplate>(response);
+        }
+
+        public async Task SaveStepsAsync(int templateId, IEnumerable<Step> steps)
+        {
+            using var response = await SendAsync(HttpMethod.Put, $"api/steps?templateId={templateId}", Json(steps));
+            response.EnsureSuccessStatusCode();
+        }
+
+        public async Task<List<Shift>> GetShiftsAsync()
+        {
+            using var response = await SendAsync(HttpMethod.Get, "api/shifts");
+            return await ReadAsync<List<Shift>>(response);
+        }
+
+        /// <summary>
+        /// Sends the picture file and returns the path the server keeps it under.
+        /// </summary>
+        public async Task<string> UploadMediaAsync(string file)
+        {
+            using var response = await SendAsync(HttpMethod.Post, "api/media", new ByteArrayContent(await File.ReadAllBytesAsync(file)));
+            return await ReadAsync<string>(response);
         }
     }
 }

@@ -17,6 +17,7 @@ using MIDALIA.Api.Models.Authentication;
 using MIDALIA.Api.Models.SiteBlogs;
 using MIDALIA.Api.Models.Users;
 using MIDALIA.Api.Models.Checklists;
+using MIDALIA.Api.Models.Tasks;
 
 namespace MIDALIA.Api.Server
 {
@@ -34,19 +35,18 @@ namespace MIDALIA.Api.Server
         public List<SeedUser> Users { get; set; } = new List<SeedUser>();
         public List<WorkArea> Areas { get; set; } = new List<WorkArea>();
         public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
-
         public List<SeedCheckTemplate> CheckTemplates { get; set; } = new List<SeedCheckTemplate>();
         public List<UserProfile> Profiles { get; set; } = new List<UserProfile>();
         public List<SiteBlogItem> Posts { get; set; } = new List<SiteBlogItem>();
-
-        public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
         public List<SeedInstruction> Instructions { get; set; } = new List<SeedInstruction>();
         public List<MIDALIA.Api.Models.Assessments.Assessment> Assessments { get; set; } = new List<MIDALIA.Api.Models.Assessments.Assessment>();
         public List<MIDALIA.Api.Models.Instructions.Step> Steps { get; set; } = new List<MIDALIA.Api.Models.Instructions.Step>();
         public List<ChecklistTemplate> ChecklistTemplates { get; set; } = new List<ChecklistTemplate>();
         public List<AuditTemplate> AuditTemplates { get; set; } = new List<AuditTemplate>();
         public List<ActionItem> Actions { get; set; } = new List<ActionItem>();
-
+        public List<Checklist> Checklists { get; set; } = new List<Checklist>();
+        public List<TaskTemplate> TaskTemplates { get; set; } = new List<TaskTemplate>();
+        public List<Shift> Shifts { get; set; } = new List<Shift>();
     }
 
     public static class ServerApp
@@ -108,6 +108,7 @@ namespace MIDALIA.Api.Server
             Feed.Map(app, data, User);
             Menu.Map(app, data, User);
             Reports.Map(app, data, User);
+            TaskTemplateEndpoints.Map(app, data, User);
 
             return app;
         }

@@ -28,6 +28,14 @@ using MIDALIA.Forms.Views.Instructions;
 using MIDALIA.Forms.Views.Shared;
 using MIDALIA.Forms.Views.Step;
 using Xamarin.Forms;
+using MIDALIA.Core.ViewModels.Audits;
+using MIDALIA.Core.ViewModels.Checklists;
+using MIDALIA.Forms.Views.Audits;
+using MIDALIA.Forms.Views.Checklists;
+using MIDALIA.Forms.Views.Assessments;
+using MIDALIA.Core.ViewModels.Actions;
+using MIDALIA.Core.ViewModels.AllTasks;
+using MIDALIA.Core.ViewModels.Tasks.Editing;
 
 namespace MIDALIA.Forms.Services
 {
@@ -47,7 +55,6 @@ namespace MIDALIA.Forms.Services
             [typeof(ProfileViewModel)] = (typeof(ProfilePage), typeof(ProfilePage)),
             [typeof(ChangePassViewModel)] = (typeof(ChangePassPage), typeof(ChangePassPage)),
             [typeof(FeedViewModel)] = (typeof(FeedPage), typeof(FeedPage)),
-            [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
             [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(MobileTaskListPage)),
             [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
             [typeof(TaskSlideViewModel)] = (typeof(MobileTaskSlidePage), typeof(MobileTaskSlidePage)),
@@ -61,6 +68,22 @@ namespace MIDALIA.Forms.Services
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),
             [typeof(AuditViewModel)] = (typeof(MobileAuditsPage), typeof(MobileAuditsPage)),
             [typeof(ActionViewModel)] = (typeof(ActionPage), typeof(MoblieActionsPage)),
+            [typeof(CompletedAuditViewModel)] = (typeof(CompletedAuditPage), typeof(CompletedAuditPage)),
+            [typeof(IncompleteChecklistsViewModel)] = (typeof(IncompleteChecklistsPage), typeof(IncompleteChecklistsPage)),
+            [typeof(AuditSlideViewModel)] = (typeof(AuditSlidePage), typeof(AuditSlidePage)),
+            [typeof(AuditTaskTemplatesViewModel)] = (typeof(AuditTaskTemplatesPage), typeof(AuditTaskTemplatesPage)),
+            [typeof(TaskTemplatesViewModel)] = (typeof(MobileChecklistTaskTemplatesPage), typeof(MobileChecklistTaskTemplatesPage)),
+            [typeof(AssessmentInstructionItemsViewModel)] = (typeof(AssessmentsInstructionItemsPage), typeof(AssessmentsInstructionItemsPage)),
+            [typeof(AssessmentsSlideViewModel)] = (typeof(AssessmentsSlidePage), typeof(AssessmentsSlidePage)),
+            [typeof(AssessmentSignViewModel)] = (typeof(AssessmentSignPage), typeof(AssessmentSignPage)),
+            [typeof(CompletedAssessmentsViewModel)] = (typeof(CompletedAssessmentsPage), typeof(CompletedAssessmentsPage)),
+            [typeof(ReportPageViewModel)] = (typeof(ReportPage), typeof(ReportPage)),
+            [typeof(ChecklistReportViewModel)] = (typeof(ChecklistReportPage), typeof(ChecklistReportPage)),
+            [typeof(ActionReportViewModel)] = (typeof(ActionReportPage), typeof(ActionReportPage)),
+            [typeof(ActionReportActionsViewModel)] = (typeof(ActionReportActionsPage), typeof(ActionReportActionsPage)),
+            [typeof(EditTaskViewModel)] = (typeof(EditTaskPage), typeof(EditTaskPage)),
+            [typeof(AllTasksViewModel)] = (typeof(AllTasksPage), typeof(AllTasksPage)),
+            [typeof(AllTasksSlideViewModel)] = (typeof(AllTasksSlidePage), typeof(AllTasksSlidePage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;

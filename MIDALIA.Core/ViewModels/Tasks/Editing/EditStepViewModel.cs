@@ -1,3 +1,4 @@
+using MIDALIA.Core.Classes;
 using MIDALIA.Core.Models;
 using MIDALIA.Core.ViewModels.Base;
 
