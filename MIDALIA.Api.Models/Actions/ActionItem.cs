@@ -13,6 +13,11 @@ namespace MIDALIA.Api.Models.Actions
 
         public int AreaId { get; set; }
 
+        /// <summary>
+        /// The task the action was made from, or null.
+        /// </summary>
+        public int? TaskId { get; set; }
+
         public string Description { get; set; }
 
         public string Comment { get; set; }

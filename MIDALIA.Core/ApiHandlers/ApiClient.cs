@@ -273,6 +273,27 @@ namespace MIDALIA.Core.ApiHandlers
             response.EnsureSuccessStatusCode();
         }
 
+        /// <summary>
+        /// Stores the new action and returns it as stored, with its id.
+        /// </summary>
+        public async Task<ActionItem> AddActionAsync(ActionItem action)
+        {
+            using var response = await SendAsync(HttpMethod.Post, "api/actions", Json(action));
+            return await ReadAsync<ActionItem>(response);
+        }
+
+        public async Task AddActionImageAsync(int actionId, string file)
+        {
+            using var response = await SendAsync(HttpMethod.Put, $"api/actions/{actionId}/images", new ByteArrayContent(await File.ReadAllBytesAsync(file)));
+            response.EnsureSuccessStatusCode();
+        }
+
+        public async Task<List<UserProfile>> GetUsersAsync()
+        {
+            using var response = await SendAsync(HttpMethod.Get, "api/users");
+            return await ReadAsync<List<UserProfile>>(response);
+        }
+
         private Task<HttpResponseMessage> SendAsync(HttpMethod method, string path, HttpContent content = null)
         {
             var request = new HttpRequestMessage(method, new Uri(new Uri(Settings.ServerUrl), path)) { Content = content };

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
@@ -58,6 +59,7 @@ namespace MIDALIA.Core.ViewModels
             CloseDropdownCommand = new Command(() => IsDropdownOpen = false);
             CloseWorkAreaDropdownCommand = new Command(() => IsWorkAreaDropdownOpen = false);
             ActionSolvedCommand = new Command<BasicActionsModel>(async action => await ResolveAsync(action));
+            NavigateToNewActionCommand = new Command(async () => await NavigationService.NavigateToAsync<ActionNewViewModel>());
         }
 
         public FilterControl<ActionStatusEnum, BasicActionsModel> ActionFilterControl { get; }
@@ -108,6 +110,15 @@ namespace MIDALIA.Core.ViewModels
         {
             await RefreshAsync();
             await base.Init(parameter);
+        }
+
+        /// <summary>
+        /// Coming back, as from a new action, lists the actions again.
+        /// </summary>
+        public override async void OnAppearing(object sender, EventArgs e)
+        {
+            if (IsInitialized)
+                await RefreshAsync();
         }
 
         private async Task RefreshAsync()

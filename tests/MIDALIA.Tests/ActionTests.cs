@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Autofac;
@@ -8,6 +10,9 @@ using MIDALIA.Core.Enumerations;
 using MIDALIA.Core.Models.Actions;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Forms.Controls;
+using MIDALIA.Forms.Controls.Buttons;
+using MIDALIA.Forms.Controls.FullyCustom.Buttons;
+using Syncfusion.SfAutoComplete.XForms;
 using MIDALIA.Forms.PhoneViews.Actions;
 using MIDALIA.Forms.PhoneViews.Menu;
 using MIDALIA.Forms.Views;
@@ -83,6 +88,40 @@ namespace MIDALIA.Tests
             Eventually(() => ((ActionViewModel)page.BindingContext).Actions.Single(a => a.Id == 1).FilterStatus == ActionStatusEnum.Resolved);
             var api = MIDALIA.Core.App.Container.Resolve<ApiClient>();
             Assert.True(Task.Run(() => api.GetActionsAsync(1)).Result.Single(a => a.Id == 1).IsResolved);
+        }
+    
+        [Fact]
+        public void ANewActionWithAnAssignedUserAndAPhotoIsStoredAndListed()
+        {
+            var list = OpenPhoneActions("Packaging");
+            Host.Run(() =>
+            {
+                var add = Find<AddButton>(list);
+                ((TapGestureRecognizer)add.GestureRecognizers[0]).SendTapped(add);
+            });
+            var page = Host.WaitFor<ActionNewPage>();
+            Eventually(() => ((ActionNewViewModel)page.BindingContext).IsInitialized);
+
+            Host.Run(() =>
+            {
+                Find<Entry>(page).Text = "Fix the label printer";
+                Find<Editor>(page).Text = "It jams twice a shift";
+            });
+            Tap(page, "Add resources");
+            Host.Run(() => Find<SfAutoComplete>(page).Text = "Max");
+            Tap(page, "Max Manager");
+            Host.Run(() => Find<SubmitButton>(page, b => b.ButtonText == "Add").SendClicked());
+            Camera.PhotoInView = Path.Combine(AppContext.BaseDirectory, "media", "packaging.png");
+            Host.Run(() => ((TapGestureRecognizer)page.FindByName<View>("Media1").GestureRecognizers[0]).SendTapped(page.FindByName<View>("Media1")));
+            Eventually(() => ((ActionNewViewModel)page.BindingContext).MediaItem1 != null);
+            Host.Run(() => Find<SubmitButton>(page, b => b.ButtonText == "Save").SendClicked());
+
+            Host.WaitFor<MobileMenuPage>();
+            Eventually(() => Host.Describe(list).Contains("Fix the label printer"));
+            var stored = Task.Run(() => MIDALIA.Core.App.Container.Resolve<ApiClient>().GetActionsAsync(2)).Result.Single(a => a.Description == "Fix the label printer");
+            Assert.Equal("It jams twice a shift", stored.Comment);
+            Assert.Equal(new[] { 2 }, stored.AssignedUserIds);
+            Assert.Single(stored.Images);
         }
     }
 }

@@ -58,6 +58,7 @@ namespace MIDALIA.Forms.Services
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),
             [typeof(AuditViewModel)] = (typeof(MobileAuditsPage), typeof(MobileAuditsPage)),
             [typeof(ActionViewModel)] = (typeof(ActionPage), typeof(MoblieActionsPage)),
+            [typeof(ActionNewViewModel)] = (typeof(ActionNewPage), typeof(ActionNewPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;

@@ -1,9 +1,9 @@
 using Xamarin.Forms;
 using MIDALIA.Core.ViewModels;
+using MIDALIA.Core.ViewModels.Base;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Models.Actions;
 using MIDALIA.Core.Interfaces.Utils;
-using MIDALIA.Core.Resources;
 using System.ComponentModel;
 using MIDALIA.Forms.Controls;
 using System.Runtime.CompilerServices;
@@ -17,7 +17,6 @@ using Syncfusion.SfAutoComplete.XForms;
 using Syncfusion.XForms.TextInputLayout;
 using Xamarin.Forms.Xaml;
 using MIDALIA.Api.Models;
-using MIDALIA.Core.ViewModels.Actions;
 using MIDALIA.Forms.Effects;
 using MediaManager;
 using Xamarin.Essentials;
@@ -135,6 +134,38 @@ namespace MIDALIA.Forms.Views.Actions
         public ActionNewPage()
         {
             InitializeComponent();
+            UserPopup.SetBinding(Syncfusion.XForms.PopupLayout.PopupLayout.IsOpenProperty, userPopup);
+            UserPopup.PopupView.HeaderTemplate = new DataTemplate(() => new AddResourcesHeaderTemplate { root = this }.LoadDataTemplate());
+            UserPopup.PopupView.ContentTemplate = new DataTemplate(LoadResourcePopupContent);
+            UserPopup.PopupView.FooterTemplate = CreateUserPopupFooterTemplate();
+            CancelButton.SetBinding(Button.CommandProperty, cancelCommand);
+            TitleLabel.SetBinding(Label.TextProperty, title);
+            SaveButton.SetBinding(SfButton.CommandProperty, submitCommand);
+            SaveButton.SetBinding(SubmitButton.IsLoadingProperty, isBusy);
+            DescriptionEntry.SetBinding(Entry.TextProperty, actionName);
+            CommentEditor.SetBinding(Editor.TextProperty, comment);
+            UserTap.SetBinding(TapGestureRecognizer.CommandProperty, userOnTapped);
+            ResourceList.SetBinding(BindableLayout.ItemsSourceProperty, resourceItems);
+            BindableLayout.SetItemTemplate(ResourceList, CreateResourceItemTemplate());
+            DueDateLabel.SetBinding(Label.TextProperty, dueDate);
+            DueDatePicker.SetBinding(DatePicker.DateProperty, pickerDate);
+            DueDatePicker.SetBinding(DatePicker.MaximumDateProperty, maxDate);
+            TagsList.SetBinding(BindableLayout.ItemsSourceProperty, tags);
+            var slots = new[]
+            {
+                (Media1, AddMedia1, fileMedia1, resourcePicture1, addMediaCommand1),
+                (Media2, AddMedia2, fileMedia2, resourcePicture2, addMediaCommand2),
+                (Media3, AddMedia3, fileMedia3, resourcePicture3, addMediaCommand3),
+                (Media4, AddMedia4, fileMedia4, resourcePicture4, addMediaCommand4),
+                (Media5, AddMedia5, fileMedia5, resourcePicture5, addMediaCommand5),
+                (Media6, AddMedia6, fileMedia6, resourcePicture6, addMediaCommand)
+            };
+            foreach (var (image, tap, isLocalFile, picture, command) in slots)
+            {
+                image.SetBinding(CustomImage.IsLocalFileProperty, isLocalFile);
+                image.SetBinding(CustomImage.ImageUrlProperty, picture);
+                tap.SetBinding(TapGestureRecognizer.CommandProperty, command);
+            }
         }
 
         /// <summary>
