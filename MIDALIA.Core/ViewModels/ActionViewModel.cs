@@ -14,6 +14,7 @@ using MIDALIA.Core.Models;
 using MIDALIA.Core.Models.Actions;
 using MIDALIA.Core.ViewModels.Base;
 using Xamarin.Forms;
+using ItemTappedEventArgs = Syncfusion.XForms.TreeView.ItemTappedEventArgs;
 
 namespace MIDALIA.Core.ViewModels
 {
@@ -140,10 +141,13 @@ namespace MIDALIA.Core.ViewModels
         }
 
         /// <summary>
-        /// A filter tab or dropdown row was tapped: the list shows that filter's actions.
+        /// A filter tab (the filter) or a dropdown row (the tree's tap) was tapped: the list shows
+        /// that filter's actions.
         /// </summary>
         private void Select(object item)
         {
+            if ((item as ItemTappedEventArgs)?.Node.Content is FilterModel row)
+                item = row;
             if (item is FilterModel filter)
                 ActionFilterControl.SelectedFilter = filter;
             IsDropdownOpen = false;
