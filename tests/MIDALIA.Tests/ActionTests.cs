@@ -7,6 +7,7 @@ using FormsHost;
 using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Enumerations;
+using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models.Actions;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Forms.Controls;
@@ -122,6 +123,22 @@ namespace MIDALIA.Tests
             Assert.Equal("It jams twice a shift", stored.Comment);
             Assert.Equal(new[] { 2 }, stored.AssignedUserIds);
             Assert.Single(stored.Images);
+        }
+    
+        [Fact]
+        public void ANewActionMadeFromATaskIsLinkedToTheTask()
+        {
+            MenuTests.EnterArea(TargetIdiom.Tablet, "Packaging");
+            Host.WaitFor<TaskReportPage>();
+            Host.Run(() => { MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<ActionNewViewModel>(17); });
+            var page = Host.WaitFor<ActionNewPage>();
+
+            Host.Run(() => Find<Entry>(page).Text = "Replace the printer head");
+            Host.Run(() => Find<SubmitButton>(page, b => b.ButtonText == "Save").SendClicked());
+
+            Host.WaitFor<TaskReportPage>();
+            var stored = Task.Run(() => MIDALIA.Core.App.Container.Resolve<ApiClient>().GetActionsAsync(2)).Result.Single(a => a.Description == "Replace the printer head");
+            Assert.Equal(17, stored.TaskId);
         }
     }
 }
