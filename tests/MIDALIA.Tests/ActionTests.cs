@@ -140,5 +140,19 @@ namespace MIDALIA.Tests
             var stored = Task.Run(() => MIDALIA.Core.App.Container.Resolve<ApiClient>().GetActionsAsync(2)).Result.Single(a => a.Description == "Replace the printer head");
             Assert.Equal(17, stored.TaskId);
         }
+    
+        [Fact]
+        public void PullingToRefreshListsTheActionsTheServerGotMeanwhile()
+        {
+            var page = OpenPhoneActions("Assembly line");
+            Eventually(() => Host.Describe(page).Contains("Replace the worn conveyor belt"));
+            var api = MIDALIA.Core.App.Container.Resolve<ApiClient>();
+            Task.Run(() => api.AddActionAsync(new MIDALIA.Api.Models.Actions.ActionItem { AreaId = 1, Description = "Oil the press hinges", DueDate = DateTime.Today })).Wait();
+            Assert.DoesNotContain("Oil the press hinges", Host.Describe(page));
+
+            MenuTests.Pull(page);
+
+            Eventually(() => Host.Describe(page).Contains("Oil the press hinges"));
+        }
     }
 }

@@ -64,7 +64,7 @@ namespace MIDALIA.Tests
             Eventually(() => Host.Describe(checklists).Contains("Forklift check"));
         }
     
-        private static void Pull(Element root) => Host.Run(() =>
+        internal static void Pull(Element root) => Host.Run(() =>
         {
             var refresh = Find<SfPullToRefresh>(root);
             var pan = (IPanGestureController)refresh.GestureRecognizers.OfType<PanGestureRecognizer>().First();
