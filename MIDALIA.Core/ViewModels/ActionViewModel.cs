@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
@@ -13,6 +14,7 @@ using MIDALIA.Core.Models;
 using MIDALIA.Core.Models.Actions;
 using MIDALIA.Core.ViewModels.Base;
 using Xamarin.Forms;
+using ItemTappedEventArgs = Syncfusion.XForms.TreeView.ItemTappedEventArgs;
 
 namespace MIDALIA.Core.ViewModels
 {
@@ -58,6 +60,7 @@ namespace MIDALIA.Core.ViewModels
             CloseDropdownCommand = new Command(() => IsDropdownOpen = false);
             CloseWorkAreaDropdownCommand = new Command(() => IsWorkAreaDropdownOpen = false);
             ActionSolvedCommand = new Command<BasicActionsModel>(async action => await ResolveAsync(action));
+            NavigateToNewActionCommand = new Command(async () => await NavigationService.NavigateToAsync<ActionNewViewModel>());
         }
 
         public FilterControl<ActionStatusEnum, BasicActionsModel> ActionFilterControl { get; }
@@ -110,6 +113,15 @@ namespace MIDALIA.Core.ViewModels
             await base.Init(parameter);
         }
 
+        /// <summary>
+        /// Coming back, as from a new action, lists the actions again.
+        /// </summary>
+        public override async void OnAppearing(object sender, EventArgs e)
+        {
+            if (IsInitialized)
+                await RefreshAsync();
+        }
+
         private async Task RefreshAsync()
         {
             IsRefreshing = true;
@@ -129,10 +141,13 @@ namespace MIDALIA.Core.ViewModels
         }
 
         /// <summary>
-        /// A filter tab or dropdown row was tapped: the list shows that filter's actions.
+        /// A filter tab (the filter) or a dropdown row (the tree's tap) was tapped: the list shows
+        /// that filter's actions.
         /// </summary>
         private void Select(object item)
         {
+            if ((item as ItemTappedEventArgs)?.Node.Content is FilterModel row)
+                item = row;
             if (item is FilterModel filter)
                 ActionFilterControl.SelectedFilter = filter;
             IsDropdownOpen = false;
