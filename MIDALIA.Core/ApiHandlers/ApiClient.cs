@@ -10,15 +10,16 @@ using MIDALIA.Api.Models.Actions;
 using MIDALIA.Api.Models.Areas;
 using MIDALIA.Api.Models.Audits;
 using MIDALIA.Api.Models.Authentication;
-using MIDALIA.Api.Models.Instructions;
-using MIDALIA.Api.Models.Reporting;
-using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Api.Models.Checklists;
-using MIDALIA.Core.Classes;
-using MIDALIA.Core.Models.Instructions;
-using MIDALIA.Core.Models.Steps;
+using MIDALIA.Api.Models.Instructions;
 using MIDALIA.Api.Models.SiteBlogs;
 using MIDALIA.Api.Models.Users;
+using MIDALIA.Api.Models.Reporting;
+using MIDALIA.Api.Models.Tasks;
+using MIDALIA.Core.Classes;
+using MIDALIA.Core.Models.Users;
+using MIDALIA.Core.Models.Instructions;
+using MIDALIA.Core.Models.Steps;
 using MIDALIA.Core.Models.Feed;
 using Newtonsoft.Json;
 
@@ -68,50 +69,111 @@ namespace MIDALIA.Core.ApiHandlers
             return file;
         }
 
-        /// <summary>
-        /// The area's tasks due in the period (shift, today, week, overdue, previousshift,
-        /// yesterday, previousweek), or all of them.
-        /// </summary>
-        public async Task<List<TaskItem>> GetTasksAsync(int areaId, string period = null)
+        // Checklists and audits: kind is "checklists" or "audits"; they start in the selected work area.
+
+        public async Task<Checklist> StartChecklistAsync(string kind, int templateId)
         {
-            using var response = await SendAsync(HttpMethod.Get, $"api/tasks?areaId={areaId}&period={period}");
-            return await ReadAsync<List<TaskItem>>(response);
+            using var response = await SendAsync(HttpMethod.Post, $"api/{kind}?templateId={templateId}&areaId={Settings.WorkAreaId}");
+            return await ReadAsync<Checklist>(response);
         }
 
-        public async Task<TaskItem> SetTaskStatusAsync(int taskId, TaskStatusChange change)
+        public async Task<Checklist> GetChecklistAsync(string kind, int id)
         {
-            var body = JsonConvert.SerializeObject(change);
-            using var response = await SendAsync(HttpMethod.Post, $"api/tasks/{taskId}/status", new StringContent(body, Encoding.UTF8, "application/json"));
-            return await ReadAsync<TaskItem>(response);
-        }
-
-        public async Task<List<TaskTemplateReport>> GetTaskReportAsync(int areaId)
-        {
-            using var response = await SendAsync(HttpMethod.Get, $"api/reports/tasks?areaId={areaId}");
-            return await ReadAsync<List<TaskTemplateReport>>(response);
+            using var response = await SendAsync(HttpMethod.Get, $"api/{kind}/{id}");
+            return await ReadAsync<Checklist>(response);
         }
 
         /// <summary>
-        /// The area's work instructions; with a template id, those that explain its tasks.
+        /// The template's started, unsigned checklists of the selected work area.
         /// </summary>
-        public async Task<List<InstructionsModel>> GetInstructionsAsync(int areaId, int? templateId = null)
+        public async Task<List<Checklist>> GetIncompleteChecklistsAsync(string kind, int templateId)
         {
-            using var response = await SendAsync(HttpMethod.Get, $"api/instructions?areaId={areaId}&templateId={templateId}");
-            return await ReadAsync<List<InstructionsModel>>(response);
+            using var response = await SendAsync(HttpMethod.Get, $"api/{kind}/incomplete?templateId={templateId}&areaId={Settings.WorkAreaId}");
+            return await ReadAsync<List<Checklist>>(response);
         }
 
-        public async Task<List<InstructionItem>> GetInstructionItemsAsync(int instructionId)
+        /// <summary>
+        /// The signed ones of the selected work area, the latest first.
+        /// </summary>
+        public async Task<List<Checklist>> GetCompletedChecklistsAsync(string kind)
         {
-            using var response = await SendAsync(HttpMethod.Get, $"api/instructions/{instructionId}/items");
-            return await ReadAsync<List<InstructionItem>>(response);
+            using var response = await SendAsync(HttpMethod.Get, $"api/{kind}/completed?areaId={Settings.WorkAreaId}");
+            return await ReadAsync<List<Checklist>>(response);
         }
 
-        public async Task<List<StepModel>> GetStepsAsync(int templateId)
+        public async Task<Checklist> SaveAnswerAsync(string kind, int id, ChecklistAnswer answer)
         {
-            using var response = await SendAsync(HttpMethod.Get, $"api/steps?templateId={templateId}");
-            return await ReadAsync<List<StepModel>>(response);
+            using var response = await SendAsync(HttpMethod.Post, $"api/{kind}/{id}/answers", Json(answer));
+            return await ReadAsync<Checklist>(response);
         }
 
+        public async Task<Checklist> SaveOpenFieldsAsync(string kind, int id, List<OpenField> fields)
+        {
+            using var response = await SendAsync(HttpMethod.Put, $"api/{kind}/{id}/openfields", Json(fields));
+            return await ReadAsync<Checklist>(response);
+        }
+
+        public async Task<List<UserProfileModel>> GetCoSignersAsync(string kind, int id)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/{kind}/{id}/cosigners");
+            return await ReadAsync<List<UserProfileModel>>(response);
+        }
+
+        public async Task<Checklist> SignChecklistAsync(string kind, int id, List<Signature> signatures)
+        {
+            using var response = await SendAsync(HttpMethod.Post, $"api/{kind}/{id}/sign", Json(signatures));
+            return await ReadAsync<Checklist>(response);
+        }
+
+        public async Task<byte[]> GetChecklistPdfAsync(string kind, int id)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/{kind}/{id}/pdf");
+            response.EnsureSuccessStatusCode();
+            return await response.Content.ReadAsByteArrayAsync();
+        }
+
+        // Task templates: their editing, steps and pictures, and the area's templates.
+
+        public async Task<List<TaskTemplate>> GetTaskTemplatesAsync()
+        {
+            using var response = await SendAsync(HttpMethod.Get, "api/tasktemplates");
+            return await ReadAsync<List<TaskTemplate>>(response);
+        }
+
+        public async Task<TaskTemplate> GetTaskTemplateAsync(int id)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/tasktemplates/{id}");
+            return await ReadAsync<TaskTemplate>(response);
+        }
+
+        public async Task<TaskTemplate> SaveTaskTemplateAsync(TaskTemplate template)
+        {
+            using var response = await SendAsync(HttpMethod.Put, $"api/tasktemplates/{template.Id}", Json(template));
+            return await ReadAsync<TaskTemplate>(response);
+        }
+
+        public async Task SaveStepsAsync(int templateId, IEnumerable<Step> steps)
+        {
+            using var response = await SendAsync(HttpMethod.Put, $"api/steps?templateId={templateId}", Json(steps));
+            response.EnsureSuccessStatusCode();
+        }
+
+        public async Task<List<Shift>> GetShiftsAsync()
+        {
+            using var response = await SendAsync(HttpMethod.Get, "api/shifts");
+            return await ReadAsync<List<Shift>>(response);
+        }
+
+        /// <summary>
+        /// Sends the picture file and returns the path the server keeps it under.
+        /// </summary>
+        public async Task<string> UploadMediaAsync(string file)
+        {
+            using var response = await SendAsync(HttpMethod.Post, "api/media", new ByteArrayContent(await File.ReadAllBytesAsync(file)));
+            return await ReadAsync<string>(response);
+        }
+
+        private static HttpContent Json(object body) => new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
         // Profile, password and the factory-updates feed.
 
         public async Task<UserProfile> GetProfileAsync()
@@ -184,48 +246,49 @@ namespace MIDALIA.Core.ApiHandlers
             response.EnsureSuccessStatusCode();
         }
 
-        // Task templates: their editing, steps and pictures, and the area's templates.
-
-        public async Task<List<TaskTemplate>> GetTaskTemplatesAsync()
+        /// <summary>
+        /// The area's tasks due in the period (shift, today, week, overdue, previousshift,
+        /// yesterday, previousweek), or all of them.
+        /// </summary>
+        public async Task<List<TaskItem>> GetTasksAsync(int areaId, string period = null)
         {
-            using var response = await SendAsync(HttpMethod.Get, "api/tasktemplates");
-            return await ReadAsync<List<TaskTemplate>>(response);
+            using var response = await SendAsync(HttpMethod.Get, $"api/tasks?areaId={areaId}&period={period}");
+            return await ReadAsync<List<TaskItem>>(response);
         }
 
-        public async Task<TaskTemplate> GetTaskTemplateAsync(int id)
+        public async Task<TaskItem> SetTaskStatusAsync(int taskId, TaskStatusChange change)
         {
-            using var response = await SendAsync(HttpMethod.Get, $"api/tasktemplates/{id}");
-            return await ReadAsync<TaskTemplate>(response);
+            var body = JsonConvert.SerializeObject(change);
+            using var response = await SendAsync(HttpMethod.Post, $"api/tasks/{taskId}/status", new StringContent(body, Encoding.UTF8, "application/json"));
+            return await ReadAsync<TaskItem>(response);
         }
 
-        public async Task<TaskTemplate> SaveTaskTemplateAsync(TaskTemplate template)
+        public async Task<List<TaskTemplateReport>> GetTaskReportAsync(int areaId)
         {
-            using var response = await SendAsync(HttpMethod.Put, $"api/tasktemplates/{template.Id}", Json(template));
-            return await ReadAsync<TaskTemplate>(response);
-        }
-
-        public async Task SaveStepsAsync(int templateId, IEnumerable<Step> steps)
-        {
-            using var response = await SendAsync(HttpMethod.Put, $"api/steps?templateId={templateId}", Json(steps));
-            response.EnsureSuccessStatusCode();
-        }
-
-        public async Task<List<Shift>> GetShiftsAsync()
-        {
-            using var response = await SendAsync(HttpMethod.Get, "api/shifts");
-            return await ReadAsync<List<Shift>>(response);
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/tasks?areaId={areaId}");
+            return await ReadAsync<List<TaskTemplateReport>>(response);
         }
 
         /// <summary>
-        /// Sends the picture file and returns the path the server keeps it under.
+        /// The area's work instructions; with a template id, those that explain its tasks.
         /// </summary>
-        public async Task<string> UploadMediaAsync(string file)
+        public async Task<List<InstructionsModel>> GetInstructionsAsync(int areaId, int? templateId = null)
         {
-            using var response = await SendAsync(HttpMethod.Post, "api/media", new ByteArrayContent(await File.ReadAllBytesAsync(file)));
-            return await ReadAsync<string>(response);
+            using var response = await SendAsync(HttpMethod.Get, $"api/instructions?areaId={areaId}" + (templateId == null ? null : $"&templateId={templateId}"));
+            return await ReadAsync<List<InstructionsModel>>(response);
         }
 
-        private static StringContent Json(object value) => new StringContent(JsonConvert.SerializeObject(value), Encoding.UTF8, "application/json");
+        public async Task<List<InstructionItem>> GetInstructionItemsAsync(int instructionId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/instructions/{instructionId}/items");
+            return await ReadAsync<List<InstructionItem>>(response);
+        }
+
+        public async Task<List<StepModel>> GetStepsAsync(int templateId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/steps?templateId={templateId}");
+            return await ReadAsync<List<StepModel>>(response);
+        }
 
         public async Task<List<ChecklistTemplate>> GetChecklistTemplatesAsync(int areaId)
         {

@@ -14,7 +14,6 @@ using MIDALIA.Api.Models.Actions;
 using MIDALIA.Api.Models.Areas;
 using MIDALIA.Api.Models.Audits;
 using MIDALIA.Api.Models.Authentication;
-using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Api.Models.SiteBlogs;
 using MIDALIA.Api.Models.Users;
 using MIDALIA.Api.Models.Checklists;
@@ -34,13 +33,15 @@ namespace MIDALIA.Api.Server
     {
         public List<SeedUser> Users { get; set; } = new List<SeedUser>();
         public List<WorkArea> Areas { get; set; } = new List<WorkArea>();
+
+        public List<SeedCheckTemplate> CheckTemplates { get; set; } = new List<SeedCheckTemplate>();
+        public List<UserProfile> Profiles { get; set; } = new List<UserProfile>();
+        public List<SiteBlogItem> Posts { get; set; } = new List<SiteBlogItem>();
         public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
         public List<SeedInstruction> Instructions { get; set; } = new List<SeedInstruction>();
         public List<MIDALIA.Api.Models.Instructions.Step> Steps { get; set; } = new List<MIDALIA.Api.Models.Instructions.Step>();
-        public List<UserProfile> Profiles { get; set; } = new List<UserProfile>();
-        public List<SiteBlogItem> Posts { get; set; } = new List<SiteBlogItem>();
-        public List<TaskTemplate> TaskTemplates { get; set; } = new List<TaskTemplate>();
-        public List<Shift> Shifts { get; set; } = new List<Shift>();
+        public List<MIDALIA.Api.Models.Tasks.TaskTemplate> TaskTemplates { get; set; } = new List<MIDALIA.Api.Models.Tasks.TaskTemplate>();
+        public List<MIDALIA.Api.Models.Tasks.Shift> Shifts { get; set; } = new List<MIDALIA.Api.Models.Tasks.Shift>();
         public List<ChecklistTemplate> ChecklistTemplates { get; set; } = new List<ChecklistTemplate>();
         public List<AuditTemplate> AuditTemplates { get; set; } = new List<AuditTemplate>();
         public List<ActionItem> Actions { get; set; } = new List<ActionItem>();
@@ -89,6 +90,7 @@ namespace MIDALIA.Api.Server
             app.MapGet("/api/areas", (HttpRequest request) =>
                 User(request) == null ? Results.Unauthorized() : Results.Ok(data.Areas));
 
+            Checks.Map(app, data, User);
             TaskEndpoints.Map(app, data, User);
             InstructionEndpoints.Map(app, data, User);
 
@@ -101,8 +103,8 @@ namespace MIDALIA.Api.Server
             });
 
             Feed.Map(app, data, User);
-            TaskTemplateEndpoints.Map(app, data, User);
             Menu.Map(app, data, User);
+            TaskTemplateEndpoints.Map(app, data, User);
 
             return app;
         }

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using MIDALIA.Api.Models.Enumerations;
 using MIDALIA.Core.ApiHandlers;
+using MIDALIA.Core.Classes;
 using MIDALIA.Core.Controls;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models;
@@ -38,6 +40,7 @@ namespace MIDALIA.Core.ViewModels.Tasks
             });
             SelectionChangedCommand = new Command<string>(Swipe);
             SlideDetailCommand = new Command(async () => await NavigationService.NavigateToAsync<TaskSlideDetailViewModel>(SelectedTask));
+            EditTaskCommand = new Command(async () => await NavigationService.NavigateToAsync<Editing.EditTaskViewModel>(SelectedTask));
         }
 
         public FilterControl<TaskStatusEnum, BasicTaskModel> TaskFilterControl { get; }
@@ -51,6 +54,18 @@ namespace MIDALIA.Core.ViewModels.Tasks
 
         public ICommand SlideDetailCommand { get; }
 
+        public ICommand EditTaskCommand { get; }
+
+        /// <summary>
+        /// Only a user who may change tasks sees the edit button.
+        /// </summary>
+        public bool EditTaskButtonIsVisible => UserSettings.RoleType != RoleTypeEnum.Basic;
+
+        /// <summary>
+        /// Tasks link to no deep link here.
+        /// </summary>
+        public bool DeeplinkButtonVisible => false;
+
         public override BasicTaskModel SelectedTask
         {
             get => selectedTask;
@@ -62,6 +77,7 @@ namespace MIDALIA.Core.ViewModels.Tasks
                 if (value != null)
                     value.IsSelected = true;
                 OnPropertyChanged(nameof(Pager));
+                LoadSteps(value);
             }
         }
 
@@ -78,9 +94,11 @@ namespace MIDALIA.Core.ViewModels.Tasks
         }
 
         /// <summary>
-        /// The slide asks nothing before a skip: its page has no skip popup.
+        /// The slide asks nothing before a skip or about a picture proof: its page has no popups.
         /// </summary>
         protected override bool AsksBeforeSkip => false;
+
+        protected override bool AsksAboutPictureProof => false;
 
         /// <summary>
         /// Opens with the list's tasks and the one tapped.
@@ -94,6 +112,23 @@ namespace MIDALIA.Core.ViewModels.Tasks
                 SelectedTask = task;
             }
             await base.Init(parameter);
+        }
+
+        /// <summary>
+        /// Loads the steps of the task's template the first time the task is shown.
+        /// </summary>
+        private async void LoadSteps(BasicTaskModel task)
+        {
+            if (task == null || task.Steps != null)
+                return;
+            try
+            {
+                task.Steps = await Api.GetStepsAsync(task.TemplateId);
+            }
+            catch (HttpRequestException)
+            {
+                await DisplayMessageAsync("BASE_TEXT_CONNECTION_ERROR");
+            }
         }
 
         private void Swipe(string direction)
