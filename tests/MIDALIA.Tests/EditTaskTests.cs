@@ -4,6 +4,8 @@ using System.Linq;
 using Autofac;
 using FormsHost;
 using MIDALIA.Api.Models.Enumerations;
+using MIDALIA.Core.Enumerations;
+using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models.Tasks;
@@ -12,6 +14,8 @@ using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.Buttons;
 using MIDALIA.Forms.Controls.DateTimePicker;
 using MIDALIA.Forms.Controls.RecurrencyEditing;
+using MIDALIA.Forms.PhoneViews.Menu;
+using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
@@ -26,18 +30,30 @@ namespace MIDALIA.Tests
         private static ApiClient Api => MIDALIA.Core.App.Container.Resolve<ApiClient>();
 
         /// <summary>
-        /// Logs in as the manager in the warehouse, opens the task's editor and presses change.
+        /// Logs in as the manager in the warehouse.
+        /// </summary>
+        private static void EnterWarehouse(TargetIdiom idiom)
+        {
+            Login(Start(idiom), "manager", "manager1");
+            Eventually(() => Host.CurrentPage.BindingContext is WorkAreaViewModel viewModel && viewModel.HasItems);
+            var areas = Host.CurrentPage;
+            Tap(areas, "Warehouse");
+            Host.Run(() => ((WorkAreaViewModel)areas.BindingContext).ContinueButtonCommand.Execute(null));
+            Eventually(() => !(Host.CurrentPage.BindingContext is WorkAreaViewModel));
+        }
+
+        /// <summary>
+        /// Opens the editor of the template's task and presses change.
         /// </summary>
         private static EditTaskPage OpenEditor(int templateId)
         {
-            Login(Start(TargetIdiom.Tablet), "manager", "manager1");
-            var areas = Host.WaitFor<WorkAreaPage>();
-            Eventually(() => Host.Describe(areas).Contains("Warehouse"));
-            Tap(areas, "Warehouse");
-            Host.Run(Find<SfButton>(areas, b => b.Command != null).SendClicked);
-            Eventually(() => !(Host.CurrentPage is WorkAreaPage));
+            EnterWarehouse(TargetIdiom.Tablet);
             Host.Run(() => MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<EditTaskViewModel>(new BasicTaskModel { TemplateId = templateId }));
-            var page = Host.WaitFor<EditTaskPage>();
+            return ChangeIn(Host.WaitFor<EditTaskPage>());
+        }
+
+        private static EditTaskPage ChangeIn(EditTaskPage page)
+        {
             Eventually(() => ((EditTaskViewModel)page.BindingContext).Dates != null);
             Host.Run(Find<Button>(Find<TaskTemplateEditingEnableEditingControl>(page)).SendClicked);
             return page;
@@ -46,15 +62,28 @@ namespace MIDALIA.Tests
         private static void Click(Page page, string text) => Host.Run(Find<Button>(page, b => b.Text == text).SendClicked);
 
         [Fact]
-        public void CancelLeavesTheTaskAndSaveStoresItsNamePictureAndPlannedTime()
+        public void TheSlidesEditButtonOpensTheEditorWhereCancelLeavesTheTaskAndSaveStoresIt()
         {
-            var page = OpenEditor(30);
+            EnterWarehouse(TargetIdiom.Phone);
+            var menu = Host.WaitFor<MobileMenuPage>();
+            Host.Run(() => menu.CurrentPage = menu.Children[(int)Tab.TASKS]);
+            var overview = Host.Run(() => (TaskViewModel)((NavigationPage)menu.CurrentPage).CurrentPage.BindingContext);
+            Host.Run(() => overview.NavigateToTaskBarCommand.Execute(TaskPeriod.Shift));
+            var list = (TaskListViewModel)Host.WaitFor<MobileTaskListPage>().BindingContext;
+            Eventually(() => list.IsInitialized);
+            Host.Run(() => list.DetailCommand.Execute(list.TaskFilter.FilteredList.Single(t => t.Name == "Sweep loading dock")));
+            var slide = Host.WaitFor<MobileTaskSlidePage>();
+            void Edit() => Host.Run(Find<EditButton>(slide, b => b.IsVisible).SendClicked);
+
+            Edit();
+            var page = ChangeIn(Host.WaitFor<EditTaskPage>());
             Host.Run(() => Find<Entry>(page).Text = "Sweep the dock");
             Host.Run(Find<BackButton>(page).SendClicked);
-            Eventually(() => !(Host.CurrentPage is EditTaskPage));
+            Eventually(() => Host.CurrentPage == slide);
             Assert.Equal("Sweep loading dock", Api.GetTaskTemplateAsync(30).Result.Name);
 
-            page = OpenEditor(30);
+            Edit();
+            page = ChangeIn(Host.WaitFor<EditTaskPage>());
             Camera.PhotoInView = Path.Combine(AppContext.BaseDirectory, "media", "packaging.png");
             Host.Run(() =>
             {
@@ -64,11 +93,13 @@ namespace MIDALIA.Tests
                 Find<SubmitButton>(page).SendClicked();
             });
 
-            Eventually(() => !(Host.CurrentPage is EditTaskPage));
+            Eventually(() => Host.CurrentPage == slide);
             var template = Api.GetTaskTemplateAsync(30).Result;
             Assert.Equal(20, template.PlannedTime);
             Assert.StartsWith("api/media/", template.Picture);
-            Assert.Equal("Sweep the dock", Api.GetTasksAsync(3).Result.Single(t => t.Id == 100).Name);
+            Host.Run(() => { slide.Navigation.PopAsync(); });
+            Host.Run(() => list.RefreshCommand.Execute(null));
+            Eventually(() => list.TaskFilter.FilteredList.Any(t => t.Name == "Sweep the dock"));
         }
 
         [Fact]
