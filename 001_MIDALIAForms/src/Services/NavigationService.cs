@@ -4,12 +4,12 @@ using System.Threading.Tasks;
 using Autofac;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
-using MIDALIA.Core.ViewModels.AllTasks;
+using MIDALIA.Core.ViewModels.Assessments;
 using MIDALIA.Core.ViewModels.Base;
-using MIDALIA.Core.ViewModels.Tasks.Editing;
 using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Core.ViewModels.Feed;
 using MIDALIA.Core.ViewModels.Menu;
+using MIDALIA.Core.ViewModels.Reports;
 using MIDALIA.Forms.PhoneViews.Actions;
 using MIDALIA.Core.ViewModels.Shared;
 using MIDALIA.Core.ViewModels.Steps;
@@ -28,6 +28,14 @@ using MIDALIA.Forms.Views.Instructions;
 using MIDALIA.Forms.Views.Shared;
 using MIDALIA.Forms.Views.Step;
 using Xamarin.Forms;
+using MIDALIA.Core.ViewModels.Audits;
+using MIDALIA.Core.ViewModels.Checklists;
+using MIDALIA.Forms.Views.Audits;
+using MIDALIA.Forms.Views.Checklists;
+using MIDALIA.Forms.Views.Assessments;
+using MIDALIA.Core.ViewModels.Actions;
+using MIDALIA.Core.ViewModels.AllTasks;
+using MIDALIA.Core.ViewModels.Tasks.Editing;
 
 namespace MIDALIA.Forms.Services
 {
@@ -40,19 +48,16 @@ namespace MIDALIA.Forms.Services
         {
             [typeof(LoginViewModel)] = (typeof(MobileLoginPage), typeof(MobileLoginPage)),
             [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
+            [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
             [typeof(ChecklistSignViewModel)] = (typeof(ChecklistSignPage), typeof(ChecklistSignPage)),
             [typeof(AuditSignViewModel)] = (typeof(AuditSignPage), typeof(AuditSignPage)),
             [typeof(ChecklistPdfViewModel)] = (typeof(ChecklistPdfPage), typeof(ChecklistPdfPage)),
             [typeof(ProfileViewModel)] = (typeof(ProfilePage), typeof(ProfilePage)),
             [typeof(ChangePassViewModel)] = (typeof(ChangePassPage), typeof(ChangePassPage)),
             [typeof(FeedViewModel)] = (typeof(FeedPage), typeof(FeedPage)),
-            [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
             [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(MobileTaskListPage)),
             [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
             [typeof(TaskSlideViewModel)] = (typeof(MobileTaskSlidePage), typeof(MobileTaskSlidePage)),
-            [typeof(EditTaskViewModel)] = (typeof(EditTaskPage), typeof(EditTaskPage)),
-            [typeof(AllTasksViewModel)] = (typeof(AllTasksPage), typeof(AllTasksPage)),
-            [typeof(AllTasksSlideViewModel)] = (typeof(AllTasksSlidePage), typeof(AllTasksSlidePage)),
             [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),
             [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
             [typeof(InstructionsViewModel)] = (typeof(InstructionsPage), typeof(InstructionsPage)),
@@ -63,6 +68,22 @@ namespace MIDALIA.Forms.Services
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),
             [typeof(AuditViewModel)] = (typeof(MobileAuditsPage), typeof(MobileAuditsPage)),
             [typeof(ActionViewModel)] = (typeof(ActionPage), typeof(MoblieActionsPage)),
+            [typeof(CompletedAuditViewModel)] = (typeof(CompletedAuditPage), typeof(CompletedAuditPage)),
+            [typeof(IncompleteChecklistsViewModel)] = (typeof(IncompleteChecklistsPage), typeof(IncompleteChecklistsPage)),
+            [typeof(AuditSlideViewModel)] = (typeof(AuditSlidePage), typeof(AuditSlidePage)),
+            [typeof(AuditTaskTemplatesViewModel)] = (typeof(AuditTaskTemplatesPage), typeof(AuditTaskTemplatesPage)),
+            [typeof(TaskTemplatesViewModel)] = (typeof(MobileChecklistTaskTemplatesPage), typeof(MobileChecklistTaskTemplatesPage)),
+            [typeof(AssessmentInstructionItemsViewModel)] = (typeof(AssessmentsInstructionItemsPage), typeof(AssessmentsInstructionItemsPage)),
+            [typeof(AssessmentsSlideViewModel)] = (typeof(AssessmentsSlidePage), typeof(AssessmentsSlidePage)),
+            [typeof(AssessmentSignViewModel)] = (typeof(AssessmentSignPage), typeof(AssessmentSignPage)),
+            [typeof(CompletedAssessmentsViewModel)] = (typeof(CompletedAssessmentsPage), typeof(CompletedAssessmentsPage)),
+            [typeof(ReportPageViewModel)] = (typeof(ReportPage), typeof(ReportPage)),
+            [typeof(ChecklistReportViewModel)] = (typeof(ChecklistReportPage), typeof(ChecklistReportPage)),
+            [typeof(ActionReportViewModel)] = (typeof(ActionReportPage), typeof(ActionReportPage)),
+            [typeof(ActionReportActionsViewModel)] = (typeof(ActionReportActionsPage), typeof(ActionReportActionsPage)),
+            [typeof(EditTaskViewModel)] = (typeof(EditTaskPage), typeof(EditTaskPage)),
+            [typeof(AllTasksViewModel)] = (typeof(AllTasksPage), typeof(AllTasksPage)),
+            [typeof(AllTasksSlideViewModel)] = (typeof(AllTasksSlidePage), typeof(AllTasksSlidePage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;
