@@ -10,10 +10,14 @@ using MIDALIA.Api.Models.Actions;
 using MIDALIA.Api.Models.Areas;
 using MIDALIA.Api.Models.Audits;
 using MIDALIA.Api.Models.Authentication;
+using MIDALIA.Api.Models.SiteBlogs;
+using MIDALIA.Api.Models.Users;
 using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Api.Models.Reporting;
 using MIDALIA.Api.Models.Tasks;
+using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Core.Classes;
+using MIDALIA.Core.Models.Feed;
 using MIDALIA.Core.Models.Users;
 using MIDALIA.Core.Models.Instructions;
 using MIDALIA.Core.Models.Steps;
@@ -65,6 +69,79 @@ namespace MIDALIA.Core.ApiHandlers
             return file;
         }
 
+        // Profile, password and the factory-updates feed.
+
+        public async Task<UserProfile> GetProfileAsync()
+        {
+            using var response = await SendAsync(HttpMethod.Get, "api/profile");
+            return await ReadAsync<UserProfile>(response);
+        }
+
+        public async Task UpdateProfileAsync(UserProfile profile)
+        {
+            using var response = await SendAsync(HttpMethod.Put, "api/profile", Json(profile));
+            response.EnsureSuccessStatusCode();
+        }
+
+        /// <summary>
+        /// Sends the photo file as the user's picture.
+        /// </summary>
+        public async Task UploadProfilePictureAsync(string file)
+        {
+            using var response = await SendAsync(HttpMethod.Put, "api/profile/picture", new ByteArrayContent(await File.ReadAllBytesAsync(file)));
+            response.EnsureSuccessStatusCode();
+        }
+
+        /// <summary>
+        /// Returns false when the server refuses the old password.
+        /// </summary>
+        public async Task<bool> ChangePasswordAsync(string oldPassword, string newPassword)
+        {
+            using var response = await SendAsync(HttpMethod.Post, "api/authentication/changepassword", Json(new ChangePasswordModel { OldPassword = oldPassword, NewPassword = newPassword }));
+            if (response.StatusCode == HttpStatusCode.Forbidden)
+                return false;
+            response.EnsureSuccessStatusCode();
+            return true;
+        }
+
+        /// <summary>
+        /// The posts of the area and their comments.
+        /// </summary>
+        public async Task<List<FeedMessageItem>> GetFeedAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/feed?areaId={areaId}");
+            return await ReadAsync<List<FeedMessageItem>>(response);
+        }
+
+        public async Task<MyEzFeedStats> GetFeedStatsAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/feed/stats?areaId={areaId}");
+            return await ReadAsync<MyEzFeedStats>(response);
+        }
+
+        /// <summary>
+        /// Stores a new post or comment (Id 0), or the changed text of one.
+        /// </summary>
+        public async Task SaveFeedItemAsync(SiteBlogItem item)
+        {
+            var body = Json(new SiteBlogItem { Id = item.Id, AreaId = item.AreaId, ParentId = item.ParentId, Title = item.Title, Description = item.Description });
+            using var response = item.Id == 0 ? await SendAsync(HttpMethod.Post, "api/feed", body) : await SendAsync(HttpMethod.Put, $"api/feed/{item.Id}", body);
+            response.EnsureSuccessStatusCode();
+        }
+
+        public async Task DeleteFeedItemAsync(int id)
+        {
+            using var response = await SendAsync(HttpMethod.Delete, $"api/feed/{id}");
+            response.EnsureSuccessStatusCode();
+        }
+
+        public async Task LikeFeedItemAsync(int id, bool like)
+        {
+            using var response = await SendAsync(like ? HttpMethod.Post : HttpMethod.Delete, $"api/feed/{id}/like");
+            response.EnsureSuccessStatusCode();
+        }
+
+        private static StringContent Json(object value) => new StringContent(JsonConvert.SerializeObject(value), Encoding.UTF8, "application/json");
         // Checklists and audits: kind is "checklists" or "audits"; they start in the selected work area.
 
         public async Task<Checklist> StartChecklistAsync(string kind, int templateId)
@@ -128,7 +205,49 @@ namespace MIDALIA.Core.ApiHandlers
             return await response.Content.ReadAsByteArrayAsync();
         }
 
-        private static HttpContent Json(object body) => new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+        /// <summary>
+        /// The area's tasks due in the period (shift, today, week, overdue, previousshift,
+        /// yesterday, previousweek), or all of them.
+        /// </summary>
+        public async Task<List<TaskItem>> GetTasksAsync(int areaId, string period = null)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/tasks?areaId={areaId}&period={period}");
+            return await ReadAsync<List<TaskItem>>(response);
+        }
+
+        public async Task<TaskItem> SetTaskStatusAsync(int taskId, TaskStatusChange change)
+        {
+            var body = JsonConvert.SerializeObject(change);
+            using var response = await SendAsync(HttpMethod.Post, $"api/tasks/{taskId}/status", new StringContent(body, Encoding.UTF8, "application/json"));
+            return await ReadAsync<TaskItem>(response);
+        }
+
+        public async Task<List<TaskTemplateReport>> GetTaskReportAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/tasks?areaId={areaId}");
+            return await ReadAsync<List<TaskTemplateReport>>(response);
+        }
+
+        /// <summary>
+        /// The area's work instructions; with a template id, those that explain its tasks.
+        /// </summary>
+        public async Task<List<InstructionsModel>> GetInstructionsAsync(int areaId, int? templateId = null)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/instructions?areaId={areaId}" + (templateId == null ? null : $"&templateId={templateId}"));
+            return await ReadAsync<List<InstructionsModel>>(response);
+        }
+
+        public async Task<List<InstructionItem>> GetInstructionItemsAsync(int instructionId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/instructions/{instructionId}/items");
+            return await ReadAsync<List<InstructionItem>>(response);
+        }
+
+        public async Task<List<StepModel>> GetStepsAsync(int templateId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/steps?templateId={templateId}");
+            return await ReadAsync<List<StepModel>>(response);
+        }
 
         public async Task<List<ChecklistTemplate>> GetChecklistTemplatesAsync(int areaId)
         {
@@ -152,43 +271,6 @@ namespace MIDALIA.Core.ApiHandlers
         {
             using var response = await SendAsync(HttpMethod.Post, $"api/actions/{actionId}/resolve");
             response.EnsureSuccessStatusCode();
-        }
-
-        /// <summary>
-        /// The area's tasks due in the period (shift, today, week, overdue, previousshift,
-        /// yesterday, previousweek), or all of them.
-        /// </summary>
-        public async Task<List<TaskItem>> GetTasksAsync(int areaId, string period = null)
-        {
-            using var response = await SendAsync(HttpMethod.Get, $"api/tasks?areaId={areaId}&period={period}");
-            return await ReadAsync<List<TaskItem>>(response);
-        }
-
-        public async Task<List<TaskTemplateReport>> GetTaskReportAsync(int areaId)
-        {
-            using var response = await SendAsync(HttpMethod.Get, $"api/reports/tasks?areaId={areaId}");
-            return await ReadAsync<List<TaskTemplateReport>>(response);
-        }
-
-        /// <summary>
-        /// The area's work instructions; with a template id, those that explain its tasks.
-        /// </summary>
-        public async Task<List<InstructionsModel>> GetInstructionsAsync(int areaId, int? templateId = null)
-        {
-            using var response = await SendAsync(HttpMethod.Get, $"api/instructions?areaId={areaId}&templateId={templateId}");
-            return await ReadAsync<List<InstructionsModel>>(response);
-        }
-
-        public async Task<List<InstructionItem>> GetInstructionItemsAsync(int instructionId)
-        {
-            using var response = await SendAsync(HttpMethod.Get, $"api/instructions/{instructionId}/items");
-            return await ReadAsync<List<InstructionItem>>(response);
-        }
-
-        public async Task<List<StepModel>> GetStepsAsync(int templateId)
-        {
-            using var response = await SendAsync(HttpMethod.Get, $"api/steps?templateId={templateId}");
-            return await ReadAsync<List<StepModel>>(response);
         }
 
         // Reports: the figures the server counts for a work area.

@@ -51,9 +51,11 @@ namespace FormsHost
             Device.SetIdiom(idiom);
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(services);
             DependencyService.Register<IQRCodeScanner, Camera>();
+            DependencyService.Register<IPhotoCamera, Camera>();
             DependencyService.Register<MIDALIA.Core.Interfaces.Utils.ITextMeter, TextMeter>();
             DependencyService.Register<MIDALIA.Core.Interfaces.Utils.IStatusBarService, StatusBar>();
             ScreenSize = idiom == TargetIdiom.Tablet ? new Size(1024, 768) : new Size(400, 800);
+            Device.Info = new Screen();
 
             MessagingCenter.Unsubscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName);
             MessagingCenter.Subscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName, (page, alert) =>
@@ -143,11 +145,33 @@ namespace FormsHost
             if (page is NavigationPage navigation)
             {
                 Show(navigation.CurrentPage);
-                navigation.Pushed += (sender, e) => Show(e.Page);
+                navigation.Pushed += (sender, e) =>
+                {
+                    var stack = navigation.Navigation.NavigationStack;
+                    ((IPageController)stack[stack.Count - 2]).SendDisappearing();
+                    Show(e.Page);
+                };
+                navigation.Popped += (sender, e) =>
+                {
+                    ((IPageController)e.Page).SendDisappearing();
+                    ((IPageController)navigation.CurrentPage).SendAppearing();
+                };
             }
 
             page.Layout(new Rectangle(Point.Zero, ScreenSize));
             ((IPageController)(page is NavigationPage n ? n.CurrentPage : page)).SendAppearing();
+        }
+
+        /// <summary>
+        /// The screen as Forms' layouts ask for it: the idiom's size at a scale of one.
+        /// </summary>
+        private class Screen : DeviceInfo
+        {
+            public override Size PixelScreenSize => ScreenSize;
+
+            public override Size ScaledScreenSize => ScreenSize;
+
+            public override double ScalingFactor => 1;
         }
     }
 }

@@ -14,6 +14,8 @@ using MIDALIA.Api.Models.Actions;
 using MIDALIA.Api.Models.Areas;
 using MIDALIA.Api.Models.Audits;
 using MIDALIA.Api.Models.Authentication;
+using MIDALIA.Api.Models.SiteBlogs;
+using MIDALIA.Api.Models.Users;
 using MIDALIA.Api.Models.Checklists;
 
 namespace MIDALIA.Api.Server
@@ -30,16 +32,17 @@ namespace MIDALIA.Api.Server
     {
         public List<SeedUser> Users { get; set; } = new List<SeedUser>();
         public List<WorkArea> Areas { get; set; } = new List<WorkArea>();
-        public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
+        public List<UserProfile> Profiles { get; set; } = new List<UserProfile>();
+        public List<SiteBlogItem> Posts { get; set; } = new List<SiteBlogItem>();
 
         public List<SeedCheckTemplate> CheckTemplates { get; set; } = new List<SeedCheckTemplate>();
+        public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
+        public List<SeedInstruction> Instructions { get; set; } = new List<SeedInstruction>();
+        public List<MIDALIA.Api.Models.Instructions.Step> Steps { get; set; } = new List<MIDALIA.Api.Models.Instructions.Step>();
         public List<ChecklistTemplate> ChecklistTemplates { get; set; } = new List<ChecklistTemplate>();
         public List<AuditTemplate> AuditTemplates { get; set; } = new List<AuditTemplate>();
         public List<ActionItem> Actions { get; set; } = new List<ActionItem>();
         public List<Checklist> Checklists { get; set; } = new List<Checklist>();
-
-        public List<SeedInstruction> Instructions { get; set; } = new List<SeedInstruction>();
-        public List<MIDALIA.Api.Models.Instructions.Step> Steps { get; set; } = new List<MIDALIA.Api.Models.Instructions.Step>();
     }
 
     public static class ServerApp
@@ -85,8 +88,8 @@ namespace MIDALIA.Api.Server
             app.MapGet("/api/areas", (HttpRequest request) =>
                 User(request) == null ? Results.Unauthorized() : Results.Ok(data.Areas));
 
-            TaskEndpoints.Map(app, data, User);
             Checks.Map(app, data, User);
+            TaskEndpoints.Map(app, data, User);
             InstructionEndpoints.Map(app, data, User);
 
             app.MapGet("/api/time", () => Results.Ok(DateTime.UtcNow));
@@ -97,6 +100,7 @@ namespace MIDALIA.Api.Server
                 return File.Exists(path) ? Results.File(path, "image/png") : Results.NotFound();
             });
 
+            Feed.Map(app, data, User);
             Menu.Map(app, data, User);
             Reports.Map(app, data, User);
 
