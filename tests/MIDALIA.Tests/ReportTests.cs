@@ -8,14 +8,17 @@ using Microsoft.AspNetCore.Builder;
 using Syncfusion.XForms.Buttons;
 using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Api.Models.Enumerations;
+using MIDALIA.Api.Models.Reporting;
 using MIDALIA.Api.Server;
 using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
+using MIDALIA.Core.ViewModels.Actions;
 using MIDALIA.Core.ViewModels.Reports;
 using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.Buttons;
+using MIDALIA.Forms.Controls.DateTimePicker;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.PhoneViews.Menu;
 using MIDALIA.Forms.PhoneViews.Reports;
@@ -145,6 +148,18 @@ namespace MIDALIA.Tests
             Assert.Equal("1", Host.Run(() => page.FindByName<Label>("OverdueCountLabel").Text));
             Assert.Equal(new[] { "Open 0 1", "Overdue 0 1", "Closed 1 0" },
                 Host.Run(() => page.FindByName<VerticalReportBars1>("SfCartesianChart5").ItemsSource.Select(c => $"{c.Subscript} {c.NrDone} {c.NrTodo}")));
+
+            var month = Find<NoHintDatePicker>(page);
+            Host.Run(() =>
+            {
+                month.Date = new DateTime(2020, 1, 20);
+                ((IElementController)month).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+                ((IElementController)month).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+            });
+            Eventually(() => string.Join(",", page.FindByName<VerticalReportBars1>("SfCartesianChart2").ItemsSource.Select(c => $"{c.NrDone}{c.NrTodo}")) == "00,00,10,00,01");
+            var report = (ActionReportViewModel)page.BindingContext;
+            Host.Run(() => page.FindByName<Picker>("ReportTypePicker").SelectedItem = nameof(ReportType.ThisYear));
+            Eventually(() => report.ActionsPerPeriod.Count == 12);
 
             AppDriver.Tap(page, "Closed");
             var actions = Host.WaitFor<ActionReportActionsPage>();
