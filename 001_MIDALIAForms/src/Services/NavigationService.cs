@@ -60,6 +60,7 @@ namespace MIDALIA.Forms.Services
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),
             [typeof(AuditViewModel)] = (typeof(MobileAuditsPage), typeof(MobileAuditsPage)),
             [typeof(ActionViewModel)] = (typeof(ActionPage), typeof(MoblieActionsPage)),
+            [typeof(ActionNewViewModel)] = (typeof(ActionNewPage), typeof(ActionNewPage)),
             [typeof(ReportPageViewModel)] = (typeof(ReportPage), typeof(ReportPage)),
             [typeof(ChecklistReportViewModel)] = (typeof(ChecklistReportPage), typeof(ChecklistReportPage)),
             [typeof(ActionReportViewModel)] = (typeof(ActionReportPage), typeof(ActionReportPage)),
