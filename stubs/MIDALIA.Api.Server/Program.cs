@@ -40,7 +40,6 @@ namespace MIDALIA.Api.Server
         public List<SiteBlogItem> Posts { get; set; } = new List<SiteBlogItem>();
         public List<SeedInstruction> Instructions { get; set; } = new List<SeedInstruction>();
         public List<MIDALIA.Api.Models.Assessments.Assessment> Assessments { get; set; } = new List<MIDALIA.Api.Models.Assessments.Assessment>();
-
         public List<MIDALIA.Api.Models.Instructions.Step> Steps { get; set; } = new List<MIDALIA.Api.Models.Instructions.Step>();
         public List<ChecklistTemplate> ChecklistTemplates { get; set; } = new List<ChecklistTemplate>();
         public List<AuditTemplate> AuditTemplates { get; set; } = new List<AuditTemplate>();

@@ -83,6 +83,8 @@ namespace MIDALIA.Forms.Services
             [typeof(EditTaskViewModel)] = (typeof(EditTaskPage), typeof(EditTaskPage)),
             [typeof(AllTasksViewModel)] = (typeof(AllTasksPage), typeof(AllTasksPage)),
             [typeof(AllTasksSlideViewModel)] = (typeof(AllTasksSlidePage), typeof(AllTasksSlidePage)),
+            [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
+            [typeof(ActionNewViewModel)] = (typeof(ActionNewPage), typeof(ActionNewPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;
