@@ -32,7 +32,7 @@ namespace MIDALIA.Api.Models.Tasks
         /// </summary>
         public DateTime? MarkedAt { get; set; }
 
-        public string Comment { get; set; }
+        public TaskComment Comment { get; set; }
 
         public string SkipReason { get; set; }
 

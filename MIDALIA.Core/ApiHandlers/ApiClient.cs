@@ -14,6 +14,7 @@ using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Api.Models.SiteBlogs;
 using MIDALIA.Api.Models.Users;
 using MIDALIA.Api.Models.Reporting;
+using MIDALIA.Api.Models.Tags;
 using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Models.Users;
@@ -219,6 +220,27 @@ namespace MIDALIA.Core.ApiHandlers
             var body = JsonConvert.SerializeObject(change);
             using var response = await SendAsync(HttpMethod.Post, $"api/tasks/{taskId}/status", new StringContent(body, Encoding.UTF8, "application/json"));
             return await ReadAsync<TaskItem>(response);
+        }
+
+        public async Task<TaskComment> SaveTaskCommentAsync(int taskId, TaskComment comment)
+        {
+            using var response = await SendAsync(HttpMethod.Post, $"api/tasks/{taskId}/comment", Json(comment));
+            return await ReadAsync<TaskComment>(response);
+        }
+
+        /// <summary>
+        /// Sends the photo file for a task's comment and returns its address on the server.
+        /// </summary>
+        public async Task<string> UploadTaskCommentPictureAsync(string file)
+        {
+            using var response = await SendAsync(HttpMethod.Post, "api/tasks/comment/pictures", new ByteArrayContent(await File.ReadAllBytesAsync(file)));
+            return await ReadAsync<string>(response);
+        }
+
+        public async Task<List<Tag>> GetTagsAsync()
+        {
+            using var response = await SendAsync(HttpMethod.Get, "api/tags");
+            return await ReadAsync<List<Tag>>(response);
         }
 
         public async Task<List<TaskTemplateReport>> GetTaskReportAsync(int areaId)

@@ -203,7 +203,7 @@ namespace MIDALIA.Core.ViewModels
             Picture = task.Picture,
             Video = task.Video,
             MarkedAt = task.MarkedAt,
-            Comment = task.Comment,
+            Comment = CommentModel.From(task.Comment),
             DueAt = task.DueAt,
             FilterStatus = task.Status,
             SkipReason = task.SkipReason,

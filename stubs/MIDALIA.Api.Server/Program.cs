@@ -37,6 +37,7 @@ namespace MIDALIA.Api.Server
         public List<UserProfile> Profiles { get; set; } = new List<UserProfile>();
         public List<SiteBlogItem> Posts { get; set; } = new List<SiteBlogItem>();
         public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
+        public List<MIDALIA.Api.Models.Tags.Tag> Tags { get; set; } = new List<MIDALIA.Api.Models.Tags.Tag>();
         public List<SeedInstruction> Instructions { get; set; } = new List<SeedInstruction>();
         public List<MIDALIA.Api.Models.Instructions.Step> Steps { get; set; } = new List<MIDALIA.Api.Models.Instructions.Step>();
         public List<ChecklistTemplate> ChecklistTemplates { get; set; } = new List<ChecklistTemplate>();

@@ -1,6 +1,6 @@
 // Stand-in for the app's server, its tasks: each area's tasks, listed by period (the shifts run
 // 06:00-14:00, 14:00-22:00 and 22:00-06:00), their statuses stored, and the area's report figures
-// counted from them.
+// counted from them. A task's comment is stored with its tags and the photos sent for it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,6 +55,47 @@ namespace MIDALIA.Api.Server
                         task.PictureProof = null;
                     return Results.Ok((TaskItem)task);
                 }
+            });
+
+            var pictures = new List<byte[]>();
+
+            app.MapGet("/api/tags", (HttpRequest request) =>
+                user(request) == null ? Results.Unauthorized() : Results.Ok(data.Tags));
+
+            app.MapPost("/api/tasks/{id}/comment", (HttpRequest request, int id, TaskComment comment) =>
+            {
+                var author = user(request);
+                if (author == null)
+                    return Results.Unauthorized();
+                lock (data.Tasks)
+                {
+                    var task = data.Tasks.FirstOrDefault(t => t.Id == id);
+                    if (task == null)
+                        return Results.NotFound();
+                    comment.CreatedBy = author.FullName;
+                    comment.CreatedAt = DateTime.UtcNow;
+                    task.Comment = comment;
+                    return Results.Ok(comment);
+                }
+            });
+
+            app.MapPost("/api/tasks/comment/pictures", async (HttpRequest request) =>
+            {
+                if (user(request) == null)
+                    return Results.Unauthorized();
+                using var bytes = new System.IO.MemoryStream();
+                await request.Body.CopyToAsync(bytes);
+                lock (pictures)
+                {
+                    pictures.Add(bytes.ToArray());
+                    return Results.Ok($"api/tasks/comment/pictures/{pictures.Count - 1}");
+                }
+            });
+
+            app.MapGet("/api/tasks/comment/pictures/{n}", (int n) =>
+            {
+                lock (pictures)
+                    return n >= 0 && n < pictures.Count ? Results.File(pictures[n], "image/png") : Results.NotFound();
             });
 
             app.MapGet("/api/reports/tasks", (HttpRequest request, int areaId) =>

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using MIDALIA.Api.Models.Tasks;
@@ -13,6 +15,8 @@ using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Partial;
 using MIDALIA.Forms.Views.Tasks;
+using MIDALIA.Forms.Views.Tasks.Comments;
+using MIDALIA.Core.ViewModels.Tasks;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using Xunit;
@@ -112,6 +116,36 @@ namespace MIDALIA.Tests
             Eventually(() => StoredStatus(3, "Check dock doors") == TaskStatusEnum.Skipped);
             Assert.Equal("Dock closed", Stored(3, "Check dock doors").SkipReason);
             Assert.False(viewModel.IsSkipAllAvailable);
+        }
+
+        [Fact]
+        public void ACommentWithATagAndAPhotoIsSavedAndShownOnTheTask()
+        {
+            var list = OpenTabletList("Packaging", TaskPeriod.Shift);
+            var viewModel = (TaskListViewModel)list.BindingContext;
+            Click<ActionButton>(list, "Check label printer");
+            Assert.True(viewModel.IsActionPopupOpen);
+            Host.Run(() => viewModel.NavigateToNewCommentCommand.Execute(null));
+            var page = Host.WaitFor<TaskCommentEditPage>();
+            var comment = (TaskCommentEditViewModel)page.BindingContext;
+            Eventually(() => comment.AllTags != null);
+
+            Camera.PhotoInView = Path.Combine(AppContext.BaseDirectory, "media", "assembly.png");
+            Host.Run(() =>
+            {
+                Find<Editor>(page).Text = "The label roll was empty.";
+                Find<CheckBox>(page).IsChecked = true;
+                comment.ChangeMediaItemCommand.Execute(comment.MediaElements[0]);
+            });
+            Eventually(() => comment.MediaElements[0].IsLocalFile);
+            Host.Run(() => comment.SubmitCommand.Execute(null));
+
+            Host.WaitFor<TaskListPage>();
+            var stored = Task.Run(() => MIDALIA.Core.App.Container.Resolve<ApiClient>().GetTasksAsync(2, "shift")).Result.Single(t => t.Name == "Check label printer").Comment;
+            Assert.Equal(("The label roll was empty.", "Safety", "Olga Operator"), (stored.CommentText, stored.Tags.Single().Name, stored.CreatedBy));
+            Assert.Equal(File.ReadAllBytes(Camera.PhotoInView), Task.Run(() => new System.Net.Http.HttpClient().GetByteArrayAsync(MIDALIA.Core.Classes.Settings.ServerUrl + stored.Attachments.Single())).Result);
+            Host.Run(() => viewModel.DetailCommand.Execute(viewModel.TaskFilter.FilteredList.Single(t => t.Name == "Check label printer")));
+            Assert.Contains("The label roll was empty.", Host.Describe(Host.WaitFor<TaskSlideDetailPage>()));
         }
     }
 }

@@ -20,6 +20,7 @@ using MIDALIA.Forms.PhoneViews.Reports;
 using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Tasks;
+using MIDALIA.Forms.Views.Tasks.Comments;
 using MIDALIA.Forms.Views.Feed;
 using MIDALIA.Forms.Views.Actions;
 using MIDALIA.Forms.Views.Instructions;
@@ -48,6 +49,7 @@ namespace MIDALIA.Forms.Services
             [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(MobileTaskListPage)),
             [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
             [typeof(TaskSlideViewModel)] = (typeof(MobileTaskSlidePage), typeof(MobileTaskSlidePage)),
+            [typeof(TaskCommentEditViewModel)] = (typeof(TaskCommentEditPage), typeof(TaskCommentEditPage)),
             [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),
             [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
             [typeof(InstructionsViewModel)] = (typeof(InstructionsPage), typeof(InstructionsPage)),

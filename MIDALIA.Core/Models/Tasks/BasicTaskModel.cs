@@ -16,6 +16,7 @@ namespace MIDALIA.Core.Models.Tasks
     {
         private TaskStatusEnum filterStatus;
         private bool isSelected;
+        private CommentModel comment;
         private List<StepModel> steps;
 
         public int Id { get; set; }
@@ -51,11 +52,15 @@ namespace MIDALIA.Core.Models.Tasks
 
         public string TaskMarkedString => MarkedAt?.ToString("dd-MM-yyyy HH:mm");
 
-        public string Comment { get; set; }
+        public CommentModel Comment
+        {
+            get => comment;
+            set { comment = value; OnPropertyChanged(); OnPropertyChanged(nameof(CommentString)); OnPropertyChanged(nameof(HasComment)); }
+        }
 
-        public string CommentString => Comment;
+        public string CommentString => Comment?.CommentText;
 
-        public bool HasComment => !string.IsNullOrEmpty(Comment);
+        public bool HasComment => !string.IsNullOrEmpty(CommentString);
 
         public int ActionBubbleCount { get; set; }
 

@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
+using NavigationPage = Xamarin.Forms.NavigationPage;
+using ScrollView = Xamarin.Forms.ScrollView;
+using VisualElement = Xamarin.Forms.VisualElement;
 using Xamarin.Forms.Xaml;
 using Syncfusion.ListView.XForms;
 using Syncfusion.SfBusyIndicator.XForms;
@@ -12,9 +16,6 @@ using MIDALIA.Api.Models.Entities;
 using MIDALIA.Forms.Classes;
 using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.Buttons;
-using MIDALIA.Forms.ViewModels.Tasks.Comments;
-using MIDALIA.Forms.ViewModels;
-using MIDALIA.Forms.Components;
 
 namespace MIDALIA.Forms.Views.Tasks.Comments
 {
@@ -294,6 +295,8 @@ namespace MIDALIA.Forms.Views.Tasks.Comments
                 IsVisible = false,
                 Children = { readOnlyTags, tagsControl }
             };
+            // Hidden until there are tags to choose from.
+            Tags.SetBinding(VisualElement.IsVisibleProperty, new Binding("AllTags", converter: GetResource<IValueConverter>("ListCountToBooleanConverter")));
 
             // Buttons
             var cancelButton = new Button
