@@ -1,26 +1,29 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Net.Http;
+using System.Net;
 using System.Text;
 using System.Threading.Tasks;
+using System;
 using MIDALIA.Api.Models.Actions;
 using MIDALIA.Api.Models.Areas;
+using MIDALIA.Api.Models.Assessments;
 using MIDALIA.Api.Models.Audits;
 using MIDALIA.Api.Models.Authentication;
 using MIDALIA.Api.Models.Checklists;
-using MIDALIA.Api.Models.SiteBlogs;
-using MIDALIA.Api.Models.Users;
+using MIDALIA.Api.Models.Instructions;
 using MIDALIA.Api.Models.Reporting;
 using MIDALIA.Api.Models.Tags;
+using MIDALIA.Api.Models.SiteBlogs;
 using MIDALIA.Api.Models.Tasks;
+using MIDALIA.Api.Models.Users;
 using MIDALIA.Core.Classes;
-using MIDALIA.Core.Models.Users;
+using MIDALIA.Core.Models.Assessments;
+using MIDALIA.Core.Models.Feed;
 using MIDALIA.Core.Models.Instructions;
 using MIDALIA.Core.Models.Steps;
-using MIDALIA.Core.Models.Feed;
+using MIDALIA.Core.Models.Users;
 using Newtonsoft.Json;
 
 namespace MIDALIA.Core.ApiHandlers
@@ -133,6 +136,7 @@ namespace MIDALIA.Core.ApiHandlers
         }
 
         private static HttpContent Json(object body) => new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+
         // Profile, password and the factory-updates feed.
 
         public async Task<UserProfile> GetProfileAsync()
@@ -264,6 +268,36 @@ namespace MIDALIA.Core.ApiHandlers
             return await ReadAsync<List<InstructionItem>>(response);
         }
 
+        public async Task<List<AssessmentsModel>> GetAssessmentsAsync(int areaId, bool completed)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/assessments?areaId={areaId}&completed={completed}");
+            return await ReadAsync<List<AssessmentsModel>>(response);
+        }
+
+        public async Task<AssessmentsModel> GetAssessmentAsync(int id)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/assessments/{id}");
+            return await ReadAsync<AssessmentsModel>(response);
+        }
+
+        public async Task ScoreAssessmentItemAsync(int assessmentId, int itemId, int score)
+        {
+            var body = JsonConvert.SerializeObject(new AssessmentScore { ItemId = itemId, Score = score });
+            using var response = await SendAsync(HttpMethod.Post, $"api/assessments/{assessmentId}/scores", new StringContent(body, Encoding.UTF8, "application/json"));
+            response.EnsureSuccessStatusCode();
+        }
+
+        /// <summary>
+        /// Signs the assessment by the signers (the assessor first) for the assessed, which
+        /// completes it.
+        /// </summary>
+        public async Task<AssessmentsModel> SignAssessmentAsync(int assessmentId, string completedFor, List<Signature> signatures)
+        {
+            var body = JsonConvert.SerializeObject(new Assessment { CompletedFor = completedFor, Signatures = signatures });
+            using var response = await SendAsync(HttpMethod.Post, $"api/assessments/{assessmentId}/sign", new StringContent(body, Encoding.UTF8, "application/json"));
+            return await ReadAsync<AssessmentsModel>(response);
+        }
+
         public async Task<List<StepModel>> GetStepsAsync(int templateId)
         {
             using var response = await SendAsync(HttpMethod.Get, $"api/steps?templateId={templateId}");
@@ -292,6 +326,17 @@ namespace MIDALIA.Core.ApiHandlers
         {
             using var response = await SendAsync(HttpMethod.Post, $"api/actions/{actionId}/resolve");
             response.EnsureSuccessStatusCode();
+
+
+
+
+
+
+
+
+
+
+
         }
 
         private Task<HttpResponseMessage> SendAsync(HttpMethod method, string path, HttpContent content = null)
@@ -306,6 +351,85 @@ namespace MIDALIA.Core.ApiHandlers
         {
             response.EnsureSuccessStatusCode();
             return JsonConvert.DeserializeObject<T>(await response.Content.ReadAsStringAsync());
+        }
+
+        // Reports: the figures the server counts for a work area.
+
+        public async Task<ReportOverview> GetReportOverviewAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/overview?areaId={areaId}");
+            return await ReadAsync<ReportOverview>(response);
+        }
+
+        /// <summary>
+        /// The area's checklist report; with a template id, that template's alone.
+        /// </summary>
+        public async Task<ChecklistReport> GetChecklistReportAsync(int areaId, int? templateId = null)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/checklists?areaId={areaId}" + (templateId == null ? "" : $"&templateId={templateId}"));
+            return await ReadAsync<ChecklistReport>(response);
+        }
+
+        public async Task<ReportingGridCount> GetActionStatusCountsAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/actions/grid?areaId={areaId}");
+            return await ReadAsync<ReportingGridCount>(response);
+        }
+
+        public async Task<ReportingNumberCounts> GetActionNumberCountsAsync(int areaId)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/actions/numbers?areaId={areaId}");
+            return await ReadAsync<ReportingNumberCounts>(response);
+        }
+
+        /// <summary>
+        /// The area's actions due from..to, in bars by "day", "week", "month", "creator" or "status".
+        /// </summary>
+        public async Task<List<ActionReportCount>> GetActionReportAsync(int areaId, DateTime from, DateTime to, string groupBy)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/reports/actions?areaId={areaId}&from={from:yyyy-MM-dd}&to={to:yyyy-MM-dd}&groupBy={groupBy}");
+            return await ReadAsync<List<ActionReportCount>>(response);
+        }
+
+        // Task templates: their editing, steps and pictures, and the area's templates.
+
+        public async Task<List<TaskTemplate>> GetTaskTemplatesAsync()
+        {
+            using var response = await SendAsync(HttpMethod.Get, "api/tasktemplates");
+            return await ReadAsync<List<TaskTemplate>>(response);
+        }
+
+        public async Task<TaskTemplate> GetTaskTemplateAsync(int id)
+        {
+            using var response = await SendAsync(HttpMethod.Get, $"api/tasktemplates/{id}");
+            return await ReadAsync<TaskTemplate>(response);
+        }
+
+        public async Task<TaskTemplate> SaveTaskTemplateAsync(TaskTemplate template)
+        {
+            using var response = await SendAsync(HttpMethod.Put, $"api/tasktemplates/{template.Id}", Json(template));
+            return await ReadAsync<TaskTemplate>(response);
+        }
+
+        public async Task SaveStepsAsync(int templateId, IEnumerable<Step> steps)
+        {
+            using var response = await SendAsync(HttpMethod.Put, $"api/steps?templateId={templateId}", Json(steps));
+            response.EnsureSuccessStatusCode();
+        }
+
+        public async Task<List<Shift>> GetShiftsAsync()
+        {
+            using var response = await SendAsync(HttpMethod.Get, "api/shifts");
+            return await ReadAsync<List<Shift>>(response);
+        }
+
+        /// <summary>
+        /// Sends the picture file and returns the path the server keeps it under.
+        /// </summary>
+        public async Task<string> UploadMediaAsync(string file)
+        {
+            using var response = await SendAsync(HttpMethod.Post, "api/media", new ByteArrayContent(await File.ReadAllBytesAsync(file)));
+            return await ReadAsync<string>(response);
         }
     }
 }

@@ -71,6 +71,7 @@ namespace MIDALIA.Tests
             Tap(page, area);
             Host.Run(() => ((WorkAreaViewModel)page.BindingContext).ContinueButtonCommand.Execute(null));
             Eventually(() => Settings.WorkAreaName == area);
+            Eventually(() => !(Host.CurrentPage.BindingContext is WorkAreaViewModel));
         }
 
         public static T Find<T>(Element root, Func<T, bool> where = null) =>

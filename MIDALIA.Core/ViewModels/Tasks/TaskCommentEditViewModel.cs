@@ -9,7 +9,7 @@ using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Extensions;
 using MIDALIA.Core.Interfaces;
-using MIDALIA.Core.Models;
+using MIDALIA.Core.Classes;
 using MIDALIA.Core.Models.Tasks;
 using MIDALIA.Core.ViewModels.Base;
 using Xamarin.Forms;
