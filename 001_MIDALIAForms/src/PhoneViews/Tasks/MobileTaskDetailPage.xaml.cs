@@ -1,4 +1,3 @@
-using MIDALIA.Api.Models;
 using Xamarin.Forms;
 
 namespace MIDALIA.Forms.PhoneViews.Tasks
