@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using MIDALIA.Api.Models.Enumerations;
 
 namespace MIDALIA.Api.Models.Tasks
@@ -33,6 +34,8 @@ namespace MIDALIA.Api.Models.Tasks
         public DateTime? MarkedAt { get; set; }
 
         public TaskComment Comment { get; set; }
+
+        public List<TaskProperty> Properties { get; set; } = new List<TaskProperty>();
 
         public string SkipReason { get; set; }
 

@@ -226,6 +226,12 @@ namespace MIDALIA.Core.ApiHandlers
             return await ReadAsync<TaskItem>(response);
         }
 
+        public async Task SetTaskPropertyAsync(int taskId, TaskProperty property)
+        {
+            using var response = await SendAsync(HttpMethod.Post, $"api/tasks/{taskId}/properties/{property.Id}", Json(property));
+            response.EnsureSuccessStatusCode();
+        }
+
         public async Task<TaskComment> SaveTaskCommentAsync(int taskId, TaskComment comment)
         {
             using var response = await SendAsync(HttpMethod.Post, $"api/tasks/{taskId}/comment", Json(comment));

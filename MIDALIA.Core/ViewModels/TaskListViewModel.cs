@@ -204,6 +204,7 @@ namespace MIDALIA.Core.ViewModels
             Video = task.Video,
             MarkedAt = task.MarkedAt,
             Comment = CommentModel.From(task.Comment),
+            Properties = task.Properties,
             DueAt = task.DueAt,
             FilterStatus = task.Status,
             SkipReason = task.SkipReason,

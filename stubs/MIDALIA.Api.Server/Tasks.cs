@@ -1,6 +1,7 @@
 // Stand-in for the app's server, its tasks: each area's tasks, listed by period (the shifts run
 // 06:00-14:00, 14:00-22:00 and 22:00-06:00), their statuses stored, and the area's report figures
-// counted from them. A task's comment is stored with its tags and the photos sent for it.
+// counted from them. A task's comment is stored with its tags and the photos sent for it,
+// and the values given to its properties.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -61,6 +62,20 @@ namespace MIDALIA.Api.Server
 
             app.MapGet("/api/tags", (HttpRequest request) =>
                 user(request) == null ? Results.Unauthorized() : Results.Ok(data.Tags));
+
+            app.MapPost("/api/tasks/{id}/properties/{propertyId}", (HttpRequest request, int id, int propertyId, TaskProperty value) =>
+            {
+                if (user(request) == null)
+                    return Results.Unauthorized();
+                lock (data.Tasks)
+                {
+                    var property = data.Tasks.FirstOrDefault(t => t.Id == id)?.Properties.FirstOrDefault(p => p.Id == propertyId);
+                    if (property == null)
+                        return Results.NotFound();
+                    property.Value = value.Value;
+                    return Results.Ok();
+                }
+            });
 
             app.MapPost("/api/tasks/{id}/comment", (HttpRequest request, int id, TaskComment comment) =>
             {

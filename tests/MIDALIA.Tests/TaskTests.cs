@@ -9,6 +9,8 @@ using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Tasks;
+using Autofac;
+using Syncfusion.SfNumericTextBox.XForms;
 using Syncfusion.XForms.Border;
 using Xamarin.Forms;
 using Xunit;
@@ -108,6 +110,40 @@ namespace MIDALIA.Tests
 
             Host.Run(() => slide.SlideDetailCommand.Execute(null));
             Assert.Contains("Check that the torque wrench clicks at 25 Nm.", Host.Describe(Host.WaitFor<TaskSlideDetailPage>()));
+        }
+
+        [Fact]
+        public void APropertyValueOutsideItsLimitsIsRefusedAndThePlannedTimeIsMeasuredWithTheStopwatch()
+        {
+            var overview = OpenOverview("Assembly line");
+            Host.Run(() => ((TaskViewModel)overview.BindingContext).NavigateToTaskBarCommand.Execute(TaskPeriod.Shift));
+            var list = (TaskListViewModel)Host.WaitFor<MobileTaskListPage>().BindingContext;
+            Eventually(() => list.IsInitialized);
+            Host.Run(() => list.DetailCommand.Execute(list.TaskFilter.FilteredList.First()));
+            var page = Host.WaitFor<MobileTaskSlidePage>();
+            var slide = (TaskSlideViewModel)page.BindingContext;
+            string Stored(int property) => System.Threading.Tasks.Task.Run(() => MIDALIA.Core.App.Container.Resolve<MIDALIA.Core.ApiHandlers.ApiClient>().GetTasksAsync(1)).Result.Single(t => t.Id == 1).Properties.Single(p => p.Id == property).Value;
+
+            Host.Run(() => slide.OpenPopupCommand.Execute(slide.SelectedTask.PropertyList[0]));
+            Host.Run(() => Find<SfNumericTextBox>(page).Value = 35);
+            Host.Run(() => slide.SelectedProperty.SubmitPopupCommand.Execute(null));
+            Eventually(() => Host.Describe(page).Contains("The value must lie between 20 and 30."));
+            Assert.Null(Stored(1));
+            Host.Run(() => Find<SfNumericTextBox>(page).Value = 25);
+            Host.Run(() => slide.SelectedProperty.SubmitPopupCommand.Execute(null));
+            Eventually(() => !slide.IsPropertyPopupOpen);
+            Assert.Equal("25", Stored(1));
+
+            Host.Run(() => slide.OpenPopupCommand.Execute(slide.SelectedTask.PropertyList[1]));
+            var timer = slide.SelectedProperty;
+            Host.Run(() => timer.StartTimerCommand.Execute(null));
+            Assert.True(timer.TimerStarted);
+            Host.Run(() => timer.PauseTimerCommand.Execute(null));
+            Assert.True(timer.TimerPaused);
+            Host.Run(() => timer.StopTimerCommand.Execute(null));
+            Assert.False(timer.TimerStarted);
+            Host.Run(() => timer.SubmitPopupCommand.Execute(null));
+            Eventually(() => Stored(2) == timer.PopupTimeTaken?.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
     }
 }

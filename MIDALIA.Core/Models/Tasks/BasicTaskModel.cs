@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using MIDALIA.Api.Models.Enumerations;
+using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Core.Extensions;
 using MIDALIA.Core.Interfaces.Tasks;
 using MIDALIA.Core.Models.Steps;
+using MIDALIA.Core.Models.Tasks.Properties;
 
 namespace MIDALIA.Core.Models.Tasks
 {
@@ -18,6 +20,7 @@ namespace MIDALIA.Core.Models.Tasks
         private bool isSelected;
         private CommentModel comment;
         private List<StepModel> steps;
+        private List<BaseTaskPropertyEditViewModel> propertyList;
 
         public int Id { get; set; }
 
@@ -88,6 +91,19 @@ namespace MIDALIA.Core.Models.Tasks
         }
 
         public bool HasSteps => Steps?.Count > 0;
+
+        public List<TaskProperty> Properties { get; set; } = new List<TaskProperty>();
+
+        /// <summary>
+        /// The property tiles of the slide, once it has made them.
+        /// </summary>
+        public List<BaseTaskPropertyEditViewModel> PropertyList
+        {
+            get => propertyList;
+            set { propertyList = value; OnPropertyChanged(); OnPropertyChanged(nameof(HasFeatures)); }
+        }
+
+        public bool HasFeatures => PropertyList?.Count > 0;
 
         /// <summary>
         /// True for the task that the slide shows.

@@ -9,6 +9,7 @@ using MIDALIA.Core.Controls;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models;
 using MIDALIA.Core.Models.Tasks;
+using MIDALIA.Core.Models.Tasks.Properties;
 using MIDALIA.Core.ViewModels.Base;
 using Xamarin.Forms;
 
@@ -21,6 +22,8 @@ namespace MIDALIA.Core.ViewModels.Tasks
     public class TaskSlideViewModel : BaseTaskViewModel
     {
         private BasicTaskModel selectedTask;
+        private BaseTaskPropertyEditViewModel selectedProperty;
+        private bool isPropertyPopupOpen;
         private List<BasicTaskModel> tasks = new List<BasicTaskModel>();
 
         public TaskSlideViewModel(INavigationService navigationService, ApiClient api) : base(navigationService, api)
@@ -38,6 +41,11 @@ namespace MIDALIA.Core.ViewModels.Tasks
                 SelectedTask = TaskFilterControl.FilteredList.FirstOrDefault();
             });
             SelectionChangedCommand = new Command<string>(Swipe);
+            OpenPopupCommand = new Command<BaseTaskPropertyEditViewModel>(property =>
+            {
+                SelectedProperty = property;
+                IsPropertyPopupOpen = true;
+            });
             SlideDetailCommand = new Command(async () => await NavigationService.NavigateToAsync<TaskSlideDetailViewModel>(SelectedTask));
         }
 
@@ -51,6 +59,15 @@ namespace MIDALIA.Core.ViewModels.Tasks
         public ICommand SelectionChangedCommand { get; }
 
         public ICommand SlideDetailCommand { get; }
+
+        /// <summary>
+        /// Opens the property popup on the tapped property tile.
+        /// </summary>
+        public ICommand OpenPopupCommand { get; }
+
+        public BaseTaskPropertyEditViewModel SelectedProperty { get => selectedProperty; set => SetProperty(ref selectedProperty, value); }
+
+        public bool IsPropertyPopupOpen { get => isPropertyPopupOpen; set => SetProperty(ref isPropertyPopupOpen, value); }
 
         /// <summary>
         /// Tasks link to no deep link here.
@@ -69,6 +86,8 @@ namespace MIDALIA.Core.ViewModels.Tasks
                     value.IsSelected = true;
                 OnPropertyChanged(nameof(Pager));
                 LoadSteps(value);
+                if (value != null && value.PropertyList == null)
+                    value.PropertyList = value.Properties.Select(p => new BaseTaskPropertyEditViewModel(Api, value.Id, new TaskPropertyModel(p), () => IsPropertyPopupOpen = false)).ToList();
             }
         }
 

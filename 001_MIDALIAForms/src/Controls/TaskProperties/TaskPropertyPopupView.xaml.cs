@@ -1,4 +1,3 @@
-using MIDALIA.Core.Converter.TaskProperties;
 using MIDALIA.Core.Models.Tasks.Properties;
 using MIDALIA.Forms.Classes;
 using Syncfusion.SfNumericTextBox.XForms;
@@ -12,7 +11,6 @@ using Syncfusion.XForms.PopupLayout;
 using Syncfusion.XForms.TextInputLayout;
 using Xamarin.Forms.Internals;
 using Autofac;
-using MIDALIA.Core.Views.TaskProperties;
 using MIDALIA.Forms.Controls;
 using Syncfusion.ListView.XForms;
 using static Syncfusion.XForms.PopupLayout.PopupLayout;
@@ -24,6 +22,41 @@ namespace MIDALIA.Forms.Controls.TaskProperties
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TaskPropertyPopupView : PopupView
     {
+        /// <summary>
+        /// The property edit view model the popup's content binds to; it picks the content: the
+        /// stopwatch for a planned-time property, else the entry of the property's type.
+        /// </summary>
+        public static readonly BindableProperty ContentBindingContextProperty = BindableProperty.Create(nameof(ContentBindingContext), typeof(object), typeof(TaskPropertyPopupView),
+            propertyChanged: (b, o, n) => ((TaskPropertyPopupView)b).ContentTemplate = ((TaskPropertyPopupView)b).templates.SelectTemplate(n, b));
+
+        private readonly TaskPropertyPopupView popup;
+        private readonly InputTemplateSelector templates;
+
+        public TaskPropertyPopupView()
+        {
+            popup = this;
+            templates = new InputTemplateSelector { SingleEntryTemplate = new DataTemplate(LoadContentTemplate), MeasureTimeInput = (DataTemplate)LoadDataTemplate() };
+            FooterTemplate = new DataTemplate(new ButtonBarTemplateLoader().LoadDataTemplate);
+        }
+
+        public object ContentBindingContext
+        {
+            get => GetValue(ContentBindingContextProperty);
+            set => SetValue(ContentBindingContextProperty, value);
+        }
+
+        private void EntryOnFocused(object sender, FocusEventArgs e)
+        {
+        }
+
+        private void datePicker_Unfocused(object sender, FocusEventArgs e)
+        {
+        }
+
+        private void SfTextInputLayout_LayoutChanged(object sender, System.EventArgs e)
+        {
+        }
+
         /// <summary>
         /// Builds the popup body in code: a whole-number entry wrapped in a text input layout, then
         /// a row with the stopwatch label and its start, stop and pause/resume buttons. Each

@@ -7,6 +7,7 @@ using MIDALIA.Forms.Controls.Buttons;
 using MIDALIA.Forms.Controls.CustomLabels;
 using Syncfusion.XForms.Buttons;
 using MIDALIA.Forms.Controls.ViewCells;
+using Syncfusion.XForms.PopupLayout;
 
 namespace MIDALIA.Forms.PhoneViews.Tasks
 {
@@ -213,7 +214,12 @@ namespace MIDALIA.Forms.PhoneViews.Tasks
             emptyView.SetBinding(VisualElement.IsVisibleProperty, new Binding("SelectedTask.IsSelected", converter: (IValueConverter)LookupResource("ReverseBooleanConverter")));
             scrollLayout.Children.Add(emptyView);
 
-            Content = scrollLayout;
+            // The property popup, on the property tile tapped.
+            var propertyPopup = new SfPopupLayout { Content = scrollLayout, PopupView = new TaskPropertyPopupView() };
+            propertyPopup.SetBinding(PopupLayout.IsOpenProperty, "IsPropertyPopupOpen");
+            propertyPopup.PopupView.SetBinding(BindingContextProperty, "SelectedProperty");
+            propertyPopup.PopupView.SetBinding(TaskPropertyPopupView.ContentBindingContextProperty, ".");
+            Content = propertyPopup;
         }
 
         private object LookupResource(string key) {
