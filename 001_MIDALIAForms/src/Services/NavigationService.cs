@@ -86,6 +86,7 @@ namespace MIDALIA.Forms.Services
             [typeof(EditTaskViewModel)] = (typeof(EditTaskPage), typeof(EditTaskPage)),
             [typeof(AllTasksViewModel)] = (typeof(AllTasksPage), typeof(AllTasksPage)),
             [typeof(AllTasksSlideViewModel)] = (typeof(AllTasksSlidePage), typeof(AllTasksSlidePage)),
+            [typeof(ActionNewViewModel)] = (typeof(ActionNewPage), typeof(ActionNewPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;
