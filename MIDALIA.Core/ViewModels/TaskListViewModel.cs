@@ -82,8 +82,6 @@ namespace MIDALIA.Core.ViewModels
 
         public ICommand DetailCommand { get; }
 
-        public ICommand NavigateToNewActionCommand { get; }
-
         public ICommand OpenSkipAllTasksPopupCommand { get; }
 
         public ICommand CloseSkipAllTasksPopupCommand { get; }

@@ -119,7 +119,7 @@ namespace MIDALIA.Tests
         }
 
         [Fact]
-        public void ACommentWithATagAndAPhotoIsSavedAndShownOnTheTask()
+        public void ACommentWithATagAndAPhotoIsSavedAndShownOnTheTaskAndTheActionPopupOpensTheNewAction()
         {
             var list = OpenTabletList("Packaging", TaskPeriod.Shift);
             var viewModel = (TaskListViewModel)list.BindingContext;
@@ -146,6 +146,11 @@ namespace MIDALIA.Tests
             Assert.Equal(File.ReadAllBytes(Camera.PhotoInView), Task.Run(() => new System.Net.Http.HttpClient().GetByteArrayAsync(MIDALIA.Core.Classes.Settings.ServerUrl + stored.Attachments.Single())).Result);
             Host.Run(() => viewModel.DetailCommand.Execute(viewModel.TaskFilter.FilteredList.Single(t => t.Name == "Check label printer")));
             Assert.Contains("The label roll was empty.", Host.Describe(Host.WaitFor<TaskSlideDetailPage>()));
+
+            Host.Run(() => { Host.CurrentPage.Navigation.PopAsync(); });
+            Click<ActionButton>(list, "Check label printer");
+            Host.Run(() => viewModel.NavigateToNewActionCommand.Execute(null));
+            Assert.IsType<ActionNewViewModel>(Host.WaitFor<MIDALIA.Forms.Views.Actions.ActionNewPage>().BindingContext);
         }
     }
 }

@@ -44,6 +44,11 @@ namespace MIDALIA.Core.ViewModels.Base
                 ActionTask = task ?? SelectedTask;
                 IsActionPopupOpen = true;
             });
+            NavigateToNewActionCommand = new Command(async () =>
+            {
+                IsActionPopupOpen = false;
+                await NavigationService.NavigateToAsync<ActionNewViewModel>(ActionTask?.Id);
+            });
             NavigateToNewCommentCommand = new Command(async () =>
             {
                 IsActionPopupOpen = false;
@@ -70,6 +75,8 @@ namespace MIDALIA.Core.ViewModels.Base
         public ICommand TaskSkippedCommand { get; }
 
         public ICommand ActionCommand { get; }
+
+        public ICommand NavigateToNewActionCommand { get; }
 
         public ICommand NavigateToNewCommentCommand { get; }
 
