@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using MIDALIA.Api.Models.Enumerations;
+using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Core.Extensions;
 using MIDALIA.Core.Interfaces.Tasks;
 using MIDALIA.Core.Models.Steps;
+using MIDALIA.Core.Models.Tasks.Properties;
 
 namespace MIDALIA.Core.Models.Tasks
 {
@@ -16,7 +18,9 @@ namespace MIDALIA.Core.Models.Tasks
     {
         private TaskStatusEnum filterStatus;
         private bool isSelected;
+        private CommentModel comment;
         private List<StepModel> steps;
+        private List<BaseTaskPropertyEditViewModel> propertyList;
 
         public int Id { get; set; }
 
@@ -51,11 +55,15 @@ namespace MIDALIA.Core.Models.Tasks
 
         public string TaskMarkedString => MarkedAt?.ToString("dd-MM-yyyy HH:mm");
 
-        public string Comment { get; set; }
+        public CommentModel Comment
+        {
+            get => comment;
+            set { comment = value; OnPropertyChanged(); OnPropertyChanged(nameof(CommentString)); OnPropertyChanged(nameof(HasComment)); }
+        }
 
-        public string CommentString => Comment;
+        public string CommentString => Comment?.CommentText;
 
-        public bool HasComment => !string.IsNullOrEmpty(Comment);
+        public bool HasComment => !string.IsNullOrEmpty(CommentString);
 
         public int ActionBubbleCount { get; set; }
 
@@ -83,6 +91,19 @@ namespace MIDALIA.Core.Models.Tasks
         }
 
         public bool HasSteps => Steps?.Count > 0;
+
+        public List<TaskProperty> Properties { get; set; } = new List<TaskProperty>();
+
+        /// <summary>
+        /// The property tiles of the slide, once it has made them.
+        /// </summary>
+        public List<BaseTaskPropertyEditViewModel> PropertyList
+        {
+            get => propertyList;
+            set { propertyList = value; OnPropertyChanged(); OnPropertyChanged(nameof(HasFeatures)); }
+        }
+
+        public bool HasFeatures => PropertyList?.Count > 0;
 
         /// <summary>
         /// True for the task that the slide shows.

@@ -10,6 +10,7 @@ using MIDALIA.Core.Controls;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models;
 using MIDALIA.Core.Models.Tasks;
+using MIDALIA.Core.Models.Tasks.Properties;
 using MIDALIA.Core.ViewModels.Base;
 using Xamarin.Forms;
 
@@ -22,6 +23,8 @@ namespace MIDALIA.Core.ViewModels.Tasks
     public class TaskSlideViewModel : BaseTaskViewModel
     {
         private BasicTaskModel selectedTask;
+        private BaseTaskPropertyEditViewModel selectedProperty;
+        private bool isPropertyPopupOpen;
         private List<BasicTaskModel> tasks = new List<BasicTaskModel>();
 
         public TaskSlideViewModel(INavigationService navigationService, ApiClient api) : base(navigationService, api)
@@ -39,6 +42,12 @@ namespace MIDALIA.Core.ViewModels.Tasks
                 SelectedTask = TaskFilterControl.FilteredList.FirstOrDefault();
             });
             SelectionChangedCommand = new Command<string>(Swipe);
+            OpenPopupCommand = new Command<BaseTaskPropertyEditViewModel>(property =>
+            {
+                SelectedProperty = property;
+                IsPropertyPopupOpen = true;
+            });
+            EditTaskCommand = new Command(async () => await NavigationService.NavigateToAsync<Editing.EditTaskViewModel>(SelectedTask));
             SlideDetailCommand = new Command(async () => await NavigationService.NavigateToAsync<TaskSlideDetailViewModel>(SelectedTask));
             EditTaskCommand = new Command(async () => await NavigationService.NavigateToAsync<Editing.EditTaskViewModel>(SelectedTask));
         }
@@ -62,6 +71,22 @@ namespace MIDALIA.Core.ViewModels.Tasks
         public bool EditTaskButtonIsVisible => UserSettings.RoleType != RoleTypeEnum.Basic;
 
         /// <summary>
+        /// Opens the property popup on the tapped property tile.
+        /// </summary>
+        public ICommand OpenPopupCommand { get; }
+
+        public BaseTaskPropertyEditViewModel SelectedProperty { get => selectedProperty; set => SetProperty(ref selectedProperty, value); }
+
+        public bool IsPropertyPopupOpen { get => isPropertyPopupOpen; set => SetProperty(ref isPropertyPopupOpen, value); }
+
+        public ICommand EditTaskCommand { get; }
+
+        /// <summary>
+        /// The editor itself lets only those who may edit change the task.
+        /// </summary>
+        public bool EditTaskButtonIsVisible => true;
+
+        /// <summary>
         /// Tasks link to no deep link here.
         /// </summary>
         public bool DeeplinkButtonVisible => false;
@@ -78,6 +103,8 @@ namespace MIDALIA.Core.ViewModels.Tasks
                     value.IsSelected = true;
                 OnPropertyChanged(nameof(Pager));
                 LoadSteps(value);
+                if (value != null && value.PropertyList == null)
+                    value.PropertyList = value.Properties.Select(p => new BaseTaskPropertyEditViewModel(Api, value.Id, new TaskPropertyModel(p), () => IsPropertyPopupOpen = false)).ToList();
             }
         }
 
