@@ -14,8 +14,8 @@ using MIDALIA.Api.Models.Authentication;
 using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Api.Models.Instructions;
 using MIDALIA.Api.Models.Reporting;
-using MIDALIA.Api.Models.Tags;
 using MIDALIA.Api.Models.SiteBlogs;
+using MIDALIA.Api.Models.Tags;
 using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Api.Models.Users;
 using MIDALIA.Core.Classes;
@@ -135,7 +135,7 @@ namespace MIDALIA.Core.ApiHandlers
             return await response.Content.ReadAsByteArrayAsync();
         }
 
-        private static StringContent Json(object value) => new StringContent(JsonConvert.SerializeObject(value), Encoding.UTF8, "application/json");
+        private static HttpContent Json(object body) => new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
 
         // Profile, password and the factory-updates feed.
 
@@ -332,6 +332,17 @@ namespace MIDALIA.Core.ApiHandlers
         {
             using var response = await SendAsync(HttpMethod.Post, $"api/actions/{actionId}/resolve");
             response.EnsureSuccessStatusCode();
+
+
+
+
+
+
+
+
+
+
+
         }
 
         /// <summary>

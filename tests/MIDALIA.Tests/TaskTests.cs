@@ -108,9 +108,6 @@ namespace MIDALIA.Tests
             Host.Run(() => Find<ThumbUpButton>(page).SendClicked());
             Eventually(() => slide.SelectedTask.FilterStatus == Api.Models.Enumerations.TaskStatusEnum.Ok);
 
-            Host.Run(() => Find<EditButton>(page).SendClicked());
-            Host.WaitFor<EditTaskPage>();
-            Host.Run(() => { Host.CurrentPage.Navigation.PopAsync(); });
             Host.Run(() => slide.SlideDetailCommand.Execute(null));
             Assert.Contains("Check that the torque wrench clicks at 25 Nm.", Host.Describe(Host.WaitFor<TaskSlideDetailPage>()));
         }

@@ -47,7 +47,6 @@ namespace MIDALIA.Core.ViewModels.Tasks
                 SelectedProperty = property;
                 IsPropertyPopupOpen = true;
             });
-            EditTaskCommand = new Command(async () => await NavigationService.NavigateToAsync<Editing.EditTaskViewModel>(SelectedTask));
             SlideDetailCommand = new Command(async () => await NavigationService.NavigateToAsync<TaskSlideDetailViewModel>(SelectedTask));
             EditTaskCommand = new Command(async () => await NavigationService.NavigateToAsync<Editing.EditTaskViewModel>(SelectedTask));
         }
@@ -78,13 +77,6 @@ namespace MIDALIA.Core.ViewModels.Tasks
         public BaseTaskPropertyEditViewModel SelectedProperty { get => selectedProperty; set => SetProperty(ref selectedProperty, value); }
 
         public bool IsPropertyPopupOpen { get => isPropertyPopupOpen; set => SetProperty(ref isPropertyPopupOpen, value); }
-
-        public ICommand EditTaskCommand { get; }
-
-        /// <summary>
-        /// The editor itself lets only those who may edit change the task.
-        /// </summary>
-        public bool EditTaskButtonIsVisible => true;
 
         /// <summary>
         /// Tasks link to no deep link here.
