@@ -10,11 +10,10 @@ using MIDALIA.Core.ViewModels.Audits;
 using MIDALIA.Core.ViewModels.Checklists;
 using MIDALIA.Core.ViewModels.Shared;
 using MIDALIA.Core.ViewModels.Steps;
+using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Core.ViewModels.Feed;
 using MIDALIA.Core.ViewModels.Menu;
-using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Forms.PhoneViews.Actions;
-using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.PhoneViews.Audits;
 using MIDALIA.Forms.PhoneViews.Checklists;
@@ -25,7 +24,6 @@ using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Audits;
 using MIDALIA.Forms.Views.Checklists;
-using MIDALIA.Forms.PhoneViews.Checklists;
 using MIDALIA.Forms.Views.Assessments;
 using MIDALIA.Forms.Views.Instructions;
 using MIDALIA.Forms.Views.Shared;
@@ -54,13 +52,15 @@ namespace MIDALIA.Forms.Services
             [typeof(AuditSlideViewModel)] = (typeof(AuditSlidePage), typeof(AuditSlidePage)),
             [typeof(AuditTaskTemplatesViewModel)] = (typeof(AuditTaskTemplatesPage), typeof(AuditTaskTemplatesPage)),
             [typeof(TaskTemplatesViewModel)] = (typeof(MobileChecklistTaskTemplatesPage), typeof(MobileChecklistTaskTemplatesPage)),
-            [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
-            [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),
-            [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
             [typeof(ProfileViewModel)] = (typeof(ProfilePage), typeof(ProfilePage)),
             [typeof(ChangePassViewModel)] = (typeof(ChangePassPage), typeof(ChangePassPage)),
             [typeof(FeedViewModel)] = (typeof(FeedPage), typeof(FeedPage)),
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
+            [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(MobileTaskListPage)),
+            [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
+            [typeof(TaskSlideViewModel)] = (typeof(MobileTaskSlidePage), typeof(MobileTaskSlidePage)),
+            [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),
+            [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
             [typeof(InstructionsViewModel)] = (typeof(InstructionsPage), typeof(InstructionsPage)),
             [typeof(InstructionsItemsViewModel)] = (typeof(InstructionsItemsPage), typeof(InstructionsItemsPage)),
             [typeof(InstructionsSlideViewModel)] = (typeof(InstructionsSlidePage), typeof(InstructionsSlidePage)),
@@ -73,8 +73,6 @@ namespace MIDALIA.Forms.Services
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),
             [typeof(AuditViewModel)] = (typeof(MobileAuditsPage), typeof(MobileAuditsPage)),
             [typeof(ActionViewModel)] = (typeof(ActionPage), typeof(MoblieActionsPage)),
-            [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(TaskListPage)),
-            [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;
