@@ -101,6 +101,9 @@ namespace MIDALIA.Tests
             Assert.Contains("Forklift number", Host.Describe(page));
 
             ThumbUp(page, "Horn works");
+            Host.Run(Find<ActionButton>(page, b => (b.BindingContext as BasicTaskTemplateModel)?.Name == "No leaks").SendClicked);
+            Assert.True(viewModel.IsActionPopupOpen);
+            Assert.Contains("Add comment", Host.Describe(page));
             MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (sender, prompt) => prompt.SetResult("FL-7"));
             Tap(page, "Forklift number");
             Eventually(() => Host.Describe(page).Contains("FL-7"));
