@@ -25,12 +25,13 @@ using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Audits;
 using MIDALIA.Forms.Views.Checklists;
 using MIDALIA.Forms.Views.Assessments;
+using MIDALIA.Forms.Views.Tasks;
+using MIDALIA.Forms.Views.Tasks.Comments;
+using MIDALIA.Forms.Views.Feed;
+using MIDALIA.Forms.Views.Actions;
 using MIDALIA.Forms.Views.Instructions;
 using MIDALIA.Forms.Views.Shared;
 using MIDALIA.Forms.Views.Step;
-using MIDALIA.Forms.Views.Feed;
-using MIDALIA.Forms.Views.Actions;
-using MIDALIA.Forms.Views.Tasks;
 using Xamarin.Forms;
 
 namespace MIDALIA.Forms.Services
@@ -59,6 +60,7 @@ namespace MIDALIA.Forms.Services
             [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(MobileTaskListPage)),
             [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
             [typeof(TaskSlideViewModel)] = (typeof(MobileTaskSlidePage), typeof(MobileTaskSlidePage)),
+            [typeof(TaskCommentEditViewModel)] = (typeof(TaskCommentEditPage), typeof(TaskCommentEditPage)),
             [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),
             [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
             [typeof(InstructionsViewModel)] = (typeof(InstructionsPage), typeof(InstructionsPage)),
