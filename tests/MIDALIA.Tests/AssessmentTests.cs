@@ -89,5 +89,22 @@ namespace MIDALIA.Tests
             Assert.Equal(new[] { "Olga Operator", "Paul Packer" }, viewModel.SelectedAssessment.Signatures.Select(s => s.SignedBy));
             Assert.Contains(viewModel.CompletedAssessments, a => a.Name == "Conveyor skills");
         }
+
+        [Fact]
+        public void TheScoreListRunsFromTheLowestToTheHighestScoreOnItsThirdsColoursAndAnUnscoredItemKeepsItsEmptyColour()
+        {
+            OpenInArea<AssessmentInstructionItemsViewModel>("Assembly line", 1);
+            var page = Host.WaitFor<AssessmentsInstructionItemsPage>();
+            var viewModel = (AssessmentInstructionItemsViewModel)page.BindingContext;
+            Eventually(() => viewModel.Scores != null);
+
+            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, viewModel.Scores.Select(s => s.Number));
+            Assert.Equal(new[] { ScoreColorCalculator.Red, ScoreColorCalculator.Red, ScoreColorCalculator.Orange, ScoreColorCalculator.Green, ScoreColorCalculator.Green },
+                viewModel.Scores.Select(s => s.Color));
+            Host.Run(() => viewModel.NextCommand.Execute(null));
+            var unscored = Host.Run(() => Find<ScoreButton>(page, b => b.IsVisible && b.BindingContext is MIDALIA.Core.Models.Assessments.BasicAssessmentInstructionItemModel i && i.Name == "Wears gloves"));
+            Assert.Null(unscored.Score);
+            Assert.Equal(unscored.EmptyBackgroundColor, unscored.BackgroundColor);
+        }
     }
 }
