@@ -16,6 +16,7 @@ using Syncfusion.XForms.TreeView;
 using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Instructions;
+using MIDALIA.Forms.Views.Partial;
 using MIDALIA.Forms.Views.Shared;
 using MIDALIA.Forms.Views.Step;
 using Xamarin.Forms;
@@ -28,17 +29,24 @@ namespace MIDALIA.Tests
     public class InstructionTests
     {
         /// <summary>
-        /// Logs in on a tablet, picks the area and, from the home page, opens the view model's page
-        /// as the app's navigation does.
+        /// Logs in on a tablet and picks the area; the home page shows.
         /// </summary>
-        internal static void OpenInArea<TViewModel>(string area, object parameter = null) where TViewModel : BaseViewModel
+        internal static TaskReportPage EnterArea(string area)
         {
             Login(Start(TargetIdiom.Tablet), "operator", "operator1");
             var areas = Host.WaitFor<WorkAreaPage>();
             Eventually(() => Host.Describe(areas).Contains(area));
             Tap(areas, area);
             Host.Run(Find<SfButton>(areas, b => b.Command != null).SendClicked);
-            Host.WaitFor<TaskReportPage>();
+            return Host.WaitFor<TaskReportPage>();
+        }
+
+        /// <summary>
+        /// From the area's home page, opens the view model's page as the app's navigation does.
+        /// </summary>
+        internal static void OpenInArea<TViewModel>(string area, object parameter = null) where TViewModel : BaseViewModel
+        {
+            EnterArea(area);
             Host.Run(() => MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<TViewModel>(parameter));
         }
 
@@ -78,7 +86,7 @@ namespace MIDALIA.Tests
         [Fact]
         public void InstructionsAreSearchedAndOneOpensItsItemsFilteredByTagThenTheSlideAndAnItemsDetail()
         {
-            OpenInArea<InstructionsViewModel>("Assembly line");
+            Tap(Find<MenuNewControl>(EnterArea("Assembly line")), "Work instructions");
             var page = Host.WaitFor<InstructionsPage>();
             var instructions = (InstructionsViewModel)page.BindingContext;
             Eventually(() => instructions.InstructionsFilter.ItemsCount == 2);

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Autofac;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
+using MIDALIA.Core.ViewModels.Assessments;
 using MIDALIA.Core.ViewModels.Feed;
 using MIDALIA.Core.ViewModels.Menu;
 using MIDALIA.Forms.Classes;
@@ -28,6 +29,8 @@ namespace MIDALIA.Forms.Views.Partial
             Add("SIDEBAR_TITLE_ACTIONS", navigation => navigation.SetRootAsync<ActionViewModel>());
             Add("SIDEBAR_TITLE_REPORT", navigation => navigation.SetRootAsync<MenuViewModel>());
             Add("FEED_FACTORY_UPDATES", navigation => navigation.NavigateToAsync<FeedViewModel>());
+            Add("SIDEBAR_TITLE_WORK_INSTRUCTIONS", navigation => navigation.NavigateToAsync<InstructionsViewModel>());
+            Add("COMPLETED_ASSESSMENTS", navigation => navigation.NavigateToAsync<CompletedAssessmentsViewModel>());
         }
 
         private void Add(string key, Func<INavigationService, Task> open)
