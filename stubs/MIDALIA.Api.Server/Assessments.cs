@@ -1,6 +1,7 @@
 // Stand-in for the app's server, its assessments: each area's assessments, the scores given to
-// their items, and their signing, which completes them.
+// their items, their signing, which completes them, and the completed one as a PDF.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -26,6 +27,20 @@ namespace MIDALIA.Api.Server
                     return Results.Unauthorized();
                 var assessment = data.Assessments.FirstOrDefault(a => a.Id == id);
                 return assessment == null ? Results.NotFound() : Results.Ok(assessment);
+            });
+
+            app.MapGet("/api/assessments/{id}/pdf", (HttpRequest request, int id) =>
+            {
+                if (user(request) == null)
+                    return Results.Unauthorized();
+                var assessment = data.Assessments.FirstOrDefault(a => a.Id == id && a.CompletedAt.HasValue);
+                if (assessment == null)
+                    return Results.NotFound();
+                var lines = new List<string> { assessment.Name, $"Assessee: {assessment.CompletedFor}", $"Assessor: {assessment.Assessor}", string.Empty };
+                foreach (var skill in assessment.SkillInstructions)
+                    lines.AddRange(new[] { skill.Name }.Concat(skill.InstructionItems.Select(i => $"{i.Name}: {i.Score}")));
+                lines.AddRange(assessment.Signatures.Select(s => $"Signed by {s.SignedBy} at {s.SignedAt:yyyy-MM-dd HH:mm} UTC"));
+                return Results.File(Checks.Pdf(lines), "application/pdf");
             });
 
             app.MapPost("/api/assessments/{id}/scores", (HttpRequest request, int id, AssessmentScore score) =>

@@ -163,7 +163,14 @@ namespace MIDALIA.Api.Server
             if (checklist.ScoreType == ScoreTypeEnum.Score)
                 lines.Add($"Score: {checklist.TotalScore}%");
             lines.AddRange(checklist.Signatures.Select(s => $"Signed by {s.SignedBy} at {s.SignedAt:yyyy-MM-dd HH:mm} UTC"));
+            return Pdf(lines);
+        }
 
+        /// <summary>
+        /// The lines on A4 pages, a new page when one is full.
+        /// </summary>
+        internal static byte[] Pdf(List<string> lines)
+        {
             var builder = new PdfDocumentBuilder();
             var font = builder.AddStandard14Font(Standard14Font.Helvetica);
             PdfPageBuilder page = null;

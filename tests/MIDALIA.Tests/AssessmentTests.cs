@@ -67,7 +67,7 @@ namespace MIDALIA.Tests
         });
 
         [Fact]
-        public void SigningByAssessorAndAssessedCompletesTheAssessmentWhichTheCompletedListShowsWithItsScores()
+        public void SigningByAssessorAndAssessedCompletesTheAssessmentWhichTheCompletedListShowsWithItsScoresAndAsPdf()
         {
             OpenInArea<AssessmentSignViewModel>("Assembly line", 3);
             var page = Host.WaitFor<AssessmentSignPage>();
@@ -88,6 +88,10 @@ namespace MIDALIA.Tests
             Assert.True(Host.Run(() => Host.Descendants(completed).OfType<Label>().Count(l => l.FormattedText?.ToString() == "Average score: 3.00") == 2));
             Assert.Equal(new[] { "Olga Operator", "Paul Packer" }, viewModel.SelectedAssessment.Signatures.Select(s => s.SignedBy));
             Assert.Contains(viewModel.CompletedAssessments, a => a.Name == "Conveyor skills");
+
+            Host.Run(Find<SubmitButton>(completed).SendClicked);
+            var pdf = Host.WaitFor<MIDALIA.Forms.Views.ChecklistPdfPage>();
+            Eventually(() => ((MIDALIA.Core.ViewModels.ChecklistPdfViewModel)pdf.BindingContext).PdfDocumentStream?.Length > 0);
         }
 
         [Fact]

@@ -38,6 +38,7 @@ namespace MIDALIA.Core.ViewModels.Assessments
             RefreshCommand = new Command(async () => await RefreshAsync());
             SelectAssessmentCommand = new Command<AssessmentsModel>(assessment => SelectedAssessment = assessment);
             ToggleDropdownCommand = new Command(() => IsDropdownOpen = !IsDropdownOpen);
+            GeneratePdfCommand = new Command(async () => await NavigationService.NavigateToAsync<ChecklistPdfViewModel>(("assessments", SelectedAssessment.Id)), () => SelectedAssessment != null);
             DropdownTapCommand = new Command<ItemTappedEventArgs>(async e =>
             {
                 IsDropdownOpen = false;
@@ -69,6 +70,7 @@ namespace MIDALIA.Core.ViewModels.Assessments
                 SetProperty(ref selectedAssessment, value);
                 OnPropertyChanged(nameof(ContainsTags));
                 OnPropertyChanged(nameof(HasSignatures));
+                ((Command)GeneratePdfCommand).ChangeCanExecute();
             }
         }
 
@@ -85,6 +87,11 @@ namespace MIDALIA.Core.ViewModels.Assessments
         public ICommand ToggleDropdownCommand { get; }
 
         public ICommand DropdownTapCommand { get; }
+
+        /// <summary>
+        /// Shows the selected assessment as a PDF.
+        /// </summary>
+        public ICommand GeneratePdfCommand { get; }
 
         public override async Task Init(object parameter = null)
         {
