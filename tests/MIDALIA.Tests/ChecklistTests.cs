@@ -101,9 +101,6 @@ namespace MIDALIA.Tests
             Assert.Contains("Forklift number", Host.Describe(page));
 
             ThumbUp(page, "Horn works");
-            Host.Run(Find<ActionButton>(page, b => (b.BindingContext as BasicTaskTemplateModel)?.Name == "No leaks").SendClicked);
-            Assert.True(viewModel.IsActionPopupOpen);
-            Assert.Contains("Add comment", Host.Describe(page));
             MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (sender, prompt) => prompt.SetResult("FL-7"));
             Tap(page, "Forklift number");
             Eventually(() => Host.Describe(page).Contains("FL-7"));
@@ -116,6 +113,10 @@ namespace MIDALIA.Tests
             Assert.Equal(new[] { "Brakes work", "No leaks" }, viewModel.TaskFilter.FilteredList.Select(i => i.Name));
             Host.Run(() => viewModel.SearchTextChangedCommand.Execute("leak"));
             Assert.Equal("No leaks", Assert.Single(viewModel.TaskFilter.FilteredList).Name);
+
+            Host.Run(Find<ActionButton>(page, b => (b.BindingContext as BasicTaskTemplateModel)?.Name == "No leaks").SendClicked);
+            Host.Run(Find<Button>(page, b => b.Text == "Add action").SendClicked);
+            Host.WaitFor<MIDALIA.Forms.Views.Actions.ActionNewPage>();
         }
 
         [Fact]

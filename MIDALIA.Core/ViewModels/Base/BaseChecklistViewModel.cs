@@ -67,7 +67,11 @@ namespace MIDALIA.Core.ViewModels.Base
                 selectedItem = item;
                 IsActionPopupOpen = true;
             });
-            NavigateToNewActionCommand = new Command(() => IsActionPopupOpen = false);
+            NavigateToNewActionCommand = new Command(async () =>
+            {
+                IsActionPopupOpen = false;
+                await NavigationService.NavigateToAsync<ActionNewViewModel>();
+            });
             NavigateToNewCommentCommand = new Command(() => IsActionPopupOpen = false);
             DetailCommand = new Command<OpenFieldItem>(async field => await EditOpenFieldAsync(field));
             SignCommand = new Command(async () =>
