@@ -15,13 +15,6 @@ namespace MIDALIA.Forms.Views
             SignCard.Content = (View)LoadDataTemplate();
         }
 
-        /// <summary>
-        /// The cards and the sign button take their widths from DeviceFormat: nothing to lay out again.
-        /// </summary>
-        public void RecalculateViewElementsPositions()
-        {
-        }
-
         private DataTemplate CreateTaskCardTemplate()
         {
             // The factory runs once per realized card, so each card gets fresh bindings.
