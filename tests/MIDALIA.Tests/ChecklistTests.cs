@@ -175,15 +175,18 @@ namespace MIDALIA.Tests
             var (checklist, page) = SignPageOfDoneChecklist(4);
             var viewModel = (ChecklistSignViewModel)page.BindingContext;
             Eventually(() => viewModel.Users?.Count > 0);
-            var manager = viewModel.Users.Single(u => u.FullName == "Max Manager");
-            Host.Run(() =>
+            void Pick(string text) => Host.Run(() =>
             {
-                viewModel.OpenUserPopupCommand.Execute(null);
-                viewModel.AutoCompleteSelectedCommand.Execute(new Syncfusion.SfAutoComplete.XForms.SelectionChangedEventArgs { Value = manager });
-                viewModel.AutoCompleteSelectedCommand.Execute(new Syncfusion.SfAutoComplete.XForms.SelectionChangedEventArgs { Value = new UserProfileModel { FullName = "Removed Again" } });
-                viewModel.RemoveUserCommand.Execute(viewModel.PopupUsers.Last());
-                viewModel.SubmitUserPopupCommand.Execute(null);
+                var autoComplete = Find<Syncfusion.SfAutoComplete.XForms.SfAutoComplete>(page);
+                autoComplete.Text = text;
+                autoComplete.SelectItem(autoComplete.FilteredItems.Cast<UserProfileModel>().Single());
             });
+            Host.Run(Find<Button>(page, b => b.Text == "\uE7FE").SendClicked);
+            Pick("Max");
+            Tap(page, "\uE872");
+            Assert.Empty(viewModel.PopupUsers);
+            Pick("Man");
+            Host.Run(Find<Button>(page, b => b.Text == "Add").SendClicked);
             Assert.Equal("Max Manager", viewModel.CoSignerName);
 
             var pads = Host.Run(() => Host.Descendants(page).OfType<SKCanvasView>().ToList());
