@@ -71,9 +71,10 @@ namespace MIDALIA.Tests
             Assert.False(viewModel.IsScorePopupOpen);
             Assert.Equal(ScoreColorCalculator.Green, Host.Run(() => Of<ScoreButton>(page, "Uprights straight").BackgroundColor));
             Assert.Equal(ScoreColorCalculator.Red, Host.Run(() => Of<ScoreButton>(page, "Beams locked").BackgroundColor));
-            var stored = Task.Run(() => Api.GetChecklistAsync("audits", viewModel.SelectedChecklist.Id)).Result;
+            Checklist Stored() => Task.Run(() => Api.GetChecklistAsync("audits", viewModel.SelectedChecklist.Id)).Result;
+            Eventually(() => Stored().Items[2].Status == TaskStatusEnum.Skipped);
+            var stored = Stored();
             Assert.Equal(new int?[] { 4, 2, null }, stored.Items.Select(i => i.Score));
-            Assert.Equal(TaskStatusEnum.Skipped, stored.Items[2].Status);
             Assert.Equal(60, stored.TotalScore);
 
             Tap(page, "Load signs");

@@ -106,9 +106,9 @@ namespace MIDALIA.Tests
             Eventually(() => Host.Describe(page).Contains("FL-7"));
             MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);
 
-            var stored = Task.Run(() => Api.GetChecklistAsync("checklists", viewModel.SelectedChecklist.Id)).Result;
-            Assert.Equal(TaskStatusEnum.Ok, stored.Items.Single(i => i.Name == "Horn works").Status);
-            Assert.Equal("FL-7", stored.OpenFields.Single().Value);
+            Checklist Stored() => Task.Run(() => Api.GetChecklistAsync("checklists", viewModel.SelectedChecklist.Id)).Result;
+            Eventually(() => Stored().OpenFields.Single().Value == "FL-7");
+            Assert.Equal(TaskStatusEnum.Ok, Stored().Items.Single(i => i.Name == "Horn works").Status);
             Host.Run(() => viewModel.FilterCommand.Execute(TaskStatusEnum.Todo));
             Assert.Equal(new[] { "Brakes work", "No leaks" }, viewModel.TaskFilter.FilteredList.Select(i => i.Name));
             Host.Run(() => viewModel.SearchTextChangedCommand.Execute("leak"));
