@@ -67,7 +67,7 @@ namespace MIDALIA.Tests
         });
 
         [Fact]
-        public void SigningByAssessorAndAssessedCompletesTheAssessmentWhichTheCompletedListShowsWithItsScores()
+        public void SigningByAssessorAndAssessedCompletesTheAssessmentWhichTheCompletedListShowsWithItsScoresAndAsPdf()
         {
             OpenInArea<AssessmentSignViewModel>("Assembly line", 3);
             var page = Host.WaitFor<AssessmentSignPage>();
@@ -88,6 +88,27 @@ namespace MIDALIA.Tests
             Assert.True(Host.Run(() => Host.Descendants(completed).OfType<Label>().Count(l => l.FormattedText?.ToString() == "Average score: 3.00") == 2));
             Assert.Equal(new[] { "Olga Operator", "Paul Packer" }, viewModel.SelectedAssessment.Signatures.Select(s => s.SignedBy));
             Assert.Contains(viewModel.CompletedAssessments, a => a.Name == "Conveyor skills");
+
+            Host.Run(Find<SubmitButton>(completed).SendClicked);
+            var pdf = Host.WaitFor<MIDALIA.Forms.Views.ChecklistPdfPage>();
+            Eventually(() => ((MIDALIA.Core.ViewModels.ChecklistPdfViewModel)pdf.BindingContext).PdfDocumentStream?.Length > 0);
+        }
+
+        [Fact]
+        public void TheScoreListRunsFromTheLowestToTheHighestScoreOnItsThirdsColoursAndAnUnscoredItemKeepsItsEmptyColour()
+        {
+            OpenInArea<AssessmentInstructionItemsViewModel>("Assembly line", 1);
+            var page = Host.WaitFor<AssessmentsInstructionItemsPage>();
+            var viewModel = (AssessmentInstructionItemsViewModel)page.BindingContext;
+            Eventually(() => viewModel.Scores != null);
+
+            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, viewModel.Scores.Select(s => s.Number));
+            Assert.Equal(new[] { ScoreColorCalculator.Red, ScoreColorCalculator.Red, ScoreColorCalculator.Orange, ScoreColorCalculator.Green, ScoreColorCalculator.Green },
+                viewModel.Scores.Select(s => s.Color));
+            Host.Run(() => viewModel.NextCommand.Execute(null));
+            var unscored = Host.Run(() => Find<ScoreButton>(page, b => b.IsVisible && b.BindingContext is MIDALIA.Core.Models.Assessments.BasicAssessmentInstructionItemModel i && i.Name == "Wears gloves"));
+            Assert.Null(unscored.Score);
+            Assert.Equal(unscored.EmptyBackgroundColor, unscored.BackgroundColor);
         }
     }
 }

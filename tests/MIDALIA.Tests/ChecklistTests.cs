@@ -106,13 +106,17 @@ namespace MIDALIA.Tests
             Eventually(() => Host.Describe(page).Contains("FL-7"));
             MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);
 
-            var stored = Task.Run(() => Api.GetChecklistAsync("checklists", viewModel.SelectedChecklist.Id)).Result;
-            Assert.Equal(TaskStatusEnum.Ok, stored.Items.Single(i => i.Name == "Horn works").Status);
-            Assert.Equal("FL-7", stored.OpenFields.Single().Value);
+            Checklist Stored() => Task.Run(() => Api.GetChecklistAsync("checklists", viewModel.SelectedChecklist.Id)).Result;
+            Eventually(() => Stored().OpenFields.Single().Value == "FL-7");
+            Assert.Equal(TaskStatusEnum.Ok, Stored().Items.Single(i => i.Name == "Horn works").Status);
             Host.Run(() => viewModel.FilterCommand.Execute(TaskStatusEnum.Todo));
             Assert.Equal(new[] { "Brakes work", "No leaks" }, viewModel.TaskFilter.FilteredList.Select(i => i.Name));
             Host.Run(() => viewModel.SearchTextChangedCommand.Execute("leak"));
             Assert.Equal("No leaks", Assert.Single(viewModel.TaskFilter.FilteredList).Name);
+
+            Host.Run(Find<ActionButton>(page, b => (b.BindingContext as BasicTaskTemplateModel)?.Name == "No leaks").SendClicked);
+            Host.Run(Find<Button>(page, b => b.Text == "Add action").SendClicked);
+            Host.WaitFor<MIDALIA.Forms.Views.Actions.ActionNewPage>();
         }
 
         [Fact]
@@ -171,15 +175,18 @@ namespace MIDALIA.Tests
             var (checklist, page) = SignPageOfDoneChecklist(4);
             var viewModel = (ChecklistSignViewModel)page.BindingContext;
             Eventually(() => viewModel.Users?.Count > 0);
-            var manager = viewModel.Users.Single(u => u.FullName == "Max Manager");
-            Host.Run(() =>
+            void Pick(string text) => Host.Run(() =>
             {
-                viewModel.OpenUserPopupCommand.Execute(null);
-                viewModel.AutoCompleteSelectedCommand.Execute(new Syncfusion.SfAutoComplete.XForms.SelectionChangedEventArgs { Value = manager });
-                viewModel.AutoCompleteSelectedCommand.Execute(new Syncfusion.SfAutoComplete.XForms.SelectionChangedEventArgs { Value = new UserProfileModel { FullName = "Removed Again" } });
-                viewModel.RemoveUserCommand.Execute(viewModel.PopupUsers.Last());
-                viewModel.SubmitUserPopupCommand.Execute(null);
+                var autoComplete = Find<Syncfusion.SfAutoComplete.XForms.SfAutoComplete>(page);
+                autoComplete.Text = text;
+                autoComplete.SelectItem(autoComplete.FilteredItems.Cast<UserProfileModel>().Single());
             });
+            Host.Run(Find<Button>(page, b => b.Text == "\uE7FE").SendClicked);
+            Pick("Max");
+            Tap(page, "\uE872");
+            Assert.Empty(viewModel.PopupUsers);
+            Pick("Man");
+            Host.Run(Find<Button>(page, b => b.Text == "Add").SendClicked);
             Assert.Equal("Max Manager", viewModel.CoSignerName);
 
             var pads = Host.Run(() => Host.Descendants(page).OfType<SKCanvasView>().ToList());

@@ -7,6 +7,7 @@ using System.Windows.Input;
 using MIDALIA.Api.Models.Tags;
 using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Core.ApiHandlers;
+using MIDALIA.Core.Classes;
 using MIDALIA.Core.Extensions;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Classes;
