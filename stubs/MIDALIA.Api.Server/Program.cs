@@ -34,7 +34,6 @@ namespace MIDALIA.Api.Server
     {
         public List<SeedUser> Users { get; set; } = new List<SeedUser>();
         public List<WorkArea> Areas { get; set; } = new List<WorkArea>();
-
         public List<SeedTask> Tasks { get; set; } = new List<SeedTask>();
         public List<SeedCheckTemplate> CheckTemplates { get; set; } = new List<SeedCheckTemplate>();
         public List<UserProfile> Profiles { get; set; } = new List<UserProfile>();

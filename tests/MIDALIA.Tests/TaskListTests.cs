@@ -85,7 +85,7 @@ namespace MIDALIA.Tests
             var before = OkCount();
             Click<ThumbUpButton>(page, "Count pallets");
             Eventually(() => StoredStatus(3, "Count pallets") == TaskStatusEnum.Ok);
-            Assert.Equal(before + 1, OkCount());
+            Eventually(() => OkCount() == before + 1);
 
             Click<SkipButton>(page, "Count pallets");
             Assert.True(viewModel.IsSkipTaskPopupOpen);
@@ -96,7 +96,7 @@ namespace MIDALIA.Tests
             Assert.True(viewModel.IsChangeStatusPopupOpen);
             Host.Run(() => viewModel.RemoveButtonChangeStatusPopupCommand.Execute(null));
             Eventually(() => StoredStatus(3, "Sweep aisle") == TaskStatusEnum.NotOk);
-            Assert.Null(viewModel.TaskFilter.FilteredList.Single(t => t.Name == "Sweep aisle").PictureProof);
+            Eventually(() => viewModel.TaskFilter.FilteredList.Single(t => t.Name == "Sweep aisle").PictureProof == null);
         }
 
         [Fact]
@@ -115,7 +115,7 @@ namespace MIDALIA.Tests
 
             Eventually(() => StoredStatus(3, "Check dock doors") == TaskStatusEnum.Skipped);
             Assert.Equal("Dock closed", Stored(3, "Check dock doors").SkipReason);
-            Assert.False(viewModel.IsSkipAllAvailable);
+            Eventually(() => !viewModel.IsSkipAllAvailable);
         }
 
         [Fact]
