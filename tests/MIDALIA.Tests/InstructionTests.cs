@@ -132,5 +132,20 @@ namespace MIDALIA.Tests
             Host.Run(() => items.InstructionsFilter.SearchText = "");
             Assert.Equal(3, Shown().Length);
         }
+
+        [Fact]
+        public void FromATaskTheInstructionOfItsTemplateOpensAsFromALinkWithoutMenuSearchOrDropdown()
+        {
+            OpenInArea<InstructionsItemsViewModel>("Assembly line", new BasicTaskModel { TemplateId = 3, Name = "Inspect safety guard" });
+            var page = Host.WaitFor<InstructionsItemsPage>();
+            var items = (InstructionsItemsViewModel)page.BindingContext;
+            Eventually(() => items.InstructionsFilter.ItemsCount == 2);
+
+            Assert.Equal("Inspecting the safety guard", items.SelectedInstruction.Name);
+            Assert.False(items.IsMenuVisible);
+            Assert.Empty(Host.Run(() => Host.Descendants(page).OfType<ExtSearchBar>().ToList()));
+            Tap(page, "Inspecting the safety guard");
+            Assert.False(items.IsDropdownOpen);
+        }
     }
 }
