@@ -12,8 +12,7 @@ using MIDALIA.Core.ViewModels.Menu;
 using MIDALIA.Forms.PhoneViews.Actions;
 using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Core.ViewModels.Feed;
-using MIDALIA.Core.ViewModels.Audits;
-using MIDALIA.Core.ViewModels.Checklists;
+using MIDALIA.Core.ViewModels.Reports;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.PhoneViews.Audits;
 using MIDALIA.Forms.PhoneViews.Checklists;
@@ -22,16 +21,21 @@ using MIDALIA.Forms.PhoneViews.Menu;
 using MIDALIA.Forms.PhoneViews.Reports;
 using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
-using MIDALIA.Forms.Views.Audits;
-using MIDALIA.Forms.Views.Checklists;
-using MIDALIA.Forms.Views.Assessments;
+using MIDALIA.Forms.Views.Tasks;
+using MIDALIA.Forms.Views.Feed;
+using MIDALIA.Forms.Views.Actions;
 using MIDALIA.Forms.Views.Instructions;
 using MIDALIA.Forms.Views.Shared;
 using MIDALIA.Forms.Views.Step;
-using MIDALIA.Forms.Views.Feed;
-using MIDALIA.Forms.Views.Actions;
-using MIDALIA.Forms.Views.Tasks;
 using Xamarin.Forms;
+using MIDALIA.Core.ViewModels.Audits;
+using MIDALIA.Core.ViewModels.Checklists;
+using MIDALIA.Forms.Views.Audits;
+using MIDALIA.Forms.Views.Checklists;
+using MIDALIA.Forms.Views.Assessments;
+using MIDALIA.Core.ViewModels.Actions;
+using MIDALIA.Core.ViewModels.AllTasks;
+using MIDALIA.Core.ViewModels.Tasks.Editing;
 
 namespace MIDALIA.Forms.Services
 {
@@ -44,35 +48,42 @@ namespace MIDALIA.Forms.Services
         {
             [typeof(LoginViewModel)] = (typeof(MobileLoginPage), typeof(MobileLoginPage)),
             [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
+            [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
             [typeof(ChecklistSignViewModel)] = (typeof(ChecklistSignPage), typeof(ChecklistSignPage)),
             [typeof(AuditSignViewModel)] = (typeof(AuditSignPage), typeof(AuditSignPage)),
             [typeof(ChecklistPdfViewModel)] = (typeof(ChecklistPdfPage), typeof(ChecklistPdfPage)),
-            [typeof(CompletedAuditViewModel)] = (typeof(CompletedAuditPage), typeof(CompletedAuditPage)),
-            [typeof(IncompleteChecklistsViewModel)] = (typeof(IncompleteChecklistsPage), typeof(IncompleteChecklistsPage)),
-            [typeof(AuditSlideViewModel)] = (typeof(AuditSlidePage), typeof(AuditSlidePage)),
-            [typeof(AuditTaskTemplatesViewModel)] = (typeof(AuditTaskTemplatesPage), typeof(AuditTaskTemplatesPage)),
-            [typeof(TaskTemplatesViewModel)] = (typeof(MobileChecklistTaskTemplatesPage), typeof(MobileChecklistTaskTemplatesPage)),
-            [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
+            [typeof(ProfileViewModel)] = (typeof(ProfilePage), typeof(ProfilePage)),
+            [typeof(ChangePassViewModel)] = (typeof(ChangePassPage), typeof(ChangePassPage)),
+            [typeof(FeedViewModel)] = (typeof(FeedPage), typeof(FeedPage)),
             [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(MobileTaskListPage)),
             [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
             [typeof(TaskSlideViewModel)] = (typeof(MobileTaskSlidePage), typeof(MobileTaskSlidePage)),
             [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),
             [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
-            [typeof(ProfileViewModel)] = (typeof(ProfilePage), typeof(ProfilePage)),
-            [typeof(ChangePassViewModel)] = (typeof(ChangePassPage), typeof(ChangePassPage)),
-            [typeof(FeedViewModel)] = (typeof(FeedPage), typeof(FeedPage)),
             [typeof(InstructionsViewModel)] = (typeof(InstructionsPage), typeof(InstructionsPage)),
             [typeof(InstructionsItemsViewModel)] = (typeof(InstructionsItemsPage), typeof(InstructionsItemsPage)),
             [typeof(InstructionsSlideViewModel)] = (typeof(InstructionsSlidePage), typeof(InstructionsSlidePage)),
-            [typeof(AssessmentInstructionItemsViewModel)] = (typeof(AssessmentsInstructionItemsPage), typeof(AssessmentsInstructionItemsPage)),
-            [typeof(AssessmentsSlideViewModel)] = (typeof(AssessmentsSlidePage), typeof(AssessmentsSlidePage)),
-            [typeof(AssessmentSignViewModel)] = (typeof(AssessmentSignPage), typeof(AssessmentSignPage)),
-            [typeof(CompletedAssessmentsViewModel)] = (typeof(CompletedAssessmentsPage), typeof(CompletedAssessmentsPage)),
             [typeof(MenuViewModel)] = (typeof(MobileReportsPage), typeof(MobileMenuPage)),
             [typeof(ChecklistTemplatesViewModel)] = (typeof(ChecklistTemplatesPage), typeof(MoblieChecklistTemplatesPage)),
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),
             [typeof(AuditViewModel)] = (typeof(MobileAuditsPage), typeof(MobileAuditsPage)),
             [typeof(ActionViewModel)] = (typeof(ActionPage), typeof(MoblieActionsPage)),
+            [typeof(CompletedAuditViewModel)] = (typeof(CompletedAuditPage), typeof(CompletedAuditPage)),
+            [typeof(IncompleteChecklistsViewModel)] = (typeof(IncompleteChecklistsPage), typeof(IncompleteChecklistsPage)),
+            [typeof(AuditSlideViewModel)] = (typeof(AuditSlidePage), typeof(AuditSlidePage)),
+            [typeof(AuditTaskTemplatesViewModel)] = (typeof(AuditTaskTemplatesPage), typeof(AuditTaskTemplatesPage)),
+            [typeof(TaskTemplatesViewModel)] = (typeof(MobileChecklistTaskTemplatesPage), typeof(MobileChecklistTaskTemplatesPage)),
+            [typeof(AssessmentInstructionItemsViewModel)] = (typeof(AssessmentsInstructionItemsPage), typeof(AssessmentsInstructionItemsPage)),
+            [typeof(AssessmentsSlideViewModel)] = (typeof(AssessmentsSlidePage), typeof(AssessmentsSlidePage)),
+            [typeof(AssessmentSignViewModel)] = (typeof(AssessmentSignPage), typeof(AssessmentSignPage)),
+            [typeof(CompletedAssessmentsViewModel)] = (typeof(CompletedAssessmentsPage), typeof(CompletedAssessmentsPage)),
+            [typeof(ReportPageViewModel)] = (typeof(ReportPage), typeof(ReportPage)),
+            [typeof(ChecklistReportViewModel)] = (typeof(ChecklistReportPage), typeof(ChecklistReportPage)),
+            [typeof(ActionReportViewModel)] = (typeof(ActionReportPage), typeof(ActionReportPage)),
+            [typeof(ActionReportActionsViewModel)] = (typeof(ActionReportActionsPage), typeof(ActionReportActionsPage)),
+            [typeof(EditTaskViewModel)] = (typeof(EditTaskPage), typeof(EditTaskPage)),
+            [typeof(AllTasksViewModel)] = (typeof(AllTasksPage), typeof(AllTasksPage)),
+            [typeof(AllTasksSlideViewModel)] = (typeof(AllTasksSlidePage), typeof(AllTasksSlidePage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;
@@ -89,7 +100,8 @@ namespace MIDALIA.Forms.Services
         {
             var pages = Pages[viewModelType];
             var page = (Page)Activator.CreateInstance(Device.Idiom == TargetIdiom.Tablet ? pages.Tablet : pages.Phone);
-            var viewModel = (BaseViewModel)MIDALIA.Core.App.Container.Resolve(viewModelType);
+            // A page that makes its own view model (EditTaskPage) keeps it.
+            var viewModel = viewModelType.IsInstanceOfType(page.BindingContext) ? (BaseViewModel)page.BindingContext : (BaseViewModel)MIDALIA.Core.App.Container.Resolve(viewModelType);
             page.BindingContext = viewModel;
             page.Appearing += viewModel.OnAppearing;
             page.Disappearing += viewModel.OnDisappearing;
