@@ -7,6 +7,7 @@ using MIDALIA.Core.ViewModels.Assessments;
 using MIDALIA.Forms.Controls.Buttons;
 using SkiaSharp.Views.Forms;
 using MIDALIA.Forms.Views.Assessments;
+using MIDALIA.Forms.Views.Partial;
 using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
@@ -28,7 +29,7 @@ namespace MIDALIA.Tests
         [Fact]
         public void AnItemScoredFromThePopupTakesTheScoresColourAndTheServerStoresItAlsoFromTheSlide()
         {
-            OpenInArea<AssessmentInstructionItemsViewModel>("Assembly line", 1);
+            Tap(Find<MenuNewControl>(EnterArea("Assembly line")), "Ongoing assessment");
             var page = Host.WaitFor<AssessmentsInstructionItemsPage>();
             var viewModel = (AssessmentInstructionItemsViewModel)page.BindingContext;
             Eventually(() => viewModel.InstructionsFilter.ItemsCount == 2);

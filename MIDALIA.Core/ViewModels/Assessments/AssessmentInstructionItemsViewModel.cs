@@ -22,7 +22,8 @@ namespace MIDALIA.Core.ViewModels.Assessments
     /// <summary>
     /// Assessing: the items of one skill instruction of the assessment at a time, as tiles or
     /// rows, with the previous and next skill instruction; an item's score is picked from the
-    /// score popup and stored on the server. Init takes the assessment's id.
+    /// score popup and stored on the server. Init takes the assessment's id; without it, the
+    /// area's first ongoing assessment shows.
     /// </summary>
     public class AssessmentInstructionItemsViewModel : BaseViewModel
     {
@@ -101,15 +102,18 @@ namespace MIDALIA.Core.ViewModels.Assessments
         {
             try
             {
-                assessment = await api.GetAssessmentAsync((int)parameter);
-                Title = assessment.Name;
-                ColorCalculator = ScoreColorCalculator.Create(assessment.MinScore, assessment.MaxScore);
-                Scores = Enumerable.Range(assessment.MinScore, assessment.MaxScore - assessment.MinScore + 1)
-                    .Select(n => new ScoreModel { Number = n, Color = ColorCalculator(n) }).ToList();
-                OnPropertyChanged(nameof(ColorCalculator));
-                OnPropertyChanged(nameof(Scores));
-                OnPropertyChanged(nameof(ScoreWidth));
-                ShowSkill(0);
+                assessment = parameter is int id ? await api.GetAssessmentAsync(id) : (await api.GetAssessmentsAsync(Settings.WorkAreaId, false)).FirstOrDefault();
+                if (assessment != null)
+                {
+                    Title = assessment.Name;
+                    ColorCalculator = ScoreColorCalculator.Create(assessment.MinScore, assessment.MaxScore);
+                    Scores = Enumerable.Range(assessment.MinScore, assessment.MaxScore - assessment.MinScore + 1)
+                        .Select(n => new ScoreModel { Number = n, Color = ColorCalculator(n) }).ToList();
+                    OnPropertyChanged(nameof(ColorCalculator));
+                    OnPropertyChanged(nameof(Scores));
+                    OnPropertyChanged(nameof(ScoreWidth));
+                    ShowSkill(0);
+                }
             }
             catch (HttpRequestException)
             {

@@ -30,6 +30,7 @@ namespace MIDALIA.Forms.Views.Partial
             Add("SIDEBAR_TITLE_REPORT", navigation => navigation.SetRootAsync<MenuViewModel>());
             Add("FEED_FACTORY_UPDATES", navigation => navigation.NavigateToAsync<FeedViewModel>());
             Add("SIDEBAR_TITLE_WORK_INSTRUCTIONS", navigation => navigation.NavigateToAsync<InstructionsViewModel>());
+            Add("ONGOING_ASSESSMENT", navigation => navigation.NavigateToAsync<AssessmentInstructionItemsViewModel>());
             Add("COMPLETED_ASSESSMENTS", navigation => navigation.NavigateToAsync<CompletedAssessmentsViewModel>());
         }
 
