@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using MIDALIA.Api.Models.Enumerations;
 using MIDALIA.Core.ApiHandlers;
+using MIDALIA.Core.Classes;
 using MIDALIA.Core.Controls;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models;
@@ -39,6 +40,7 @@ namespace MIDALIA.Core.ViewModels.Tasks
             });
             SelectionChangedCommand = new Command<string>(Swipe);
             SlideDetailCommand = new Command(async () => await NavigationService.NavigateToAsync<TaskSlideDetailViewModel>(SelectedTask));
+            EditTaskCommand = new Command(async () => await NavigationService.NavigateToAsync<Editing.EditTaskViewModel>(SelectedTask));
         }
 
         public FilterControl<TaskStatusEnum, BasicTaskModel> TaskFilterControl { get; }
@@ -51,6 +53,13 @@ namespace MIDALIA.Core.ViewModels.Tasks
         public ICommand SelectionChangedCommand { get; }
 
         public ICommand SlideDetailCommand { get; }
+
+        public ICommand EditTaskCommand { get; }
+
+        /// <summary>
+        /// Only a user who may change tasks sees the edit button.
+        /// </summary>
+        public bool EditTaskButtonIsVisible => UserSettings.RoleType != RoleTypeEnum.Basic;
 
         /// <summary>
         /// Tasks link to no deep link here.
