@@ -134,7 +134,7 @@ namespace MIDALIA.Core.ApiHandlers
             return await response.Content.ReadAsByteArrayAsync();
         }
 
-        private static HttpContent Json(object body) => new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+        private static StringContent Json(object value) => new StringContent(JsonConvert.SerializeObject(value), Encoding.UTF8, "application/json");
 
         // Profile, password and the factory-updates feed.
 
@@ -207,7 +207,6 @@ namespace MIDALIA.Core.ApiHandlers
             using var response = await SendAsync(like ? HttpMethod.Post : HttpMethod.Delete, $"api/feed/{id}/like");
             response.EnsureSuccessStatusCode();
         }
-
 
         /// <summary>
         /// The area's tasks due in the period (shift, today, week, overdue, previousshift,
@@ -305,17 +304,6 @@ namespace MIDALIA.Core.ApiHandlers
         {
             using var response = await SendAsync(HttpMethod.Post, $"api/actions/{actionId}/resolve");
             response.EnsureSuccessStatusCode();
-
-
-
-
-
-
-
-
-
-
-
         }
 
         /// <summary>

@@ -92,8 +92,8 @@ namespace MIDALIA.Api.Server
             app.MapGet("/api/areas", (HttpRequest request) =>
                 User(request) == null ? Results.Unauthorized() : Results.Ok(data.Areas));
 
-            TaskEndpoints.Map(app, data, User);
             Checks.Map(app, data, User);
+            TaskEndpoints.Map(app, data, User);
             InstructionEndpoints.Map(app, data, User);
             AssessmentEndpoints.Map(app, data, User);
 

@@ -5,18 +5,23 @@ using System.Threading.Tasks;
 using Autofac;
 using FormsHost;
 using Microsoft.AspNetCore.Builder;
+using Syncfusion.XForms.Buttons;
 using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Api.Models.Enumerations;
+using MIDALIA.Api.Models.Reporting;
 using MIDALIA.Api.Server;
 using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
+using MIDALIA.Core.ViewModels.Actions;
 using MIDALIA.Core.ViewModels.Reports;
 using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.Buttons;
+using MIDALIA.Forms.Controls.DateTimePicker;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.PhoneViews.Menu;
+using MIDALIA.Forms.PhoneViews.Reports;
 using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Actions;
 using Xamarin.Forms;
@@ -52,18 +57,28 @@ namespace MIDALIA.Tests
         }
 
         /// <summary>
-        /// Logs in on a phone, picks the area and opens the menu's report entry.
+        /// Logs in, picks the area and opens the report entry: the phone's menu tab, the tablet's
+        /// side menu.
         /// </summary>
-        private static ReportPage OpenDashboard(string area)
+        private static ReportPage OpenDashboard(string area, TargetIdiom idiom = TargetIdiom.Phone)
         {
-            Login(Start(TargetIdiom.Phone), "operator", "operator1");
-            var areas = Host.WaitFor<MobileWorkAreaPage>();
+            Login(Start(idiom), "operator", "operator1");
+            Page areas = idiom == TargetIdiom.Phone ? Host.WaitFor<MobileWorkAreaPage>() : Host.WaitFor<WorkAreaPage>();
             Eventually(() => Host.Describe(areas).Contains(area));
             AppDriver.Tap(areas, area);
-            Host.Run(Find<SubmitButton>(areas).SendClicked);
-            var menu = Host.WaitFor<MobileMenuPage>();
-            Host.Run(() => menu.CurrentPage = menu.Children[(int)Tab.REPORTS]);
-            AppDriver.Tap(menu, "Reports Page");
+            if (idiom == TargetIdiom.Phone)
+            {
+                Host.Run(Find<SubmitButton>(areas).SendClicked);
+                var menu = Host.WaitFor<MobileMenuPage>();
+                Host.Run(() => menu.CurrentPage = menu.Children[(int)Tab.REPORTS]);
+                AppDriver.Tap(menu, "Reports Page");
+            }
+            else
+            {
+                Host.Run(Find<SfButton>(areas, b => b.Command != null).SendClicked);
+                AppDriver.Tap(Host.WaitFor<TaskReportPage>(), "Reports");
+                AppDriver.Tap(Host.WaitFor<MobileReportsPage>(), "Reports Page");
+            }
             return Host.WaitFor<ReportPage>();
         }
 
@@ -127,12 +142,24 @@ namespace MIDALIA.Tests
         [Fact]
         public void TheActionReportCountsTheAreasActionsAndARowOpensTheActionsBehindIt()
         {
-            AppDriver.Tap(OpenDashboard("Warehouse"), "Actions");
+            AppDriver.Tap(OpenDashboard("Warehouse", TargetIdiom.Tablet), "33%");
             var page = Host.WaitFor<ActionReportPage>();
             Eventually(() => page.FindByName<Label>("ClosedCountLabel").Text == "1" && page.FindByName<VerticalReportBars1>("SfCartesianChart5").Delegate == page);
             Assert.Equal("1", Host.Run(() => page.FindByName<Label>("OverdueCountLabel").Text));
             Assert.Equal(new[] { "Open 0 1", "Overdue 0 1", "Closed 1 0" },
                 Host.Run(() => page.FindByName<VerticalReportBars1>("SfCartesianChart5").ItemsSource.Select(c => $"{c.Subscript} {c.NrDone} {c.NrTodo}")));
+
+            var month = Find<NoHintDatePicker>(page);
+            Host.Run(() =>
+            {
+                month.Date = new DateTime(2020, 1, 20);
+                ((IElementController)month).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+                ((IElementController)month).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+            });
+            Eventually(() => string.Join(",", page.FindByName<VerticalReportBars1>("SfCartesianChart2").ItemsSource.Select(c => $"{c.NrDone}{c.NrTodo}")) == "00,00,10,00,01");
+            var report = (ActionReportViewModel)page.BindingContext;
+            Host.Run(() => page.FindByName<Picker>("ReportTypePicker").SelectedItem = nameof(ReportType.ThisYear));
+            Eventually(() => report.ActionsPerPeriod.Count == 12);
 
             AppDriver.Tap(page, "Closed");
             var actions = Host.WaitFor<ActionReportActionsPage>();

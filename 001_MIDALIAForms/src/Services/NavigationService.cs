@@ -6,13 +6,13 @@ using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Assessments;
 using MIDALIA.Core.ViewModels.Base;
-using MIDALIA.Core.ViewModels.Shared;
-using MIDALIA.Core.ViewModels.Steps;
-using MIDALIA.Core.ViewModels.Menu;
-using MIDALIA.Forms.PhoneViews.Actions;
 using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Core.ViewModels.Feed;
+using MIDALIA.Core.ViewModels.Menu;
 using MIDALIA.Core.ViewModels.Reports;
+using MIDALIA.Forms.PhoneViews.Actions;
+using MIDALIA.Core.ViewModels.Shared;
+using MIDALIA.Core.ViewModels.Steps;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.PhoneViews.Audits;
 using MIDALIA.Forms.PhoneViews.Checklists;
@@ -48,7 +48,6 @@ namespace MIDALIA.Forms.Services
         {
             [typeof(LoginViewModel)] = (typeof(MobileLoginPage), typeof(MobileLoginPage)),
             [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
-            [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
             [typeof(ChecklistSignViewModel)] = (typeof(ChecklistSignPage), typeof(ChecklistSignPage)),
             [typeof(AuditSignViewModel)] = (typeof(AuditSignPage), typeof(AuditSignPage)),
             [typeof(ChecklistPdfViewModel)] = (typeof(ChecklistPdfPage), typeof(ChecklistPdfPage)),
@@ -84,6 +83,8 @@ namespace MIDALIA.Forms.Services
             [typeof(EditTaskViewModel)] = (typeof(EditTaskPage), typeof(EditTaskPage)),
             [typeof(AllTasksViewModel)] = (typeof(AllTasksPage), typeof(AllTasksPage)),
             [typeof(AllTasksSlideViewModel)] = (typeof(AllTasksSlidePage), typeof(AllTasksSlidePage)),
+            [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
+            [typeof(ActionNewViewModel)] = (typeof(ActionNewPage), typeof(ActionNewPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;

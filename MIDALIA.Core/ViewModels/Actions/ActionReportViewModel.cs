@@ -22,7 +22,7 @@ namespace MIDALIA.Core.ViewModels.Actions
     public class ActionReportViewModel : BaseViewModel, IDisposable
     {
         private readonly ApiClient api;
-        private ReportType reportType;
+        private string selectedReportType = nameof(ReportType.ThisWeek);
         private List<ReportItemModel> actionsPerPeriod;
         private List<ReportItemModel> perCreator;
         private List<ReportItemModel> perStatus;
@@ -39,14 +39,15 @@ namespace MIDALIA.Core.ViewModels.Actions
         }
 
         /// <summary>
-        /// The period of the started and completed actions; picking another loads them again.
+        /// The name of the ReportType of the started and completed actions, as the picker shows
+        /// it; picking another loads them again.
         /// </summary>
-        public ReportType ReportType
+        public string SelectedReportType
         {
-            get => reportType;
+            get => selectedReportType;
             set
             {
-                if (SetProperty(ref reportType, value))
+                if (SetProperty(ref selectedReportType, value))
                     _ = LoadActionsPerPeriodAsync();
             }
         }
@@ -112,7 +113,8 @@ namespace MIDALIA.Core.ViewModels.Actions
         private async Task LoadActionsPerPeriodAsync()
         {
             var today = DateTime.Today;
-            ActionsPerPeriod = ReportType switch
+            Enum.TryParse(SelectedReportType, out ReportType reportType);
+            ActionsPerPeriod = reportType switch
             {
                 ReportType.ThisWeek => await Rows(today.AddDays(-(((int)today.DayOfWeek + 6) % 7)), today.AddDays(6 - ((int)today.DayOfWeek + 6) % 7), "day"),
                 ReportType.ThisMonth => await Rows(new DateTime(today.Year, today.Month, 1), new DateTime(today.Year, today.Month, 1).AddMonths(1).AddDays(-1), "week"),
