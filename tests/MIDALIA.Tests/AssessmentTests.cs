@@ -70,7 +70,10 @@ namespace MIDALIA.Tests
         [Fact]
         public void SigningByAssessorAndAssessedCompletesTheAssessmentWhichTheCompletedListShowsWithItsScoresAndAsPdf()
         {
-            OpenInArea<AssessmentSignViewModel>("Assembly line", 3);
+            OpenInArea<AssessmentInstructionItemsViewModel>("Assembly line", 3);
+            var items = Host.WaitFor<AssessmentsInstructionItemsPage>();
+            Eventually(() => ((AssessmentInstructionItemsViewModel)items.BindingContext).CurrentAssessmentSkillInstruction != null);
+            Host.Run(Find<SubmitButton>(items).SendClicked);
             var page = Host.WaitFor<AssessmentSignPage>();
             var submit = Host.Run(() => Find<SubmitButton>(page));
             Draw(Host.Run(() => Find<SKCanvasView>(page)));

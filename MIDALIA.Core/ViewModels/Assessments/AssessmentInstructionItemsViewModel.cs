@@ -46,6 +46,7 @@ namespace MIDALIA.Core.ViewModels.Assessments
             });
             PreviousCommand = new Command(() => ShowSkill(skillIndex - 1));
             NextCommand = new Command(() => ShowSkill(skillIndex + 1));
+            SignCommand = new Command(async () => await NavigationService.NavigateToAsync<AssessmentSignViewModel>(assessment.Id));
             CloseDropdownCommand = new Command(() => IsDropdownOpen = false);
             OpenScoreCommand = new Command<BasicAssessmentInstructionItemModel>(item =>
             {
@@ -89,6 +90,11 @@ namespace MIDALIA.Core.ViewModels.Assessments
         public ICommand PreviousCommand { get; }
 
         public ICommand NextCommand { get; }
+
+        /// <summary>
+        /// On the last skill instruction, in the next arrow's place: signs the assessment.
+        /// </summary>
+        public ICommand SignCommand { get; }
 
         public ICommand CloseDropdownCommand { get; }
 
