@@ -44,5 +44,7 @@ namespace MIDALIA.Api.Models.Tasks
         public int ActionsCount { get; set; }
 
         public int ActionsDoneCount { get; set; }
+
+        public int? Score { get; set; }
     }
 }

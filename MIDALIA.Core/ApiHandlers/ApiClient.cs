@@ -226,6 +226,12 @@ namespace MIDALIA.Core.ApiHandlers
             return await ReadAsync<TaskItem>(response);
         }
 
+        public async Task SetTaskScoreAsync(int taskId, int score)
+        {
+            using var response = await SendAsync(HttpMethod.Post, $"api/tasks/{taskId}/score?score={score}");
+            response.EnsureSuccessStatusCode();
+        }
+
         public async Task SetTaskPropertyAsync(int taskId, TaskProperty property)
         {
             using var response = await SendAsync(HttpMethod.Post, $"api/tasks/{taskId}/properties/{property.Id}", Json(property));

@@ -16,6 +16,7 @@ using MIDALIA.Core.Models;
 using MIDALIA.Core.Models.Actions;
 using MIDALIA.Core.Models.Tasks;
 using MIDALIA.Core.ViewModels.Tasks;
+using MIDALIA.Core.ViewModels.Tasks.CompletedTasks;
 using MIDALIA.Core.ViewModels.Base;
 using ItemTappedEventArgs = Syncfusion.ListView.XForms.ItemTappedEventArgs;
 using Xamarin.Forms;
@@ -170,7 +171,7 @@ namespace MIDALIA.Core.ViewModels
             if (!(item is BasicTaskModel task))
                 return;
             if (Device.Idiom == TargetIdiom.Tablet)
-                await NavigationService.NavigateToAsync<TaskSlideDetailViewModel>(task);
+                await NavigationService.NavigateToAsync<TaskInfoViewModel>(task);
             else
                 await NavigationService.NavigateToAsync<TaskSlideViewModel>((TaskFilter.FilteredList.ToList(), task));
         }
@@ -191,7 +192,7 @@ namespace MIDALIA.Core.ViewModels
         /// </summary>
         protected override void OnStatusChanged() => TaskFilter.SetItems(tasks);
 
-        private static BasicTaskModel ToModel(TaskItem task) => new BasicTaskModel
+        private static BasicTaskModel ToModel(TaskItem task) => new CompletedTaskListItemViewModel
         {
             Id = task.Id,
             TemplateId = task.TemplateId,
@@ -207,7 +208,8 @@ namespace MIDALIA.Core.ViewModels
             FilterStatus = task.Status,
             SkipReason = task.SkipReason,
             PictureProof = task.PictureProof,
-            ActionBubbleCount = task.ActionsCount
+            ActionBubbleCount = task.ActionsCount,
+            Score = task.Score
         };
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the app's server, its tasks: each area's tasks, listed by period (the shifts run
-// 06:00-14:00, 14:00-22:00 and 22:00-06:00), their statuses stored, and the area's report figures
+// 06:00-14:00, 14:00-22:00 and 22:00-06:00), their statuses and scores stored, and the area's report figures
 // counted from them. A task's comment is stored with its tags and the photos sent for it,
 // and the values given to its properties.
 using System;
@@ -55,6 +55,20 @@ namespace MIDALIA.Api.Server
                     if (change.RemovePictureProof)
                         task.PictureProof = null;
                     return Results.Ok((TaskItem)task);
+                }
+            });
+
+            app.MapPost("/api/tasks/{id}/score", (HttpRequest request, int id, int score) =>
+            {
+                if (user(request) == null)
+                    return Results.Unauthorized();
+                lock (data.Tasks)
+                {
+                    var task = data.Tasks.FirstOrDefault(t => t.Id == id);
+                    if (task == null)
+                        return Results.NotFound();
+                    task.Score = score;
+                    return Results.Ok();
                 }
             });
 

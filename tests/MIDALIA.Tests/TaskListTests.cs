@@ -70,8 +70,40 @@ namespace MIDALIA.Tests
             Assert.Equal(viewModel.ListViewLayout, MIDALIA.Core.Classes.Settings.ListViewLayout);
 
             Host.Run(() => viewModel.DetailCommand.Execute(viewModel.TaskFilter.FilteredList.Single()));
-            var detail = Host.WaitFor<TaskSlideDetailPage>();
+            var detail = Host.WaitFor<TaskInfoPage>();
             Assert.Contains("Bring a pallet of boxes to the line.", Host.Describe(detail));
+        }
+
+        [Fact]
+        public void TheDetailShowsTheTaskOpensItsVideoInstructionsAndStepsAndStoresANewScore()
+        {
+            var list = (TaskListViewModel)OpenTabletList("Assembly line", TaskPeriod.Shift).BindingContext;
+            Host.Run(() => list.DetailCommand.Execute(list.TaskFilter.FilteredList.Single(t => t.Id == 3)));
+            var page = Host.WaitFor<TaskInfoPage>();
+            var viewModel = (TaskInfoViewModel)page.BindingContext;
+            Assert.Contains("Look for cracks and loose bolts on the safety guard.", Host.Describe(page));
+            Assert.Contains(viewModel.Task.DueDateString, Host.Describe(page));
+            void TapImage(System.Windows.Input.ICommand command) => Host.Run(() =>
+            {
+                var image = Find<Image>(page, i => i.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => g.Command == command));
+                image.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(image);
+            });
+
+            Host.Run(() => Find<Button>(page, b => b.Command == viewModel.DetailCommand).SendClicked());
+            var video = Host.WaitFor<VideoPlayerPage>();
+            Host.Run(() => ((VideoPlayerViewModel)video.BindingContext).CancelCommand.Execute(null));
+            Host.WaitFor<TaskInfoPage>();
+            TapImage(viewModel.WorkInstructionsCommand);
+            Assert.Equal("Inspecting the safety guard", ((InstructionsItemsViewModel)Host.WaitFor<MIDALIA.Forms.Views.Instructions.InstructionsItemsPage>().BindingContext).SelectedInstruction.Name);
+            Host.Run(() => { Host.CurrentPage.Navigation.PopAsync(); });
+            Host.WaitFor<TaskInfoPage>();
+            TapImage(viewModel.StepsCommand);
+            var steps = Host.WaitFor<MIDALIA.Forms.Views.Step.StepsPage>();
+            Eventually(() => Host.Describe(steps).Contains("Look at the guard from all sides."));
+            Host.Run(() => { Host.CurrentPage.Navigation.PopAsync(); });
+
+            Host.Run(() => Find<ScoreButton>(Host.WaitFor<TaskInfoPage>()).Score = 4);
+            Eventually(() => Task.Run(() => MIDALIA.Core.App.Container.Resolve<ApiClient>().GetTasksAsync(1)).Result.Single(t => t.Id == 3).Score == 4);
         }
 
         [Fact]
@@ -145,7 +177,7 @@ namespace MIDALIA.Tests
             Assert.Equal(("The label roll was empty.", "Safety", "Olga Operator"), (stored.CommentText, stored.Tags.Single().Name, stored.CreatedBy));
             Assert.Equal(File.ReadAllBytes(Camera.PhotoInView), Task.Run(() => new System.Net.Http.HttpClient().GetByteArrayAsync(MIDALIA.Core.Classes.Settings.ServerUrl + stored.Attachments.Single())).Result);
             Host.Run(() => viewModel.DetailCommand.Execute(viewModel.TaskFilter.FilteredList.Single(t => t.Name == "Check label printer")));
-            Assert.Contains("The label roll was empty.", Host.Describe(Host.WaitFor<TaskSlideDetailPage>()));
+            Assert.Contains("The label roll was empty.", Host.Describe(Host.WaitFor<TaskInfoPage>()));
 
             Host.Run(() => { Host.CurrentPage.Navigation.PopAsync(); });
             Click<ActionButton>(list, "Check label printer");

@@ -87,6 +87,8 @@ namespace MIDALIA.Forms.Services
             [typeof(AllTasksSlideViewModel)] = (typeof(AllTasksSlidePage), typeof(AllTasksSlidePage)),
             [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
             [typeof(ActionNewViewModel)] = (typeof(ActionNewPage), typeof(ActionNewPage)),
+            [typeof(TaskInfoViewModel)] = (typeof(TaskInfoPage), typeof(TaskInfoPage)),
+            [typeof(VideoPlayerViewModel)] = (typeof(VideoPlayerPage), typeof(VideoPlayerPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;

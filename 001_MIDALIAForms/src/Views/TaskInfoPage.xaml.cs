@@ -43,6 +43,10 @@ namespace MIDALIA.Forms.Views
         private ScoreButton ScoreButton;
         private Image PictureProofImage;
         private Label UnauthorizedDeviceIndicatorLabel;
+        private Button CurrentTaskStatusButton;
+        private Image PictureProofStatusImage;
+        private Image WorkInstructionsImage;
+        private Image StepsImage;
 
         public TaskInfoPage()
         {
@@ -64,7 +68,7 @@ namespace MIDALIA.Forms.Views
             // it hidden while Task is null.
             this.CurrentTaskStatusButton.SetBinding(
                 IsVisibleProperty,
-                new Binding("Task.IsStatusButtonVisible", BindingMode.OneTime, fallbackValue: false));
+                new Binding("Task.IsStatusButtonVisible", BindingMode.OneTime) { FallbackValue = false });
 
             // Only Paused and InProgress recolour the button. Every other status keeps the default
             // background.
@@ -76,13 +80,14 @@ namespace MIDALIA.Forms.Views
 
             this.PictureProofStatusImage.SetBinding(
                 IsVisibleProperty,
-                new Binding("Task.HasPictureProof", BindingMode.OneWay, fallbackValue: false));
+                new Binding("Task.HasPictureProof", BindingMode.OneWay) { FallbackValue = false });
 
             this.WorkInstructionsImage.SetBinding(
                 IsVisibleProperty,
-                new Binding("Task.HasExtraInformation", fallbackValue: false));
+                new Binding("Task.HasExtraInformation") { FallbackValue = false });
 
             var stepsTap = new TapGestureRecognizer();
+            stepsTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(TaskInfoViewModel.StepsCommand));
             stepsTap.SetBinding(
                 TapGestureRecognizer.CommandParameterProperty,
                 nameof(TaskInfoViewModel.Task));
@@ -90,7 +95,7 @@ namespace MIDALIA.Forms.Views
 
             this.StepsImage.SetBinding(
                 IsVisibleProperty,
-                new Binding("Task.HasStepsOrWorkInstructions", BindingMode.OneWay, fallbackValue: false));
+                new Binding("Task.HasStepsOrWorkInstructions", BindingMode.OneWay) { FallbackValue = false });
         }
 
         /// <summary>
@@ -117,11 +122,16 @@ namespace MIDALIA.Forms.Views
             ScoreButton = new ScoreButton();
             PictureProofImage = new Image();
             UnauthorizedDeviceIndicatorLabel = new Label();
+            CurrentTaskStatusButton = new Button();
+            PictureProofStatusImage = new Image();
+            WorkInstructionsImage = new Image();
+            WorkInstructionsImage.GestureRecognizers.Add(new TapGestureRecognizer().Bind(TapGestureRecognizer.CommandProperty, nameof(TaskInfoViewModel.WorkInstructionsCommand)));
+            StepsImage = new Image();
 
             var header = new StackLayout
             {
                 Orientation = StackOrientation.Horizontal,
-                Children = { BackButton, SlideTitle }
+                Children = { BackButton, SlideTitle, CurrentTaskStatusButton, PictureProofStatusImage, WorkInstructionsImage, StepsImage }
             };
 
             var details = new StackLayout
