@@ -72,6 +72,8 @@ namespace MIDALIA.Tests
             Host.Run(() => viewModel.DetailCommand.Execute(viewModel.TaskFilter.FilteredList.Single()));
             var detail = Host.WaitFor<TaskInfoPage>();
             Assert.Contains("Bring a pallet of boxes to the line.", Host.Describe(detail));
+            Host.Run(() => Find<Button>(detail, b => b.Command == ((TaskInfoViewModel)detail.BindingContext).DetailCommand).SendClicked());
+            Assert.Contains("Bring a pallet of boxes to the line.", Host.Describe(Host.WaitFor<MIDALIA.Forms.Views.Shared.ItemsDetailPage>()));
         }
 
         [Fact]
