@@ -107,10 +107,11 @@ namespace MIDALIA.Forms.Services
             var page = (Page)Activator.CreateInstance(Device.Idiom == TargetIdiom.Tablet ? pages.Tablet : pages.Phone);
             // A page that makes its own view model (EditTaskPage) keeps it.
             var viewModel = viewModelType.IsInstanceOfType(page.BindingContext) ? (BaseViewModel)page.BindingContext : (BaseViewModel)MIDALIA.Core.App.Container.Resolve(viewModelType);
-            page.BindingContext = viewModel;
             page.Appearing += viewModel.OnAppearing;
             page.Disappearing += viewModel.OnDisappearing;
+            // Pages read what Init loads once, when their context is set (TaskInfoPage's properties).
             await viewModel.Init(parameter);
+            page.BindingContext = viewModel;
             return page;
         }
     }
