@@ -8,5 +8,7 @@ namespace MIDALIA.Core.Classes
         public string PictureUrl { get; set; }
 
         public bool IsLocalFile { get; set; }
+
+        public bool IsVideo { get; set; }
     }
 }

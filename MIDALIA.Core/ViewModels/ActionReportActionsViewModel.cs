@@ -10,6 +10,7 @@ using MIDALIA.Core.Models.Actions;
 using MIDALIA.Core.Models.Reports;
 using MIDALIA.Core.ViewModels.Base;
 using Xamarin.Forms;
+using ItemTappedEventArgs = Syncfusion.ListView.XForms.ItemTappedEventArgs;
 
 namespace MIDALIA.Core.ViewModels
 {
@@ -27,6 +28,7 @@ namespace MIDALIA.Core.ViewModels
         {
             this.api = api;
             RefreshCommand = new Command(async () => await RefreshAsync());
+            NavigateToConversationCommand = new Command<ItemTappedEventArgs>(async e => await NavigationService.NavigateToAsync<ActionConversationViewModel>(e.ItemData));
         }
 
         public string ReportActionTitle => row?.Name;

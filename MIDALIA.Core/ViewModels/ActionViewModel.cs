@@ -61,6 +61,7 @@ namespace MIDALIA.Core.ViewModels
             CloseWorkAreaDropdownCommand = new Command(() => IsWorkAreaDropdownOpen = false);
             ActionSolvedCommand = new Command<BasicActionsModel>(async action => await ResolveAsync(action));
             NavigateToNewActionCommand = new Command(async () => await NavigationService.NavigateToAsync<ActionNewViewModel>());
+            NavigateToConversationCommand = new Command<BasicActionsModel>(async action => await NavigationService.NavigateToAsync<ActionConversationViewModel>(action));
         }
 
         public FilterControl<ActionStatusEnum, BasicActionsModel> ActionFilterControl { get; }

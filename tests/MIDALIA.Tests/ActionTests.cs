@@ -13,6 +13,7 @@ using MIDALIA.Core.ViewModels;
 using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.Buttons;
 using MIDALIA.Forms.Controls.FullyCustom.Buttons;
+using MIDALIA.Forms.Controls.Lists;
 using Syncfusion.SfAutoComplete.XForms;
 using MIDALIA.Forms.PhoneViews.Actions;
 using MIDALIA.Forms.PhoneViews.Menu;
@@ -153,6 +154,27 @@ namespace MIDALIA.Tests
             MenuTests.Pull(page);
 
             Eventually(() => Host.Describe(page).Contains("Oil the press hinges"));
+        }
+
+        [Fact]
+        public void TappingAnActionOpensItsConversationAndItsPhotosOptionShowsTheActionsPhotos()
+        {
+            MenuTests.EnterArea(TargetIdiom.Tablet, "Assembly line");
+            var api = MIDALIA.Core.App.Container.Resolve<ApiClient>();
+            var action = Task.Run(() => api.AddActionAsync(new MIDALIA.Api.Models.Actions.ActionItem { AreaId = 1, Description = "Tighten the guard rail", DueDate = DateTime.Today })).Result;
+            Task.Run(() => api.AddActionImageAsync(action.Id, Path.Combine(AppContext.BaseDirectory, "media", "packaging.png"))).Wait();
+            Tap(Find<MenuNewControl>(Host.WaitFor<TaskReportPage>()), "Actions");
+            var list = Host.WaitFor<ActionPage>();
+            Eventually(() => Host.Describe(list).Contains("Tighten the guard rail"));
+
+            Host.Run(() => Find<PullToRefreshList<BasicActionsModel>>(list).ListItemCommand.Execute(((ActionViewModel)list.BindingContext).Actions.Single(a => a.Id == action.Id)));
+            var conversation = Host.WaitFor<MobileActionConversationPage>();
+            Assert.Contains("Tighten the guard rail", Host.Describe(conversation));
+            Tap(conversation, "Photos");
+
+            var detail = Host.WaitFor<ActionDetailPage>();
+            Assert.Single(((ActionDetailViewModel)detail.BindingContext).MediaItems);
+            Assert.StartsWith("api/actions/images/", ((ActionDetailViewModel)detail.BindingContext).SelectedMediaItem.PictureUrl);
         }
     }
 }

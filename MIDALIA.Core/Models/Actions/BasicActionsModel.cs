@@ -29,6 +29,8 @@ namespace MIDALIA.Core.Models.Actions
 
         public string Image1 { get; set; }
 
+        public List<string> Images { get; set; } = new List<string>();
+
         public bool RetrieveImagesOffline { get; set; }
 
         public int UnviewedCommentNr { get; set; }
@@ -46,6 +48,7 @@ namespace MIDALIA.Core.Models.Actions
             DueDate = action.DueDate,
             AssignedUserIds = action.AssignedUserIds,
             Image1 = action.Images.FirstOrDefault(),
+            Images = action.Images,
             FilterStatus = action.IsResolved ? ActionStatusEnum.Resolved : action.DueDate.Date < DateTime.Today ? ActionStatusEnum.PastDue : ActionStatusEnum.Unresolved
         };
     }
