@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Threading.Tasks;
 using MIDALIA.Core.Extensions;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models.Actions;
@@ -8,26 +7,21 @@ using MIDALIA.Core.ViewModels.Base;
 namespace MIDALIA.Core.ViewModels
 {
     /// <summary>
-    /// An action's conversation, titled by the action; its filter options are the messages and the
-    /// action's photos, which open the action's detail.
+    /// An action's conversation, titled by the action; its filter options are the messages, the
+    /// action's photos, which open the action's detail, and the task it was made from, if any.
     /// </summary>
     public class ActionConversationViewModel : BaseViewModel
     {
-        private const int Messages = 0, Photos = 1;
+        private const int Messages = 0, Photos = 1, Task = 2;
         private BasicActionsModel action;
+        private List<FilterModel> filterOptions;
         private FilterModel selectedFilter;
 
         public ActionConversationViewModel(INavigationService navigationService) : base(navigationService)
         {
-            FilterOptions = new List<FilterModel>
-            {
-                new FilterModel { Id = Messages, Name = "ACTION_CONVERSATION_MESSAGES".GetValueFromDictionary() },
-                new FilterModel { Id = Photos, Name = "ACTION_CONVERSATION_PHOTOS".GetValueFromDictionary() }
-            };
-            selectedFilter = FilterOptions[Messages];
         }
 
-        public List<FilterModel> FilterOptions { get; }
+        public List<FilterModel> FilterOptions { get => filterOptions; set => SetProperty(ref filterOptions, value); }
 
         public FilterModel SelectedFilter
         {
@@ -36,16 +30,27 @@ namespace MIDALIA.Core.ViewModels
             {
                 if (SetProperty(ref selectedFilter, value) && value?.Id == Photos)
                     NavigationService.NavigateToAsync<ActionDetailViewModel>(action);
+                else if (value?.Id == Task)
+                    NavigationService.NavigateToAsync<ActionTaskTemplateDetailViewModel>(action.TaskId);
             }
         }
 
         /// <summary>
         /// The parameter is the action (BasicActionsModel).
         /// </summary>
-        public override Task Init(object parameter = null)
+        public override System.Threading.Tasks.Task Init(object parameter = null)
         {
             action = (BasicActionsModel)parameter;
             Title = action.Description;
+            var options = new List<FilterModel>
+            {
+                new FilterModel { Id = Messages, Name = "ACTION_CONVERSATION_MESSAGES".GetValueFromDictionary() },
+                new FilterModel { Id = Photos, Name = "ACTION_CONVERSATION_PHOTOS".GetValueFromDictionary() }
+            };
+            if (action.TaskId != null)
+                options.Add(new FilterModel { Id = Task, Name = "ACTION_CONVERSATION_TASK".GetValueFromDictionary() });
+            FilterOptions = options;
+            SelectedFilter = options[Messages];
             return base.Init(parameter);
         }
     }

@@ -176,5 +176,28 @@ namespace MIDALIA.Tests
             Assert.Single(((ActionDetailViewModel)detail.BindingContext).MediaItems);
             Assert.StartsWith("api/actions/images/", ((ActionDetailViewModel)detail.BindingContext).SelectedMediaItem.PictureUrl);
         }
+
+        [Fact]
+        public void TheTaskOptionOfAnActionMadeFromATaskShowsTheTasksTemplateAndItsPictureOpensTheFullDetail()
+        {
+            MenuTests.EnterArea(TargetIdiom.Tablet, "Assembly line");
+            var api = MIDALIA.Core.App.Container.Resolve<ApiClient>();
+            var action = Task.Run(() => api.AddActionAsync(new MIDALIA.Api.Models.Actions.ActionItem { AreaId = 1, TaskId = 1, Description = "Calibrate the wrench", DueDate = DateTime.Today })).Result;
+            Tap(Find<MenuNewControl>(Host.WaitFor<TaskReportPage>()), "Actions");
+            var list = Host.WaitFor<ActionPage>();
+            Eventually(() => Host.Describe(list).Contains("Calibrate the wrench"));
+            Host.Run(() => Find<PullToRefreshList<BasicActionsModel>>(list).ListItemCommand.Execute(((ActionViewModel)list.BindingContext).Actions.Single(a => a.Id == action.Id)));
+
+            Tap(Host.WaitFor<MobileActionConversationPage>(), "Task");
+
+            var page = Host.WaitFor<ActionTaskTemplateDetailPage>();
+            Eventually(() => Host.Describe(page).Contains("Check that the torque wrench clicks at 25 Nm."));
+            Host.Run(() =>
+            {
+                var picture = Find<CustomImage>(page);
+                ((TapGestureRecognizer)picture.GestureRecognizers[0]).SendTapped(picture);
+            });
+            Assert.Contains("Check torque wrench", Host.Describe(Host.WaitFor<ActionTaskTemplateFullDetailPage>()));
+        }
     }
 }

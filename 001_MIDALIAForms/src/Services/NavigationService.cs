@@ -71,6 +71,8 @@ namespace MIDALIA.Forms.Services
             [typeof(ActionNewViewModel)] = (typeof(ActionNewPage), typeof(ActionNewPage)),
             [typeof(ActionConversationViewModel)] = (typeof(MobileActionConversationPage), typeof(MobileActionConversationPage)),
             [typeof(ActionDetailViewModel)] = (typeof(ActionDetailPage), typeof(ActionDetailPage)),
+            [typeof(ActionTaskTemplateDetailViewModel)] = (typeof(ActionTaskTemplateDetailPage), typeof(ActionTaskTemplateDetailPage)),
+            [typeof(ActionTaskTemplateFullDetailViewModel)] = (typeof(ActionTaskTemplateFullDetailPage), typeof(ActionTaskTemplateFullDetailPage)),
             [typeof(CompletedAuditViewModel)] = (typeof(CompletedAuditPage), typeof(CompletedAuditPage)),
             [typeof(IncompleteChecklistsViewModel)] = (typeof(IncompleteChecklistsPage), typeof(IncompleteChecklistsPage)),
             [typeof(AuditSlideViewModel)] = (typeof(AuditSlidePage), typeof(AuditSlidePage)),

@@ -13,6 +13,8 @@ namespace MIDALIA.Core.Models.Actions
     {
         public int Id { get; set; }
 
+        public int? TaskId { get; set; }
+
         public string Description { get; set; }
 
         public string Comment { get; set; }
@@ -41,6 +43,7 @@ namespace MIDALIA.Core.Models.Actions
         public static BasicActionsModel From(ActionItem action) => new BasicActionsModel
         {
             Id = action.Id,
+            TaskId = action.TaskId,
             Description = action.Description,
             Comment = action.Comment,
             CreatedById = action.CreatedById,

@@ -38,6 +38,8 @@ namespace MIDALIA.Core.Models.Tasks
 
         public bool HasExtraInformation { get; }
 
+        public bool HasStepsOrWorkInstructions => HasExtraInformation;
+
         public int DueCount { get; }
 
         public int DoneCount { get; }
