@@ -82,8 +82,6 @@ namespace MIDALIA.Core.ViewModels
 
         public ICommand DetailCommand { get; }
 
-        public ICommand NavigateToNewActionCommand { get; }
-
         public ICommand OpenSkipAllTasksPopupCommand { get; }
 
         public ICommand CloseSkipAllTasksPopupCommand { get; }
@@ -203,7 +201,8 @@ namespace MIDALIA.Core.ViewModels
             Picture = task.Picture,
             Video = task.Video,
             MarkedAt = task.MarkedAt,
-            Comment = task.Comment,
+            Comment = CommentModel.From(task.Comment),
+            Properties = task.Properties,
             DueAt = task.DueAt,
             FilterStatus = task.Status,
             SkipReason = task.SkipReason,

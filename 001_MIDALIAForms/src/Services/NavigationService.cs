@@ -22,6 +22,7 @@ using MIDALIA.Forms.PhoneViews.Reports;
 using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Tasks;
+using MIDALIA.Forms.Views.Tasks.Comments;
 using MIDALIA.Forms.Views.Feed;
 using MIDALIA.Forms.Views.Actions;
 using MIDALIA.Forms.Views.Instructions;
@@ -48,7 +49,6 @@ namespace MIDALIA.Forms.Services
         {
             [typeof(LoginViewModel)] = (typeof(MobileLoginPage), typeof(MobileLoginPage)),
             [typeof(WorkAreaViewModel)] = (typeof(WorkAreaPage), typeof(MobileWorkAreaPage)),
-            [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
             [typeof(ChecklistSignViewModel)] = (typeof(ChecklistSignPage), typeof(ChecklistSignPage)),
             [typeof(AuditSignViewModel)] = (typeof(AuditSignPage), typeof(AuditSignPage)),
             [typeof(ChecklistPdfViewModel)] = (typeof(ChecklistPdfPage), typeof(ChecklistPdfPage)),
@@ -58,6 +58,7 @@ namespace MIDALIA.Forms.Services
             [typeof(TaskListViewModel)] = (typeof(TaskListPage), typeof(MobileTaskListPage)),
             [typeof(TaskSlideDetailViewModel)] = (typeof(TaskSlideDetailPage), typeof(TaskSlideDetailPage)),
             [typeof(TaskSlideViewModel)] = (typeof(MobileTaskSlidePage), typeof(MobileTaskSlidePage)),
+            [typeof(TaskCommentEditViewModel)] = (typeof(TaskCommentEditPage), typeof(TaskCommentEditPage)),
             [typeof(StepsViewModel)] = (typeof(StepsPage), typeof(StepsPage)),
             [typeof(ItemsDetailViewModel)] = (typeof(ItemsDetailPage), typeof(ItemsDetailPage)),
             [typeof(InstructionsViewModel)] = (typeof(InstructionsPage), typeof(InstructionsPage)),
@@ -68,7 +69,6 @@ namespace MIDALIA.Forms.Services
             [typeof(TaskViewModel)] = (typeof(MobileTasksOverviewPage), typeof(MobileTasksOverviewPage)),
             [typeof(AuditViewModel)] = (typeof(MobileAuditsPage), typeof(MobileAuditsPage)),
             [typeof(ActionViewModel)] = (typeof(ActionPage), typeof(MoblieActionsPage)),
-            [typeof(ActionNewViewModel)] = (typeof(ActionNewPage), typeof(ActionNewPage)),
             [typeof(ActionConversationViewModel)] = (typeof(MobileActionConversationPage), typeof(MobileActionConversationPage)),
             [typeof(ActionDetailViewModel)] = (typeof(ActionDetailPage), typeof(ActionDetailPage)),
             [typeof(ActionTaskTemplateDetailViewModel)] = (typeof(ActionTaskTemplateDetailPage), typeof(ActionTaskTemplateDetailPage)),
@@ -89,6 +89,8 @@ namespace MIDALIA.Forms.Services
             [typeof(EditTaskViewModel)] = (typeof(EditTaskPage), typeof(EditTaskPage)),
             [typeof(AllTasksViewModel)] = (typeof(AllTasksPage), typeof(AllTasksPage)),
             [typeof(AllTasksSlideViewModel)] = (typeof(AllTasksSlidePage), typeof(AllTasksSlidePage)),
+            [typeof(HomeViewModel)] = (typeof(TaskReportPage), typeof(TaskReportPage)),
+            [typeof(ActionNewViewModel)] = (typeof(ActionNewPage), typeof(ActionNewPage)),
         };
 
         private static INavigation Navigation => Application.Current.MainPage.Navigation;
