@@ -14,6 +14,7 @@ using MIDALIA.Core.Extensions;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models;
 using MIDALIA.Core.Models.Actions;
+using MIDALIA.Core.Models.Comments;
 using MIDALIA.Core.Models.Tasks;
 using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Core.ViewModels.Base;

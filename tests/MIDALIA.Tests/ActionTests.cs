@@ -199,5 +199,25 @@ namespace MIDALIA.Tests
             });
             Assert.Contains("Check torque wrench", Host.Describe(Host.WaitFor<ActionTaskTemplateFullDetailPage>()));
         }
+
+        [Fact]
+        public void TheOpenActionsOfATasksTemplateListItsActionsAndCommentsAndAddActionOpensTheNewAction()
+        {
+            MenuTests.EnterArea(TargetIdiom.Tablet, "Assembly line");
+            Host.WaitFor<TaskReportPage>();
+            var api = MIDALIA.Core.App.Container.Resolve<ApiClient>();
+            Task.Run(() => api.AddActionAsync(new MIDALIA.Api.Models.Actions.ActionItem { AreaId = 1, TaskId = 10, Description = "Bleed the hydraulic line", DueDate = DateTime.Today })).Wait();
+            Task.Run(() => api.SaveTaskCommentAsync(7, new MIDALIA.Api.Models.Tasks.TaskComment { CommentText = "The gauge reads low" })).Wait();
+            Host.Run(() => { MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<ActionOpenActionsViewModel>(new MIDALIA.Core.Models.Tasks.BasicTaskModel { Id = 3, TemplateId = 3 }); });
+            var page = Host.WaitFor<ActionOpenActionsPage>();
+
+            Eventually(() => Host.Describe(page).Contains("Bleed the hydraulic line"));
+            Host.Run(() => Find<Syncfusion.XForms.Buttons.SfSegmentedControl>(page).SelectedIndex = 1);
+            Assert.Contains("The gauge reads low", Host.Describe(page));
+            Assert.DoesNotContain("Bleed the hydraulic line", Host.Describe(page));
+
+            Host.Run(() => Find<Button>(page, b => b.Text == "Add action").SendClicked());
+            Host.WaitFor<ActionNewPage>();
+        }
     }
 }

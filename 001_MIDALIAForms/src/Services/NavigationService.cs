@@ -71,6 +71,7 @@ namespace MIDALIA.Forms.Services
             [typeof(ActionViewModel)] = (typeof(ActionPage), typeof(MoblieActionsPage)),
             [typeof(ActionConversationViewModel)] = (typeof(MobileActionConversationPage), typeof(MobileActionConversationPage)),
             [typeof(ActionDetailViewModel)] = (typeof(ActionDetailPage), typeof(ActionDetailPage)),
+            [typeof(ActionOpenActionsViewModel)] = (typeof(ActionOpenActionsPage), typeof(ActionOpenActionsPage)),
             [typeof(ActionTaskTemplateDetailViewModel)] = (typeof(ActionTaskTemplateDetailPage), typeof(ActionTaskTemplateDetailPage)),
             [typeof(ActionTaskTemplateFullDetailViewModel)] = (typeof(ActionTaskTemplateFullDetailPage), typeof(ActionTaskTemplateFullDetailPage)),
             [typeof(CompletedAuditViewModel)] = (typeof(CompletedAuditPage), typeof(CompletedAuditPage)),

@@ -6,6 +6,7 @@ using MIDALIA.Api.Models.Enumerations;
 using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Core.Extensions;
 using MIDALIA.Core.Interfaces.Tasks;
+using MIDALIA.Core.Models.Comments;
 using MIDALIA.Core.Models.Steps;
 using MIDALIA.Core.Models.Tasks.Properties;
 

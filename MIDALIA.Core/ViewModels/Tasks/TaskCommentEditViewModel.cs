@@ -9,6 +9,7 @@ using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Extensions;
 using MIDALIA.Core.Interfaces;
+using MIDALIA.Core.Models.Comments;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Models.Tasks;
 using MIDALIA.Core.ViewModels.Base;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using MIDALIA.Api.Models.Tasks;
 
-namespace MIDALIA.Core.Models.Tasks
+namespace MIDALIA.Core.Models.Comments
 {
     /// <summary>
     /// A task's comment as the comment pages show it.
