@@ -219,5 +219,27 @@ namespace MIDALIA.Tests
             Host.Run(() => Find<Button>(page, b => b.Text == "Add action").SendClicked());
             Host.WaitFor<ActionNewPage>();
         }
+
+        [Fact]
+        public void MarkingAnOpenActionSolvedStoresItAndTakesItOffTheOpenActions()
+        {
+            MenuTests.EnterArea(TargetIdiom.Tablet, "Assembly line");
+            Host.WaitFor<TaskReportPage>();
+            var api = MIDALIA.Core.App.Container.Resolve<ApiClient>();
+            var action = Task.Run(() => api.AddActionAsync(new MIDALIA.Api.Models.Actions.ActionItem { AreaId = 1, TaskId = 4, Description = "Refill the glue gun", DueDate = DateTime.Today })).Result;
+            Host.Run(() => { MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<ActionOpenActionsViewModel>(new MIDALIA.Core.Models.Tasks.BasicTaskModel { Id = 4, TemplateId = 4 }); });
+            var page = Host.WaitFor<ActionOpenActionsPage>();
+            Eventually(() => Host.Describe(page).Contains("Refill the glue gun"));
+
+            Host.Run(() =>
+            {
+                var mark = Find<Label>(page, l => l.Text == "\uE5CA" && l.BindingContext is BasicActionsModel { Description: "Refill the glue gun" });
+                foreach (var tap in mark.GestureRecognizers.OfType<TapGestureRecognizer>())
+                    tap.SendTapped(mark);
+            });
+
+            Eventually(() => !Host.Describe(page).Contains("Refill the glue gun"));
+            Assert.True(Task.Run(() => api.GetActionsAsync(1)).Result.Single(a => a.Id == action.Id).IsResolved);
+        }
     }
 }
