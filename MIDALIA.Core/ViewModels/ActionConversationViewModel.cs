@@ -28,7 +28,9 @@ namespace MIDALIA.Core.ViewModels
             get => selectedFilter;
             set
             {
-                if (SetProperty(ref selectedFilter, value) && value?.Id == Photos)
+                if (!SetProperty(ref selectedFilter, value))
+                    return;
+                if (value?.Id == Photos)
                     NavigationService.NavigateToAsync<ActionDetailViewModel>(action);
                 else if (value?.Id == Task)
                     NavigationService.NavigateToAsync<ActionTaskTemplateDetailViewModel>(action.TaskId);
@@ -52,6 +54,16 @@ namespace MIDALIA.Core.ViewModels
             FilterOptions = options;
             SelectedFilter = options[Messages];
             return base.Init(parameter);
+        }
+
+        /// <summary>
+        /// Back from the photos or the task, the messages are selected again, so either can be
+        /// picked once more.
+        /// </summary>
+        public override void OnAppearing(object sender, System.EventArgs e)
+        {
+            if (IsInitialized)
+                SelectedFilter = FilterOptions[Messages];
         }
     }
 }

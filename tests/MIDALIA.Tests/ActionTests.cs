@@ -170,11 +170,18 @@ namespace MIDALIA.Tests
             Host.Run(() => Find<PullToRefreshList<BasicActionsModel>>(list).ListItemCommand.Execute(((ActionViewModel)list.BindingContext).Actions.Single(a => a.Id == action.Id)));
             var conversation = Host.WaitFor<MobileActionConversationPage>();
             Assert.Contains("Tighten the guard rail", Host.Describe(conversation));
+            // Made from no task, the action has no Task option.
+            Assert.Equal(2, ((ActionConversationViewModel)conversation.BindingContext).FilterOptions.Count);
             Tap(conversation, "Photos");
 
             var detail = Host.WaitFor<ActionDetailPage>();
             Assert.Single(((ActionDetailViewModel)detail.BindingContext).MediaItems);
             Assert.StartsWith("api/actions/images/", ((ActionDetailViewModel)detail.BindingContext).SelectedMediaItem.PictureUrl);
+
+            // Back in the conversation, the photos can be opened again.
+            Host.Run(() => { detail.Navigation.PopAsync(); });
+            Tap(Host.WaitFor<MobileActionConversationPage>(), "Photos");
+            Assert.NotSame(detail, Host.WaitFor<ActionDetailPage>());
         }
 
         [Fact]
