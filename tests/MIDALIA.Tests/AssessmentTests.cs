@@ -7,6 +7,7 @@ using MIDALIA.Core.ViewModels.Assessments;
 using MIDALIA.Forms.Controls.Buttons;
 using SkiaSharp.Views.Forms;
 using MIDALIA.Forms.Views.Assessments;
+using MIDALIA.Forms.Views.Partial;
 using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
@@ -28,7 +29,7 @@ namespace MIDALIA.Tests
         [Fact]
         public void AnItemScoredFromThePopupTakesTheScoresColourAndTheServerStoresItAlsoFromTheSlide()
         {
-            OpenInArea<AssessmentInstructionItemsViewModel>("Assembly line", 1);
+            Tap(Find<MenuNewControl>(EnterArea("Assembly line")), "Ongoing assessment");
             var page = Host.WaitFor<AssessmentsInstructionItemsPage>();
             var viewModel = (AssessmentInstructionItemsViewModel)page.BindingContext;
             Eventually(() => viewModel.InstructionsFilter.ItemsCount == 2);
@@ -67,9 +68,12 @@ namespace MIDALIA.Tests
         });
 
         [Fact]
-        public void SigningByAssessorAndAssessedCompletesTheAssessmentWhichTheCompletedListShowsWithItsScores()
+        public void SigningByAssessorAndAssessedCompletesTheAssessmentWhichTheCompletedListShowsWithItsScoresAndAsPdf()
         {
-            OpenInArea<AssessmentSignViewModel>("Assembly line", 3);
+            OpenInArea<AssessmentInstructionItemsViewModel>("Assembly line", 3);
+            var items = Host.WaitFor<AssessmentsInstructionItemsPage>();
+            Eventually(() => ((AssessmentInstructionItemsViewModel)items.BindingContext).CurrentAssessmentSkillInstruction != null);
+            Host.Run(Find<SubmitButton>(items).SendClicked);
             var page = Host.WaitFor<AssessmentSignPage>();
             var submit = Host.Run(() => Find<SubmitButton>(page));
             Draw(Host.Run(() => Find<SKCanvasView>(page)));
@@ -88,6 +92,27 @@ namespace MIDALIA.Tests
             Assert.True(Host.Run(() => Host.Descendants(completed).OfType<Label>().Count(l => l.FormattedText?.ToString() == "Average score: 3.00") == 2));
             Assert.Equal(new[] { "Olga Operator", "Paul Packer" }, viewModel.SelectedAssessment.Signatures.Select(s => s.SignedBy));
             Assert.Contains(viewModel.CompletedAssessments, a => a.Name == "Conveyor skills");
+
+            Host.Run(Find<SubmitButton>(completed).SendClicked);
+            var pdf = Host.WaitFor<MIDALIA.Forms.Views.ChecklistPdfPage>();
+            Eventually(() => ((MIDALIA.Core.ViewModels.ChecklistPdfViewModel)pdf.BindingContext).PdfDocumentStream?.Length > 0);
+        }
+
+        [Fact]
+        public void TheScoreListRunsFromTheLowestToTheHighestScoreOnItsThirdsColoursAndAnUnscoredItemKeepsItsEmptyColour()
+        {
+            OpenInArea<AssessmentInstructionItemsViewModel>("Assembly line", 1);
+            var page = Host.WaitFor<AssessmentsInstructionItemsPage>();
+            var viewModel = (AssessmentInstructionItemsViewModel)page.BindingContext;
+            Eventually(() => viewModel.Scores != null);
+
+            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, viewModel.Scores.Select(s => s.Number));
+            Assert.Equal(new[] { ScoreColorCalculator.Red, ScoreColorCalculator.Red, ScoreColorCalculator.Orange, ScoreColorCalculator.Green, ScoreColorCalculator.Green },
+                viewModel.Scores.Select(s => s.Color));
+            Host.Run(() => viewModel.NextCommand.Execute(null));
+            var unscored = Host.Run(() => Find<ScoreButton>(page, b => b.IsVisible && b.BindingContext is MIDALIA.Core.Models.Assessments.BasicAssessmentInstructionItemModel i && i.Name == "Wears gloves"));
+            Assert.Null(unscored.Score);
+            Assert.Equal(unscored.EmptyBackgroundColor, unscored.BackgroundColor);
         }
     }
 }

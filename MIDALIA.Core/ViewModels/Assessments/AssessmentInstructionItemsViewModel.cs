@@ -22,7 +22,8 @@ namespace MIDALIA.Core.ViewModels.Assessments
     /// <summary>
     /// Assessing: the items of one skill instruction of the assessment at a time, as tiles or
     /// rows, with the previous and next skill instruction; an item's score is picked from the
-    /// score popup and stored on the server. Init takes the assessment's id.
+    /// score popup and stored on the server. Init takes the assessment's id; without it, the
+    /// area's first ongoing assessment shows.
     /// </summary>
     public class AssessmentInstructionItemsViewModel : BaseViewModel
     {
@@ -45,6 +46,7 @@ namespace MIDALIA.Core.ViewModels.Assessments
             });
             PreviousCommand = new Command(() => ShowSkill(skillIndex - 1));
             NextCommand = new Command(() => ShowSkill(skillIndex + 1));
+            SignCommand = new Command(async () => await NavigationService.NavigateToAsync<AssessmentSignViewModel>(assessment.Id));
             CloseDropdownCommand = new Command(() => IsDropdownOpen = false);
             OpenScoreCommand = new Command<BasicAssessmentInstructionItemModel>(item =>
             {
@@ -89,6 +91,11 @@ namespace MIDALIA.Core.ViewModels.Assessments
 
         public ICommand NextCommand { get; }
 
+        /// <summary>
+        /// On the last skill instruction, in the next arrow's place: signs the assessment.
+        /// </summary>
+        public ICommand SignCommand { get; }
+
         public ICommand CloseDropdownCommand { get; }
 
         public ICommand OpenScoreCommand { get; }
@@ -101,15 +108,18 @@ namespace MIDALIA.Core.ViewModels.Assessments
         {
             try
             {
-                assessment = await api.GetAssessmentAsync((int)parameter);
-                Title = assessment.Name;
-                ColorCalculator = ScoreColorCalculator.Create(assessment.MinScore, assessment.MaxScore);
-                Scores = Enumerable.Range(assessment.MinScore, assessment.MaxScore - assessment.MinScore + 1)
-                    .Select(n => new ScoreModel { Number = n, Color = ColorCalculator(n) }).ToList();
-                OnPropertyChanged(nameof(ColorCalculator));
-                OnPropertyChanged(nameof(Scores));
-                OnPropertyChanged(nameof(ScoreWidth));
-                ShowSkill(0);
+                assessment = parameter is int id ? await api.GetAssessmentAsync(id) : (await api.GetAssessmentsAsync(Settings.WorkAreaId, false)).FirstOrDefault();
+                if (assessment != null)
+                {
+                    Title = assessment.Name;
+                    ColorCalculator = ScoreColorCalculator.Create(assessment.MinScore, assessment.MaxScore);
+                    Scores = Enumerable.Range(assessment.MinScore, assessment.MaxScore - assessment.MinScore + 1)
+                        .Select(n => new ScoreModel { Number = n, Color = ColorCalculator(n) }).ToList();
+                    OnPropertyChanged(nameof(ColorCalculator));
+                    OnPropertyChanged(nameof(Scores));
+                    OnPropertyChanged(nameof(ScoreWidth));
+                    ShowSkill(0);
+                }
             }
             catch (HttpRequestException)
             {
