@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using MIDALIA.Core.Extensions;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models.Actions;
@@ -12,7 +14,7 @@ namespace MIDALIA.Core.ViewModels
     /// </summary>
     public class ActionConversationViewModel : BaseViewModel
     {
-        private const int Messages = 0, Photos = 1, Task = 2;
+        private const int Messages = 0, Photos = 1, TaskOption = 2;
         private BasicActionsModel action;
         private List<FilterModel> filterOptions;
         private FilterModel selectedFilter;
@@ -32,7 +34,7 @@ namespace MIDALIA.Core.ViewModels
                     return;
                 if (value?.Id == Photos)
                     NavigationService.NavigateToAsync<ActionDetailViewModel>(action);
-                else if (value?.Id == Task)
+                else if (value?.Id == TaskOption)
                     NavigationService.NavigateToAsync<ActionTaskTemplateDetailViewModel>(action.TaskId);
             }
         }
@@ -40,7 +42,7 @@ namespace MIDALIA.Core.ViewModels
         /// <summary>
         /// The parameter is the action (BasicActionsModel).
         /// </summary>
-        public override System.Threading.Tasks.Task Init(object parameter = null)
+        public override Task Init(object parameter = null)
         {
             action = (BasicActionsModel)parameter;
             Title = action.Description;
@@ -50,7 +52,7 @@ namespace MIDALIA.Core.ViewModels
                 new FilterModel { Id = Photos, Name = "ACTION_CONVERSATION_PHOTOS".GetValueFromDictionary() }
             };
             if (action.TaskId != null)
-                options.Add(new FilterModel { Id = Task, Name = "ACTION_CONVERSATION_TASK".GetValueFromDictionary() });
+                options.Add(new FilterModel { Id = TaskOption, Name = "ACTION_CONVERSATION_TASK".GetValueFromDictionary() });
             FilterOptions = options;
             SelectedFilter = options[Messages];
             return base.Init(parameter);
@@ -60,7 +62,7 @@ namespace MIDALIA.Core.ViewModels
         /// Back from the photos or the task, the messages are selected again, so either can be
         /// picked once more.
         /// </summary>
-        public override void OnAppearing(object sender, System.EventArgs e)
+        public override void OnAppearing(object sender, EventArgs e)
         {
             if (IsInitialized)
                 SelectedFilter = FilterOptions[Messages];
