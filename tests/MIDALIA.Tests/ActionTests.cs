@@ -13,6 +13,7 @@ using MIDALIA.Core.ViewModels;
 using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.Buttons;
 using MIDALIA.Forms.Controls.FullyCustom.Buttons;
+using MIDALIA.Forms.Controls.Lists;
 using Syncfusion.SfAutoComplete.XForms;
 using MIDALIA.Forms.PhoneViews.Actions;
 using MIDALIA.Forms.PhoneViews.Menu;
@@ -153,6 +154,99 @@ namespace MIDALIA.Tests
             MenuTests.Pull(page);
 
             Eventually(() => Host.Describe(page).Contains("Oil the press hinges"));
+        }
+
+        [Fact]
+        public void TappingAnActionOpensItsConversationAndItsPhotosOptionShowsTheActionsPhotos()
+        {
+            MenuTests.EnterArea(TargetIdiom.Tablet, "Assembly line");
+            var api = MIDALIA.Core.App.Container.Resolve<ApiClient>();
+            var action = Task.Run(() => api.AddActionAsync(new MIDALIA.Api.Models.Actions.ActionItem { AreaId = 1, Description = "Tighten the guard rail", DueDate = DateTime.Today })).Result;
+            Task.Run(() => api.AddActionImageAsync(action.Id, Path.Combine(AppContext.BaseDirectory, "media", "packaging.png"))).Wait();
+            Tap(Find<MenuNewControl>(Host.WaitFor<TaskReportPage>()), "Actions");
+            var list = Host.WaitFor<ActionPage>();
+            Eventually(() => Host.Describe(list).Contains("Tighten the guard rail"));
+
+            Host.Run(() => Find<PullToRefreshList<BasicActionsModel>>(list).ListItemCommand.Execute(((ActionViewModel)list.BindingContext).Actions.Single(a => a.Id == action.Id)));
+            var conversation = Host.WaitFor<MobileActionConversationPage>();
+            Assert.Contains("Tighten the guard rail", Host.Describe(conversation));
+            // Made from no task, the action has no Task option.
+            Assert.Equal(2, ((ActionConversationViewModel)conversation.BindingContext).FilterOptions.Count);
+            Tap(conversation, "Photos");
+
+            var detail = Host.WaitFor<ActionDetailPage>();
+            Assert.Single(((ActionDetailViewModel)detail.BindingContext).MediaItems);
+            Assert.StartsWith("api/actions/images/", ((ActionDetailViewModel)detail.BindingContext).SelectedMediaItem.PictureUrl);
+
+            // Back in the conversation, the photos can be opened again.
+            Host.Run(() => { detail.Navigation.PopAsync(); });
+            Tap(Host.WaitFor<MobileActionConversationPage>(), "Photos");
+            Assert.NotSame(detail, Host.WaitFor<ActionDetailPage>());
+        }
+
+        [Fact]
+        public void TheTaskOptionOfAnActionMadeFromATaskShowsTheTasksTemplateAndItsPictureOpensTheFullDetail()
+        {
+            MenuTests.EnterArea(TargetIdiom.Tablet, "Assembly line");
+            var api = MIDALIA.Core.App.Container.Resolve<ApiClient>();
+            var action = Task.Run(() => api.AddActionAsync(new MIDALIA.Api.Models.Actions.ActionItem { AreaId = 1, TaskId = 1, Description = "Calibrate the wrench", DueDate = DateTime.Today })).Result;
+            Tap(Find<MenuNewControl>(Host.WaitFor<TaskReportPage>()), "Actions");
+            var list = Host.WaitFor<ActionPage>();
+            Eventually(() => Host.Describe(list).Contains("Calibrate the wrench"));
+            Host.Run(() => Find<PullToRefreshList<BasicActionsModel>>(list).ListItemCommand.Execute(((ActionViewModel)list.BindingContext).Actions.Single(a => a.Id == action.Id)));
+
+            Tap(Host.WaitFor<MobileActionConversationPage>(), "Task");
+
+            var page = Host.WaitFor<ActionTaskTemplateDetailPage>();
+            Eventually(() => Host.Describe(page).Contains("Check that the torque wrench clicks at 25 Nm."));
+            Host.Run(() =>
+            {
+                var picture = Find<CustomImage>(page);
+                ((TapGestureRecognizer)picture.GestureRecognizers[0]).SendTapped(picture);
+            });
+            Assert.Contains("Check torque wrench", Host.Describe(Host.WaitFor<ActionTaskTemplateFullDetailPage>()));
+        }
+
+        [Fact]
+        public void TheOpenActionsOfATasksTemplateListItsActionsAndCommentsAndAddActionOpensTheNewAction()
+        {
+            MenuTests.EnterArea(TargetIdiom.Tablet, "Assembly line");
+            Host.WaitFor<TaskReportPage>();
+            var api = MIDALIA.Core.App.Container.Resolve<ApiClient>();
+            Task.Run(() => api.AddActionAsync(new MIDALIA.Api.Models.Actions.ActionItem { AreaId = 1, TaskId = 10, Description = "Bleed the hydraulic line", DueDate = DateTime.Today })).Wait();
+            Task.Run(() => api.SaveTaskCommentAsync(7, new MIDALIA.Api.Models.Tasks.TaskComment { CommentText = "The gauge reads low" })).Wait();
+            Host.Run(() => { MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<ActionOpenActionsViewModel>(new MIDALIA.Core.Models.Tasks.BasicTaskModel { Id = 3, TemplateId = 3 }); });
+            var page = Host.WaitFor<ActionOpenActionsPage>();
+
+            Eventually(() => Host.Describe(page).Contains("Bleed the hydraulic line"));
+            Host.Run(() => Find<Syncfusion.XForms.Buttons.SfSegmentedControl>(page).SelectedIndex = 1);
+            Assert.Contains("The gauge reads low", Host.Describe(page));
+            Assert.DoesNotContain("Bleed the hydraulic line", Host.Describe(page));
+
+            Host.Run(() => Find<Button>(page, b => b.Text == "Add action").SendClicked());
+            Host.WaitFor<ActionNewPage>();
+        }
+
+        [Fact]
+        public void MarkingAnOpenActionSolvedStoresItAndTakesItOffTheOpenActions()
+        {
+            MenuTests.EnterArea(TargetIdiom.Tablet, "Assembly line");
+            Host.WaitFor<TaskReportPage>();
+            var api = MIDALIA.Core.App.Container.Resolve<ApiClient>();
+            var action = Task.Run(() => api.AddActionAsync(new MIDALIA.Api.Models.Actions.ActionItem { AreaId = 1, TaskId = 4, Description = "Refill the glue gun", DueDate = DateTime.Today })).Result;
+            Host.Run(() => { MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<ActionOpenActionsViewModel>(new MIDALIA.Core.Models.Tasks.BasicTaskModel { Id = 4, TemplateId = 4 }); });
+            var page = Host.WaitFor<ActionOpenActionsPage>();
+            Eventually(() => Host.Describe(page).Contains("Refill the glue gun"));
+
+            Host.Run(() =>
+            {
+                var mark = Find<Label>(page, l => l.Text == "\uE5CA" && l.BindingContext is BasicActionsModel { Description: "Refill the glue gun" });
+                foreach (var tap in mark.GestureRecognizers.OfType<TapGestureRecognizer>())
+                    tap.SendTapped(mark);
+            });
+
+            Eventually(() => !Host.Describe(page).Contains("Refill the glue gun"));
+            Assert.True(Task.Run(() => api.GetActionsAsync(1)).Result.Single(a => a.Id == action.Id).IsResolved);
         }
     }
 }

@@ -13,6 +13,8 @@ namespace MIDALIA.Core.Models.Actions
     {
         public int Id { get; set; }
 
+        public int? TaskId { get; set; }
+
         public string Description { get; set; }
 
         public string Comment { get; set; }
@@ -29,6 +31,8 @@ namespace MIDALIA.Core.Models.Actions
 
         public string Image1 { get; set; }
 
+        public List<string> Images { get; set; } = new List<string>();
+
         public bool RetrieveImagesOffline { get; set; }
 
         public int UnviewedCommentNr { get; set; }
@@ -39,6 +43,7 @@ namespace MIDALIA.Core.Models.Actions
         public static BasicActionsModel From(ActionItem action) => new BasicActionsModel
         {
             Id = action.Id,
+            TaskId = action.TaskId,
             Description = action.Description,
             Comment = action.Comment,
             CreatedById = action.CreatedById,
@@ -46,6 +51,7 @@ namespace MIDALIA.Core.Models.Actions
             DueDate = action.DueDate,
             AssignedUserIds = action.AssignedUserIds,
             Image1 = action.Images.FirstOrDefault(),
+            Images = action.Images,
             FilterStatus = action.IsResolved ? ActionStatusEnum.Resolved : action.DueDate.Date < DateTime.Today ? ActionStatusEnum.PastDue : ActionStatusEnum.Unresolved
         };
     }

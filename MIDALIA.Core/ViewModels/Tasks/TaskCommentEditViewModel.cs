@@ -10,6 +10,7 @@ using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Extensions;
 using MIDALIA.Core.Interfaces;
+using MIDALIA.Core.Models.Comments;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Models.Tasks;
 using MIDALIA.Core.ViewModels.Base;
