@@ -34,6 +34,7 @@ namespace MIDALIA.Core.ViewModels
             DisplayCapturePictureCommand = new Command<int?>(async score => await StoreScoreAsync(score));
             WorkInstructionsCommand = new Command(async () => await NavigationService.NavigateToAsync<InstructionsItemsViewModel>(Task));
             StepsCommand = new Command<CompletedTaskListItemViewModel>(async item => await NavigationService.NavigateToAsync<StepsViewModel>(item));
+            OpenActionsCommand = new Command(async () => await NavigationService.NavigateToAsync<ActionOpenActionsViewModel>(Task));
         }
 
         public CompletedTaskListItemViewModel Task { get => task; set => SetProperty(ref task, value); }
@@ -51,6 +52,11 @@ namespace MIDALIA.Core.ViewModels
         public ICommand WorkInstructionsCommand { get; }
 
         public ICommand StepsCommand { get; }
+
+        /// <summary>
+        /// The action count's tap: the open actions and comments of the task's template.
+        /// </summary>
+        public ICommand OpenActionsCommand { get; }
 
         /// <summary>
         /// Finds the task's steps and work instruction before it shows.

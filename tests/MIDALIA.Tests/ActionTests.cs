@@ -10,6 +10,7 @@ using MIDALIA.Core.Enumerations;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models.Actions;
 using MIDALIA.Core.ViewModels;
+using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.Buttons;
 using MIDALIA.Forms.Controls.FullyCustom.Buttons;
@@ -210,12 +211,17 @@ namespace MIDALIA.Tests
         [Fact]
         public void TheOpenActionsOfATasksTemplateListItsActionsAndCommentsAndAddActionOpensTheNewAction()
         {
-            MenuTests.EnterArea(TargetIdiom.Tablet, "Assembly line");
-            Host.WaitFor<TaskReportPage>();
+            var list = (TaskListViewModel)TaskListTests.OpenTabletList("Assembly line", TaskPeriod.Shift).BindingContext;
             var api = MIDALIA.Core.App.Container.Resolve<ApiClient>();
             Task.Run(() => api.AddActionAsync(new MIDALIA.Api.Models.Actions.ActionItem { AreaId = 1, TaskId = 10, Description = "Bleed the hydraulic line", DueDate = DateTime.Today })).Wait();
             Task.Run(() => api.SaveTaskCommentAsync(7, new MIDALIA.Api.Models.Tasks.TaskComment { CommentText = "The gauge reads low" })).Wait();
-            Host.Run(() => { MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<ActionOpenActionsViewModel>(new MIDALIA.Core.Models.Tasks.BasicTaskModel { Id = 3, TemplateId = 3 }); });
+            Host.Run(() => list.DetailCommand.Execute(list.TaskFilter.FilteredList.Single(t => t.Id == 3)));
+            var detail = Host.WaitFor<TaskInfoPage>();
+            Host.Run(() =>
+            {
+                var count = Find<Label>(detail, l => l.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => g.Command == ((TaskInfoViewModel)detail.BindingContext).OpenActionsCommand));
+                ((TapGestureRecognizer)count.GestureRecognizers[0]).SendTapped(count);
+            });
             var page = Host.WaitFor<ActionOpenActionsPage>();
 
             Eventually(() => Host.Describe(page).Contains("Bleed the hydraulic line"));

@@ -27,7 +27,7 @@ namespace MIDALIA.Tests
     [Collection("app")]
     public class TaskListTests
     {
-        private static TaskListPage OpenTabletList(string area, TaskPeriod period)
+        internal static TaskListPage OpenTabletList(string area, TaskPeriod period)
         {
             EnterArea(TargetIdiom.Tablet, area);
             Tap(Find<MenuNewControl>(Host.WaitFor<TaskReportPage>()), "Tasks");

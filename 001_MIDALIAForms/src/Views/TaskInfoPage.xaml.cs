@@ -119,6 +119,9 @@ namespace MIDALIA.Forms.Views
             TaskPropertyValue = new Label();
             TagListView = new ListView();
             ActionBubble = new Label();
+            var openActions = new TapGestureRecognizer();
+            openActions.SetBinding(TapGestureRecognizer.CommandProperty, nameof(TaskInfoViewModel.OpenActionsCommand));
+            ActionBubble.GestureRecognizers.Add(openActions);
             ScoreButton = new ScoreButton();
             PictureProofImage = new Image();
             UnauthorizedDeviceIndicatorLabel = new Label();
