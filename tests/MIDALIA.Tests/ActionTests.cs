@@ -10,7 +10,6 @@ using MIDALIA.Core.Enumerations;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models.Actions;
 using MIDALIA.Core.ViewModels;
-using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.Buttons;
 using MIDALIA.Forms.Controls.FullyCustom.Buttons;
