@@ -110,8 +110,7 @@ namespace MIDALIA.Core.ViewModels
 
         private async Task RefreshAsync()
         {
-            IsRefreshing = true;
-            try
+            await LoadFromServerAsync(async () =>
             {
                 var tasks = (await api.GetTasksAsync(Settings.WorkAreaId)).Where(t => t.TemplateId == task.TemplateId).ToList();
                 var taskIds = tasks.Select(t => t.Id).ToList();
@@ -121,15 +120,7 @@ namespace MIDALIA.Core.ViewModels
                     t => t.Id == task.Id ? task : new BasicTaskModel { Id = t.Id, TemplateId = t.TemplateId, Name = t.Name, Comment = CommentModel.From(t.Comment) });
                 Comments = commentTasks.Keys.ToList();
                 OnPropertyChanged(nameof(CanAddComment));
-            }
-            catch (HttpRequestException)
-            {
-                await DisplayMessageAsync("BASE_TEXT_CONNECTION_ERROR");
-            }
-            finally
-            {
-                IsRefreshing = false;
-            }
+            });
         }
 
         private async Task ResolveAsync(BasicActionsModel action)

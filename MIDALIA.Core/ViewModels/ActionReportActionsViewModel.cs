@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using MIDALIA.Core.ApiHandlers;
@@ -64,19 +63,7 @@ namespace MIDALIA.Core.ViewModels
 
         private async Task RefreshAsync()
         {
-            IsRefreshing = true;
-            try
-            {
-                Actions = (await api.GetActionsAsync(Settings.WorkAreaId)).Where(a => row.ActionIds.Contains(a.Id)).Select(BasicActionsModel.From).ToList();
-            }
-            catch (HttpRequestException)
-            {
-                await DisplayMessageAsync("BASE_TEXT_CONNECTION_ERROR");
-            }
-            finally
-            {
-                IsRefreshing = false;
-            }
+            await LoadFromServerAsync(async () => Actions = (await api.GetActionsAsync(Settings.WorkAreaId)).Where(a => row.ActionIds.Contains(a.Id)).Select(BasicActionsModel.From).ToList());
         }
     }
 }

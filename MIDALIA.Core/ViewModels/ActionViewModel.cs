@@ -125,20 +125,11 @@ namespace MIDALIA.Core.ViewModels
 
         private async Task RefreshAsync()
         {
-            IsRefreshing = true;
-            try
+            await LoadFromServerAsync(async () =>
             {
                 Actions = (await api.GetActionsAsync(Settings.WorkAreaId)).Select(BasicActionsModel.From).ToList();
                 ActionFilterControl.SetItems(Actions);
-            }
-            catch (HttpRequestException)
-            {
-                await DisplayMessageAsync("BASE_TEXT_CONNECTION_ERROR");
-            }
-            finally
-            {
-                IsRefreshing = false;
-            }
+            });
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using MIDALIA.Core.ApiHandlers;
@@ -55,22 +54,13 @@ namespace MIDALIA.Core.ViewModels
 
         private async Task RefreshAsync()
         {
-            IsRefreshing = true;
-            try
+            await LoadFromServerAsync(async () =>
             {
                 templates = (await api.GetAuditTemplatesAsync(Settings.WorkAreaId))
                     .Select(t => new AuditTemplateModel { Id = t.Id, Name = t.Name, Picture = t.Picture })
                     .ToList();
                 ApplyFilter();
-            }
-            catch (HttpRequestException)
-            {
-                await DisplayMessageAsync("BASE_TEXT_CONNECTION_ERROR");
-            }
-            finally
-            {
-                IsRefreshing = false;
-            }
+            });
         }
 
         private void ApplyFilter() =>

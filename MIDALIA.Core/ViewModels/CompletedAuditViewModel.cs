@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using MIDALIA.Core.ApiHandlers;
@@ -114,20 +113,11 @@ namespace MIDALIA.Core.ViewModels
 
         private async Task LoadAsync(int? selectedId)
         {
-            IsRefreshing = true;
-            try
+            await LoadFromServerAsync(async () =>
             {
                 CompletedAudits = (await api.GetCompletedChecklistsAsync("audits")).Select(a => new CompletedAuditModel(a)).ToList();
                 SelectedAudit = CompletedAudits.FirstOrDefault(a => a.Id == selectedId) ?? CompletedAudits.FirstOrDefault();
-            }
-            catch (HttpRequestException)
-            {
-                await DisplayMessageAsync("BASE_TEXT_CONNECTION_ERROR");
-            }
-            finally
-            {
-                IsRefreshing = false;
-            }
+            });
         }
 
         private async Task GeneratePdfAsync()

@@ -126,8 +126,7 @@ namespace MIDALIA.Core.ViewModels
         {
             if (SelectedInstruction == null)
                 return;
-            IsRefreshing = true;
-            try
+            await LoadFromServerAsync(async () =>
             {
                 var items = await api.GetInstructionItemsAsync(SelectedInstruction.Id);
                 if (InstructionsFilter.FilterCollection == null)
@@ -139,15 +138,7 @@ namespace MIDALIA.Core.ViewModels
                     OnPropertyChanged(nameof(FilterOptions));
                 }
                 InstructionsFilter.SetItems(items);
-            }
-            catch (HttpRequestException)
-            {
-                await DisplayMessageAsync("BASE_TEXT_CONNECTION_ERROR");
-            }
-            finally
-            {
-                IsRefreshing = false;
-            }
+            });
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using MIDALIA.Api.Models.Enumerations;
@@ -52,19 +51,7 @@ namespace MIDALIA.Core.ViewModels
 
         private async Task RefreshAsync()
         {
-            IsRefreshing = true;
-            try
-            {
-                InstructionsFilter.SetItems(await api.GetInstructionsAsync(Settings.WorkAreaId));
-            }
-            catch (HttpRequestException)
-            {
-                await DisplayMessageAsync("BASE_TEXT_CONNECTION_ERROR");
-            }
-            finally
-            {
-                IsRefreshing = false;
-            }
+            await LoadFromServerAsync(async () => InstructionsFilter.SetItems(await api.GetInstructionsAsync(Settings.WorkAreaId)));
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using MIDALIA.Api.Models.Enumerations;
@@ -146,8 +145,7 @@ namespace MIDALIA.Core.ViewModels
 
         private async Task RefreshAsync()
         {
-            IsRefreshing = true;
-            try
+            await LoadFromServerAsync(async () =>
             {
                 tasks = (await Api.GetTasksAsync(Settings.WorkAreaId, period)).Select(ToModel).ToList();
                 TaskFilter.SetItems(tasks);
@@ -156,15 +154,7 @@ namespace MIDALIA.Core.ViewModels
                     .Concat(tasks.GroupBy(t => t.TemplateId).Select(g => new FilterModel { Id = g.Key, Name = g.First().Name }))
                     .ToList();
                 TaskFilter.SelectedFilter = TaskFilter.FilterCollection.FirstOrDefault(f => f.Id == selected) ?? TaskFilter.SelectedFilter;
-            }
-            catch (HttpRequestException)
-            {
-                await DisplayMessageAsync("BASE_TEXT_CONNECTION_ERROR");
-            }
-            finally
-            {
-                IsRefreshing = false;
-            }
+            });
         }
 
         private async Task OpenTaskAsync(object item)

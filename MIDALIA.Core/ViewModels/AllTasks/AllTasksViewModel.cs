@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using MIDALIA.Core.ApiHandlers;
@@ -66,8 +65,7 @@ namespace MIDALIA.Core.ViewModels.AllTasks
 
         private async Task RefreshAsync()
         {
-            IsRefreshing = true;
-            try
+            await LoadFromServerAsync(async () =>
             {
                 var areas = await api.GetWorkAreasAsync();
                 var shown = SelectedWorkArea?.Id ?? Settings.WorkAreaId;
@@ -76,15 +74,7 @@ namespace MIDALIA.Core.ViewModels.AllTasks
                     .Select(t => new TaskTemplateModel(t, areas.FirstOrDefault(a => a.Id == t.AreaId)?.Name))
                     .ToList();
                 SelectedWorkArea = WorkAreas.FirstOrDefault(a => a.Id == shown);
-            }
-            catch (HttpRequestException)
-            {
-                await DisplayMessageAsync("BASE_TEXT_CONNECTION_ERROR");
-            }
-            finally
-            {
-                IsRefreshing = false;
-            }
+            });
         }
     }
 

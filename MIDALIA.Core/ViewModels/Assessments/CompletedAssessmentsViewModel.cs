@@ -127,19 +127,7 @@ namespace MIDALIA.Core.ViewModels.Assessments
         {
             if (WorkAreaFilterControl.SelectedWorkArea == null)
                 return;
-            IsRefreshing = true;
-            try
-            {
-                CompletedAssessments = await api.GetAssessmentsAsync(WorkAreaFilterControl.SelectedWorkArea.Id, true);
-            }
-            catch (HttpRequestException)
-            {
-                await DisplayMessageAsync("BASE_TEXT_CONNECTION_ERROR");
-            }
-            finally
-            {
-                IsRefreshing = false;
-            }
+            await LoadFromServerAsync(async () => CompletedAssessments = await api.GetAssessmentsAsync(WorkAreaFilterControl.SelectedWorkArea.Id, true));
         }
     }
 }

@@ -162,19 +162,7 @@ namespace MIDALIA.Core.ViewModels.Base
 
         private async Task LoadAsync(Func<Task<Checklist>> load)
         {
-            IsRefreshing = true;
-            try
-            {
-                Show(await load());
-            }
-            catch (HttpRequestException)
-            {
-                await DisplayMessageAsync("BASE_TEXT_CONNECTION_ERROR");
-            }
-            finally
-            {
-                IsRefreshing = false;
-            }
+            await LoadFromServerAsync(async () => Show(await load()));
         }
 
         private void Show(Checklist loaded)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Net.Http;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -57,6 +58,26 @@ namespace MIDALIA.Core.ViewModels.Base
         /// </summary>
         protected static Task DisplayMessageAsync(string key) =>
             Application.Current.MainPage.DisplayAlert(null, key.GetValueFromDictionary(), "BASE_TEXT_OK".GetValueFromDictionary());
+
+        /// <summary>
+        /// Runs a load from the server with the refresh indicator on; a lost connection shows its message.
+        /// </summary>
+        protected async Task LoadFromServerAsync(Func<Task> load)
+        {
+            IsRefreshing = true;
+            try
+            {
+                await load();
+            }
+            catch (HttpRequestException)
+            {
+                await DisplayMessageAsync("BASE_TEXT_CONNECTION_ERROR");
+            }
+            finally
+            {
+                IsRefreshing = false;
+            }
+        }
 
         protected bool SetProperty<T>(ref T field, T value, [CallerMemberName] string name = null)
         {

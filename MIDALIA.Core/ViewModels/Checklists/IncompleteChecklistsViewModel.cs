@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using MIDALIA.Core.ApiHandlers;
@@ -64,20 +63,11 @@ namespace MIDALIA.Core.ViewModels.Checklists
 
         private async Task RefreshAsync()
         {
-            IsRefreshing = true;
-            try
+            await LoadFromServerAsync(async () =>
             {
                 var started = await api.GetIncompleteChecklistsAsync("checklists", template.Id);
                 Checklists = new[] { new ChecklistModel(template) }.Concat(started.Select(c => new ChecklistModel(c))).ToList();
-            }
-            catch (HttpRequestException)
-            {
-                await DisplayMessageAsync("BASE_TEXT_CONNECTION_ERROR");
-            }
-            finally
-            {
-                IsRefreshing = false;
-            }
+            });
         }
     }
 }

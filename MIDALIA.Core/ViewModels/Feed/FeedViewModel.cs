@@ -134,8 +134,7 @@ namespace MIDALIA.Core.ViewModels.Feed
         /// </summary>
         public async Task PopulateListAsync(bool isRefresh)
         {
-            IsRefreshing = true;
-            try
+            await LoadFromServerAsync(async () =>
             {
                 var items = await api.GetFeedAsync(Settings.WorkAreaId);
                 MyEzFeedStats = await api.GetFeedStatsAsync(Settings.WorkAreaId);
@@ -147,15 +146,7 @@ namespace MIDALIA.Core.ViewModels.Feed
                 FeedList = posts;
                 ShowMessages();
                 SelectedFactoryUpdate = items.FirstOrDefault(i => i.Id == SelectedFactoryUpdate?.Id);
-            }
-            catch (HttpRequestException)
-            {
-                await DisplayMessageAsync("BASE_TEXT_CONNECTION_ERROR");
-            }
-            finally
-            {
-                IsRefreshing = false;
-            }
+            });
         }
 
         /// <summary>
