@@ -17,8 +17,10 @@ using MIDALIA.Forms.PhoneViews.Menu;
 using MIDALIA.Forms.Views.Checklists;
 using Syncfusion.XForms.Buttons;
 using MIDALIA.Forms.Controls.Buttons;
+using MIDALIA.Forms.Controls.Lists;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Partial;
 using SkiaSharp.Views.Forms;
 using Syncfusion.SfPdfViewer.XForms;
 using Xamarin.Forms;
@@ -72,20 +74,30 @@ namespace MIDALIA.Tests
         });
 
         /// <summary>
-        /// From the phone menu's checklist tab, through the template's incomplete checklists, to
-        /// the checklist page of a new or started checklist.
+        /// From the phone menu's checklist tab or the tablet side menu's checklists, through the
+        /// template's incomplete checklists, to the checklist page of a new or started checklist.
         /// </summary>
-        private static MobileChecklistTaskTemplatesPage OpenChecklist(string template, System.Func<ChecklistModel, bool> tile)
+        private static ContentPage OpenChecklist(string template, System.Func<ChecklistModel, bool> tile, TargetIdiom idiom = TargetIdiom.Phone)
         {
-            MenuTests.EnterArea(TargetIdiom.Phone, "Warehouse");
-            var menu = Host.WaitFor<MobileMenuPage>();
-            Host.Run(() => menu.CurrentPage = menu.Children[1]);
+            MenuTests.EnterArea(idiom, "Warehouse");
+            Page menu;
+            if (idiom == TargetIdiom.Phone)
+            {
+                var tabs = Host.WaitFor<MobileMenuPage>();
+                Host.Run(() => tabs.CurrentPage = tabs.Children[1]);
+                menu = tabs;
+            }
+            else
+            {
+                Tap(Find<MenuNewControl>(Host.WaitFor<TaskReportPage>()), "Checklists");
+                menu = Host.WaitFor<ChecklistTemplatesPage>();
+            }
             Eventually(() => Host.Describe(menu).Contains(template));
             Host.Run(Find<SfButton>(menu, b => (b.CommandParameter as ChecklistTemplateModel)?.Name == template).SendClicked);
             var incomplete = Host.WaitFor<IncompleteChecklistsPage>();
             Eventually(() => Host.Descendants(incomplete).OfType<SfButton>().Any(b => b.CommandParameter is ChecklistModel m && tile(m)));
             Host.Run(Find<SfButton>(incomplete, b => b.CommandParameter is ChecklistModel m && tile(m)).SendClicked);
-            var page = Host.WaitFor<MobileChecklistTaskTemplatesPage>();
+            ContentPage page = idiom == TargetIdiom.Phone ? Host.WaitFor<MobileChecklistTaskTemplatesPage>() : Host.WaitFor<TaskTemplatesPage>();
             Eventually(() => ((TaskTemplatesViewModel)page.BindingContext).IsInitialized);
             return page;
         }
@@ -117,6 +129,18 @@ namespace MIDALIA.Tests
             Host.Run(Find<ActionButton>(page, b => (b.BindingContext as BasicTaskTemplateModel)?.Name == "No leaks").SendClicked);
             Host.Run(Find<Button>(page, b => b.Text == "Add action").SendClicked);
             Host.WaitFor<MIDALIA.Forms.Views.Actions.ActionNewPage>();
+        }
+
+        [Fact]
+        public void OnTheTabletAChecklistOpensInColumnsForItsWidthAndAnItemsOkIsStored()
+        {
+            var page = Assert.IsType<TaskTemplatesPage>(OpenChecklist("Forklift check", m => m.Id == -1, TargetIdiom.Tablet));
+            var viewModel = (TaskTemplatesViewModel)page.BindingContext;
+            Eventually(() => Find<PullToRefreshList<BasicTaskTemplateModel>>(page).SpanCount == 4);
+
+            ThumbUp(page, "Horn works");
+            Eventually(() => Task.Run(() => Api.GetChecklistAsync("checklists", viewModel.SelectedChecklist.Id)).Result
+                .Items.Single(i => i.Name == "Horn works").Status == TaskStatusEnum.Ok);
         }
 
         [Fact]

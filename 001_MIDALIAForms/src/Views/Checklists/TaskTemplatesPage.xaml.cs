@@ -14,7 +14,19 @@ namespace MIDALIA.Forms.Views.Checklists
         public TaskTemplatesPage()
         {
             InitializeComponent();
+            TaskList.GridItemTemplate = CreateTaskItemTemplate();
+            FilterLayout.LayoutChanged += (sender, e) => LayoutChanged = true;
         }
+
+        /// <summary>
+        /// The width the layouts were last loaded for; 0 until they are first loaded.
+        /// </summary>
+        private double LayoutWidth { get; set; }
+
+        /// <summary>
+        /// Set when the filter control's layout changes, so the next size change loads the layouts again.
+        /// </summary>
+        private new bool LayoutChanged { get; set; }
 
         void OnSizeChanged(object sender, EventArgs e)
         {
@@ -86,6 +98,28 @@ namespace MIDALIA.Forms.Views.Checklists
 
             SetRowHeight();
         }
+
+        /// <summary>
+        /// Loads the task grid's layouts for the width.
+        /// </summary>
+        private void LoadNewLayouts(double width)
+        {
+            LayoutWidth = width;
+            LayoutChanged = false;
+            SetGridViewPanelByDeviceType();
+            SetRowHeight();
+        }
+
+        /// <summary>
+        /// The task grid shows the columns of the device type the layout width falls in.
+        /// </summary>
+        private void SetGridViewPanelByDeviceType() =>
+            TaskList.SpanCount = AdaptiveDesign.GetDeviceConfig(LayoutWidth * DeviceDisplay.MainDisplayInfo.Density).Columns;
+
+        /// <summary>
+        /// Square tiles: a row is as high as a column is wide.
+        /// </summary>
+        private void SetRowHeight() => TaskList.ListItemSize = LayoutWidth / TaskList.SpanCount;
 
         private DataTemplate CreateTaskItemTemplate()
         {
