@@ -59,7 +59,7 @@ namespace MIDALIA.Core.ViewModels
         public bool HasItems { get => hasItems; private set => SetProperty(ref hasItems, value); }
 
         /// <summary>
-        /// The completed checklists come with the checklists area; until then none are shown.
+        /// No page of the app lists completed checklists, so the tablet's Completed button stays hidden.
         /// </summary>
         public bool HasCompletedChecklists => false;
 
