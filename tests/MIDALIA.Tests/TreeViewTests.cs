@@ -67,6 +67,11 @@ namespace MIDALIA.Tests
 
             Assert.Equal(new[] { "<E705> Fruits", "      [Apple]", "      Banana", "   <E703> Citrus", "<E703> Vegetables" }, Rows(window));
             Assert.Same(items[0].Items[0], Assert.Single(tree.SelectedItems));
+
+            tree.SelectedItems.Add(items[1]);
+            TapText(window, "Vegetables");
+
+            Assert.Same(items[1], Assert.Single(tree.SelectedItems));
         }
 
         [Fact]

@@ -293,7 +293,7 @@ namespace Syncfusion.Android.TreeView
                         if (item != itemdata)
                             removeditems.Add(item);
                     }
-                    ProcessItemSelection(itemdata, removeditems);
+                    ProcessItemSelection(TreeView.SelectedItems.Contains(itemdata) ? null : itemdata, removeditems);
                 }
                 else if (TreeView.SelectionMode == SelectionMode.Multiple)
                 {
