@@ -149,6 +149,11 @@ namespace AndroidHost
             return string.Join(Environment.NewLine, lines);
         }
 
+        /// <summary>
+        /// The views it holds: the window's view first, each before the views in it.
+        /// </summary>
+        public IEnumerable<View> Views() => Views(content);
+
         private void Touch(MotionEventActions action, int x, int y)
         {
             content.DispatchTouchEvent(new MotionEvent(action, x, y));

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using AndroidHost;
+using Syncfusion.XForms.Android.EffectsView;
+using Syncfusion.XForms.Android.TreeView;
 using Syncfusion.XForms.TreeView;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -57,7 +59,7 @@ namespace MIDALIA.Tests
             var items = Food();
             var tree = Tree(items);
             tree.SelectionMode = SelectionMode.Extended;
-            var window = Show(tree);
+            var window = Show(tree, material: true);
             tree.SelectedItems.Add(items[0]);
             tree.SelectedItems.Add(items[1]);
             TapExpander(window, "Fruits");
@@ -67,11 +69,14 @@ namespace MIDALIA.Tests
 
             Assert.Equal(new[] { "<E705> Fruits", "      [Apple]", "      Banana", "   <E703> Citrus", "<E703> Vegetables" }, Rows(window));
             Assert.Same(items[0].Items[0], Assert.Single(tree.SelectedItems));
+            Assert.Equal(Android.Graphics.Color.Black, Ripple(window, "Apple"));
 
+            tree.SelectionBackgroundColor = Color.FromHex("#1A237E");
             tree.SelectedItems.Add(items[1]);
             TapText(window, "Vegetables");
 
             Assert.Same(items[1], Assert.Single(tree.SelectedItems));
+            Assert.Equal(Android.Graphics.Color.White, Ripple(window, "Vegetables"));
         }
 
         [Fact]
@@ -170,12 +175,32 @@ namespace MIDALIA.Tests
             }),
         };
 
-        private static Window Show(SfTreeView tree, int height = 320)
+        /// <summary>
+        /// Shows the tree through the renderer Forms gives it, or with material through the one it
+        /// gives a tree view whose Visual is Material.
+        /// </summary>
+        private static Window Show(SfTreeView tree, int height = 320, bool material = false)
         {
             Xamarin.Forms.Forms.Init(Application.Context);
             var window = new Window(360, height);
-            window.SetContent((Android.Views.View)Platform.CreateRendererWithContext(tree, Application.Context));
+            var renderer = material ? (IVisualElementRenderer)Activator.CreateInstance(typeof(TreeViewRenderer).Assembly.GetType("Syncfusion.XForms.Android.TreeView.MaterialTreeViewRenderer"), Application.Context) : null;
+            renderer?.SetElement(tree);
+            window.SetContent((Android.Views.View)(renderer ?? Platform.CreateRendererWithContext(tree, Application.Context)));
             return window;
+        }
+
+        /// <summary>
+        /// The ripple colour of the effects view laid over the row of the text.
+        /// </summary>
+        private static Android.Graphics.Color Ripple(Window window, string text)
+        {
+            var row = window.Shows().First(s => s.Text == text).Bounds;
+            return window.Views().OfType<SfEffectsViewRenderer>().Single(effects =>
+            {
+                var at = new int[2];
+                effects.GetLocationOnScreen(at);
+                return at[1] == row.Top;
+            }).RippleColor;
         }
 
         private static string[] Rows(Window window) => window.Describe().Split(Environment.NewLine);

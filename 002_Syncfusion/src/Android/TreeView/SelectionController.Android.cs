@@ -573,7 +573,7 @@ namespace Syncfusion.Android.TreeView
             var R = color.R;
             var G = color.G;
             var B = color.B;
-            var Luma = ((255D * (0.2126 * R + 0.7152 * G + 0.0722 * B)));
+            var Luma = 0.2126 * R + 0.7152 * G + 0.0722 * B;
             if (Luma > 128)
                 return Color.Black;
             else
