@@ -3,7 +3,9 @@ using FormsHost;
 using MIDALIA.Core.Enumerations;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Forms.Controls;
+using MIDALIA.Forms.Controls.AppBars;
 using MIDALIA.Forms.Controls.Buttons;
+using MIDALIA.Forms.Controls.FullyCustom.Filters;
 using MIDALIA.Forms.PhoneViews.Menu;
 using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Core.ViewModels.Tasks;
@@ -96,6 +98,9 @@ namespace MIDALIA.Tests
             var slide = (TaskSlideViewModel)page.BindingContext;
             Eventually(() => Host.Describe(page).Contains("Set the scale to 25 Nm."));
             Assert.Equal("1 / 5", slide.Pager);
+            var bar = Host.Run(() => Find<CustomFilterAppBar<Api.Models.Enumerations.TaskStatusEnum>>(page));
+            var buttons = Host.Run(() => Find<FilterCircleButton<Api.Models.Enumerations.TaskStatusEnum>>(bar).Parent as View);
+            Assert.Equal((0d, true), Host.Run(() => (bar.Width - bar.Padding.Right - buttons.Bounds.Right, buttons.X > Find<BackButton>(bar).Bounds.Right)));
 
             Host.Run(() => slide.SelectionChangedCommand.Execute("Left"));
             Assert.Contains("Clear and wipe the work bench.", Host.Describe(page));

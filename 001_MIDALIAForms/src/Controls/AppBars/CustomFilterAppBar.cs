@@ -619,7 +619,7 @@ public class CustomFilterAppBar<T> : Grid
 
         AddButton = new AddButton();
 
-        ButtonsLayout.Column(0);
+        ButtonsLayout.Column(2);
 
         // Title first, ButtonsLayout second, so the bars inserted later at index 1 go between
         // them.
