@@ -142,7 +142,10 @@ namespace MIDALIA.Tests
         [Fact]
         public void TheActionReportCountsTheAreasActionsAndARowOpensTheActionsBehindIt()
         {
-            AppDriver.Tap(OpenDashboard("Warehouse", TargetIdiom.Tablet), "33%");
+            var dashboard = OpenDashboard("Warehouse", TargetIdiom.Tablet);
+            var (total, labels) = (dashboard.FindByName<StackLayout>("Tasks30DayTotal"), dashboard.FindByName<Grid>("LabelsGridQ3"));
+            Assert.Equal((true, true), Host.Run(() => (labels.X == total.X, labels.Y >= total.Bounds.Bottom)));
+            AppDriver.Tap(dashboard, "33%");
             var page = Host.WaitFor<ActionReportPage>();
             Eventually(() => page.FindByName<Label>("ClosedCountLabel").Text == "1" && page.FindByName<VerticalReportBars1>("SfCartesianChart5").Delegate == page);
             Assert.Equal("1", Host.Run(() => page.FindByName<Label>("OverdueCountLabel").Text));

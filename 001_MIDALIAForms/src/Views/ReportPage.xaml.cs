@@ -89,7 +89,7 @@ namespace MIDALIA.Forms.Views
                 Grid.SetRow(Tasks30DayTotal, 1);
                 Grid.SetColumn(Tasks30DayTotal, 0);
 
-                Grid.SetRow(LabelsGridQ3, 1);
+                Grid.SetRow(LabelsGridQ3, 2);
                 Grid.SetColumn(LabelsGridQ3, 0);
             }
             else
