@@ -1,10 +1,15 @@
 using System.Linq;
 using FormsHost;
+using Autofac;
 using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Helpers;
+using MIDALIA.Core.Interfaces;
+using MIDALIA.Core.Models.Assessments;
 using MIDALIA.Core.Models.Audits;
 using MIDALIA.Core.ViewModels.Assessments;
+using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.Buttons;
+using MIDALIA.Forms.Controls.Lists;
 using SkiaSharp.Views.Forms;
 using MIDALIA.Forms.Views.Assessments;
 using MIDALIA.Forms.Views.Partial;
@@ -70,7 +75,10 @@ namespace MIDALIA.Tests
         [Fact]
         public void SigningByAssessorAndAssessedCompletesTheAssessmentWhichTheCompletedListShowsWithItsScoresAndAsPdf()
         {
-            OpenInArea<AssessmentInstructionItemsViewModel>("Assembly line", 3);
+            Tap(Find<MenuNewControl>(EnterArea("Assembly line")), "Completed assessments");
+            var none = Host.WaitFor<CompletedAssessmentsPage>();
+            Assert.True(Host.Run(() => ((View)Find<EmptyView>(none).Parent).X > Find<PullToRefreshList<AssessmentsModel>>(none).Bounds.Right));
+            Host.Run(() => MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<AssessmentInstructionItemsViewModel>(3));
             var items = Host.WaitFor<AssessmentsInstructionItemsPage>();
             Eventually(() => ((AssessmentInstructionItemsViewModel)items.BindingContext).CurrentAssessmentSkillInstruction != null);
             Host.Run(Find<SubmitButton>(items).SendClicked);

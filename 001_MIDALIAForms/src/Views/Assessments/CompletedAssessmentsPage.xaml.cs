@@ -254,8 +254,7 @@ namespace MIDALIA.Forms.Views.Assessments
             var emptyView = new Grid { BackgroundColor = Color.White };
             Grid.SetRow(emptyView, 0);
             Grid.SetRowSpan(emptyView, 2);
-            Grid.SetColumn(emptyView, 0);
-            Grid.SetColumnSpan(emptyView, 2);
+            Grid.SetColumn(emptyView, 1);
             emptyView.SetBinding(VisualElement.IsVisibleProperty,
                 new Binding("SelectedAssessment", converter: (IValueConverter)GetStaticResource("IsNullConverter"), converterParameter: "true"));
 
