@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using AndroidHost;
 using Syncfusion.XForms.Android.EffectsView;
-using Syncfusion.XForms.Android.TreeView;
 using Syncfusion.XForms.TreeView;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -59,7 +58,8 @@ namespace MIDALIA.Tests
             var items = Food();
             var tree = Tree(items);
             tree.SelectionMode = SelectionMode.Extended;
-            var window = Show(tree, material: true);
+            tree.Visual = VisualMarker.Material;
+            var window = Show(tree);
             tree.SelectedItems.Add(items[0]);
             tree.SelectedItems.Add(items[1]);
             TapExpander(window, "Fruits");
@@ -175,17 +175,11 @@ namespace MIDALIA.Tests
             }),
         };
 
-        /// <summary>
-        /// Shows the tree through the renderer Forms gives it, or with material through the one it
-        /// gives a tree view whose Visual is Material.
-        /// </summary>
-        private static Window Show(SfTreeView tree, int height = 320, bool material = false)
+        private static Window Show(SfTreeView tree, int height = 320)
         {
             Xamarin.Forms.Forms.Init(Application.Context);
             var window = new Window(360, height);
-            var renderer = material ? (IVisualElementRenderer)Activator.CreateInstance(typeof(TreeViewRenderer).Assembly.GetType("Syncfusion.XForms.Android.TreeView.MaterialTreeViewRenderer"), Application.Context) : null;
-            renderer?.SetElement(tree);
-            window.SetContent((Android.Views.View)(renderer ?? Platform.CreateRendererWithContext(tree, Application.Context)));
+            window.SetContent((Android.Views.View)Platform.CreateRendererWithContext(tree, Application.Context));
             return window;
         }
 

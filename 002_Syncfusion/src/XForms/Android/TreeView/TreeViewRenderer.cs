@@ -5,6 +5,7 @@ using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms;
 
 [assembly: ExportRenderer(typeof(Syncfusion.XForms.TreeView.SfTreeView), typeof(Syncfusion.XForms.Android.TreeView.TreeViewRenderer))]
+[assembly: ExportRenderer(typeof(Syncfusion.XForms.TreeView.SfTreeView), typeof(Syncfusion.XForms.Android.TreeView.MaterialTreeViewRenderer), new[] { typeof(VisualMarker.MaterialVisual) })]
 namespace Syncfusion.XForms.Android.TreeView
 {
     /// <summary>
