@@ -110,6 +110,15 @@ namespace MIDALIA.Tests
 
             Host.Run(() => slide.SlideDetailCommand.Execute(null));
             Assert.Contains("Check that the torque wrench clicks at 25 Nm.", Host.Describe(Host.WaitFor<TaskSlideDetailPage>()));
+            Host.Run(() => { Host.CurrentPage.Navigation.PopAsync(); });
+
+            // The action button offers a new action or comment for the slide's task.
+            Host.Run(() => Find<ActionButton>(Host.WaitFor<MobileTaskSlidePage>()).SendClicked());
+            Assert.Contains("Add comment", Host.Describe(page));
+            Host.Run(() => Find<Button>(page, b => b.Text == "Add action").SendClicked());
+            Host.WaitFor<MIDALIA.Forms.Views.Actions.ActionNewPage>();
+            Assert.Same(slide.SelectedTask, slide.ActionTask);
+            Host.Run(() => { Host.CurrentPage.Navigation.PopAsync(); });
         }
 
         [Fact]

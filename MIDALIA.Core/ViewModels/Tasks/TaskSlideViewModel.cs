@@ -113,7 +113,7 @@ namespace MIDALIA.Core.ViewModels.Tasks
         }
 
         /// <summary>
-        /// The slide asks nothing before a skip or about a picture proof: its page has no popups.
+        /// The slide asks nothing before a skip or about a picture proof: its page has no such popups.
         /// </summary>
         protected override bool AsksBeforeSkip => false;
 

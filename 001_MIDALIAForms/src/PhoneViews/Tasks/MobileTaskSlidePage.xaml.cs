@@ -219,7 +219,14 @@ namespace MIDALIA.Forms.PhoneViews.Tasks
             propertyPopup.SetBinding(PopupLayout.IsOpenProperty, "IsPropertyPopupOpen");
             propertyPopup.PopupView.SetBinding(BindingContextProperty, "SelectedProperty");
             propertyPopup.PopupView.SetBinding(TaskPropertyPopupView.ContentBindingContextProperty, ".");
-            Content = propertyPopup;
+
+            // The action popup, on the action button tapped: a new action or comment for the task.
+            var actionPopupView = new global::MIDALIA.Forms.Controls.TaskCommentActionPopupView();
+            actionPopupView.SetBinding(global::MIDALIA.Forms.Controls.TaskCommentActionPopupView.NewActionCommandProperty, "NavigateToNewActionCommand");
+            actionPopupView.SetBinding(global::MIDALIA.Forms.Controls.TaskCommentActionPopupView.NewCommentCommandProperty, "NavigateToNewCommentCommand");
+            var actionPopup = new SfPopupLayout { Content = propertyPopup, PopupView = actionPopupView };
+            actionPopup.SetBinding(PopupLayout.IsOpenProperty, "IsActionPopupOpen");
+            Content = actionPopup;
         }
 
         private object LookupResource(string key) {
