@@ -183,6 +183,11 @@ namespace MIDALIA.Core.ViewModels
         /// </summary>
         protected override void OnStatusChanged() => TaskFilter.SetItems(tasks);
 
+        /// <summary>
+        /// Back from the slide, which gives the list's tasks their new status, counts them again.
+        /// </summary>
+        public override void OnAppearing(object sender, EventArgs e) => OnStatusChanged();
+
         private static BasicTaskModel ToModel(TaskItem task) => new CompletedTaskListItemViewModel
         {
             Id = task.Id,

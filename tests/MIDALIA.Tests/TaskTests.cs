@@ -89,7 +89,8 @@ namespace MIDALIA.Tests
         {
             var overview = OpenOverview("Assembly line");
             Host.Run(() => ((TaskViewModel)overview.BindingContext).NavigateToTaskBarCommand.Execute(TaskPeriod.Shift));
-            var list = (TaskListViewModel)Host.WaitFor<MobileTaskListPage>().BindingContext;
+            var listPage = Host.WaitFor<MobileTaskListPage>();
+            var list = (TaskListViewModel)listPage.BindingContext;
             Eventually(() => list.IsInitialized);
             Host.Run(() => list.DetailCommand.Execute(list.TaskFilter.FilteredList.First()));
             var page = Host.WaitFor<MobileTaskSlidePage>();
@@ -119,6 +120,15 @@ namespace MIDALIA.Tests
             Host.WaitFor<MIDALIA.Forms.Views.Actions.ActionNewPage>();
             Assert.Same(slide.SelectedTask, slide.ActionTask);
             Host.Run(() => { Host.CurrentPage.Navigation.PopAsync(); });
+
+            // Back on the list, the counts follow the status the slide stored; the list's OK restores it.
+            Host.Run(() => Find<ThumbDownButton>(Host.WaitFor<MobileTaskSlidePage>()).SendClicked());
+            Eventually(() => slide.SelectedTask.FilterStatus == Api.Models.Enumerations.TaskStatusEnum.NotOk);
+            Host.Run(() => { page.Navigation.PopAsync(); });
+            var stored = System.Threading.Tasks.Task.Run(() => MIDALIA.Core.App.Container.Resolve<MIDALIA.Core.ApiHandlers.ApiClient>().GetTasksAsync(1, "shift")).Result;
+            Eventually(() => Host.CurrentPage == listPage && list.TaskFilter.GetStatuses().All(s => s.Count == stored.Count(t => t.Status == s.Status)));
+            Host.Run(() => Find<ThumbUpButton>(listPage, b => b.BindingContext == slide.SelectedTask).SendClicked());
+            Eventually(() => slide.SelectedTask.FilterStatus == Api.Models.Enumerations.TaskStatusEnum.Ok);
         }
 
         [Fact]
