@@ -69,7 +69,8 @@ namespace MIDALIA.Tests
             Host.Run(() => menu.CurrentPage = menu.Children[(int)Tab.TASKS]);
             var overview = Host.Run(() => (TaskViewModel)((NavigationPage)menu.CurrentPage).CurrentPage.BindingContext);
             Host.Run(() => overview.NavigateToTaskBarCommand.Execute(TaskPeriod.Shift));
-            var list = (TaskListViewModel)Host.WaitFor<MobileTaskListPage>().BindingContext;
+            var listPage = Host.WaitFor<MobileTaskListPage>();
+            var list = (TaskListViewModel)listPage.BindingContext;
             Eventually(() => list.IsInitialized);
             Host.Run(() => list.DetailCommand.Execute(list.TaskFilter.FilteredList.Single(t => t.Name == "Sweep loading dock")));
             var slide = Host.WaitFor<MobileTaskSlidePage>();
@@ -97,9 +98,9 @@ namespace MIDALIA.Tests
             var template = Api.GetTaskTemplateAsync(30).Result;
             Assert.Equal(20, template.PlannedTime);
             Assert.StartsWith("api/media/", template.Picture);
+            Assert.Contains("Sweep the dock", Host.Describe(slide));
             Host.Run(() => { slide.Navigation.PopAsync(); });
-            Host.Run(() => list.RefreshCommand.Execute(null));
-            Eventually(() => list.TaskFilter.FilteredList.Any(t => t.Name == "Sweep the dock"));
+            Eventually(() => Host.Describe(listPage).Contains("Sweep the dock"));
         }
 
         [Fact]

@@ -17,6 +17,7 @@ namespace MIDALIA.Core.Models.Tasks
     /// </summary>
     public class BasicTaskModel : ITaskTemplateModel, INotifyPropertyChanged
     {
+        private string name;
         private TaskStatusEnum filterStatus;
         private bool isSelected;
         private CommentModel comment;
@@ -27,7 +28,11 @@ namespace MIDALIA.Core.Models.Tasks
 
         public int TemplateId { get; set; }
 
-        public string Name { get; set; }
+        public string Name
+        {
+            get => name;
+            set { name = value; OnPropertyChanged(); }
+        }
 
         public string Description { get; set; }
 
