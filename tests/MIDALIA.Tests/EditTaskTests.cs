@@ -115,6 +115,7 @@ namespace MIDALIA.Tests
                 Find<Picker>(recurrence).SelectedItem = RecurrencyTypeEnum.Week;
                 var editor = Find<RecurrencyEditorWeek>(recurrence);
                 Find<NullableDateTimePicker>(editor).NullableDateTime = start;
+                Host.Descendants(editor).OfType<NullableDateTimePicker>().Last().NullableDateTime = start.AddDays(14);
                 Find<Entry>(editor).Text = "2";
                 foreach (var day in Host.Descendants(editor).OfType<SfCheckBox>().Where(c => c.BindingContext is WeekRecurrencyEditorViewModel.WeekdayOption o && (o.Key == DayOfWeek.Monday || o.Key == DayOfWeek.Friday)))
                     day.IsChecked = true;
@@ -130,6 +131,20 @@ namespace MIDALIA.Tests
             var planned = Api.GetTasksAsync(3).Result.Where(t => t.TemplateId == 31).Select(t => t.DueAt).ToList();
             Assert.NotEmpty(planned);
             Assert.All(planned, due => Assert.True(due >= start && (due.DayOfWeek == DayOfWeek.Monday || due.DayOfWeek == DayOfWeek.Friday)));
+
+            // "Once" on a date before that range plans its one task on its date.
+            Click(page, "Recurrence");
+            recurrence = Host.WaitFor<EditTaskRecurrencePage>();
+            Host.Run(() =>
+            {
+                Find<Picker>(recurrence).SelectedItem = RecurrencyTypeEnum.NoRecurrency;
+                var editor = Find<ReccurencyEditorNoReccurency>(recurrence);
+                Find<CustomDatePicker>(editor).PickedDate = DateTime.Today.AddDays(3);
+                Host.Descendants(editor).OfType<SfCheckBox>().ElementAt(1).IsChecked = true;
+                Find<SubmitButton>(recurrence).SendClicked();
+            });
+            Eventually(() => Host.CurrentPage is EditTaskPage);
+            Assert.Equal(DateTime.Today.AddDays(3).AddHours(14), Api.GetTasksAsync(3).Result.Single(t => t.TemplateId == 31 && t.DueAt > DateTime.Now).DueAt);
         }
 
         [Fact]

@@ -144,12 +144,13 @@ namespace MIDALIA.Core.ViewModels.Tasks.Editing
         }
 
         /// <summary>
-        /// The rule the chosen editor and the dates make.
+        /// The rule the chosen editor and the dates make; "once" has no dates from and to.
         /// </summary>
         public TaskRecurrency BuildRecurrency()
         {
             var recurrency = new TaskRecurrency { Type = RecurrencyType };
-            Dates.Apply(recurrency);
+            if (RecurrencyType != RecurrencyTypeEnum.NoRecurrency)
+                Dates.Apply(recurrency);
             RecurrencyEditorViewModel editor = RecurrencyType switch
             {
                 RecurrencyTypeEnum.Week => WeekRecurrency,
