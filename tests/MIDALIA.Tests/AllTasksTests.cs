@@ -47,6 +47,8 @@ namespace MIDALIA.Tests
             Host.Run(() => Find<CoverFlowView>(slide).GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(Find<CoverFlowView>(slide)));
             var detail = Host.WaitFor<ItemsDetailPage>();
             Assert.Contains("Check forklift battery", Host.Describe(detail));
+            Assert.DoesNotContain("01-01-0001", Host.Describe(detail));
+            Assert.DoesNotContain("Overdue", Host.Describe(detail));
         }
     }
 }

@@ -47,5 +47,12 @@ namespace MIDALIA.Core.Models.Tasks
         public string Counts => string.Format("ALL_TASKS_DUE_DONE_TEXT".GetValueFromDictionary(), DueCount, DoneCount);
 
         bool IDetailItem.HasVideo => false;
+
+        /// <summary>
+        /// A template has no due date, so its detail shows none and no "overdue".
+        /// </summary>
+        public new string DueDateString => null;
+
+        public new string OverDueString => null;
     }
 }
