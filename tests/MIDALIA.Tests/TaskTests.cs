@@ -91,7 +91,8 @@ namespace MIDALIA.Tests
         {
             var overview = OpenOverview("Assembly line");
             Host.Run(() => ((TaskViewModel)overview.BindingContext).NavigateToTaskBarCommand.Execute(TaskPeriod.Shift));
-            var list = (TaskListViewModel)Host.WaitFor<MobileTaskListPage>().BindingContext;
+            var listPage = Host.WaitFor<MobileTaskListPage>();
+            var list = (TaskListViewModel)listPage.BindingContext;
             Eventually(() => list.IsInitialized);
             Host.Run(() => list.DetailCommand.Execute(list.TaskFilter.FilteredList.First()));
             var page = Host.WaitFor<MobileTaskSlidePage>();
@@ -115,6 +116,24 @@ namespace MIDALIA.Tests
 
             Host.Run(() => slide.SlideDetailCommand.Execute(null));
             Assert.Contains("Check that the torque wrench clicks at 25 Nm.", Host.Describe(Host.WaitFor<TaskSlideDetailPage>()));
+            Host.Run(() => { Host.CurrentPage.Navigation.PopAsync(); });
+
+            // The action button offers a new action or comment for the slide's task.
+            Host.Run(() => Find<ActionButton>(Host.WaitFor<MobileTaskSlidePage>()).SendClicked());
+            Assert.Contains("Add comment", Host.Describe(page));
+            Host.Run(() => Find<Button>(page, b => b.Text == "Add action").SendClicked());
+            Host.WaitFor<MIDALIA.Forms.Views.Actions.ActionNewPage>();
+            Assert.Same(slide.SelectedTask, slide.ActionTask);
+            Host.Run(() => { Host.CurrentPage.Navigation.PopAsync(); });
+
+            // Back on the list, the counts follow the status the slide stored; the list's OK restores it.
+            Host.Run(() => Find<ThumbDownButton>(Host.WaitFor<MobileTaskSlidePage>()).SendClicked());
+            Eventually(() => slide.SelectedTask.FilterStatus == Api.Models.Enumerations.TaskStatusEnum.NotOk);
+            Host.Run(() => { page.Navigation.PopAsync(); });
+            var stored = System.Threading.Tasks.Task.Run(() => MIDALIA.Core.App.Container.Resolve<MIDALIA.Core.ApiHandlers.ApiClient>().GetTasksAsync(1, "shift")).Result;
+            Eventually(() => Host.CurrentPage == listPage && list.TaskFilter.GetStatuses().All(s => s.Count == stored.Count(t => t.Status == s.Status)));
+            Host.Run(() => Find<ThumbUpButton>(listPage, b => b.BindingContext == slide.SelectedTask).SendClicked());
+            Eventually(() => slide.SelectedTask.FilterStatus == Api.Models.Enumerations.TaskStatusEnum.Ok);
         }
 
         [Fact]
