@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using MIDALIA.Api.Models.Tasks;
 using Autofac;
 using FormsHost;
+using MediaManager;
 using MIDALIA.Api.Models.Enumerations;
 using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Enumerations;
@@ -93,8 +94,10 @@ namespace MIDALIA.Tests
 
             Host.Run(() => Find<Button>(page, b => b.Command == viewModel.DetailCommand).SendClicked());
             var video = Host.WaitFor<VideoPlayerPage>();
+            Eventually(() => CrossMediaManager.Current.State == MediaPlayerState.Playing && CrossMediaManager.Current.Queue.Current.MediaUri == viewModel.Task.Video);
             Host.Run(() => ((VideoPlayerViewModel)video.BindingContext).CancelCommand.Execute(null));
             Host.WaitFor<TaskInfoPage>();
+            Assert.Equal(MediaPlayerState.Stopped, CrossMediaManager.Current.State);
             TapImage(viewModel.WorkInstructionsCommand);
             Assert.Equal("Inspecting the safety guard", ((InstructionsItemsViewModel)Host.WaitFor<MIDALIA.Forms.Views.Instructions.InstructionsItemsPage>().BindingContext).SelectedInstruction.Name);
             Host.Run(() => { Host.CurrentPage.Navigation.PopAsync(); });

@@ -14,6 +14,13 @@ namespace MIDALIA.Forms.Views
 	        InitializeComponent();
         }
 
+        private async void ContentPage_Appearing(object sender, EventArgs e)
+        {
+            // The shared player plays the video the view model was given, on the page's
+            // CustomVideoView.
+            await MediaManager.CrossMediaManager.Current.Play(((VideoPlayerViewModel)BindingContext).Video);
+        }
+
         private async void ContentPage_Disappearing(object sender, EventArgs e)
         {
             
