@@ -226,9 +226,12 @@ namespace MIDALIA.Core.ApiHandlers
             return await ReadAsync<TaskItem>(response);
         }
 
-        public async Task SetTaskScoreAsync(int taskId, int score)
+        /// <summary>
+        /// Stores the task's score, and the picture proof sent with it where one was taken.
+        /// </summary>
+        public async Task SetTaskScoreAsync(int taskId, int score, string pictureProof)
         {
-            using var response = await SendAsync(HttpMethod.Post, $"api/tasks/{taskId}/score?score={score}");
+            using var response = await SendAsync(HttpMethod.Post, $"api/tasks/{taskId}/score?score={score}&pictureProof={pictureProof}");
             response.EnsureSuccessStatusCode();
         }
 

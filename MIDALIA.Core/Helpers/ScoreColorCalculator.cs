@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using MIDALIA.Core.Models.Audits;
 using Xamarin.Forms;
 
 namespace MIDALIA.Core.Helpers
@@ -21,5 +24,11 @@ namespace MIDALIA.Core.Helpers
             var place = maxScore > minScore ? (double)(score - minScore) / (maxScore - minScore) : 1;
             return place < 1d / 3 ? Red : place < 2d / 3 ? Orange : Green;
         };
+
+        /// <summary>
+        /// The score list: the scores from minScore to maxScore to pick from, each on its colour.
+        /// </summary>
+        public static List<ScoreModel> Scores(int minScore, int maxScore) =>
+            Enumerable.Range(minScore, maxScore - minScore + 1).Select(n => new ScoreModel { Number = n, Color = Create(minScore, maxScore)(n) }).ToList();
     }
 }

@@ -45,7 +45,8 @@ namespace MIDALIA.Core.ViewModels
         public ICommand DetailCommand { get; }
 
         /// <summary>
-        /// Stores the score the score button was given.
+        /// Offers the camera for the task's picture proof and stores the score the score button was
+        /// given with it.
         /// </summary>
         public ICommand DisplayCapturePictureCommand { get; }
 
@@ -77,14 +78,21 @@ namespace MIDALIA.Core.ViewModels
             await base.Init(parameter);
         }
 
+        /// <summary>
+        /// Stores the score with the photo the camera takes as the task's picture proof; with none
+        /// taken, the score alone.
+        /// </summary>
         private async System.Threading.Tasks.Task StoreScoreAsync(int? score)
         {
             if (score == null)
                 return;
+            var photo = await DependencyService.Get<IPhotoCamera>().TakePhotoAsync();
             try
             {
-                await api.SetTaskScoreAsync(Task.Id, score.Value);
+                var pictureProof = photo == null ? null : await api.UploadMediaAsync(photo);
+                await api.SetTaskScoreAsync(Task.Id, score.Value, pictureProof);
                 Task.Score = score;
+                Task.PictureProof = pictureProof ?? Task.PictureProof;
             }
             catch (HttpRequestException)
             {

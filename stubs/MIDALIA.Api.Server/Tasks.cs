@@ -58,7 +58,7 @@ namespace MIDALIA.Api.Server
                 }
             });
 
-            app.MapPost("/api/tasks/{id}/score", (HttpRequest request, int id, int score) =>
+            app.MapPost("/api/tasks/{id}/score", (HttpRequest request, int id, int score, string pictureProof) =>
             {
                 if (user(request) == null)
                     return Results.Unauthorized();
@@ -68,6 +68,8 @@ namespace MIDALIA.Api.Server
                     if (task == null)
                         return Results.NotFound();
                     task.Score = score;
+                    if (!string.IsNullOrEmpty(pictureProof))
+                        task.PictureProof = pictureProof;
                     return Results.Ok();
                 }
             });

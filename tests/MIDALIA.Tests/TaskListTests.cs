@@ -107,8 +107,21 @@ namespace MIDALIA.Tests
             Eventually(() => Host.Describe(steps).Contains("Look at the guard from all sides."));
             Host.Run(() => { Host.CurrentPage.Navigation.PopAsync(); });
 
-            Host.Run(() => Find<ScoreButton>(Host.WaitFor<TaskInfoPage>()).Score = 4);
-            Eventually(() => Task.Run(() => MIDALIA.Core.App.Container.Resolve<ApiClient>().GetTasksAsync(1)).Result.Single(t => t.Id == 3).Score == 4);
+            TaskItem stored() => Task.Run(() => MIDALIA.Core.App.Container.Resolve<ApiClient>().GetTasksAsync(1)).Result.Single(t => t.Id == 3);
+            void PickScore(string score, string photo)
+            {
+                Camera.PhotoInView = photo;
+                Host.ActionSheetAnswers.Enqueue(score);
+                Host.Run(Find<ScoreButton>(Host.WaitFor<TaskInfoPage>()).SendClicked);
+            }
+            PickScore("4", null);
+            Eventually(() => stored().Score == 4);
+            Assert.Null(stored().PictureProof);
+            Assert.Equal(MIDALIA.Core.Helpers.ScoreColorCalculator.Green, Host.Run(() => Find<ScoreButton>(page).BackgroundColor));
+            var photo = Path.Combine(AppContext.BaseDirectory, "media", "assembly.png");
+            PickScore("2", photo);
+            Eventually(() => stored().Score == 2);
+            Assert.Equal(File.ReadAllBytes(photo), Task.Run(() => new System.Net.Http.HttpClient().GetByteArrayAsync(MIDALIA.Core.Classes.Settings.ServerUrl + stored().PictureProof)).Result);
         }
 
         [Fact]

@@ -254,6 +254,8 @@ namespace MIDALIA.Forms.Views
                                                               nameof(CompletedTaskListItemViewModel.Score));
             ScoreButton.SetBinding(ScoreButton.ColorCalculatorProperty, nameof(TaskInfoViewModel.Task) + "." +
                                                                         nameof(CompletedTaskListItemViewModel.ScoreColorCalculator));
+            ScoreButton.SetBinding(ScoreButton.ScoresProperty, nameof(TaskInfoViewModel.Task) + "." +
+                                                               nameof(CompletedTaskListItemViewModel.Scores));
 
             PictureProofImage.BindingContext = bindingContext;
             PictureProofImage.SetBinding(Image.IsVisibleProperty, nameof(TaskInfoViewModel.Task) + "." +

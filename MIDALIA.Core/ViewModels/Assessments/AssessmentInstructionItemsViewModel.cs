@@ -113,8 +113,7 @@ namespace MIDALIA.Core.ViewModels.Assessments
                 {
                     Title = assessment.Name;
                     ColorCalculator = ScoreColorCalculator.Create(assessment.MinScore, assessment.MaxScore);
-                    Scores = Enumerable.Range(assessment.MinScore, assessment.MaxScore - assessment.MinScore + 1)
-                        .Select(n => new ScoreModel { Number = n, Color = ColorCalculator(n) }).ToList();
+                    Scores = ScoreColorCalculator.Scores(assessment.MinScore, assessment.MaxScore);
                     OnPropertyChanged(nameof(ColorCalculator));
                     OnPropertyChanged(nameof(Scores));
                     OnPropertyChanged(nameof(ScoreWidth));

@@ -172,7 +172,7 @@ namespace MIDALIA.Core.ViewModels.Base
             OnPropertyChanged(nameof(ScoreType));
             ColorCalculator = Helpers.ScoreColorCalculator.Create(loaded.MinScore, loaded.MaxScore);
             Scores = ScoreType == ScoreTypeEnum.Score
-                ? Enumerable.Range(loaded.MinScore, loaded.MaxScore - loaded.MinScore + 1).Select(n => new ScoreModel { Number = n, Color = ColorCalculator(n) }).ToList()
+                ? Helpers.ScoreColorCalculator.Scores(loaded.MinScore, loaded.MaxScore)
                 : new List<ScoreModel>();
             items = loaded.Items.Select(i => new BasicTaskTemplateModel(i)).ToList();
             TaskFilter.SetItems(items);

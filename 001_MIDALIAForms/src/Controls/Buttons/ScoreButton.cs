@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using MIDALIA.Core.Models.Audits;
+using MIDALIA.Forms.Classes;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 
@@ -6,7 +10,8 @@ namespace MIDALIA.Forms.Controls.Buttons
 {
     /// <summary>
     /// The round score badge: it shows the score on the colour ColorCalculator gives for it, or
-    /// EmptyBackgroundColor while there is no score.
+    /// EmptyBackgroundColor while there is no score. Where no command is bound, a tap offers Scores
+    /// and sets the one picked.
     /// </summary>
     public class ScoreButton : SfButton
     {
@@ -21,6 +26,8 @@ namespace MIDALIA.Forms.Controls.Buttons
 
         public static readonly BindableProperty AuditTaskProperty = BindableProperty.Create(nameof(AuditTask), typeof(object), typeof(ScoreButton));
 
+        public static readonly BindableProperty ScoresProperty = BindableProperty.Create(nameof(Scores), typeof(IEnumerable<ScoreModel>), typeof(ScoreButton));
+
         // The task whose score the button showed last.
         private object scoredTask;
 
@@ -28,6 +35,7 @@ namespace MIDALIA.Forms.Controls.Buttons
         {
             TextColor = Color.White;
             UpdateBackground();
+            Clicked += OnClicked;
         }
 
         /// <summary>
@@ -58,6 +66,22 @@ namespace MIDALIA.Forms.Controls.Buttons
         {
             get => GetValue(AuditTaskProperty);
             set => SetValue(AuditTaskProperty, value);
+        }
+
+        public IEnumerable<ScoreModel> Scores
+        {
+            get => (IEnumerable<ScoreModel>)GetValue(ScoresProperty);
+            set => SetValue(ScoresProperty, value);
+        }
+
+        private async void OnClicked(object sender, EventArgs e)
+        {
+            if (Command != null || Scores == null)
+                return;
+            var picked = await XF.GetSafePage().DisplayActionSheet(null, "BASE_TEXT_CANCEL".Translate(), null, Scores.Select(s => s.Number.ToString()).ToArray());
+            var score = Scores.FirstOrDefault(s => s.Number.ToString() == picked);
+            if (score != null)
+                Score = score.Number;
         }
 
         private static void OnScorePropertyChanged(BindableObject bindable, object oldValue, object newValue)

@@ -4,6 +4,7 @@ using System.Linq;
 using MIDALIA.Api.Models.Enumerations;
 using MIDALIA.Api.Models.Tags;
 using MIDALIA.Core.Interfaces;
+using MIDALIA.Core.Models.Audits;
 using MIDALIA.Core.Models.Tasks;
 using Xamarin.Forms;
 
@@ -34,6 +35,11 @@ namespace MIDALIA.Core.ViewModels.Tasks.CompletedTasks
         /// Task scores run from 1 to 5, as the audits' do.
         /// </summary>
         public Func<int, Color> ScoreColorCalculator => Helpers.ScoreColorCalculator.Create(1, 5);
+
+        /// <summary>
+        /// The scores the score button offers, on the colours of ScoreColorCalculator.
+        /// </summary>
+        public List<ScoreModel> Scores => Helpers.ScoreColorCalculator.Scores(1, 5);
 
         /// <summary>
         /// True when a work instruction explains the task's template.
