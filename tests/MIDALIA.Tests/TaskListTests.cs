@@ -195,7 +195,9 @@ namespace MIDALIA.Tests
             Assert.Equal(("The label roll was empty.", "Safety", "Olga Operator"), (stored.CommentText, stored.Tags.Single().Name, stored.CreatedBy));
             Assert.Equal(File.ReadAllBytes(Camera.PhotoInView), Task.Run(() => new System.Net.Http.HttpClient().GetByteArrayAsync(MIDALIA.Core.Classes.Settings.ServerUrl + stored.Attachments.Single())).Result);
             Host.Run(() => viewModel.DetailCommand.Execute(viewModel.TaskFilter.FilteredList.Single(t => t.Name == "Check label printer")));
-            Assert.Contains("The label roll was empty.", Host.Describe(Host.WaitFor<TaskInfoPage>()));
+            var detail = Host.WaitFor<TaskInfoPage>();
+            Assert.Contains("The label roll was empty.", Host.Describe(detail));
+            Assert.Equal("Safety", Host.Run(() => ((TextCell)Find<ListView>(detail).TemplatedItems.Single()).Text));
 
             Host.Run(() => { Host.CurrentPage.Navigation.PopAsync(); });
             Click<ActionButton>(list, "Check label printer");

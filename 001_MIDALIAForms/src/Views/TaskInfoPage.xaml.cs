@@ -117,7 +117,7 @@ namespace MIDALIA.Forms.Views
             MarkedDateSection = new StackLayout { Children = { MarkedDate } };
             TaskComment = new Label();
             TaskPropertyValue = new Label();
-            TagListView = new ListView();
+            TagListView = new ListView { ItemTemplate = new DataTemplate(() => new TextCell().Bind(TextCell.TextProperty, nameof(MIDALIA.Api.Models.Tags.Tag.Name))) };
             ActionBubble = new Label();
             var openActions = new TapGestureRecognizer();
             openActions.SetBinding(TapGestureRecognizer.CommandProperty, nameof(TaskInfoViewModel.OpenActionsCommand));
