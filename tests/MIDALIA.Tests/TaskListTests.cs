@@ -121,7 +121,9 @@ namespace MIDALIA.Tests
             var photo = Path.Combine(AppContext.BaseDirectory, "media", "assembly.png");
             PickScore("2", photo);
             Eventually(() => stored().Score == 2);
-            Assert.Equal(File.ReadAllBytes(photo), Task.Run(() => new System.Net.Http.HttpClient().GetByteArrayAsync(MIDALIA.Core.Classes.Settings.ServerUrl + stored().PictureProof)).Result);
+            var proof = stored().PictureProof;
+            Assert.Equal(File.ReadAllBytes(photo), Task.Run(() => new System.Net.Http.HttpClient().GetByteArrayAsync(MIDALIA.Core.Classes.Settings.ServerUrl + proof)).Result);
+            Eventually(() => Host.Descendants(page).OfType<Image>().Any(i => i.Source is FileImageSource source && source.File == proof));
         }
 
         [Fact]

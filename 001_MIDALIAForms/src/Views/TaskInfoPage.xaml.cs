@@ -260,6 +260,8 @@ namespace MIDALIA.Forms.Views
             PictureProofImage.BindingContext = bindingContext;
             PictureProofImage.SetBinding(Image.IsVisibleProperty, nameof(TaskInfoViewModel.Task) + "." +
                                                                   nameof(CompletedTaskListItemViewModel.HasPictureProof));
+            PictureProofImage.SetBinding(Image.SourceProperty, nameof(TaskInfoViewModel.Task) + "." +
+                                                              nameof(CompletedTaskListItemViewModel.PictureProof));
 
             UnauthorizedDeviceIndicatorLabel.BindingContext = bindingContext;
             // This uses the same flag as the score button, so the indicator and the button always

@@ -22,6 +22,7 @@ namespace MIDALIA.Core.Models.Tasks
         private CommentModel comment;
         private List<StepModel> steps;
         private List<BaseTaskPropertyEditViewModel> propertyList;
+        private string pictureProof;
 
         public int Id { get; set; }
 
@@ -72,7 +73,11 @@ namespace MIDALIA.Core.Models.Tasks
 
         public string SkipReason { get; set; }
 
-        public string PictureProof { get; set; }
+        public string PictureProof
+        {
+            get => pictureProof;
+            set { pictureProof = value; OnPropertyChanged(); OnPropertyChanged(nameof(HasPictureProof)); }
+        }
 
         public bool HasPictureProof => !string.IsNullOrEmpty(PictureProof);
 
