@@ -60,11 +60,13 @@ namespace MIDALIA.Core.ViewModels
         public ICommand OpenActionsCommand { get; }
 
         /// <summary>
-        /// Finds the task's steps and work instruction before it shows.
+        /// Finds the task's steps and work instruction and makes its property tiles before it shows;
+        /// the detail has no property popup to close.
         /// </summary>
         public override async System.Threading.Tasks.Task Init(object parameter = null)
         {
             var item = (CompletedTaskListItemViewModel)parameter;
+            item.MakePropertyList(api, () => { });
             try
             {
                 item.Steps ??= await api.GetStepsAsync(item.TemplateId);

@@ -124,6 +124,12 @@ namespace MIDALIA.Tests
             var proof = stored().PictureProof;
             Assert.Equal(File.ReadAllBytes(photo), Task.Run(() => new System.Net.Http.HttpClient().GetByteArrayAsync(MIDALIA.Core.Classes.Settings.ServerUrl + proof)).Result);
             Eventually(() => Host.Descendants(page).OfType<Image>().Any(i => i.Source is FileImageSource source && source.File == proof));
+
+            Host.Run(() => { page.Navigation.PopAsync(); });
+            Host.Run(() => list.DetailCommand.Execute(list.TaskFilter.FilteredList.Single(t => t.Id == 1)));
+            var tiles = Find<MIDALIA.Forms.Controls.TaskProperties.TaskPropertyPopupListView>(Host.WaitFor<TaskInfoPage>());
+            var properties = Task.Run(() => MIDALIA.Core.App.Container.Resolve<ApiClient>().GetTasksAsync(1)).Result.Single(t => t.Id == 1).Properties;
+            Assert.Equal(properties.SelectMany(p => new[] { p.Title, p.Value }), Host.Run(() => Host.Descendants(tiles).OfType<Label>().Select(l => l.Text).ToList()));
         }
 
         [Fact]

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using MIDALIA.Api.Models.Enumerations;
 using MIDALIA.Api.Models.Tasks;
+using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Extensions;
 using MIDALIA.Core.Interfaces.Tasks;
 using MIDALIA.Core.Models.Comments;
@@ -101,7 +103,7 @@ namespace MIDALIA.Core.Models.Tasks
         public List<TaskProperty> Properties { get; set; } = new List<TaskProperty>();
 
         /// <summary>
-        /// The property tiles of the slide, once it has made them.
+        /// The property tiles, once a page has made them.
         /// </summary>
         public List<BaseTaskPropertyEditViewModel> PropertyList
         {
@@ -110,6 +112,13 @@ namespace MIDALIA.Core.Models.Tasks
         }
 
         public bool HasFeatures => PropertyList?.Count > 0;
+
+        /// <summary>
+        /// Makes the property tiles the first time a page shows the task; close closes that page's
+        /// property popup.
+        /// </summary>
+        public void MakePropertyList(ApiClient api, Action close) =>
+            PropertyList ??= Properties.Select(p => new BaseTaskPropertyEditViewModel(api, Id, new TaskPropertyModel(p), close)).ToList();
 
         /// <summary>
         /// True for the task that the slide shows.

@@ -95,8 +95,7 @@ namespace MIDALIA.Core.ViewModels.Tasks
                     value.IsSelected = true;
                 OnPropertyChanged(nameof(Pager));
                 LoadSteps(value);
-                if (value != null && value.PropertyList == null)
-                    value.PropertyList = value.Properties.Select(p => new BaseTaskPropertyEditViewModel(Api, value.Id, new TaskPropertyModel(p), () => IsPropertyPopupOpen = false)).ToList();
+                value?.MakePropertyList(Api, () => IsPropertyPopupOpen = false);
             }
         }
 
