@@ -1,3 +1,5 @@
+using System;
+using System.Threading.Tasks;
 using MIDALIA.Core.Models.Tasks.Properties;
 using MIDALIA.Forms.Classes;
 using Syncfusion.SfNumericTextBox.XForms;
@@ -31,6 +33,7 @@ namespace MIDALIA.Forms.Controls.TaskProperties
 
         private readonly TaskPropertyPopupView popup;
         private readonly InputTemplateSelector templates;
+        private DeviceTimer clock;
 
         public TaskPropertyPopupView()
         {
@@ -139,6 +142,13 @@ namespace MIDALIA.Forms.Controls.TaskProperties
                 };
 
                 timerLabel.SetBinding(Label.TextProperty, "TimerLabelText");
+
+                // One clock for the popup ticks the stopwatch it shows every second while it runs.
+                clock ??= new DeviceTimer(() =>
+                {
+                    (popup.ContentBindingContext as BaseTaskPropertyEditViewModel)?.Tick();
+                    return Task.CompletedTask;
+                }, TimeSpan.FromSeconds(1));
 
                 timerBorder.Content = timerLabel;
                 timerSectionStackLayout.Children.Add(timerBorder);

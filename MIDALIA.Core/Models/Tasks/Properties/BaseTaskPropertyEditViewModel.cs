@@ -102,6 +102,15 @@ namespace MIDALIA.Core.Models.Tasks.Properties
         /// </summary>
         public string TimerLabelText => stopwatch.Elapsed.ToString(@"mm\:ss");
 
+        /// <summary>
+        /// Shows the stopwatch's time anew while it runs: the popup's clock calls it every second.
+        /// </summary>
+        public void Tick()
+        {
+            if (stopwatch.IsRunning)
+                OnPropertyChanged(nameof(TimerLabelText));
+        }
+
         public ICommand ClosePopupCommand { get; }
 
         public ICommand SubmitPopupCommand { get; }
