@@ -45,7 +45,8 @@ namespace MIDALIA.Core.ViewModels
         public ICommand DetailCommand { get; }
 
         /// <summary>
-        /// Stores the score the score button was given.
+        /// Offers the camera for the task's picture proof and stores the score the score button was
+        /// given with it.
         /// </summary>
         public ICommand DisplayCapturePictureCommand { get; }
 
@@ -59,11 +60,13 @@ namespace MIDALIA.Core.ViewModels
         public ICommand OpenActionsCommand { get; }
 
         /// <summary>
-        /// Finds the task's steps and work instruction before it shows.
+        /// Finds the task's steps and work instruction and makes its property tiles before it shows;
+        /// the detail has no property popup to close.
         /// </summary>
         public override async System.Threading.Tasks.Task Init(object parameter = null)
         {
             var item = (CompletedTaskListItemViewModel)parameter;
+            item.MakePropertyList(api, () => { });
             try
             {
                 item.Steps ??= await api.GetStepsAsync(item.TemplateId);
@@ -77,14 +80,21 @@ namespace MIDALIA.Core.ViewModels
             await base.Init(parameter);
         }
 
+        /// <summary>
+        /// Stores the score with the photo the camera takes as the task's picture proof; with none
+        /// taken, the score alone.
+        /// </summary>
         private async System.Threading.Tasks.Task StoreScoreAsync(int? score)
         {
             if (score == null)
                 return;
+            var photo = await DependencyService.Get<IPhotoCamera>().TakePhotoAsync();
             try
             {
-                await api.SetTaskScoreAsync(Task.Id, score.Value);
+                var pictureProof = photo == null ? null : await api.UploadMediaAsync(photo);
+                await api.SetTaskScoreAsync(Task.Id, score.Value, pictureProof);
                 Task.Score = score;
+                Task.PictureProof = pictureProof ?? Task.PictureProof;
             }
             catch (HttpRequestException)
             {

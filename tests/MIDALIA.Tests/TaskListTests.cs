@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using MIDALIA.Api.Models.Tasks;
 using Autofac;
 using FormsHost;
+using MediaManager;
 using MIDALIA.Api.Models.Enumerations;
 using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Enumerations;
@@ -93,8 +94,10 @@ namespace MIDALIA.Tests
 
             Host.Run(() => Find<Button>(page, b => b.Command == viewModel.DetailCommand).SendClicked());
             var video = Host.WaitFor<VideoPlayerPage>();
+            Eventually(() => CrossMediaManager.Current.State == MediaPlayerState.Playing && CrossMediaManager.Current.Queue.Current.MediaUri == viewModel.Task.Video);
             Host.Run(() => ((VideoPlayerViewModel)video.BindingContext).CancelCommand.Execute(null));
             Host.WaitFor<TaskInfoPage>();
+            Assert.Equal(MediaPlayerState.Stopped, CrossMediaManager.Current.State);
             TapImage(viewModel.WorkInstructionsCommand);
             Assert.Equal("Inspecting the safety guard", ((InstructionsItemsViewModel)Host.WaitFor<MIDALIA.Forms.Views.Instructions.InstructionsItemsPage>().BindingContext).SelectedInstruction.Name);
             Host.Run(() => { Host.CurrentPage.Navigation.PopAsync(); });
@@ -104,8 +107,29 @@ namespace MIDALIA.Tests
             Eventually(() => Host.Describe(steps).Contains("Look at the guard from all sides."));
             Host.Run(() => { Host.CurrentPage.Navigation.PopAsync(); });
 
-            Host.Run(() => Find<ScoreButton>(Host.WaitFor<TaskInfoPage>()).Score = 4);
-            Eventually(() => Task.Run(() => MIDALIA.Core.App.Container.Resolve<ApiClient>().GetTasksAsync(1)).Result.Single(t => t.Id == 3).Score == 4);
+            TaskItem stored() => Task.Run(() => MIDALIA.Core.App.Container.Resolve<ApiClient>().GetTasksAsync(1)).Result.Single(t => t.Id == 3);
+            void PickScore(string score, string photo)
+            {
+                Camera.PhotoInView = photo;
+                Host.ActionSheetAnswers.Enqueue(score);
+                Host.Run(Find<ScoreButton>(Host.WaitFor<TaskInfoPage>()).SendClicked);
+            }
+            PickScore("4", null);
+            Eventually(() => stored().Score == 4);
+            Assert.Null(stored().PictureProof);
+            Assert.Equal(MIDALIA.Core.Helpers.ScoreColorCalculator.Green, Host.Run(() => Find<ScoreButton>(page).BackgroundColor));
+            var photo = Path.Combine(AppContext.BaseDirectory, "media", "assembly.png");
+            PickScore("2", photo);
+            Eventually(() => stored().Score == 2);
+            var proof = stored().PictureProof;
+            Assert.Equal(File.ReadAllBytes(photo), Task.Run(() => new System.Net.Http.HttpClient().GetByteArrayAsync(MIDALIA.Core.Classes.Settings.ServerUrl + proof)).Result);
+            Eventually(() => Host.Descendants(page).OfType<Image>().Any(i => i.Source is FileImageSource source && source.File == proof));
+
+            Host.Run(() => { page.Navigation.PopAsync(); });
+            Host.Run(() => list.DetailCommand.Execute(list.TaskFilter.FilteredList.Single(t => t.Id == 1)));
+            var tiles = Find<MIDALIA.Forms.Controls.TaskProperties.TaskPropertyPopupListView>(Host.WaitFor<TaskInfoPage>());
+            var properties = Task.Run(() => MIDALIA.Core.App.Container.Resolve<ApiClient>().GetTasksAsync(1)).Result.Single(t => t.Id == 1).Properties;
+            Assert.Equal(properties.SelectMany(p => new[] { p.Title, p.Value }), Host.Run(() => Host.Descendants(tiles).OfType<Label>().Select(l => l.Text).ToList()));
         }
 
         [Fact]
@@ -179,7 +203,9 @@ namespace MIDALIA.Tests
             Assert.Equal(("The label roll was empty.", "Safety", "Olga Operator"), (stored.CommentText, stored.Tags.Single().Name, stored.CreatedBy));
             Assert.Equal(File.ReadAllBytes(Camera.PhotoInView), Task.Run(() => new System.Net.Http.HttpClient().GetByteArrayAsync(MIDALIA.Core.Classes.Settings.ServerUrl + stored.Attachments.Single())).Result);
             Host.Run(() => viewModel.DetailCommand.Execute(viewModel.TaskFilter.FilteredList.Single(t => t.Name == "Check label printer")));
-            Assert.Contains("The label roll was empty.", Host.Describe(Host.WaitFor<TaskInfoPage>()));
+            var detail = Host.WaitFor<TaskInfoPage>();
+            Assert.Contains("The label roll was empty.", Host.Describe(detail));
+            Assert.Equal("Safety", Host.Run(() => ((TextCell)Find<ListView>(detail).TemplatedItems.Single()).Text));
 
             Host.Run(() => { Host.CurrentPage.Navigation.PopAsync(); });
             Click<ActionButton>(list, "Check label printer");

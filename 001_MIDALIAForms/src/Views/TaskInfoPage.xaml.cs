@@ -117,7 +117,7 @@ namespace MIDALIA.Forms.Views
             MarkedDateSection = new StackLayout { Children = { MarkedDate } };
             TaskComment = new Label();
             TaskPropertyValue = new Label();
-            TagListView = new ListView();
+            TagListView = new ListView { ItemTemplate = new DataTemplate(() => new TextCell().Bind(TextCell.TextProperty, nameof(MIDALIA.Api.Models.Tags.Tag.Name))) };
             ActionBubble = new Label();
             var openActions = new TapGestureRecognizer();
             openActions.SetBinding(TapGestureRecognizer.CommandProperty, nameof(TaskInfoViewModel.OpenActionsCommand));
@@ -254,10 +254,14 @@ namespace MIDALIA.Forms.Views
                                                               nameof(CompletedTaskListItemViewModel.Score));
             ScoreButton.SetBinding(ScoreButton.ColorCalculatorProperty, nameof(TaskInfoViewModel.Task) + "." +
                                                                         nameof(CompletedTaskListItemViewModel.ScoreColorCalculator));
+            ScoreButton.SetBinding(ScoreButton.ScoresProperty, nameof(TaskInfoViewModel.Task) + "." +
+                                                               nameof(CompletedTaskListItemViewModel.Scores));
 
             PictureProofImage.BindingContext = bindingContext;
             PictureProofImage.SetBinding(Image.IsVisibleProperty, nameof(TaskInfoViewModel.Task) + "." +
                                                                   nameof(CompletedTaskListItemViewModel.HasPictureProof));
+            PictureProofImage.SetBinding(Image.SourceProperty, nameof(TaskInfoViewModel.Task) + "." +
+                                                              nameof(CompletedTaskListItemViewModel.PictureProof));
 
             UnauthorizedDeviceIndicatorLabel.BindingContext = bindingContext;
             // This uses the same flag as the score button, so the indicator and the button always
