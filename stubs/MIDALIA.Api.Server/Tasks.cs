@@ -1,12 +1,14 @@
 // Stand-in for the app's server, its tasks: each area's tasks, listed by period (the shifts run
 // 06:00-14:00, 14:00-22:00 and 22:00-06:00), their statuses and scores stored, and the area's report figures
 // counted from them. A task's comment is stored with its tags and the photos sent for it,
-// and the values given to its properties.
+// and the values given to its properties. A task's action counts and the figures' are counted from
+// the stored actions.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using MIDALIA.Api.Models.Actions;
 using MIDALIA.Api.Models.Enumerations;
 using MIDALIA.Api.Models.Reporting;
 using MIDALIA.Api.Models.Tasks;
@@ -29,6 +31,23 @@ namespace MIDALIA.Api.Server
             foreach (var task in data.Tasks)
                 task.DueAt = shiftStart.AddHours(task.DueHours);
 
+            // The actions made for the tasks.
+            List<ActionItem> ActionsOf(IEnumerable<TaskItem> tasks)
+            {
+                lock (data.Actions)
+                    return data.Actions.Where(a => tasks.Any(t => t.Id == a.TaskId)).ToList();
+            }
+
+            // A task's actions are those of its template's tasks in its area, as its open-actions
+            // page selects them: the open ones counted, and the done ones.
+            TaskItem WithActions(TaskItem task)
+            {
+                var actions = ActionsOf(data.Tasks.Where(t => t.AreaId == task.AreaId && t.TemplateId == task.TemplateId));
+                task.ActionsCount = actions.Count(a => !a.IsResolved);
+                task.ActionsDoneCount = actions.Count(a => a.IsResolved);
+                return task;
+            }
+
             app.MapGet("/api/tasks", (HttpRequest request, int areaId, string period) =>
             {
                 if (user(request) == null)
@@ -37,7 +56,7 @@ namespace MIDALIA.Api.Server
                 if (!string.IsNullOrEmpty(period))
                     tasks = tasks.Where(InPeriod(period, DateTime.Now));
                 lock (data.Tasks)
-                    return Results.Ok(tasks.OrderBy(t => t.DueAt).ToList());
+                    return Results.Ok(tasks.OrderBy(t => t.DueAt).Select(WithActions).ToList());
             });
 
             app.MapPost("/api/tasks/{id}/status", (HttpRequest request, int id, TaskStatusChange change) =>
@@ -54,7 +73,7 @@ namespace MIDALIA.Api.Server
                     task.SkipReason = change.Status == TaskStatusEnum.Skipped ? change.Reason : null;
                     if (change.RemovePictureProof)
                         task.PictureProof = null;
-                    return Results.Ok((TaskItem)task);
+                    return Results.Ok(WithActions(task));
                 }
             });
 
@@ -139,8 +158,8 @@ namespace MIDALIA.Api.Server
                         NotOk = g.Count(t => t.Status == TaskStatusEnum.NotOk),
                         Skipped = g.Count(t => t.Status == TaskStatusEnum.Skipped),
                         Todo = g.Count(t => t.Status == TaskStatusEnum.Todo),
-                        ActionCount = g.Sum(t => t.ActionsCount),
-                        ActionDoneCount = g.Sum(t => t.ActionsDoneCount)
+                        ActionCount = ActionsOf(g).Count,
+                        ActionDoneCount = ActionsOf(g).Count(a => a.IsResolved)
                     }).ToList());
             });
         }

@@ -210,15 +210,23 @@ namespace MIDALIA.Tests
         [Fact]
         public void TheOpenActionsOfATasksTemplateListItsActionsAndCommentsAndAddActionOpensTheNewAction()
         {
-            var list = (TaskListViewModel)TaskListTests.OpenTabletList("Assembly line", TaskPeriod.Shift).BindingContext;
+            var listPage = TaskListTests.OpenTabletList("Assembly line", TaskPeriod.Shift);
+            var list = (TaskListViewModel)listPage.BindingContext;
             var api = MIDALIA.Core.App.Container.Resolve<ApiClient>();
+            int Bubble() => list.TaskFilter.FilteredList.Single(t => t.Id == 3).ActionBubbleCount;
+            var before = Host.Run(Bubble);
             Task.Run(() => api.AddActionAsync(new MIDALIA.Api.Models.Actions.ActionItem { AreaId = 1, TaskId = 10, Description = "Bleed the hydraulic line", DueDate = DateTime.Today })).Wait();
             Task.Run(() => api.SaveTaskCommentAsync(7, new MIDALIA.Api.Models.Tasks.TaskComment { CommentText = "The gauge reads low" })).Wait();
+            // The new action of the template's task 10 counts on task 3's bubble and detail.
+            MenuTests.Pull(listPage);
+            Eventually(() => Bubble() == before + 1);
+            Assert.Equal(before + 1, Host.Run(() => Find<ActionButton>(listPage, b => (b.BindingContext as Core.Models.Tasks.BasicTaskModel)?.Id == 3).ActionBubbleCount));
             Host.Run(() => list.DetailCommand.Execute(list.TaskFilter.FilteredList.Single(t => t.Id == 3)));
             var detail = Host.WaitFor<TaskInfoPage>();
             Host.Run(() =>
             {
                 var count = Find<Label>(detail, l => l.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => g.Command == ((TaskInfoViewModel)detail.BindingContext).OpenActionsCommand));
+                Assert.Equal($"{before + 1}", count.Text);
                 ((TapGestureRecognizer)count.GestureRecognizers[0]).SendTapped(count);
             });
             var page = Host.WaitFor<ActionOpenActionsPage>();
@@ -238,7 +246,10 @@ namespace MIDALIA.Tests
             MenuTests.EnterArea(TargetIdiom.Tablet, "Assembly line");
             Host.WaitFor<TaskReportPage>();
             var api = MIDALIA.Core.App.Container.Resolve<ApiClient>();
+            (int, int) Counts() => Task.Run(() => api.GetTasksAsync(1)).Result.Where(t => t.Id == 4).Select(t => (t.ActionsCount, t.ActionsDoneCount)).Single();
+            var before = Counts();
             var action = Task.Run(() => api.AddActionAsync(new MIDALIA.Api.Models.Actions.ActionItem { AreaId = 1, TaskId = 4, Description = "Refill the glue gun", DueDate = DateTime.Today })).Result;
+            Assert.Equal((before.Item1 + 1, before.Item2), Counts());
             Host.Run(() => { MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<ActionOpenActionsViewModel>(new MIDALIA.Core.Models.Tasks.BasicTaskModel { Id = 4, TemplateId = 4 }); });
             var page = Host.WaitFor<ActionOpenActionsPage>();
             Eventually(() => Host.Describe(page).Contains("Refill the glue gun"));
@@ -252,6 +263,8 @@ namespace MIDALIA.Tests
 
             Eventually(() => !Host.Describe(page).Contains("Refill the glue gun"));
             Assert.True(Task.Run(() => api.GetActionsAsync(1)).Result.Single(a => a.Id == action.Id).IsResolved);
+            // The task counts it done, no longer open.
+            Assert.Equal((before.Item1, before.Item2 + 1), Counts());
         }
     }
 }

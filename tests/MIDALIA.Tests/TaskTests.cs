@@ -8,6 +8,7 @@ using MIDALIA.Forms.PhoneViews.Menu;
 using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Forms.Views;
+using MIDALIA.Forms.Views.Partial;
 using MIDALIA.Forms.Views.Tasks;
 using Autofac;
 using Syncfusion.SfNumericTextBox.XForms;
@@ -46,7 +47,22 @@ namespace MIDALIA.Tests
             var home = (HomeViewModel)page.BindingContext;
             Assert.Equal(new[] { 4, 4, 1, 5 }, home.Top5PI.Single().Select(c => c.NrOfItems));
             Assert.Equal(new[] { "Inspect safety guard:3:100", "Check emergency stop:1:50" }, home.Top5Deviations.Select(d => $"{d.Name}:{d.DisplayAmount}:{d.CalculatedPercentage}"));
-            Assert.Equal((5, 2, 40), (home.DoWeFollow.Single().ActionCount, home.DoWeFollow.Single().ActionDoneCount, home.DoWeFollow.Single().PercentageActionDone));
+
+            // The follow-up figures count the actions made for the area's tasks: a new one, then it solved.
+            (int, int) FollowUp()
+            {
+                var shown = Host.CurrentPage;
+                Tap(Find<MenuNewControl>(shown), "Home");
+                Eventually(() => Host.CurrentPage is TaskReportPage && Host.CurrentPage != shown);
+                var figures = Host.Run(() => ((HomeViewModel)Host.CurrentPage.BindingContext).DoWeFollow.Single());
+                return (figures.ActionCount, figures.ActionDoneCount);
+            }
+            var before = (home.DoWeFollow.Single().ActionCount, home.DoWeFollow.Single().ActionDoneCount);
+            var api = MIDALIA.Core.App.Container.Resolve<MIDALIA.Core.ApiHandlers.ApiClient>();
+            var action = System.Threading.Tasks.Task.Run(() => api.AddActionAsync(new MIDALIA.Api.Models.Actions.ActionItem { AreaId = 1, TaskId = 13, Description = "Test the stop's relay", DueDate = System.DateTime.Today })).Result;
+            Assert.Equal((before.ActionCount + 1, before.ActionDoneCount), FollowUp());
+            System.Threading.Tasks.Task.Run(() => api.ResolveActionAsync(action.Id)).Wait();
+            Assert.Equal((before.ActionCount + 1, before.ActionDoneCount + 1), FollowUp());
         }
 
         [Fact]
