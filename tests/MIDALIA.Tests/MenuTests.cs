@@ -8,6 +8,8 @@ using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.PhoneViews.Audits;
 using MIDALIA.Forms.PhoneViews.Checklists;
 using MIDALIA.Forms.PhoneViews.Menu;
+using MIDALIA.Forms.PhoneViews.Reports;
+using MIDALIA.Forms.PhoneViews.Tasks;
 using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Partial;
 using Syncfusion.SfPullToRefresh.XForms;
@@ -62,6 +64,15 @@ namespace MIDALIA.Tests
             Tap(Find<MenuNewControl>(home), "Checklists");
             var checklists = Host.WaitFor<ChecklistTemplatesPage>();
             Eventually(() => Host.Describe(checklists).Contains("Forklift check"));
+
+            // Tasks, Audits and Reports show the phone's pages, without the side menu: back returns to it.
+            foreach (var (area, page) in new[] { ("Tasks", typeof(MobileTasksOverviewPage)), ("Audits", typeof(MobileAuditsPage)), ("Reports", typeof(MobileReportsPage)) })
+            {
+                Tap(Find<MenuNewControl>(checklists), area);
+                Eventually(() => page.IsInstanceOfType(Host.CurrentPage));
+                Host.Run(() => Application.Current.MainPage.SendBackButtonPressed());
+                Assert.Same(checklists, Host.WaitFor<ChecklistTemplatesPage>());
+            }
         }
     
         internal static void Pull(Element root) => Host.Run(() =>
