@@ -53,6 +53,13 @@ namespace MIDALIA.Tests
             Host.Run(() => menu.CurrentPage = menu.Children[(int)Tab.HOME]);
             Host.WaitFor<TaskReportPage>();
             Assert.Equal((int)Tab.CHECKLISTS, Settings.TabIndex);
+
+            // Back from home shows the kept tab, and Home opens the home page again.
+            Host.Run(() => Application.Current.MainPage.SendBackButtonPressed());
+            Assert.Same(menu, Host.WaitFor<MobileMenuPage>());
+            Assert.Equal((int)Tab.CHECKLISTS, Host.Run(() => menu.CurrentPage.TabIndex));
+            Host.Run(() => menu.CurrentPage = menu.Children[(int)Tab.HOME]);
+            Host.WaitFor<TaskReportPage>();
         }
 
         [Fact]

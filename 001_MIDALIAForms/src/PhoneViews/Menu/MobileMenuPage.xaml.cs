@@ -46,6 +46,16 @@ namespace MIDALIA.Forms.PhoneViews.Menu
             }
         }
 
+        /// <summary>
+        /// Back from the home page, the kept tab shows again, not the home tab's empty page.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (CurrentPage?.TabIndex == (int)Tab.HOME)
+                CurrentPage = Children.First(x => x.TabIndex == Settings.TabIndex);
+        }
+
         private void TabbedPage_CurrentPageChanged(object sender, EventArgs e)
         {
             var service = DependencyService.Get<IStatusBarService>();
