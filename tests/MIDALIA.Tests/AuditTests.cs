@@ -10,6 +10,7 @@ using MIDALIA.Core.Models.Audits;
 using MIDALIA.Core.Models.Tasks;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Audits;
+using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.Buttons;
 using MIDALIA.Forms.Controls.ViewCells;
 using MIDALIA.Forms.PhoneViews.Menu;
@@ -111,6 +112,8 @@ namespace MIDALIA.Tests
             Assert.Equal(50, viewModel.SelectedAuditTotalScore);
             Assert.Equal("Olga Operator", viewModel.SelectedAudit.Signature.SignedBy);
             Assert.Equal(new[] { TaskStatusEnum.Ok, TaskStatusEnum.NotOk }, viewModel.SelectedAuditTasks.Select(t => t.TaskStatus));
+            Assert.Contains("Completed by Olga Operator", Host.Describe(completed));
+            Assert.Empty(Host.Run(() => Host.Descendants(Find<CompletedSignature>(completed)).OfType<Image>().ToList()));
 
             Tap(completed, "Lighting works");
             Host.WaitFor<ItemsDetailPage>();

@@ -5,8 +5,8 @@ using Xamarin.Forms;
 namespace MIDALIA.Forms.Controls
 {
     /// <summary>
-    /// Shows the saved signatures of SelectedSignatures side by side, each as its image
-    /// (SignatureImage) above who signed (SignedBy), while IsSignatureVisible.
+    /// Shows the saved signatures of SelectedSignatures side by side, each as who signed
+    /// (SignedBy), while IsSignatureVisible.
     /// </summary>
     public class CompletedSignature : ContentView
     {
@@ -19,11 +19,9 @@ namespace MIDALIA.Forms.Controls
             var signatures = new StackLayout { Orientation = StackOrientation.Horizontal, Padding = 20, Spacing = 20 };
             BindableLayout.SetItemTemplate(signatures, new DataTemplate(() =>
             {
-                var image = new CustomImage { HeightRequest = 100, WidthRequest = 200, Aspect = Aspect.AspectFit };
-                image.SetBinding(CustomImage.ImageUrlProperty, "SignatureImage");
                 var signedBy = new Label();
                 signedBy.SetBinding(Label.TextProperty, new Binding("SignedBy", stringFormat: "SIGNED_CHECHLIST_COMPLETED_BY".Translate() + " {0}"));
-                return new StackLayout { Children = { image, signedBy } };
+                return signedBy;
             }));
             signatures.SetBinding(BindableLayout.ItemsSourceProperty, new Binding(nameof(SelectedSignatures), source: this));
             signatures.SetBinding(IsVisibleProperty, new Binding(nameof(IsSignatureVisible), source: this));
