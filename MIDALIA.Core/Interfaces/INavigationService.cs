@@ -16,5 +16,11 @@ namespace MIDALIA.Core.Interfaces
         Task SetRootAsync<TViewModel>(object parameter = null) where TViewModel : BaseViewModel;
 
         Task PopAsync();
+
+        /// <summary>
+        /// Pops the pages down to the one that the view model's page was opened from, as a job
+        /// done there leaves its pages.
+        /// </summary>
+        Task PopToOpenerAsync<TViewModel>() where TViewModel : BaseViewModel;
     }
 }

@@ -96,6 +96,10 @@ namespace MIDALIA.Tests
             Host.Run(Find<SubmitButton>(completed).SendClicked);
             var pdf = Host.WaitFor<MIDALIA.Forms.Views.ChecklistPdfPage>();
             Eventually(() => ((MIDALIA.Core.ViewModels.ChecklistPdfViewModel)pdf.BindingContext).PdfDocumentStream?.Length > 0);
+            Host.Run(() => { pdf.Navigation.PopAsync(); });
+            Host.WaitFor<CompletedAssessmentsPage>();
+            Host.Run(() => { completed.Navigation.PopAsync(); });
+            Host.WaitFor<MIDALIA.Forms.Views.TaskReportPage>();
         }
 
         [Fact]

@@ -116,7 +116,11 @@ namespace MIDALIA.Tests
             Assert.Empty(Host.Run(() => Host.Descendants(Find<CompletedSignature>(completed)).OfType<Image>().ToList()));
 
             Tap(completed, "Lighting works");
-            Host.WaitFor<ItemsDetailPage>();
+            var detail = Host.WaitFor<ItemsDetailPage>();
+            Host.Run(() => { detail.Navigation.PopAsync(); });
+            Host.WaitFor<CompletedAuditPage>();
+            Host.Run(() => { completed.Navigation.PopAsync(); });
+            Host.WaitFor<MobileMenuPage>();
         }
 
         [Fact]

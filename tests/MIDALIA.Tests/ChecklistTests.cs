@@ -5,7 +5,6 @@ using FormsHost;
 using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Api.Models.Enumerations;
 using MIDALIA.Core.ApiHandlers;
-using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models.Users;
 using MIDALIA.Core.Models.Checklists;
 using MIDALIA.Core.Models.Tasks;
@@ -49,20 +48,19 @@ namespace MIDALIA.Tests
         }
 
         /// <summary>
-        /// A checklist of the template with every item answered OK, on its sign page.
+        /// A new checklist of the template with every item answered OK, on the sign page that its
+        /// Sign opens.
         /// </summary>
-        private static (Checklist, ChecklistSignPage) SignPageOfDoneChecklist(int templateId)
+        private static (Checklist, ChecklistSignPage) SignPageOfDoneChecklist(string template)
         {
-            StartInWarehouse();
-            var checklist = Task.Run(async () =>
-            {
-                var started = await Api.StartChecklistAsync("checklists", templateId);
-                foreach (var item in started.Items)
-                    started = await Api.SaveAnswerAsync("checklists", started.Id, new ChecklistAnswer { ItemId = item.Id, Status = TaskStatusEnum.Ok });
-                return started;
-            }).Result;
-            Host.Run(() => MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<ChecklistSignViewModel>(checklist));
-            return (checklist, Host.WaitFor<ChecklistSignPage>());
+            var page = OpenChecklist(template, m => m.Id == -1);
+            var viewModel = (TaskTemplatesViewModel)page.BindingContext;
+            foreach (var item in viewModel.TaskFilter.FilteredList.ToList())
+                ThumbUp(page, item.Name);
+            var sign = Host.Run(() => Find<SignButtonTemplate>(page));
+            Eventually(() => sign.TasksDone == true);
+            Tap(sign, "Sign");
+            return (viewModel.SelectedChecklist, Host.WaitFor<ChecklistSignPage>());
         }
 
         private static void Draw(SKCanvasView pad) => Host.Run(() =>
@@ -179,7 +177,7 @@ namespace MIDALIA.Tests
         [Fact]
         public void SigningStoresTheSignedChecklistAndShowsItsPdf()
         {
-            var (checklist, page) = SignPageOfDoneChecklist(3);
+            var (checklist, page) = SignPageOfDoneChecklist("Forklift check");
             var submit = Host.Run(() => Find<SubmitButton>(page));
             Assert.False(Host.Run(() => submit.IsEnabled));
 
@@ -191,12 +189,15 @@ namespace MIDALIA.Tests
             var signed = Task.Run(() => Api.GetChecklistAsync("checklists", checklist.Id)).Result;
             Assert.Equal("Olga Operator", Assert.Single(signed.Signatures).SignedBy);
             Eventually(() => Find<SfPdfViewer>(pdfPage).PageCount == 1);
+            Host.Run(() => { pdfPage.Navigation.PopAsync(); });
+            var incomplete = Host.WaitFor<IncompleteChecklistsPage>();
+            Eventually(() => ((IncompleteChecklistsViewModel)incomplete.BindingContext).Checklists.All(c => c.Id != checklist.Id));
         }
 
         [Fact]
         public void DoubleSignatureWaitsForTheSecondPadAndStoresTheCoSignersKept()
         {
-            var (checklist, page) = SignPageOfDoneChecklist(4);
+            var (checklist, page) = SignPageOfDoneChecklist("Fire safety round");
             var viewModel = (ChecklistSignViewModel)page.BindingContext;
             Eventually(() => viewModel.Users?.Count > 0);
             void Pick(string text) => Host.Run(() =>

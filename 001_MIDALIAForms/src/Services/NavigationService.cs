@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using System;
 using Autofac;
@@ -105,6 +106,12 @@ namespace MIDALIA.Forms.Services
             Application.Current.MainPage = new NavigationPage(await CreatePageAsync(typeof(TViewModel), parameter));
 
         public Task PopAsync() => Navigation.PopAsync();
+
+        public async Task PopToOpenerAsync<TViewModel>() where TViewModel : BaseViewModel
+        {
+            while (Navigation.NavigationStack.Skip(1).Any(page => page.BindingContext is TViewModel))
+                await Navigation.PopAsync();
+        }
 
         private static async Task<Page> CreatePageAsync(Type viewModelType, object parameter)
         {

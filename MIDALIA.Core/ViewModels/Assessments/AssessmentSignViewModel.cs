@@ -14,7 +14,8 @@ namespace MIDALIA.Core.ViewModels.Assessments
     /// Signing an assessment: the assessor (the user) and the assessed, by name, both sign. The
     /// signature control sets IsBusy when its sign button is pressed: that completes the
     /// assessment once ButtonEnabled says both signatures are drawn; the completed assessments
-    /// show next, the signed one selected. Init takes the assessment's id.
+    /// show next in place of the assessment's pages, the signed one selected. Init takes the
+    /// assessment's id.
     /// </summary>
     public class AssessmentSignViewModel : BaseViewModel
     {
@@ -61,7 +62,7 @@ namespace MIDALIA.Core.ViewModels.Assessments
             try
             {
                 var signed = await api.SignAssessmentAsync(assessmentId, CoSignerName, new List<Signature> { new Signature { SignedBy = Fullname }, new Signature { SignedBy = CoSignerName } });
-                await NavigationService.PopAsync();
+                await NavigationService.PopToOpenerAsync<AssessmentInstructionItemsViewModel>();
                 await NavigationService.NavigateToAsync<CompletedAssessmentsViewModel>(signed.Id);
             }
             catch (HttpRequestException)

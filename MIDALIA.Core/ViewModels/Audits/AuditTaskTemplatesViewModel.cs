@@ -35,6 +35,7 @@ namespace MIDALIA.Core.ViewModels.Audits
                 return;
             }
             await Api.SignChecklistAsync(Kind, done.Id, new List<Signature>());
+            await NavigationService.PopToOpenerAsync<BaseChecklistViewModel>();
             await NavigationService.NavigateToAsync<CompletedAuditViewModel>(done.Id);
         }
     }

@@ -109,7 +109,7 @@ namespace MIDALIA.Core.ViewModels.Base
         }
 
         /// <summary>
-        /// Shows what the signing leads to, once the page is gone.
+        /// Shows what the signing leads to, once the page and the checklist's pages are gone.
         /// </summary>
         protected abstract Task ShowSignedAsync(Checklist signed);
 
@@ -136,7 +136,7 @@ namespace MIDALIA.Core.ViewModels.Base
             try
             {
                 var signed = await api.SignChecklistAsync(Kind, Checklist.Id, names.Select(n => new Signature { SignedBy = n }).ToList());
-                await NavigationService.PopAsync();
+                await NavigationService.PopToOpenerAsync<BaseChecklistViewModel>();
                 await ShowSignedAsync(signed);
             }
             catch (HttpRequestException)

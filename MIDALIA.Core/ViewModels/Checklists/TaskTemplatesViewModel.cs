@@ -26,6 +26,7 @@ namespace MIDALIA.Core.ViewModels.Checklists
                 return;
             }
             await Api.SignChecklistAsync(Kind, done.Id, new List<Signature>());
+            await NavigationService.PopToOpenerAsync<BaseChecklistViewModel>();
             await NavigationService.NavigateToAsync<ChecklistPdfViewModel>((Kind, done.Id));
         }
     }
