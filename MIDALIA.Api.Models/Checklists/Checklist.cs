@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using MIDALIA.Api.Models.Enumerations;
 using MIDALIA.Api.Models.Tags;
+using MIDALIA.Api.Models.Tasks;
 
 namespace MIDALIA.Api.Models.Checklists
 {
@@ -52,7 +53,7 @@ namespace MIDALIA.Api.Models.Checklists
     }
 
     /// <summary>
-    /// One item of a checklist or audit and its answer.
+    /// One item of a checklist or audit, its answer and the comment on it.
     /// </summary>
     public class ChecklistItem
     {
@@ -68,7 +69,7 @@ namespace MIDALIA.Api.Models.Checklists
 
         public int? Score { get; set; }
 
-        public string Comment { get; set; }
+        public TaskComment Comment { get; set; }
 
         public List<Tag> Tags { get; set; } = new List<Tag>();
     }

@@ -5,8 +5,8 @@ using MIDALIA.Api.Models.Tags;
 namespace MIDALIA.Api.Models.Tasks
 {
     /// <summary>
-    /// The comment on a task: its text and tags, who wrote it and when, and the addresses of its
-    /// photos.
+    /// The comment on a task or a checklist's item: its text and tags, who wrote it and when, and
+    /// the addresses of its photos.
     /// </summary>
     public class TaskComment
     {

@@ -110,6 +110,12 @@ namespace MIDALIA.Core.ApiHandlers
             return await ReadAsync<Checklist>(response);
         }
 
+        public async Task<TaskComment> SaveChecklistCommentAsync(string kind, int id, int itemId, TaskComment comment)
+        {
+            using var response = await SendAsync(HttpMethod.Post, $"api/{kind}/{id}/items/{itemId}/comment", Json(comment));
+            return await ReadAsync<TaskComment>(response);
+        }
+
         public async Task<Checklist> SaveOpenFieldsAsync(string kind, int id, List<OpenField> fields)
         {
             using var response = await SendAsync(HttpMethod.Put, $"api/{kind}/{id}/openfields", Json(fields));

@@ -1,5 +1,6 @@
 // Stand-in for the server's checklists and audits: each starts from its template's items in a
-// work area, stores every answer and open field, is signed, and gives its PDF made from what it holds.
+// work area, stores every answer, open field and item comment, is signed, and gives its PDF made
+// from what it holds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,6 +8,7 @@ using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Api.Models.Enumerations;
+using MIDALIA.Api.Models.Tasks;
 using UglyToad.PdfPig.Content;
 using UglyToad.PdfPig.Core;
 using UglyToad.PdfPig.Fonts.Standard14Fonts;
@@ -115,6 +117,17 @@ namespace MIDALIA.Api.Server
                 checklist.TotalScore = answer.TotalScore;
                 checklist.LastChange = DateTime.UtcNow;
                 return Results.Ok(checklist);
+            }));
+
+            app.MapPost("/api/{kind:regex(^(checklists|audits)$)}/{id:int}/items/{itemId:int}/comment", (HttpRequest request, string kind, int id, int itemId, TaskComment comment) => Authorized(request, current =>
+            {
+                var item = Find(kind, id)?.Items.FirstOrDefault(i => i.Id == itemId);
+                if (item == null)
+                    return Results.NotFound();
+                comment.CreatedBy = current.FullName;
+                comment.CreatedAt = DateTime.UtcNow;
+                item.Comment = comment;
+                return Results.Ok(comment);
             }));
 
             app.MapPut("/api/{kind:regex(^(checklists|audits)$)}/{id:int}/openfields", (HttpRequest request, string kind, int id, List<OpenField> fields) => Authorized(request, current =>

@@ -78,10 +78,15 @@ namespace MIDALIA.Tests
             Assert.Equal(new int?[] { 4, 2, null }, stored.Items.Select(i => i.Score));
             Assert.Equal(60, stored.TotalScore);
 
+            ChecklistTests.Comment(page, "Load signs", "Two bays unmarked.");
+            Assert.Equal("Two bays unmarked.", Stored().Items[2].Comment.CommentText);
             Tap(page, "Load signs");
             var slide = Host.WaitFor<AuditSlidePage>();
-            Assert.Equal("Load signs", ((AuditSlideViewModel)slide.BindingContext).SelectedItem.Name);
+            var slideViewModel = (AuditSlideViewModel)slide.BindingContext;
+            Assert.Equal("Load signs", slideViewModel.SelectedItem.Name);
             Assert.Contains("Load signs", Host.Describe(slide));
+            Host.Run(() => slideViewModel.DetailCommand.Execute(slideViewModel.SelectedItem));
+            Assert.Contains("Two bays unmarked.", Host.Describe(Host.WaitFor<ItemsDetailPage>()));
         }
 
         [Fact]

@@ -10,6 +10,7 @@ using MIDALIA.Core.Models.Checklists;
 using MIDALIA.Core.Models.Tasks;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Checklists;
+using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Forms.Controls.ViewCells;
 using MIDALIA.Forms.PhoneViews.Checklists;
 using MIDALIA.Forms.PhoneViews.Menu;
@@ -20,6 +21,7 @@ using MIDALIA.Forms.Controls.Lists;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Partial;
+using MIDALIA.Forms.Views.Tasks.Comments;
 using SkiaSharp.Views.Forms;
 using Syncfusion.SfPdfViewer.XForms;
 using Xamarin.Forms;
@@ -61,6 +63,23 @@ namespace MIDALIA.Tests
             Eventually(() => sign.TasksDone == true);
             Tap(sign, "Sign");
             return (viewModel.SelectedChecklist, Host.WaitFor<ChecklistSignPage>());
+        }
+
+        /// <summary>
+        /// Writes the comment on the item from its action popup's "Add comment"; the items page
+        /// shows again.
+        /// </summary>
+        internal static void Comment(Page page, string item, string text)
+        {
+            Host.Run(Find<ActionButton>(page, b => (b.BindingContext as BasicTaskTemplateModel)?.Name == item).SendClicked);
+            Host.Run(Find<Button>(page, b => b.Text == "Add comment").SendClicked);
+            var comment = Host.WaitFor<TaskCommentEditPage>();
+            Host.Run(() =>
+            {
+                Find<Editor>(comment).Text = text;
+                ((TaskCommentEditViewModel)comment.BindingContext).SubmitCommand.Execute(null);
+            });
+            Eventually(() => Host.CurrentPage == page);
         }
 
         private static void Draw(SKCanvasView pad) => Host.Run(() =>
@@ -124,6 +143,9 @@ namespace MIDALIA.Tests
             Host.Run(() => viewModel.SearchTextChangedCommand.Execute("leak"));
             Assert.Equal("No leaks", Assert.Single(viewModel.TaskFilter.FilteredList).Name);
 
+            Comment(page, "No leaks", "A drop under the mast.");
+            Assert.Equal("A drop under the mast.", Stored().Items.Single(i => i.Name == "No leaks").Comment.CommentText);
+            Assert.Equal("A drop under the mast.", viewModel.TaskFilter.FilteredList.Single().CommentString);
             Host.Run(Find<ActionButton>(page, b => (b.BindingContext as BasicTaskTemplateModel)?.Name == "No leaks").SendClicked);
             Host.Run(Find<Button>(page, b => b.Text == "Add action").SendClicked);
             Host.WaitFor<MIDALIA.Forms.Views.Actions.ActionNewPage>();
@@ -139,6 +161,8 @@ namespace MIDALIA.Tests
             ThumbUp(page, "Horn works");
             Eventually(() => Task.Run(() => Api.GetChecklistAsync("checklists", viewModel.SelectedChecklist.Id)).Result
                 .Items.Single(i => i.Name == "Horn works").Status == TaskStatusEnum.Ok);
+            Comment(page, "Horn works", "Weak sound.");
+            Assert.Equal("Weak sound.", viewModel.TaskFilter.FilteredList.Single(i => i.Name == "Horn works").CommentString);
         }
 
         [Fact]

@@ -1,9 +1,11 @@
 using MIDALIA.Api.Models.Enumerations;
+using MIDALIA.Core.Models.Comments;
 
 namespace MIDALIA.Core.Interfaces.Tasks
 {
     /// <summary>
-    /// What a task tile shows: picture, name, status, score and the number of actions on it.
+    /// What a task tile shows: picture, name, status, score and the number of actions on it; and
+    /// the comment on it, which the comment page writes.
     /// </summary>
     public interface ITaskTemplateModel
     {
@@ -16,5 +18,7 @@ namespace MIDALIA.Core.Interfaces.Tasks
         string Name { get; }
 
         int? Score { get; }
+
+        CommentModel Comment { get; set; }
     }
 }

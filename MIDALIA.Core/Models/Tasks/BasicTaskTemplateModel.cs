@@ -4,12 +4,13 @@ using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Api.Models.Enumerations;
 using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Interfaces.Tasks;
+using MIDALIA.Core.Models.Comments;
 
 namespace MIDALIA.Core.Models.Tasks
 {
     /// <summary>
     /// An item of a checklist or audit as its tiles show it: FilterStatus is its answer (Todo
-    /// while open), Score the score given where the audit scores.
+    /// while open), Score the score given where the audit scores, Comment the comment on it.
     /// </summary>
     public class BasicTaskTemplateModel : ITaskTemplateModel, IDetailItem, INotifyPropertyChanged
     {
@@ -24,6 +25,7 @@ namespace MIDALIA.Core.Models.Tasks
             Picture = item.Picture;
             filterStatus = item.Status;
             score = item.Score;
+            Comment = CommentModel.From(item.Comment);
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -41,6 +43,10 @@ namespace MIDALIA.Core.Models.Tasks
         public bool HasVideo => false;
 
         public int ActionBubbleCount { get; set; }
+
+        public CommentModel Comment { get; set; }
+
+        public string CommentString => Comment?.CommentText;
 
         public TaskStatusEnum FilterStatus
         {

@@ -19,7 +19,7 @@ namespace MIDALIA.Core.Models.Tasks
             Picture = item.Picture;
             TaskStatus = item.Status;
             Score = item.Score;
-            Comment = item.Comment;
+            Comment = item.Comment?.CommentText;
             Tags = item.Tags;
         }
 

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Api.Models.Enumerations;
+using MIDALIA.Api.Models.Tasks;
 using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Controls;
 using MIDALIA.Core.Extensions;
@@ -15,6 +16,7 @@ using MIDALIA.Core.Models;
 using MIDALIA.Core.Models.Audits;
 using MIDALIA.Core.Models.Checklists;
 using MIDALIA.Core.Models.Tasks;
+using MIDALIA.Core.ViewModels.Tasks;
 using Xamarin.Forms;
 
 namespace MIDALIA.Core.ViewModels.Base
@@ -72,7 +74,11 @@ namespace MIDALIA.Core.ViewModels.Base
                 IsActionPopupOpen = false;
                 await NavigationService.NavigateToAsync<ActionNewViewModel>();
             });
-            NavigateToNewCommentCommand = new Command(() => IsActionPopupOpen = false);
+            NavigateToNewCommentCommand = new Command(async () =>
+            {
+                IsActionPopupOpen = false;
+                await NavigationService.NavigateToAsync<TaskCommentEditViewModel>((this, selectedItem));
+            });
             DetailCommand = new Command<OpenFieldItem>(async field => await EditOpenFieldAsync(field));
             SignCommand = new Command(async () =>
             {
@@ -159,6 +165,12 @@ namespace MIDALIA.Core.ViewModels.Base
         /// Signs the checklist, whose items are all done.
         /// </summary>
         protected abstract Task SignAsync(Checklist done);
+
+        /// <summary>
+        /// Stores the comment with the checklist's item; the server gives it back as stored.
+        /// </summary>
+        public Task<TaskComment> SaveCommentAsync(BasicTaskTemplateModel item, TaskComment comment) =>
+            Api.SaveChecklistCommentAsync(Kind, SelectedChecklist.Id, item.Id, comment);
 
         private async Task LoadAsync(Func<Task<Checklist>> load)
         {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -10,6 +11,7 @@ using MIDALIA.Core.ApiHandlers;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Extensions;
 using MIDALIA.Core.Interfaces;
+using MIDALIA.Core.Interfaces.Tasks;
 using MIDALIA.Core.Models.Comments;
 using MIDALIA.Core.Classes;
 using MIDALIA.Core.Models.Tasks;
@@ -19,16 +21,17 @@ using Xamarin.Forms;
 namespace MIDALIA.Core.ViewModels.Tasks
 {
     /// <summary>
-    /// A task's comment: a new one is written at once, an existing one is shown until Change;
-    /// its text, tags and photos (taken with the camera into the photo tiles) are saved on the
-    /// server and shown on the task.
+    /// A task's or a checklist item's comment: a new one is written at once, an existing one is
+    /// shown until Change; its text, tags and photos (taken with the camera into the photo tiles)
+    /// are saved on the server and shown on the task or item.
     /// </summary>
     public class TaskCommentEditViewModel : BaseViewModel
     {
         private const int PhotoTiles = 4;
 
         private readonly ApiClient api;
-        private BasicTaskModel task;
+        private ITaskTemplateModel task;
+        private Func<TaskComment, Task<TaskComment>> save;
         private CommentModel comment;
         private string commentText;
         private bool editingEnabled;
@@ -72,9 +75,13 @@ namespace MIDALIA.Core.ViewModels.Tasks
         /// </summary>
         public ObservableCollection<MediaItem> MediaElements { get; } = new ObservableCollection<MediaItem>();
 
+        /// <param name="parameter">the task, or (the checklist's view model, its item)</param>
         public override async Task Init(object parameter = null)
         {
-            task = (BasicTaskModel)parameter;
+            if (parameter is (BaseChecklistViewModel checklist, BasicTaskTemplateModel item))
+                (task, save) = (item, c => checklist.SaveCommentAsync(item, c));
+            else if (parameter is BasicTaskModel basic)
+                (task, save) = (basic, c => api.SaveTaskCommentAsync(basic.Id, c));
             Title = "CREATE_COMMENT_SCREEN_TITLE".GetValueFromDictionary();
             Comment = task.Comment;
             EditingEnabled = IsNew;
@@ -126,7 +133,7 @@ namespace MIDALIA.Core.ViewModels.Tasks
                 var attachments = new List<string>();
                 foreach (var media in MediaElements.Where(m => m.PictureUrl != null))
                     attachments.Add(media.IsLocalFile ? await api.UploadTaskCommentPictureAsync(media.PictureUrl) : media.PictureUrl);
-                var saved = await api.SaveTaskCommentAsync(task.Id, new TaskComment
+                var saved = await save(new TaskComment
                 {
                     CommentText = CommentText,
                     Tags = AllTags?.Where(t => t.IsSelected).Select(t => new Tag { Name = t.Name, ColorCode = t.ColorCode, IconName = t.IconName, IconStyle = t.IconStyle }).ToList() ?? new List<Tag>(),
