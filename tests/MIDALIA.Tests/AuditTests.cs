@@ -10,6 +10,7 @@ using MIDALIA.Core.Models.Audits;
 using MIDALIA.Core.Models.Tasks;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Audits;
+using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.Buttons;
 using MIDALIA.Forms.Controls.ViewCells;
 using MIDALIA.Forms.PhoneViews.Menu;
@@ -77,10 +78,15 @@ namespace MIDALIA.Tests
             Assert.Equal(new int?[] { 4, 2, null }, stored.Items.Select(i => i.Score));
             Assert.Equal(60, stored.TotalScore);
 
+            ChecklistTests.Comment(page, "Load signs", "Two bays unmarked.");
+            Assert.Equal("Two bays unmarked.", Stored().Items[2].Comment.CommentText);
             Tap(page, "Load signs");
             var slide = Host.WaitFor<AuditSlidePage>();
-            Assert.Equal("Load signs", ((AuditSlideViewModel)slide.BindingContext).SelectedItem.Name);
+            var slideViewModel = (AuditSlideViewModel)slide.BindingContext;
+            Assert.Equal("Load signs", slideViewModel.SelectedItem.Name);
             Assert.Contains("Load signs", Host.Describe(slide));
+            Host.Run(() => slideViewModel.DetailCommand.Execute(slideViewModel.SelectedItem));
+            Assert.Contains("Two bays unmarked.", Host.Describe(Host.WaitFor<ItemsDetailPage>()));
         }
 
         [Fact]
@@ -111,9 +117,15 @@ namespace MIDALIA.Tests
             Assert.Equal(50, viewModel.SelectedAuditTotalScore);
             Assert.Equal("Olga Operator", viewModel.SelectedAudit.Signature.SignedBy);
             Assert.Equal(new[] { TaskStatusEnum.Ok, TaskStatusEnum.NotOk }, viewModel.SelectedAuditTasks.Select(t => t.TaskStatus));
+            Assert.Contains("Completed by Olga Operator", Host.Describe(completed));
+            Assert.Empty(Host.Run(() => Host.Descendants(Find<CompletedSignature>(completed)).OfType<Image>().ToList()));
 
             Tap(completed, "Lighting works");
-            Host.WaitFor<ItemsDetailPage>();
+            var detail = Host.WaitFor<ItemsDetailPage>();
+            Host.Run(() => { detail.Navigation.PopAsync(); });
+            Host.WaitFor<CompletedAuditPage>();
+            Host.Run(() => { completed.Navigation.PopAsync(); });
+            Host.WaitFor<MobileMenuPage>();
         }
 
         [Fact]

@@ -5,12 +5,12 @@ using FormsHost;
 using MIDALIA.Api.Models.Checklists;
 using MIDALIA.Api.Models.Enumerations;
 using MIDALIA.Core.ApiHandlers;
-using MIDALIA.Core.Interfaces;
 using MIDALIA.Core.Models.Users;
 using MIDALIA.Core.Models.Checklists;
 using MIDALIA.Core.Models.Tasks;
 using MIDALIA.Core.ViewModels;
 using MIDALIA.Core.ViewModels.Checklists;
+using MIDALIA.Core.ViewModels.Tasks;
 using MIDALIA.Forms.Controls.ViewCells;
 using MIDALIA.Forms.PhoneViews.Checklists;
 using MIDALIA.Forms.PhoneViews.Menu;
@@ -21,6 +21,7 @@ using MIDALIA.Forms.Controls.Lists;
 using MIDALIA.Forms.PhoneViews.Areas;
 using MIDALIA.Forms.Views;
 using MIDALIA.Forms.Views.Partial;
+using MIDALIA.Forms.Views.Tasks.Comments;
 using SkiaSharp.Views.Forms;
 using Syncfusion.SfPdfViewer.XForms;
 using Xamarin.Forms;
@@ -49,20 +50,36 @@ namespace MIDALIA.Tests
         }
 
         /// <summary>
-        /// A checklist of the template with every item answered OK, on its sign page.
+        /// A new checklist of the template with every item answered OK, on the sign page that its
+        /// Sign opens.
         /// </summary>
-        private static (Checklist, ChecklistSignPage) SignPageOfDoneChecklist(int templateId)
+        private static (Checklist, ChecklistSignPage) SignPageOfDoneChecklist(string template)
         {
-            StartInWarehouse();
-            var checklist = Task.Run(async () =>
+            var page = OpenChecklist(template, m => m.Id == -1);
+            var viewModel = (TaskTemplatesViewModel)page.BindingContext;
+            foreach (var item in viewModel.TaskFilter.FilteredList.ToList())
+                ThumbUp(page, item.Name);
+            var sign = Host.Run(() => Find<SignButtonTemplate>(page));
+            Eventually(() => sign.TasksDone == true);
+            Tap(sign, "Sign");
+            return (viewModel.SelectedChecklist, Host.WaitFor<ChecklistSignPage>());
+        }
+
+        /// <summary>
+        /// Writes the comment on the item from its action popup's "Add comment"; the items page
+        /// shows again.
+        /// </summary>
+        internal static void Comment(Page page, string item, string text)
+        {
+            Host.Run(Find<ActionButton>(page, b => (b.BindingContext as BasicTaskTemplateModel)?.Name == item).SendClicked);
+            Host.Run(Find<Button>(page, b => b.Text == "Add comment").SendClicked);
+            var comment = Host.WaitFor<TaskCommentEditPage>();
+            Host.Run(() =>
             {
-                var started = await Api.StartChecklistAsync("checklists", templateId);
-                foreach (var item in started.Items)
-                    started = await Api.SaveAnswerAsync("checklists", started.Id, new ChecklistAnswer { ItemId = item.Id, Status = TaskStatusEnum.Ok });
-                return started;
-            }).Result;
-            Host.Run(() => MIDALIA.Core.App.Container.Resolve<INavigationService>().NavigateToAsync<ChecklistSignViewModel>(checklist));
-            return (checklist, Host.WaitFor<ChecklistSignPage>());
+                Find<Editor>(comment).Text = text;
+                ((TaskCommentEditViewModel)comment.BindingContext).SubmitCommand.Execute(null);
+            });
+            Eventually(() => Host.CurrentPage == page);
         }
 
         private static void Draw(SKCanvasView pad) => Host.Run(() =>
@@ -126,6 +143,9 @@ namespace MIDALIA.Tests
             Host.Run(() => viewModel.SearchTextChangedCommand.Execute("leak"));
             Assert.Equal("No leaks", Assert.Single(viewModel.TaskFilter.FilteredList).Name);
 
+            Comment(page, "No leaks", "A drop under the mast.");
+            Assert.Equal("A drop under the mast.", Stored().Items.Single(i => i.Name == "No leaks").Comment.CommentText);
+            Assert.Equal("A drop under the mast.", viewModel.TaskFilter.FilteredList.Single().CommentString);
             Host.Run(Find<ActionButton>(page, b => (b.BindingContext as BasicTaskTemplateModel)?.Name == "No leaks").SendClicked);
             Host.Run(Find<Button>(page, b => b.Text == "Add action").SendClicked);
             Host.WaitFor<MIDALIA.Forms.Views.Actions.ActionNewPage>();
@@ -141,6 +161,8 @@ namespace MIDALIA.Tests
             ThumbUp(page, "Horn works");
             Eventually(() => Task.Run(() => Api.GetChecklistAsync("checklists", viewModel.SelectedChecklist.Id)).Result
                 .Items.Single(i => i.Name == "Horn works").Status == TaskStatusEnum.Ok);
+            Comment(page, "Horn works", "Weak sound.");
+            Assert.Equal("Weak sound.", viewModel.TaskFilter.FilteredList.Single(i => i.Name == "Horn works").CommentString);
         }
 
         [Fact]
@@ -179,7 +201,7 @@ namespace MIDALIA.Tests
         [Fact]
         public void SigningStoresTheSignedChecklistAndShowsItsPdf()
         {
-            var (checklist, page) = SignPageOfDoneChecklist(3);
+            var (checklist, page) = SignPageOfDoneChecklist("Forklift check");
             var submit = Host.Run(() => Find<SubmitButton>(page));
             Assert.False(Host.Run(() => submit.IsEnabled));
 
@@ -191,12 +213,15 @@ namespace MIDALIA.Tests
             var signed = Task.Run(() => Api.GetChecklistAsync("checklists", checklist.Id)).Result;
             Assert.Equal("Olga Operator", Assert.Single(signed.Signatures).SignedBy);
             Eventually(() => Find<SfPdfViewer>(pdfPage).PageCount == 1);
+            Host.Run(() => { pdfPage.Navigation.PopAsync(); });
+            var incomplete = Host.WaitFor<IncompleteChecklistsPage>();
+            Eventually(() => ((IncompleteChecklistsViewModel)incomplete.BindingContext).Checklists.All(c => c.Id != checklist.Id));
         }
 
         [Fact]
         public void DoubleSignatureWaitsForTheSecondPadAndStoresTheCoSignersKept()
         {
-            var (checklist, page) = SignPageOfDoneChecklist(4);
+            var (checklist, page) = SignPageOfDoneChecklist("Fire safety round");
             var viewModel = (ChecklistSignViewModel)page.BindingContext;
             Eventually(() => viewModel.Users?.Count > 0);
             void Pick(string text) => Host.Run(() =>
