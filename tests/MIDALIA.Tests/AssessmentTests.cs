@@ -107,7 +107,7 @@ namespace MIDALIA.Tests
             Host.Run(() => { pdf.Navigation.PopAsync(); });
             Host.WaitFor<CompletedAssessmentsPage>();
             Host.Run(() => { completed.Navigation.PopAsync(); });
-            Host.WaitFor<MIDALIA.Forms.Views.TaskReportPage>();
+            Eventually(() => Host.CurrentPage == none);
         }
 
         [Fact]

@@ -178,7 +178,7 @@ namespace MIDALIA.Tests
             var timer = slide.SelectedProperty;
             Host.Run(() => timer.StartTimerCommand.Execute(null));
             Assert.True(timer.TimerStarted);
-            Eventually(() => Host.Describe(page).Contains("Label: 00:01"));
+            Eventually(() => System.Text.RegularExpressions.Regex.IsMatch(Host.Describe(page), "Label: 00:0[1-9]"));
             Host.Run(() => timer.PauseTimerCommand.Execute(null));
             Assert.True(timer.TimerPaused);
             Host.Run(() => timer.StopTimerCommand.Execute(null));

@@ -2,6 +2,7 @@ using MIDALIA.Forms.Controls.TaskProperties;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using MIDALIA.Api.Models.Enumerations;
+using MIDALIA.Forms.Controls;
 using MIDALIA.Forms.Controls.AppBars;
 using MIDALIA.Forms.Controls.Buttons;
 using MIDALIA.Forms.Controls.CustomLabels;
@@ -221,9 +222,9 @@ namespace MIDALIA.Forms.PhoneViews.Tasks
             propertyPopup.PopupView.SetBinding(TaskPropertyPopupView.ContentBindingContextProperty, ".");
 
             // The action popup, on the action button tapped: a new action or comment for the task.
-            var actionPopupView = new global::MIDALIA.Forms.Controls.TaskCommentActionPopupView();
-            actionPopupView.SetBinding(global::MIDALIA.Forms.Controls.TaskCommentActionPopupView.NewActionCommandProperty, "NavigateToNewActionCommand");
-            actionPopupView.SetBinding(global::MIDALIA.Forms.Controls.TaskCommentActionPopupView.NewCommentCommandProperty, "NavigateToNewCommentCommand");
+            var actionPopupView = new TaskCommentActionPopupView();
+            actionPopupView.SetBinding(TaskCommentActionPopupView.NewActionCommandProperty, "NavigateToNewActionCommand");
+            actionPopupView.SetBinding(TaskCommentActionPopupView.NewCommentCommandProperty, "NavigateToNewCommentCommand");
             var actionPopup = new SfPopupLayout { Content = propertyPopup, PopupView = actionPopupView };
             actionPopup.SetBinding(PopupLayout.IsOpenProperty, "IsActionPopupOpen");
             Content = actionPopup;
