@@ -89,6 +89,7 @@ namespace MIDALIA.Tests
             Host.Run(() =>
             {
                 Find<Entry>(page).Text = "Sweep the dock";
+                Find<Editor>(page).Text = "Also the ramp";
                 Find<Entry>(page, e => e.Keyboard == Keyboard.Numeric).Text = "20";
                 Find<Button>(page, b => b.Text == "Edit photo").SendClicked();
                 Find<SubmitButton>(page).SendClicked();
@@ -99,8 +100,11 @@ namespace MIDALIA.Tests
             Assert.Equal(20, template.PlannedTime);
             Assert.StartsWith("api/media/", template.Picture);
             Assert.Contains("Sweep the dock", Host.Describe(slide));
+            Assert.Contains("Also the ramp", Host.Describe(slide));
+            bool ShowsPicture(Page shown) => Host.Run(() => Host.Descendants(shown).OfType<CustomImage>().Any(i => i.ImageUrl == template.Picture));
+            Assert.True(ShowsPicture(slide));
             Host.Run(() => { slide.Navigation.PopAsync(); });
-            Eventually(() => Host.Describe(listPage).Contains("Sweep the dock"));
+            Eventually(() => Host.Describe(listPage).Contains("Sweep the dock") && ShowsPicture(listPage));
         }
 
         [Fact]

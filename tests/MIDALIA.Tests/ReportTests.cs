@@ -145,6 +145,11 @@ namespace MIDALIA.Tests
             var dashboard = OpenDashboard("Warehouse", TargetIdiom.Tablet);
             var (total, labels) = (dashboard.FindByName<StackLayout>("Tasks30DayTotal"), dashboard.FindByName<Grid>("LabelsGridQ3"));
             Assert.Equal((true, true), Host.Run(() => (labels.X == total.X, labels.Y >= total.Bounds.Bottom)));
+            var blocks = new[] { "LabelsGridQ1", "Tasks30DayTotal", "LabelsGridQ2", "LabelsGridQ3" }.Select(dashboard.FindByName<View>).ToArray();
+            bool Apart() => Host.Run(() => blocks.All(a => a.Height > 0 && blocks.All(b => a == b || !a.Bounds.IntersectsWith(b.Bounds))));
+            Assert.True(Apart());
+            Host.Run(() => dashboard.Layout(new Rectangle(0, 0, 600, 900)));
+            Assert.True(Apart());
             AppDriver.Tap(dashboard, "33%");
             var page = Host.WaitFor<ActionReportPage>();
             Eventually(() => page.FindByName<Label>("ClosedCountLabel").Text == "1" && page.FindByName<VerticalReportBars1>("SfCartesianChart5").Delegate == page);

@@ -26,6 +26,8 @@ namespace MIDALIA.Core.Models.Tasks
         private List<StepModel> steps;
         private List<BaseTaskPropertyEditViewModel> propertyList;
         private string pictureProof;
+        private string description;
+        private string picture;
 
         public int Id { get; set; }
 
@@ -37,11 +39,19 @@ namespace MIDALIA.Core.Models.Tasks
             set { name = value; OnPropertyChanged(); }
         }
 
-        public string Description { get; set; }
+        public string Description
+        {
+            get => description;
+            set { description = value; OnPropertyChanged(); }
+        }
 
         public string AreaPath { get; set; }
 
-        public string Picture { get; set; }
+        public string Picture
+        {
+            get => picture;
+            set { picture = value; OnPropertyChanged(); OnPropertyChanged(nameof(DisplayPicture)); }
+        }
 
         public string DisplayPicture => Picture;
 
