@@ -36,6 +36,11 @@ namespace MIDALIA.Tests
             var due = tasks.Count(t => t.Status == TaskStatusEnum.Todo);
             Assert.Contains($"{due} to do, {tasks.Count - due} done", Host.Describe(page));
 
+            Host.Run(page.RecalculateViewElementsPositions);
+            Tap(page, "Count pallets");
+            Assert.Same(page, Host.Run(() => Host.CurrentPage));
+            Host.Run(() => page.IsNavigationEnabled = true);
+
             Tap(page, "Count pallets");
             var slide = Host.WaitFor<AllTasksSlidePage>();
             var viewModel = (AllTasksSlideViewModel)slide.BindingContext;

@@ -163,6 +163,10 @@ namespace MIDALIA.Tests
                 .Items.Single(i => i.Name == "Horn works").Status == TaskStatusEnum.Ok);
             Comment(page, "Horn works", "Weak sound.");
             Assert.Equal("Weak sound.", viewModel.TaskFilter.FilteredList.Single(i => i.Name == "Horn works").CommentString);
+
+            var unsized = Host.Run(() => new TaskTemplatesPage());
+            Host.Run(unsized.InitializePageLayout);
+            Assert.False(Host.Run(() => Find<PullToRefreshList<BasicTaskTemplateModel>>(unsized).ListItemSize < 0));
         }
 
         [Fact]

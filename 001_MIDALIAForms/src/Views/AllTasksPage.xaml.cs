@@ -18,10 +18,20 @@ namespace MIDALIA.Forms.Views
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AllTasksPage : ContentPage, IViewResizer
 	{
+		private bool isNavigationEnabled = true;
+
 		/// <summary>
-		/// Starts true so a new page allows navigation.
+		/// Starts true so a new page allows navigation; the rows bound to it follow each change.
 		/// </summary>
-		public bool IsNavigationEnabled { get; set; } = true;
+		public bool IsNavigationEnabled
+		{
+			get => isNavigationEnabled;
+			set
+			{
+				isNavigationEnabled = value;
+				OnPropertyChanged();
+			}
+		}
 
 		/// <summary>
 		/// Parameterless constructor.

@@ -199,9 +199,9 @@ namespace MIDALIA.Forms.Views
             DoWeFollowUpDeviationsListView.ItemsSource = null;
             if (DeviceInfo.Platform == DevicePlatform.UWP)
             {
-                Q3Header.WidthRequest = DeviceDisplay.MainDisplayInfo.Width / 2.0;
-                Q4Header.WidthRequest = DeviceDisplay.MainDisplayInfo.Width / 2.0;
-                customLabel.WidthRequest = DeviceDisplay.MainDisplayInfo.Width / 3.25;
+                Q3Header.WidthRequest = Page.Width / 2.0;
+                Q4Header.WidthRequest = Page.Width / 2.0;
+                customLabel.WidthRequest = Page.Width / 3.25;
             }
             else
             {

@@ -35,9 +35,9 @@ namespace MIDALIA.Forms.Views.Checklists
             // is chosen from a narrower width than the page reports.
             var isPad = DeviceInfo.Model.Contains("iPad");
             var width = isPad ? Width : Width - 50;
-            // Width is 0 before the first layout pass, so no device configuration is chosen from
-            // it.
-            if (width == 0) return;
+            // Width is -1 before the first layout pass, so no device configuration is chosen from
+            // it, nor from a width that the 50 taken off leaves at 0 or below.
+            if (width <= 0) return;
             
             // Converts device-independent units to physical pixels, e.g. 400 wide at density 3
             // gives 1200.
@@ -67,7 +67,7 @@ namespace MIDALIA.Forms.Views.Checklists
         {
             var isPad = DeviceInfo.Model.Contains("iPad");
             var width = isPad ? Width : Width - 50;
-            if (width == 0) return;
+            if (width <= 0) return;
             
             var widthPixels = width * DeviceDisplay.MainDisplayInfo.Density;
 

@@ -209,8 +209,8 @@ namespace MIDALIA.Forms.Controls.FullyCustom.Buttons
 				double divededValue = (double)sum - (ReportItems.FirstOrDefault(x => x.TaskStatus == TaskStatusEnum.NotStarted)?.NrOfItems ?? 0);
 
 				//this value is used to get the completed task
-				double percentage = (divededValue / sum);
-				// If sum is 0 this is 0/0, giving NaN and the text "NaN%".
+				// With no items at all (sum 0) nothing is handled, shown as 0%.
+				double percentage = sum == 0 ? 0 : (divededValue / sum);
 				string percentageText = $"{Math.Round(percentage * 100)}%";
 				float textWidth = textPaint.MeasureText(percentageText);
 
