@@ -80,7 +80,8 @@ namespace Syncfusion.XForms.TreeView
     }
 
     /// <summary>
-    /// The binding context of an item template (as 002 reads it): with Item, the node.
+    /// The binding context of an item template: with Node (the default, as 001's templates bind
+    /// Content), the node; with Item, the node's data object.
     /// </summary>
     public enum ItemTemplateContextType
     {
@@ -191,7 +192,7 @@ namespace Syncfusion.XForms.TreeView
             BindableProperty.Create(nameof(ExpanderTemplate), typeof(DataTemplate), typeof(SfTreeView), null);
 
         public static readonly BindableProperty ItemTemplateContextTypeProperty =
-            BindableProperty.Create(nameof(ItemTemplateContextType), typeof(ItemTemplateContextType), typeof(SfTreeView), ItemTemplateContextType.Item);
+            BindableProperty.Create(nameof(ItemTemplateContextType), typeof(ItemTemplateContextType), typeof(SfTreeView), ItemTemplateContextType.Node);
 
         public static readonly BindableProperty ItemHeightProperty =
             BindableProperty.Create(nameof(ItemHeight), typeof(double), typeof(SfTreeView), 40d);

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using AndroidHost;
 using Syncfusion.XForms.Android.EffectsView;
+using Syncfusion.XForms.Android.TreeView;
 using Syncfusion.XForms.TreeView;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -22,19 +23,23 @@ namespace MIDALIA.Tests
         [Fact]
         public void TappingAnExpanderShowsTheChildrenIndentedByLevelAndTappingItAgainHidesThem()
         {
-            var window = Show(Tree(Food()));
+            var tree = Tree(Food());
+            var tapped = new List<string>();
+            tree.ItemTapped += (sender, e) => tapped.Add(((Item)e.Node.Content).Name);
+            var window = Show(tree);
 
             TapExpander(window, "Fruits");
-            Assert.Equal(new[] { "<E705> Fruits", "      Apple", "      Banana", "   <E703> Citrus", "<E703> Vegetables" }, Rows(window));
+            Assert.Equal(new[] { "<E705> [Fruits]", "      Apple", "      Banana", "   <E703> Citrus", "<E703> Vegetables" }, Rows(window));
 
             TapExpander(window, "Fruits");
-            Assert.Equal(new[] { "<E703> Fruits", "<E703> Vegetables" }, Rows(window));
+            Assert.Equal(new[] { "<E703> [Fruits]", "<E703> Vegetables" }, Rows(window));
+            Assert.Equal(new[] { "Fruits", "Fruits" }, tapped);
         }
 
         [Theory]
         [InlineData(SelectionMode.Single, "Banana")]
         [InlineData(SelectionMode.SingleDeselect, "")]
-        [InlineData(SelectionMode.Multiple, "Apple")]
+        [InlineData(SelectionMode.Multiple, "Fruits,Apple")]
         [InlineData(SelectionMode.None, "")]
         public void TapsOnApplesThenBananaTwiceSelectAsTheModeSays(SelectionMode mode, string selected)
         {
@@ -60,9 +65,9 @@ namespace MIDALIA.Tests
             tree.SelectionMode = SelectionMode.Extended;
             tree.Visual = VisualMarker.Material;
             var window = Show(tree);
-            tree.SelectedItems.Add(items[0]);
-            tree.SelectedItems.Add(items[1]);
             TapExpander(window, "Fruits");
+            tree.SelectedItems.Add(items[1]);
+            window.Frame();
             Assert.Equal(new[] { "<E705> [Fruits]", "      Apple", "      Banana", "   <E703> Citrus", "<E703> [Vegetables]" }, Rows(window));
 
             TapText(window, "Apple");
@@ -77,6 +82,11 @@ namespace MIDALIA.Tests
 
             Assert.Same(items[1], Assert.Single(tree.SelectedItems));
             Assert.Equal(Android.Graphics.Color.White, Ripple(window, "Vegetables"));
+
+            window.Views().OfType<TreeViewRenderer>().Single().Control.SelectAll();
+
+            Assert.Equal(new[] { "Vegetables", "Fruits", "Apple", "Banana", "Citrus" }, tree.SelectedItems.Cast<Item>().Select(item => item.Name));
+            Assert.Same(items[0].Items[2], tree.CurrentItem);
         }
 
         [Fact]
@@ -106,6 +116,15 @@ namespace MIDALIA.Tests
         }
 
         [Fact]
+        public void AtDensityTwoTheRowsAreMeasuredAtTheTreeViewsWidth()
+        {
+            var window = Show(Tree(Food()), density: 2);
+
+            Assert.Equal(new[] { "<E703> Fruits", "<E703> Vegetables" }, Rows(window));
+            Assert.All(window.Views().OfType<Syncfusion.Android.TreeView.TreeViewItem>().Where(row => row.Visibility == Android.Views.ViewStates.Visible), row => Assert.Equal(360, row.MeasuredWidth));
+        }
+
+        [Fact]
         public void BringingAHiddenRowIntoViewExpandsItsParentAndScrollsToIt()
         {
             var items = Enumerable.Range(0, 12).Select(i => new Item($"Area {i}", new Item($"Task {i}"))).ToList();
@@ -119,7 +138,7 @@ namespace MIDALIA.Tests
         }
 
         [Fact]
-        public void ANewItemTemplateIsBoundToTheNodeOfEachRow()
+        public void ANewItemTemplateIsBoundToTheNodeOfEachRowOrWithItemAsContextTypeToItsItem()
         {
             var tree = Tree(Food());
             var window = Show(tree);
@@ -135,7 +154,18 @@ namespace MIDALIA.Tests
             });
             window.Frame();
 
-            Assert.Equal(new[] { "<E705> Fruits level 0", "      Apple level 1", "      Banana level 1", "   <E703> Citrus level 1", "<E703> Vegetables level 0" }, Rows(window));
+            Assert.Equal(new[] { "<E705> [Fruits level 0]", "      Apple level 1", "      Banana level 1", "   <E703> Citrus level 1", "<E703> Vegetables level 0" }, Rows(window));
+
+            tree.ItemTemplateContextType = ItemTemplateContextType.Item;
+            tree.ItemTemplate = new DataTemplate(() =>
+            {
+                var name = new Label();
+                name.SetBinding(Label.TextProperty, "Name");
+                return new ViewCell { View = name };
+            });
+            window.Frame();
+
+            Assert.Equal(new[] { "<E705> [Fruits]", "      Apple", "      Banana", "   <E703> Citrus", "<E703> Vegetables" }, Rows(window));
         }
 
         [Fact]
@@ -175,10 +205,10 @@ namespace MIDALIA.Tests
             }),
         };
 
-        private static Window Show(SfTreeView tree, int height = 320)
+        private static Window Show(SfTreeView tree, int height = 320, float density = 1)
         {
             Xamarin.Forms.Forms.Init(Application.Context);
-            var window = new Window(360, height);
+            var window = new Window(360, height, density);
             window.SetContent((Android.Views.View)Platform.CreateRendererWithContext(tree, Application.Context));
             return window;
         }

@@ -227,7 +227,7 @@ namespace Syncfusion.Android.TreeView
                         TreeView.RaiseNodeExpandedEvent(treeViewNode);
                 }
             }
-            return false;
+            return true;
         }
         #endregion
 
@@ -436,9 +436,9 @@ namespace Syncfusion.Android.TreeView
         }
 
         /// <summary>
-        /// Adds every entry of topLevelNode to SelectedItems. It adds content objects when
-        /// ItemsSource is set, and nodes otherwise. More than one entry requires Multiple or
-        /// Extended.
+        /// Adds every entry of topLevelNode that is not yet selected to SelectedItems, and sets
+        /// SelectedItem and CurrentItem from them. It adds content objects when ItemsSource is set,
+        /// and nodes otherwise. More than one entry requires Multiple or Extended.
         /// </summary>
         internal void SelectAll(TopLevelNode topLevelNode)
         {
@@ -450,8 +450,10 @@ namespace Syncfusion.Android.TreeView
             {
                 var node = topLevelNode[i];
                 var childItem = TreeView.ItemsSource == null ? node : node.Content;
-                TreeView.SelectedItems.Add(childItem);
+                if (!TreeView.SelectedItems.Contains(childItem))
+                    TreeView.SelectedItems.Add(childItem);
             }
+            UpdateSelectionProperties();
             TreeView.LayoutManager.ResetTreeViewItems(ItemType.Unknown);
 
             IsInSelection = false;

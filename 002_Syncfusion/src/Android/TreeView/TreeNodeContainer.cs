@@ -35,7 +35,6 @@ namespace Syncfusion.Android.TreeView
         protected override void OnMeasure(int width, int height)
         {
             OnMeasureTreeNodeContainer(width, height);
-            float density = this.TreeViewLayoutManager.TreeView.Density;
             for (int i = 0; i < this.ChildCount; i++)
             {
                 var child = this.GetChildAt(i);
@@ -43,9 +42,8 @@ namespace Syncfusion.Android.TreeView
                 var info = TreeViewLayoutManager.GetVisibleLineInfo(item.TreeViewItemInfo.ItemIndex);
                 if (info != null)
                 {
-                    // The raw width argument is scaled by the density before being passed to the
-                    // child measure.
-                    int itemWidth = (int)(width * density);
+                    // The width argument is already in pixels; its size is passed to the child measure.
+                    int itemWidth = global::Android.Views.View.MeasureSpec.GetSize(width);
                     int itemHeight = (int)info.Size;
                     child.SetMinimumHeight(itemHeight);
                     child.SetMinimumWidth(itemWidth);

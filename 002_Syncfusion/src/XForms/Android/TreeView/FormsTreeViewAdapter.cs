@@ -68,12 +68,12 @@ namespace Syncfusion.XForms.Android.TreeView
             var view = info.TreeView.FormsTreeView;
             if (view.ItemsSource != null)
             {
-                // With ItemsSource and a Node context type the template is bound to the data
+                // With ItemsSource and an Item context type the template is bound to the data
                 // object; in every other case it gets the TreeViewNode itself.
                 if (view.ItemTemplateContextType == ItemTemplateContextType.Node)
-                    return info.Node.Content;
-                else
                     return info.Node;
+                else
+                    return info.Node.Content;
             }
             else
                 return info.Node;
