@@ -70,8 +70,8 @@ namespace Syncfusion.Android.TreeView
             {
                 var iteminfo = items[i];
 
-                // Only items the helper reports as not yet visible are positioned here; items it
-                // reports as visible are skipped.
+                // CheckItemVisibility is true for hidden items, so only visible items are
+                // positioned here; hidden items are skipped.
                 if (!TreeViewHelper.CheckItemVisibility(iteminfo.Element))
                 {
                     var item = this.GetVisibleLineInfo(iteminfo.ItemIndex);

@@ -80,8 +80,7 @@ namespace Syncfusion.Android.TreeView
                 this.NestedScrollingEnabled = true;
             }
 
-            // Must run before any scroll is computed, since ComputeScroll reads Scroller without a
-            // null check.
+            // Must run before any scroll is computed; ComputeScroll does nothing without Scroller.
             GetScroller();
             mainHandler = new Handler(Looper.MainLooper);
         }
@@ -98,8 +97,8 @@ namespace Syncfusion.Android.TreeView
 
         public override void ComputeScroll()
         {
-            // Nothing to do once the animation has no new offset.
-            if (!Scroller.ComputeScrollOffset())
+            // Nothing to do without a scroller, or once the animation has no new offset.
+            if (Scroller == null || !Scroller.ComputeScrollOffset())
             {
                 return;
             }

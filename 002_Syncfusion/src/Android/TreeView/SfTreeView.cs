@@ -535,9 +535,8 @@ namespace Syncfusion.Android.TreeView
 			get { return this.actualVisual; }
 			set
 			{
-				// The new value is stored only while the current one is not null. Because the
-				// field starts as VisualMarker.Default, a later null blocks any further change.
-				if (this.actualVisual != null)
+				// A null value is not stored, so the field keeps a visual, VisualMarker.Default at first.
+				if (value != null)
 				{
 					this.actualVisual = value;
 				}
@@ -1139,11 +1138,8 @@ namespace Syncfusion.Android.TreeView
 			// their work while the properties below are set to null.
 			IsInDisposing = true;
 
-			base.Dispose(disposing);
-
-			// The index rises while ChildCount falls, so this loop removes only about half of the
-			// children; each pass removes the first child and then forces a garbage collection.
-			for (int i = 0; i < this.ChildCount; i++)
+			// Each pass removes the first child and then forces a garbage collection.
+			while (this.ChildCount > 0)
 			{
 				this.RemoveViewAt(0);
 				System.GC.Collect();
@@ -1192,6 +1188,7 @@ namespace Syncfusion.Android.TreeView
 
 			ExtendedScrollView = null;
 			FormsTreeView = null;
+			base.Dispose(disposing);
 		}
 
 		protected override void OnAttachedToWindow()
@@ -1229,7 +1226,7 @@ namespace Syncfusion.Android.TreeView
 		protected override void OnLayout(bool changed, int left, int top, int right, int bottom)
 		{
 			if (ExtendedScrollView != null)
-				ExtendedScrollView.Layout(left, top, right, bottom - top);
+				ExtendedScrollView.Layout(0, 0, right - left, bottom - top);
 		}
 
 		[System.Security.SecuritySafeCritical]
@@ -1448,9 +1445,7 @@ namespace Syncfusion.Android.TreeView
 				return;
 
 			LayoutManager.ResetTreeViewItems(ItemType.Unknown, false);
-			// The selected items are refreshed only when there is no ItemsSource. Otherwise the
-			// item reset above is the only change.
-			if (Nodes.Count > 0 && SelectedItems.Count > 0 && ItemsSource == null)
+			if (Nodes.Count > 0 && SelectedItems.Count > 0)
 			{
 				LayoutManager.UpdateSelectedItems();
 				this.TreeNodeContainer.InvalidateForceLayout();

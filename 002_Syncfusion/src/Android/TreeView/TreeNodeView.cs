@@ -222,9 +222,8 @@ namespace Syncfusion.Android.TreeView
                         continue;
                     }
 
-                    // Any other child, such as the effects view, is placed with a right edge of 0
-                    // in this branch.
-                    childView.Layout(this.Width - (2 * expanderWidth), 0, 0, bottom);
+                    // Other children end two expander widths in from the right edge.
+                    childView.Layout(0, 0, this.Width - (2 * expanderWidth), bottom);
                 }
             }
             else
